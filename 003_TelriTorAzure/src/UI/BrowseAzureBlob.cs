@@ -1,0 +1,50 @@
+using System;
+using System.Windows.Forms;
+using TelriTor.Azure.Storage;
+using TelriTor.Common.UI;
+using TelriTor.Common.UI.Controls;
+using TelriTor.Common.UI.Dialogs;
+
+namespace TelriTor.Azure.UI
+{
+	//Browse Dialog wrapper for Azure Blob
+	public class BrowseAzureBlob : IBrowserDialog
+	{
+
+		public BrowseAzureBlob(TelriTor.Common.BrowseDialogType dialogType)
+		{
+			this.DialogType = dialogType;
+		}
+
+		public TelriTor.Common.BrowseDialogType DialogType { get; private set; }
+
+		public DialogResult ShowDialog(string title, BrowseFormInputArg arg, out BrowseFormReturnArg returnValue)
+		{
+			// Stays Cancel if anything throws, so callers then get Cancel with a null returnValue.
+			DialogResult result = DialogResult.Cancel;
+			try
+			{
+				UIHelper.ShowLoading("", "", null, arg?.Owner);
+				// A null or non-Azure arg throws here and ends in the catch.
+				BrowseFormInputArgAzure arg2 = (BrowseFormInputArgAzure)arg;
+
+				var fm = new BrowseCloudStorageForm(arg2.Connection, new AzureStorageHelper(-1, -1, -1, -1), arg2.SelectedPath, true, false);
+				result = fm.ShowDialog(arg?.Owner);
+				returnValue = new BrowseFormReturnArg(fm.SelectedPath);
+			}
+			catch (Exception ex)
+			{
+				returnValue = null;
+				UIHelper.ShowException(ex, this, null);
+			}
+			finally
+			{
+				// In finally so the loading indicator closes on success and failure alike.
+				UIHelper.HideLoading();
+			}
+			return result;
+
+		}
+
+	}
+}

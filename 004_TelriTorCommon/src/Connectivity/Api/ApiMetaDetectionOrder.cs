@@ -1,0 +1,16 @@
+namespace TelriTor.Common.Connectivity.Api
+{
+    /// <summary>
+    /// The order in which static and dynamic metadata are tried or merged; Default is 0.
+    /// </summary>
+    public enum ApiMetaDetectionOrder
+    {
+        Default,
+        Static,
+        StaticDynamic,
+        StaticDynamicVirtual,
+        MergeStaticDynamic,
+        Dynamic,
+        DynamicVirtual
+    }
+}

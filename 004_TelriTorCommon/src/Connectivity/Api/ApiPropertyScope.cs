@@ -1,0 +1,14 @@
+using TelriTor.Common.Utils;
+
+namespace TelriTor.Common.Connectivity.Api
+{
+    /// <summary>
+    /// The level a property applies to; Default is 0.
+    /// </summary>
+    public enum ApiPropertyScope
+    {
+        Default,
+        EndPoint,
+        Parameter
+    }
+}

@@ -1,0 +1,10 @@
+namespace TelriTor.Common.Connectivity
+{
+    /// <summary>
+    /// Current connection state.
+    /// </summary>
+    public interface ISupportConnectionStatus
+    {
+        bool IsConnected { get; }
+    }
+}

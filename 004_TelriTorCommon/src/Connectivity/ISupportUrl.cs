@@ -1,0 +1,10 @@
+namespace TelriTor.Common.Connectivity
+{
+    /// <summary>
+    /// Base URL of the connection.
+    /// </summary>
+    public interface ISupportUrl
+    {
+        string Url { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.ComponentModel;
+
+namespace TelriTor.Common.Data
+{
+    /// <summary>
+    /// How empty or NULL input documents are handled.
+    /// </summary>
+    public enum EmptyInputProcessingMode
+    {
+        [Description("Skip Empty / NULL documents")] 	IgnoreEmpty ,
+        [Description("Process Empty / NULL documents")]   OutputAsNull,
+        [Description("Throw Error on Empty / NULL documents")]     ThrowError ,
+        [Description("Use custom value for Empty / NULL documents")]    UseCustom 
+    }
+}

@@ -1,0 +1,37 @@
+using System.ComponentModel;
+
+namespace TelriTor.Common.Data
+{
+    /// <summary>
+    /// Sync is Upsert plus deleting target rows that are not in the source.
+    /// </summary>
+    public enum MergeMode
+    {
+        [Description("Upsert => Insert if not matching in target else Update")]
+        Upsert, 
+        [Description("Sync => Upsert + Delete (Removes rows from target if not found in source)")]
+        Sync,
+        [Description("Bulk Delete => based on matching records on target")]
+        Delete, 
+        [Description("Bulk Update => based on matching records on target")]
+        Update
+    }
+    public enum SqlDataAccessMode
+    {
+        Table, Query
+    }
+    public enum SqlDataWriteMode
+    {
+        Insert,Reload,Update,Delete,UpdateOrInsert
+    }
+    /// <summary>
+    /// KeyAndColumns compares other columns as well as the key.
+    /// </summary>
+    public enum RowCompareMode
+    {
+        [Description("Compare Key (Default)")]
+        Key,
+        [Description("Compare Key + Other Column(s)")]
+        KeyAndColumns
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Net;
+using System.Security.Cryptography.X509Certificates;
+using Nemiro.OAuth;
+using Nemiro.OAuth.LoginForms;
+
+namespace TelriTor.Common.OAuth.Clients
+{
+    /// <summary>
+    /// Shared base for Xero clients; the token it reports depends on whether it is a private app.
+    /// </summary>
+    public class XeroClientBase : OAuthClient
+    {
+        private bool _privateApp;
+
+        public override string ProviderName { get { return "Xero"; } }
+
+        public override AccessToken AccessToken
+        {
+            get
+            {
+                // A private app reports its ApplicationId, a partner app its consumer key.
+                return _privateApp ? ApplicationId : Authorization.ConsumerKey;
+            }
+            protected set
+            {
+                base.AccessToken = value;
+            }
+        }
+
+    }
+
+    public class XeroClientPrivateApp : XeroClientBase
+    {
+
+        public XeroClientPrivateApp(string consumerKey, string consumerSecret,X509Certificate2 cert):base(consumerKey,consumerSecret,true,cert)
+        {
+        }
+
+        public override string ProviderName { get { return "Xero Private App"; } }
+    }
+
+    public class XeroClientParnerApp : XeroClientBase
+    {
+        public XeroClientParnerApp(string consumerKey, string consumerSecret) :base(consumerKey,consumerSecret,false,null) { }
+
+        public override string ProviderName { get { return "Xero Partner App"; } }
+    }
+
+
+}

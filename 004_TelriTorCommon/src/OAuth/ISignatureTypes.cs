@@ -1,0 +1,3 @@
+namespace TelriTor.Common.OAuth
+{
+}

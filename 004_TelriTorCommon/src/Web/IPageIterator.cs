@@ -1,0 +1,9 @@
+using TelriTor.Common.Log;
+using TelriTor.Common.Parser;
+using TelriTor.Common.Util;
+using TelriTor.Common.Ssis;
+using TelriTor.Common.Data;
+
+namespace TelriTor.Common.Web
+{
+}

@@ -1,0 +1,7 @@
+namespace TelriTor.Common.UI.Controls.DtsGrid
+{
+    public enum GridOperation
+    {
+        SearchReplace
+    }
+}

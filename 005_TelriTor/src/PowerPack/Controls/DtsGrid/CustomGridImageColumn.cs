@@ -1,0 +1,27 @@
+#region Using Directives
+
+#if Framework20
+
+
+#else
+
+
+#endif
+
+#endregion
+
+
+namespace TelriTor.PowerPack.Controls.DtsGrid
+{
+ public class CustomGridImageColumn: CustomGridColumn
+ {
+
+
+  #region public constuctors
+
+  public CustomGridImageColumn(string name, string datafieldname, string header, bool visible, bool autosize, bool isreadonly): base(name, datafieldname, header, visible, autosize, isreadonly) { }
+
+  #endregion
+
+ }
+}

@@ -1,0 +1,14 @@
+namespace TelriTor.PowerPack.Controls.DtsGrid
+{
+    public enum DtsGridMode
+    {
+        Normal,
+        InputColumns,
+        InputColumnsWithAlias,
+
+        OutputColumns,
+        OutputColumnsWithExtMeta,
+
+        OutputColumnsFromInput
+    }
+}

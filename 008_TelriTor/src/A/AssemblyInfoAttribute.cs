@@ -1,0 +1,3 @@
+namespace A {
+    internal class AssemblyInfoAttribute : System.Attribute { public AssemblyInfoAttribute(string str) { } }
+}

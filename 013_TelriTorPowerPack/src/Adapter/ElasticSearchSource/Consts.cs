@@ -1,0 +1,30 @@
+using TelriTor.Common;
+using TelriTor.Common.Connectivity.Api;
+
+namespace TelriTor.PowerPack.Adapter.ElasticSearchSource
+{
+    public static class Consts
+    {
+        /// <summary>
+        /// Must match DEFAULT_PROVIDER in the ElasticSearchDestination constants.
+        /// </summary>
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.ElasticSearch;
+
+        public const string CLASSNAME = "ElasticSearchSource";
+
+        public const string DISPLAY_NAME_BASE = "ElasticSearch Source";
+        public const string DESCRIPTION = "Read data from ElasticSearch.";
+        public const string DISPLAY_NAME_TOOLBOX = "ZS ElasticSearch Source";
+
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.ElasticSearchSource.ico";
+
+        /// <summary>
+        /// Loaded by reflection; the type name must match the UI assembly exactly.
+        /// </summary>
+        public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.ElasticSearchSource.ElasticSearchSourceUI,TelriTor.PowerPack110.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+
+
+        public const string HELP_URL = "https://help.example/api/integration-hub/elasticsearch-connector/help/ssis/getting-started/";
+        
+    }
+}

@@ -1,0 +1,24 @@
+using TelriTor.Common.Connectivity.Api;
+
+namespace TelriTor.PowerPack.Adapter.OneDriveDestination
+{
+	/// <summary>
+	/// Constant settings for the OneDrive destination component. The icon resource name is derived
+	/// from CLASSNAME, so a rename must be matched by the embedded icon.
+	/// </summary>
+	public static class Consts
+	{
+		public const string CLASSNAME = "OneDriveDestination";
+		public const string DISPLAY_NAME_BASE = "OneDrive Destination";
+		public const string DESCRIPTION = "Write data to Microsoft OneDrive.";
+		public const string DISPLAY_NAME_TOOLBOX = "ZS OneDrive Destination";
+		public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter." + CLASSNAME + ".ico";
+		public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.OneDriveDestination.OneDriveDestinationUI,TelriTor.PowerPack110.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+		/// <summary>
+		/// Shares its provider with the OneDrive source, so both adapters resolve to the same
+		/// service.
+		/// </summary>
+		public const ApiProvider DEFAULT_PROVIDER = ApiProvider.OneDrive;
+		public const string HELP_URL = "https://vendor.example/api/integration-hub/onedrive-connector/help/ssis/getting-started/";
+	}
+}

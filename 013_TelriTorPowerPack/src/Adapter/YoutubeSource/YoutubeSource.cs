@@ -1,0 +1,31 @@
+using System;
+using System.ComponentModel;
+using Microsoft.SqlServer.Dts.Pipeline;
+using TelriTor.PowerPack.Common;
+
+namespace TelriTor.PowerPack.Adapter.YoutubeSource
+{
+    /// <summary>
+    /// YouTube source. All behaviour comes from ApiSource, and only the default provider is chosen
+    /// here.
+    /// </summary>
+    [DtsPipelineComponent(
+        UITypeName = "TelriTor.PowerPack.Adapter.YoutubeSource.YoutubeSourceUI,TelriTor.PowerPack110.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502",
+       CurrentVersion = Consts.CUR_VERSION,
+       DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
+       Description = Consts.DESCRIPTION,
+       ComponentType = ComponentType.Transform,
+       IconResource = GlobalResConsts.API_ADAPTER_BASE + "YoutubeSource.ico")
+   ]
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class YoutubeSource : ApiSource.ApiSource
+    {
+        public YoutubeSource()
+            : base(Consts.CLASSNAME, Consts.DESCRIPTION, Consts.CONTACT_INFO)
+        {
+            // The default provider decides which preconfigured API definition the generic source
+            // loads.
+            DefaultProvider = TelriTor.Common.Connectivity.Api.ApiProvider.Youtube;
+        }
+    }
+}

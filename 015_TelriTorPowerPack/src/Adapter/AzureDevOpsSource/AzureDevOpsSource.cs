@@ -1,0 +1,26 @@
+using Microsoft.SqlServer.Dts.Pipeline;
+using System.ComponentModel;
+using TelriTor.PowerPack.Adapter.ApiSource;
+using TelriTor.Common.Connectivity.Api;
+using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+
+namespace TelriTor.PowerPack.Adapter.AzureDevOpsSource
+{
+    /// <summary>
+    /// SSIS registers the component from these values, so each constant has to match a real
+    /// resource, type and editor.
+    /// </summary>
+    [DtsPipelineComponent(DisplayName = Consts.DISPLAY_NAME_TOOLBOX, Description = Consts.DESCRIPTION
+        , IconResource = Consts.ICO_FILE, UITypeName = Consts.UI_TYPE_NAME, ComponentType = ComponentType.SourceAdapter, CurrentVersion = 1)]
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class AzureDevOpsSource : ApiSource.ApiSource
+    {
+        public AzureDevOpsSource() :
+            base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
+        {
+            // The provider set here decides which web service the shared ApiSource calls.
+            DefaultProvider = ApiProvider.AzureDevOps;
+        }
+    }
+
+}

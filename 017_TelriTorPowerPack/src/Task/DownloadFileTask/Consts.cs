@@ -1,0 +1,40 @@
+namespace TelriTor.PowerPack.Task.DownloadFileTask
+{
+    /// <summary>
+    /// Constants and property help text for the Download File task.
+    /// </summary>
+    public static class Consts
+    {
+        public const int CUR_VERSION = 1;
+        public const string HELP_URL = "https://vendor.example/links/?id=ssis_powerpack_help&src=" + CLASSNAME;
+        public const string CLASSNAME = "DownloadFileTask";
+        public const string DISPLAY_NAME_BASE = "Download File Task";
+        public const string DISPLAY_NAME_TOOLBOX = "ZS Download File Task";
+        public const string CONTACT_INFO = DISPLAY_NAME_BASE + "; TelriTor LLC (c) All Rights Reserved; SSIS PowerPack; http://www.vendor.example/support";
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Task.DownloadFileTask.ico";
+        public const string UI_TYPE_NAME = "TelriTor.PowerPack.DownloadFileTaskUI,TelriTor.PowerPack130.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+        public const string DESCRIPTION = "This task can be used to download file from internet or intranet using HTTP or HTTPS protocol.";
+
+        /// <summary>
+        /// Proxy settings come from the URL connection manager, not from the task itself.
+        /// </summary>
+        public const string PROP_URL_CONNECTION_DESC = "Specifies URL connection from where you want to download. You can also specify proxy settings on this connection manager.";
+        /// <summary>
+        /// The URL can come from three places: a connection, a variable, or a direct value. Only
+        /// the property that matches the chosen access mode is used.
+        /// </summary>
+        public const string PROP_URL_ACCESSMODE_DESC = "AccessMode for URL";
+        public const string PROP_URL_VARIABLE_DESC = "Variable which holds file URL";
+        public const string PROP_URL_DIRECT_DESC = "URL from which you want to download file.";
+        
+        /// <summary>
+        /// The target file also has an access mode: connection, variable, or direct path. It works
+        /// the same way as the URL.
+        /// </summary>
+        public const string PROP_TARGET_FILE_ACCESSMODE_DESC = "AccessMode for target file";
+        public const string PROP_TARGET_FILE_CONNECTION_DESC = "Target file connection";
+        public const string PROP_TARGET_FILE_VARIABLE_DESC = "Target file path variable";
+        public const string PROP_TARGET_FILEPATH_DESC = "Specifies target file path where you want to save downloaded file.";
+        public const string PROP_OVERWRITE_TARGET_DESC = "Specifies whether you want to overwrite target file if already exists.";
+    }
+}

@@ -1,0 +1,34 @@
+using Microsoft.SqlServer.Dts.Pipeline;
+using TelriTor.Common.BaseClasses;
+using TelriTor.Common.Connectivity;
+using TelriTor.Common.Connectivity.Api;
+using TelriTor.Common.Ini;
+using TelriTor.Common.Attributes;
+using TelriTor.PowerPack.Resources;
+using System;
+using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+using TelriTor.Common.License;
+
+namespace TelriTor.PowerPack.Adapter.CosmosDBDestination
+{
+    /// <summary>
+    /// Settings for the Cosmos DB destination, bound to its API provider.
+    /// </summary>
+    public static class Consts
+    {
+        /// <summary>
+        /// Shared with the Cosmos DB source.
+        /// </summary>
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.CosmosDB;
+        public const string CLASSNAME = "CosmosDBDestination";
+        public const string DISPLAY_NAME_BASE = "Cosmos DB Destination";
+        public const string DESCRIPTION = "Write data to Azure Cosmos DB.";
+        public const string DISPLAY_NAME_TOOLBOX = "ZS Cosmos DB Destination";
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.CosmosDBDestination.ico";
+        /// <summary>
+        /// Must match the built UI assembly so the designer can load the editor.
+        /// </summary>
+        public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.CosmosDBDestination.CosmosDBDestinationUI,TelriTor.PowerPack140.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+        public const string HELP_URL = "https://telritor.example/api/integration-hub/cosmosdb-connector/help/ssis/getting-started/";
+    }
+}

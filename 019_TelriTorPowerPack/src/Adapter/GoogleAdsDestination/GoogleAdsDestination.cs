@@ -1,0 +1,23 @@
+namespace TelriTor.PowerPack.Adapter.GoogleAdsDestination
+{
+    using Microsoft.SqlServer.Dts.Pipeline;
+    using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+    using TelriTor.PowerPack.Adapter.ApiDestination;
+    using TelriTor.Common.Connectivity.Api;
+
+#if !IS2012
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+#endif
+    [DtsPipelineComponent(DisplayName = "VALTERO Google Ads Destination", Description = "Write data to Google Ads.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.GoogleAdsDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.GoogleAdsDestination.GoogleAdsDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    public class GoogleAdsDestination : ApiDestination
+    {
+        public GoogleAdsDestination()
+            : base(
+                  GoogleAdsConst.COMP_NAME,
+                  GoogleAdsConst.COMP_CONTACT_INFO,
+                  GoogleAdsConst.COMP_DESCRIPTION)
+        {
+            DefaultProvider = ApiProvider.GoogleAds;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Microsoft.SqlServer.Dts.Pipeline;
+using TelriTor.Common.BaseClasses;
+using TelriTor.Common.Connectivity;
+using TelriTor.Common.Connectivity.Api;
+using TelriTor.Common.Ini;
+using TelriTor.Common.Attributes;
+using TelriTor.PowerPack.Resources;
+using System;
+using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+using TelriTor.Common.License;
+
+namespace TelriTor.PowerPack.Adapter.GoogleBigQuerySource
+{
+    /// <summary>
+    /// Settings for the BigQuery source, bound to its API provider.
+    /// </summary>
+    public static class Consts
+    {
+        /// <summary>
+        /// Must equal the destination's provider.
+        /// </summary>
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.GoogleBigQuery;
+        public const string CLASSNAME = "GoogleBigQuerySource";
+        public const string DISPLAY_NAME_BASE = "Google BigQuery Source";
+        public const string DESCRIPTION = "Read data from Google BigQuery.";
+        public const string DISPLAY_NAME_TOOLBOX = "ZS Google BigQuery Source";
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.GoogleBigQuerySource.ico";
+        /// <summary>
+        /// Must match the built UI assembly, or the editor fails to load.
+        /// </summary>
+        public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.GoogleBigQuerySource.GoogleBigQuerySourceUI,TelriTor.PowerPack140.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+        public const string HELP_URL = "https://telritor.example/api/integration-hub/google-bigquery-connector/help/ssis/getting-started/";
+    }
+}

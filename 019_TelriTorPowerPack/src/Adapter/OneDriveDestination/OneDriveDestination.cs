@@ -1,0 +1,29 @@
+namespace TelriTor.PowerPack.Adapter.OneDriveDestination
+{
+    using Microsoft.SqlServer.Dts.Pipeline;
+    using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+    using TelriTor.PowerPack.Adapter.ApiDestination;
+    using TelriTor.Common.Connectivity.Api;
+
+#if !IS2012
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+#endif
+    [DtsPipelineComponent(
+        DisplayName = "VALTERO OneDrive Destination",
+        Description = "Write data to Microsoft OneDrive.",
+        IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.OneDriveDestination.ico",
+        UITypeName = "TelriTor.PowerPack.Adapter.OneDriveDestination.OneDriveDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef,
+        ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter,
+        CurrentVersion = 1)]
+    public class OneDriveDestination : ApiDestination
+    {
+        public OneDriveDestination()
+            : base(
+                OneDriveConst.COMP_NAME,
+                OneDriveConst.COMP_CONTACT_INFO,
+                OneDriveConst.COMP_DESCRIPTION)
+        {
+            DefaultProvider = ApiProvider.MicrosoftOneDrive;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace TelriTor.PowerPack.Adapter.PowerBIDestination
+{
+    using Microsoft.SqlServer.Dts.Pipeline;
+    using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+    using TelriTor.PowerPack.Adapter.ApiDestination;
+    using TelriTor.Common.Connectivity.Api;
+
+#if !IS2012
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+#endif
+    [DtsPipelineComponent(DisplayName = "VALTERO Power BI Destination", Description = "Write data to Power BI.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.PowerBIDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.PowerBIDestination.PowerBIDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    public class PowerBIDestination : ApiDestination
+    {
+        public PowerBIDestination()
+            : base(
+                  PowerBIConst.COMP_NAME,
+                  PowerBIConst.COMP_CONTACT_INFO,
+                  PowerBIConst.COMP_DESCRIPTION)
+        {
+            DefaultProvider = ApiProvider.PowerBI;
+        }
+    }
+}

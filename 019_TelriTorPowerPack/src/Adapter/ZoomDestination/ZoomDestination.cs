@@ -1,0 +1,23 @@
+namespace TelriTor.PowerPack.Adapter.ZoomDestination
+{
+    using Microsoft.SqlServer.Dts.Pipeline;
+    using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+    using TelriTor.PowerPack.Adapter.ApiDestination;
+    using TelriTor.Common.Connectivity.Api;
+
+#if !IS2012
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+#endif
+    [DtsPipelineComponent(DisplayName = "VALTERO Zoom Destination", Description = "Write data to Zoom.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.ZoomDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.ZoomDestination.ZoomDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    public class ZoomDestination : ApiDestination
+    {
+        public ZoomDestination()
+            : base(
+                ZoomConst.COMP_NAME,
+                ZoomConst.COMP_CONTACT_INFO,
+                ZoomConst.COMP_DESCRIPTION)
+        {
+            DefaultProvider = ApiProvider.Zoom;
+        }
+    }
+}

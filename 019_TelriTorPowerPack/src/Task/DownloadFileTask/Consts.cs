@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using System.IO;
+using Microsoft.SqlServer.Dts.Runtime;
+using Microsoft.SqlServer.Dts.Runtime.Wrapper;
+using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+using Microsoft.SqlServer.Dts.Pipeline;
+using TelriTor.PowerPack.Task.Common;
+using TelriTor.PowerPack.Task.Common.Attributes;
+
+namespace TelriTor.PowerPack.Task.DownloadFileTask
+{
+    /// <summary>
+    /// Identity and property text for the HTTP/HTTPS download task.
+    /// </summary>
+    public static class Consts
+    {
+        public const int CUR_VERSION = 1;
+        public const string HELP_URL = "https://telritor.com/links/?id=ssis_powerpack_help&src=DownloadFileTask";
+        public const string CLASSNAME = "DownloadFileTask";
+        public const string DISPLAY_NAME_BASE = "Download File Task";
+        public const string DISPLAY_NAME_TOOLBOX = "ZS Download File Task";
+        public const string CONTACT_INFO = "Download File Task; TelriTor LLC (c) All Rights Reserved; SSIS PowerPack; http://www.telritor.com/support";
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Task.DownloadFileTask.ico";
+        public const string UI_TYPE_NAME = "TelriTor.PowerPack.DownloadFileTaskUI,TelriTor.PowerPack140.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+        public const string DESCRIPTION = "This task can be used to download file from internet or intranet using HTTP or HTTPS protocol.";
+
+     
+        /// <summary>
+        /// Proxy settings live on the URL connection manager, not on the task.
+        /// </summary>
+        public const string PROP_URL_CONNECTION_DESC = "Specifies URL connection from where you want to download. You can also specify proxy settings on this connection manager.";
+        /// <summary>
+        /// The access mode selects which of the URL properties is used: the connection, the
+        /// variable or the direct value.
+        /// </summary>
+        public const string PROP_URL_ACCESSMODE_DESC = "AccessMode for URL";
+        public const string PROP_URL_VARIABLE_DESC = "Variable which holds file URL";
+        public const string PROP_URL_DIRECT_DESC = "URL from which you want to download file.";
+        /// <summary>
+        /// Works like the URL access mode: it selects the connection, the variable or the direct
+        /// path for the target file.
+        /// </summary>
+        public const string PROP_TARGET_FILE_ACCESSMODE_DESC = "AccessMode for target file";
+        public const string PROP_TARGET_FILE_CONNECTION_DESC = "Target file connection";
+        public const string PROP_TARGET_FILE_VARIABLE_DESC = "Target file path variable";
+        public const string PROP_TARGET_FILEPATH_DESC = "Specifies target file path where you want to save downloaded file.";
+        /// <summary>
+        /// Controls what happens when the target file already exists.
+        /// </summary>
+        public const string PROP_OVERWRITE_TARGET_DESC = "Specifies whether you want to overwrite target file if already exists.";
+        
+   
+    }
+}

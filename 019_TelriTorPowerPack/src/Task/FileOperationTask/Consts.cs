@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.IO;
+using Microsoft.SqlServer.Dts.Runtime;
+using Microsoft.SqlServer.Dts.Runtime.Wrapper;
+using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+using Microsoft.SqlServer.Dts.Pipeline;
+using TelriTor.PowerPack.Task.Common;
+using TelriTor.PowerPack.Task.Common.Attributes;
+
+namespace TelriTor.PowerPack.Task.FileOperationTask
+{
+    /// <summary>
+    /// Property text and identity for the file and folder operations task.
+    /// </summary>
+    public static class Consts
+    {
+        /// <summary>
+        /// Encoding applies only to the Create new file, Change Encoding and Search Replace
+        /// actions.
+        /// </summary>
+        public const string PROP_ENCODING = "Encoding for target file (Only valid for Create new file, Change Encoding, Search Replace options)";
+        public const string PROP_SEARCH_IGNORE_CASE_DESC = "By default search is case sensitive. Check this option if you want to do case case-insensitive search";
+        /// <summary>
+        /// Extended mode turns \r, \n, \t, \0 and \v into control characters. The doubled backslash
+        /// in the C# literal shows one backslash to the user.
+        /// </summary>
+        public const string PROP_SEARCH_MODE_DESC = "Search mode (e.g. Normal, Extended or Regular Expression). In extended mode search/replace you can specify whitespace characters such as \\r or carriage return, \\n for new line, \\t for tab, \\0 for NULL and \\v for vertical tab. In Regular expression search you can spe";
+        public const string PROP_REPLACE_STRING_DESC = "New string you want to replace with";
+        /// <summary>
+        /// Category name for grouping the search properties in the property grid.
+        /// </summary>
+        public const string CAT_SEARCH = "Search Settings";
+        public const string PROP_SEARCH_STRING_DESC = "String or pattern you want to search in file content";
+
+        public const string PROP_SOURCE_PATH_DESC = "Source path or pattern";
+        public const string PROP_SOURCE_CONNECTION_DESC = "Connection name which holds source path";
+        public const string PROP_SOURCE_PATH_VARIABLE_DESC = "Variable name which holds source path/pattern";
+
+        public const int CUR_VERSION = 1;
+        public const string HELP_URL = "https://telritor.com/links/?id=ssis_powerpack_help&src=FileOperationTask";
+        public const string CLASSNAME = "FileOperationTask";
+        public const string DISPLAY_NAME_BASE = "Advanced File System Task";
+        public const string DISPLAY_NAME_TOOLBOX = "ZS Advanced File System Task";
+        public const string CONTACT_INFO = "Advanced File System Task; TelriTor LLC (c) All Rights Reserved; SSIS PowerPack; http://www.telritor.com/support";
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Task.FileOperationTask.ico";
+        public const string UI_TYPE_NAME = "TelriTor.PowerPack.FileOperationTaskUI,TelriTor.PowerPack140.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+        public const string DESCRIPTION = "Advanced File System Task can be used to perform various operations related to files and folders (e.g. copy, move, delete, get properties).";
+        public const string PROP_STORAGE_PERMISSION_DESC = "Specifies permission for file";
+        public const string PROP_STORAGE_ACTION_DESC = "Specifies what action you want to perform";
+        /// <summary>
+        /// For list results, the target variable must be of type Object. Get Property results go to
+        /// the same variable.
+        /// </summary>
+        public const string PROP_RESULT_VARIABLE_DESC = "Variable which holds result of Get Property action or Get List As ADO.net table action. Variable has to be object datatype if you are storing list returned from Get action.";
+        public const string PROP_PATHACCESS_MODE_DESC = "Path access mode for file/folder";
+        public const string PROP_RECURSIVE_OPTION_DESC = "Specifies how to handle scanning of items";
+        public const string PROP_STORAGE_TARGET_DESC = "Specifies target path";
+        public const string PROP_OVERWRITE_OPTION_DESC = "Specifies how to handle overwrite action";
+        public const string PROP_CREATEMISSINGTARGETFOLDER_DESC = "Specify this option if you want to create target folder automatically if its missing";
+        /// <summary>
+        /// The name has no _DESC suffix, unlike its neighbours. Refer to it by this exact name.
+        /// </summary>
+        public const string PROP_CONTINUE_ON_ERROR = "Continue on error if source file/folder is missing";
+
+    }
+}

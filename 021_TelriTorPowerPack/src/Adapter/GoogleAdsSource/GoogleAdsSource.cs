@@ -1,0 +1,31 @@
+using Microsoft.SqlServer.Dts.Pipeline;
+using TelriTor.Common;
+using TelriTor.PowerPack.Adapter.ApiSource;
+using TelriTor.Common.Connectivity.Api;
+using System.ComponentModel;
+
+namespace TelriTor.PowerPack.Adapter.GoogleAdsSource
+{
+    /// <summary>
+    /// The icon path puts the Api resource prefix in front of Consts.ICO_FILE.
+    /// </summary>
+    [DtsPipelineComponent(
+        UITypeName = "TelriTor.PowerPack.Adapter.GoogleAdsSource.GoogleAdsSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
+        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = Consts.COMP_TYPE
+        , Description = Consts.DESCRIPTION
+        , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class GoogleAdsSource : TelriTor.PowerPack.Adapter.ApiSource.ApiSource
+    {
+        /// <summary>
+        /// A thin wrapper over ApiSource. The fully qualified base name is equivalent to the short
+        /// ApiSource.ApiSource form.
+        /// </summary>
+        public GoogleAdsSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        {
+            // New instances default to the GoogleAds provider.
+            this.DefaultProvider = ApiProvider.GoogleAds;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using Microsoft.SqlServer.Dts.Pipeline;
+using TelriTor.Common.Connectivity.Api;
+
+namespace TelriTor.PowerPack.Adapter.ZendeskSource
+{
+    public static class Consts
+    {
+        /// <summary>
+        /// Provider used by default for reading; it is the same one the Zendesk destination uses.
+        /// </summary>
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.Zendesk;
+        public const string CLASSNAME = "ZendeskSource";
+        public const string DISPLAY_NAME_BASE = "Zendesk Source"; // e.g. Google Feed Source
+        public const string DESCRIPTION = "Read data from Zendesk.";
+        public const string DISPLAY_NAME_TOOLBOX = "ZS Zendesk Source";  // e.g. ZS Zendesk Source
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.ZendeskSource.ico"; // e.g. TelriTor.SqlServerHelper.Resources.GoogleFeedSource.ico
+        /// <summary>
+        /// Assembly-qualified editor type name; it must match the UI assembly name, version and key
+        /// token exactly.
+        /// </summary>
+        public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.ZendeskSource.ZendeskSourceUI,TelriTor.PowerPack150.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+        public const string HELP_URL = "https://telritor.example/api/integration-hub/zendesk-connector/help/ssis/getting-started/";
+    }
+}

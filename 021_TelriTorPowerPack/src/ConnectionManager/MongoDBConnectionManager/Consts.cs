@@ -1,0 +1,18 @@
+namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
+{
+    public static class Consts
+    {
+        public const int CUR_VERSION = 1;
+
+        public const string HELP_URL = "https://telritor.example/links/?id=ssis_powerpack_help&src=MongoDBConnectionManager";
+        public const string CLASSNAME = "MongoDBConnectionManager";
+        /// <summary>
+        /// Connection type stored in packages to find this manager.
+        /// </summary>
+        public const string CONNECTIONTYPE = "ZS-MONGODB";
+        public const string DISPLAY_NAME_BASE = "MongoDB"; // e.g. Google Feed Source
+        public const string CONTACT_INFO = "MongoDB; TelriTor LLC (c) All Rights Reserved; SSIS PowerPack; http://www.telritor.example/support";
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Connection.MongoDBConnectionManager.ico"; // e.g. TelriTor.SqlServerHelper.Resources.GoogleFeedSource.ico
+        public const string DESCRIPTION = "Connection manager for MongoDB";
+    }
+}

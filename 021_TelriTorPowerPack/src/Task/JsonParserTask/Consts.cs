@@ -1,0 +1,27 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace TelriTor.PowerPack.Task.JsonParserTask
+{
+    /// <summary>
+    /// Identity strings for the JSON parser task, read by the designer for its toolbox entry and
+    /// editor.
+    /// </summary>
+    public static class Consts
+    {
+        public const int CUR_VERSION = 1;
+        public const string HELP_URL = "https://telritor.example/links/?id=ssis_powerpack_help&src=JsonParserTask";
+        public const string CLASSNAME = "JsonParserTask";
+        public const string DISPLAY_NAME_BASE = "JSON Parser Task";
+        public const string DISPLAY_NAME_TOOLBOX = "ZS JSON Parser Task";
+        public const string CONTACT_INFO = "JSON Parser Task; TelriTor LLC (c) All Rights Reserved; SSIS PowerPack; http://www.telritor.example/support";
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Task.JsonParserTask.ico";
+
+        /// <summary>
+        /// Assembly-qualified editor type; version and token must match the signed UI assembly.
+        /// </summary>
+        public const string UI_TYPE_NAME = "TelriTor.PowerPack.JsonParserTaskUI,TelriTor.PowerPack150.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+        public const string DESCRIPTION = "This task can parse JSON string and extract values into multiple variables. You may enter JSONPath expression or property name you want to extract from JSON.";
+    }
+}

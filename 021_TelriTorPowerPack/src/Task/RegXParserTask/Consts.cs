@@ -1,0 +1,28 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace TelriTor.PowerPack.Task.RegXParserTask
+{
+    /// <summary>
+    /// Identity strings for the regular expression parser task, read by the designer for its
+    /// toolbox entry, help link and editor.
+    /// </summary>
+    public static class Consts
+    {
+        public const int CUR_VERSION = 1;
+        public const string HELP_URL = "https://telritor.example/links/?id=ssis_powerpack_help&src=RegXParserTask";
+        public const string CLASSNAME = "RegXParserTask";
+        public const string DISPLAY_NAME_BASE = "Regular Expression Parser Task";
+        public const string DISPLAY_NAME_TOOLBOX = "ZS Regular Expression Parser Task";
+        public const string CONTACT_INFO = "Regular Expression Parser Task; TelriTor LLC (c) All Rights Reserved; SSIS PowerPack; http://www.telritor.example/support";
+        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Task.RegXParserTask.ico";
+
+        /// <summary>
+        /// Assembly-qualified editor type name; a mismatch in version or token stops the designer
+        /// from loading it.
+        /// </summary>
+        public const string UI_TYPE_NAME = "TelriTor.PowerPack.RegXParserTaskUI,TelriTor.PowerPack150.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
+        public const string DESCRIPTION = "This task can parse multiple values from input string/file using regular expression.";
+    }
+}

@@ -1,0 +1,11 @@
+namespace TelriTor.PowerPack.Adapter
+{
+    /// <summary>
+    /// For components that can split work across parallel threads.
+    /// </summary>
+    public interface ISupportMultiThreads
+    {
+        void CreateMultiThreadsProp();
+        int GetParallelThreads();
+    }
+}
