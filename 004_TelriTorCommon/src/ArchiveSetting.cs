@@ -50,7 +50,7 @@ namespace TelriTor.Common
             }
 
             // DD is not zero-padded, while the other parts are; for 5 Mar 2024 14:07,
-            // "{{DD}}-{{MM}}" becomes "5-03". HH12 also gives the 24-hour value, and MON uses the
+            // "{{DD}}-{{MM}}" becomes "5-03". HH12 gives the 12-hour value, and MON uses the
             // current culture's month name.
             String logPath = FolderPath
                 .Replace(PH_DD, dt.Day.ToStringInvariant())
@@ -59,7 +59,7 @@ namespace TelriTor.Common
                 .Replace(PH_YY, dt.ToString("yy"))
                 .Replace(PH_YYYY, dt.ToString("yyyy"))
                 .Replace(PH_HH, dt.ToString("HH"))
-                .Replace(PH_HH12, dt.ToString("HH"))
+                .Replace(PH_HH12, dt.ToString("hh"))
                 .Replace(PH_HH24, dt.ToString("HH"))
                 .Replace(PH_MI, dt.ToString("mm"))
                 .Replace(PH_SS, dt.ToString("ss"))

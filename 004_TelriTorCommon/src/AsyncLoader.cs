@@ -30,6 +30,14 @@ namespace TelriTor.Common
             _bw.WorkerSupportsCancellation = true;
         }
 
+        /// <summary>
+        /// For work that needs only its input: the action gets it as WaitingArgument.Record.
+        /// </summary>
+        public AsyncLoader(Action<WaitingArgument> loaderAction, LoaderTaskCompletionHandler completionFun)
+            : this((reportProgress, isCancelled, arg) => { loaderAction(new WaitingArgument { Record = arg }); return null; }, completionFun)
+        {
+        }
+
         public void Start(object args = null, bool waitForDone = false)
         {
             _waitForDone = waitForDone;

@@ -29,6 +29,28 @@ namespace TelriTor.Common
         public const string ESC_SEMI_COLON = @"\x003B";
         public static char[] SEMICOLON_CH_ARR = {';'};
 
+        /// <summary>
+        /// Placeholders for the connection's user name and password in bodies and headers.
+        /// </summary>
+        public const string NamedPlaceholder_User = "[$userid$]";
+        public const string NamedPlaceholder_Pass = "[$password$]";
+
+        /// <summary>
+        /// Separator of connection-string pairs; the mask written instead of a hidden password;
+        /// the new-line delimiter.
+        /// </summary>
+        public const string PropSeparator = ";";
+        public const string PasswordTemplate = "********";
+        public const string NEW_LINE = "\r\n";
+
+        /// <summary>
+        /// The record's values as one CSV line: each quoted, inner quotes doubled, null empty.
+        /// </summary>
+        public static string RecordToCsv(TelriTor.Common.Data.Record rec)
+        {
+            return string.Join(",", rec.Values.Select(v => "\"" + (v == null ? "" : Convert.ToString(v, CultureInfo.InvariantCulture).Replace("\"", "\"\"")) + "\""));
+        }
+
         public static T ConvertValue<T>(string value)
         {
             // Get the type that was made nullable.
@@ -50,6 +72,30 @@ namespace TelriTor.Common
         public static void RunWithRetry<TExtype>(Func<object> action, int maxRetry = 2, int waitSec = 10, string exMessageToCheck = "", string opName = "Operation", ILogger logger = null, string extramsg = "") where TExtype : Exception
         {
             RunWithRetry<object, TExtype>( () => { action(); return null; } , maxRetry , waitSec ,  exMessageToCheck ,opName ,logger ,extramsg );
+        }
+
+        /// <summary>
+        /// Runs action, and again up to maxRetry times after waitSec seconds while it throws
+        /// TExtype whose message contains exMessageToCheck (any message when that is empty). Other
+        /// errors, and the last one, are thrown.
+        /// </summary>
+        public static T RunWithRetry<T, TExtype>(Func<T> action, int maxRetry = 2, int waitSec = 10, string exMessageToCheck = "", string opName = "Operation", ILogger logger = null, string extramsg = "") where TExtype : Exception
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    return action();
+                }
+                catch (TExtype ex)
+                {
+                    if (attempt >= maxRetry || (!string.IsNullOrEmpty(exMessageToCheck) && ex.Message.IndexOf(exMessageToCheck, StringComparison.OrdinalIgnoreCase) < 0))
+                        throw;
+                    if (logger != null)
+                        logger.FireWarning(string.Format("{0} failed, retry {1} of {2} in {3} sec. {4} Error={5}", opName, attempt + 1, maxRetry, waitSec, extramsg, ex.Message));
+                    System.Threading.Thread.Sleep(waitSec * 1000);
+                }
+            }
         }
 
         public static string GetLogFor(object target)
@@ -481,7 +527,7 @@ namespace TelriTor.Common
                     }
 
                     string left = valExpectedTrimmed.Substring(0, i);
-                    string right = valExpectedTrimmed.Substring(i + 1);
+                    string right = valExpectedTrimmed.Substring(i).TrimStart('.');
 
                     DateTime date;
                     if (DateTime.TryParse(left, out date))
@@ -737,9 +783,9 @@ namespace TelriTor.Common
                 DateTime dt = DateTime.Parse(period.TrimEnd('Z'));
                 TimeSpan ts1;
                 if (period.EndsWith("Z"))
-                    ts1 = DateTime.Now - dt;
-                else
                     ts1 = DateTime.UtcNow - dt;
+                else
+                    ts1 = DateTime.Now - dt;
 
                 durationMilSecs = Math.Abs((int)ts1.TotalMilliseconds);
             }

@@ -1429,7 +1429,7 @@ END");
             return defaultVal;
         }
 
-        public static T GetSafe<T>(this Dictionary<string, T> dict, string key, T defaultVal)
+        public static T GetSafe<T>(this Dictionary<string, T> dict, string key, T defaultVal = default(T))
         {
             if (dict.ContainsKey(key))
             {
@@ -1899,7 +1899,7 @@ END");
             var dt=new DataTable("dt123");
             foreach (var col in cols)
             {
-                var val = TelriTor.Common.Data.DataGeneratorHelper.GetRandomData(rndGen, col);
+                var val = TelriTor.Common.Data.DataGeneratorHelper.GetRandomData(rndGen, col, false);
                 if (val == null)
                 {
                     DataColumn dc1 = dt.Columns.Add(col.Name);

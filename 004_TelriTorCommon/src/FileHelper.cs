@@ -479,6 +479,11 @@ namespace TelriTor.Common
             }
         }
 
+        public static DateTime GetLastModifiedDateUtc(string path)
+        {
+            return File.GetLastWriteTimeUtc(path);
+        }
+
         public static string HashFile(string file)
         {
             // The hash is returned as Base64, and the file is opened with no sharing, so a file in
@@ -644,7 +649,7 @@ namespace TelriTor.Common
                             var fileStm = new FileStream(path, FileMode.Open);
                             // The raw file stream is handed to the request object before it is
                             // wrapped in the decompressor.
-                            httpRequestInfo.cvz(fileStm);
+                            httpRequestInfo.AddDisposableObject(fileStm);
 
                             reader = new StreamReader(GetReadStreamWithZipSupport(fileStm,
                                 httpRequestInfo.FileCompressionType, null, httpRequestInfo.FileFormat));
@@ -1405,7 +1410,7 @@ namespace TelriTor.Common
                     if (handleOverwriteHandler != null)
                     {
                         // The item counts as skipped when the handler returns true.
-                        if (handleOverwriteHandler(null, item, null, (FileSpecs)propBag[A.af.aew(125057)]))
+                        if (handleOverwriteHandler(item, null, null, (FileSpecs)propBag[A.af.aew(125057)]))
                         {
                             pc.cntSkipped++;
                         }
@@ -1473,7 +1478,7 @@ namespace TelriTor.Common
 
                         if (handleOverwriteHandler != null)
                         {
-                            if (handleOverwriteHandler(null, item, null, (FileSpecs)propBag[A.af.aew(125057)]))
+                            if (handleOverwriteHandler(item, null, null, (FileSpecs)propBag[A.af.aew(125057)]))
                             {
                                 Interlocked.Decrement(ref proItems[0]);
                                 pc.cntSkipped++;
@@ -1534,10 +1539,8 @@ namespace TelriTor.Common
                     pc.cntProcessed++;
 
 
-                    // The wait is released only when processed items reach cntActualQueued, so
-                    // that counter must match the number of work items that will actually
-                    // complete.
-                    if (pc.cntProcessed == pc.cntActualQueued)
+                    // The wait is released once every queued work item has completed.
+                    if (pc.cntProcessed == pc.cntQueueCount)
                     {
                         countDownEvent.Set();
                     }
@@ -2619,7 +2622,7 @@ namespace TelriTor.Common
             if (expectedString.StartsWith(A.af.aew(127421)))
             {
                 expectedString = expectedString.Replace(A.af.aew(127421), "");
-                var matches = str.GetRegxMatchAll(expectedString, false);
+                var matches = TelriTor.Common.Text.RegxHelper.GetRegxMatchAll(str, expectedString, false);
                 if (matches.Count > 0) index = matches.Count;
             }
             else
@@ -3724,7 +3727,7 @@ namespace TelriTor.Common
         {
             var fileStm = new FileStream(specs.OriginalPath, FileMode.Open);
             // The file stream is registered with the specs before it is wrapped.
-            specs.cad(fileStm);
+            specs.AddSubStream(fileStm);
 
             Stream uncompStm = GetReadStreamWithZipSupport(fileStm, specs.CompressionType, null, specs.FileFormat);
 

@@ -11,6 +11,7 @@ using TelriTor.Common.Util;
 using TelriTor.Common.Web;
 using Microsoft.Win32;
 using TelriTor.Common.Xml;
+using LogLevel = TelriTor.Common.LogDetailLevel;
 
 namespace TelriTor.Common
 {

@@ -165,6 +165,32 @@ namespace TelriTor.Common
         }
     }
 
+    /// <summary>
+    /// A size cap was reached; LimitValue is the cap in bytes.
+    /// </summary>
+    public class SizeLimitException : LimitException
+    {
+        public SizeLimitException(string message, long limitValue) : base(message)
+        {
+            LimitValue = limitValue;
+        }
+
+        public long LimitValue { get; private set; }
+    }
+
+    /// <summary>
+    /// A count cap (files or rows) was passed; LimitValue is the cap.
+    /// </summary>
+    public class CountLimitException : LimitException
+    {
+        public CountLimitException(string message, long limitValue) : base(message)
+        {
+            LimitValue = limitValue;
+        }
+
+        public long LimitValue { get; private set; }
+    }
+
 
     public class SearchReplaceSpecs
     {

@@ -338,6 +338,51 @@ namespace TelriTor.Common
             return count;
         }
 
+        /// <summary>
+        /// True when the char at index follows an odd run of backslashes, e.g. the quote in \" but
+        /// not in \\".
+        /// </summary>
+        public static bool IsEscapedCharAtIndex(this string input, int index)
+        {
+            bool escaped = false;
+            for (int j = index - 1; j >= 0 && input[j] == '\\'; --j)
+                escaped = !escaped;
+            return escaped;
+        }
+
+        public static bool IsNullOrEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
+        /// True for "true", "1", "yes" and "on" in any case and with surrounding blanks; false
+        /// for anything else, null included.
+        /// </summary>
+        public static bool ParseBoolEx(this string value)
+        {
+            switch ((value ?? string.Empty).Trim().ToLowerInvariant())
+            {
+                case "true":
+                case "1":
+                case "yes":
+                case "on":
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// Turns the escapes \xHHHH (four hex digits, the form CommonUtil.ToHex gives, e.g.
+        /// \x002C for a comma) back into their characters.
+        /// </summary>
+        public static string ReplaceCustomEscapeSeq(this string text)
+        {
+            if (string.IsNullOrEmpty(text) || text.IndexOf("\\x", StringComparison.OrdinalIgnoreCase) < 0) return text;
+            return Regex.Replace(text, @"\\[xX]([0-9A-Fa-f]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
+        }
+
         public static int Occurrences(this string input, char value)
         {
             int count = 0;

@@ -33,9 +33,8 @@ namespace TelriTor.Common
 		
 		public void Validate()
 		{
-			// The recursive flag is stored but not passed, so this checks the path at a single
-			// level.
-			bool result = TelriTor.Common.FileHelper.FileExists(this.filePath, false);
+			// With the recursive flag a wildcard path also matches files in subfolders.
+			bool result = TelriTor.Common.FileHelper.FileExists(this.filePath, this.isRecursive);
 			this.Validate(result, A.af.aew(89830)+this.filePath);
 		}
 	}

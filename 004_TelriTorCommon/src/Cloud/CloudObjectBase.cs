@@ -1,5 +1,4 @@
 using System;
-using TelriTor.Data.Client;
 
 namespace TelriTor.Common.Cloud
 {

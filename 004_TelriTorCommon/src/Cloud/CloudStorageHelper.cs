@@ -7,15 +7,12 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
-using TelriTor.Common.Auth;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.ConsoleApp;
 using TelriTor.Common.Data;
 using TelriTor.Common.Data.Queue;
 using TelriTor.Common.Threading;
 using TelriTor.Common.Web;
-using TelriTor.Common.WindowUI;
-using TelriTor.PowerPack.Common;
 using Amib.Threading;
 
 namespace TelriTor.Common.Cloud
@@ -828,7 +825,7 @@ namespace TelriTor.Common.Cloud
             // The starting folder itself is removed only when no pattern was given.
             if (!hasPat)
             {
-                string folder = FileSpecs.EnsureEndsWithSlash(srcFileSpecs.FullPath().Trim(FileSpecs.Seperators));
+                string folder = FileSpecs.EnsureEndsWithSlash(srcFileSpecs.FullPath().Trim(FileSpecs.Parts));
 
                 deletefolderHandler(new FileSpecs(folder) { IsFolder = true });
             }
@@ -960,7 +957,7 @@ namespace TelriTor.Common.Cloud
 
             DefaultMaxThreads = connBase.MaxParallelThreads;
 
-            if (conn1 is ISupportBandwidthThrottling)
+            if (conn1 is ISupportDownloadThrottling || conn1 is ISupportUploadThrottling)
             {
                 var dwnConn = conn1 as ISupportDownloadThrottling;
                 if (dwnConn != null)
@@ -1085,7 +1082,7 @@ namespace TelriTor.Common.Cloud
             FilterBlobList(specs, filterByName, maxitem, includefolder, list, dirPath, ret, dirList, baseUri,
                 folderPrefixList);
 
-            string dp = dirPath.TrimStart(FileSpecs.Seperators);
+            string dp = dirPath.TrimStart(FileSpecs.Parts);
 
             // This check runs only for a pattern with name filtering, a non-root path and
             // ThrowErrorIfFolderMissing set.
@@ -1095,7 +1092,7 @@ namespace TelriTor.Common.Cloud
                 if (list.Count > 0 && ret.Count ==
                     0) //Something matched in cloud list but no match for target file when filter applied (path is wrong!)
                         if (!list.Select(blobInfo => NormalizedUrlOnlyFilePath(blobInfo.Uri, decoded: true))
-                             .Any(info => info.IndexOf(FileSpecs.EnsureSlash(dp), StringComparison.InvariantCultureIgnoreCase) >= 0))
+                             .Any(info => info.IndexOf(FileSpecs.EnsureSlash(dp, false, true), StringComparison.InvariantCultureIgnoreCase) >= 0))
                             throw new Exception("Path " + dirPath + " does not exists. Please make sure you have correct path.");
             }
 
@@ -2453,7 +2450,7 @@ namespace TelriTor.Common.Cloud
             CheckMaxTransferLimit(arrObj.Count());
 
             HandleOverwriteDelegate overwriteHandler = (object objName, string filepath, FileSpecs srSpecs,
-                FileSpecs tgSpecs) => HandlePrompt(objName, specs, opLabel);
+                FileSpecs tgSpecs) => !HandlePrompt(objName, specs, opLabel);
 
             FileHelper.PerformMultiThreadedAction(
                 arr.ToArray(),
@@ -2522,7 +2519,7 @@ namespace TelriTor.Common.Cloud
             lastWriteDateUtc = info.LastWriteTimeUtc;
             size = info.Length;
             if (getMd5)
-                md5 = CreateMD5_new(info.FullName);
+                md5 = FileHelper.HashFile(info.FullName);
             else md5 = "";
             return true;
         }

@@ -386,7 +386,7 @@ namespace TelriTor.Common.Connectivity
 
             if (!string.IsNullOrEmpty(Password))
             {
-                if (showPassword)
+                if (!showPassword)
                     AddPair(ref connString, PROP_PASSWORD, this.Password);
                 else
                     AddPair(ref connString, PROP_PASSWORD, CommonUtil.PasswordTemplate);
@@ -935,7 +935,7 @@ namespace TelriTor.Common.Connectivity
                     if (!httpRequestInfo.HeaderExists("SOAPAction"))
                         webRequest.Headers.Add("SOAPAction", "\"\"");
                     if (String.IsNullOrEmpty(httpRequestInfo.RequestContentType))
-                        if (httpRequestInfo.RequestContentTypeCode == HttpRequestContentType.JSON)
+                        if (httpRequestInfo.RequestContentTypeCode == HttpRequestContentType.ApplicationJson)
                             webRequest.ContentType = "text/json";
                 }
             }

@@ -312,6 +312,16 @@ namespace TelriTor.Common.Connectivity
         public const string PROP_RETRY_STATUS_CODE_LIST = "RetryStatusCodeList";
         public const string PROP_RETRY_MESSAGE_LIST = "RetryMessageList";
 
+        // Socket proxy keys: the same keys as the proxy names in ConnectionPropBag.
+        public const string PROP_ENABLEPROXY = PROP_USE_PROXY;
+        public const string PROP_PROXYTYPE = PROP_PROXY_TYPE;
+        public const string PROP_PROXYAUTHMODE = PROP_PROXY_AUTH_MODE;
+        public const string PROP_PROXYHOST = PROP_PROXY_SERVER;
+        public const string PROP_PROXYPORT = PROP_PROXY_PORT;
+        public const string PROP_PROXYUSER = PROP_PROXY_USERNAME;
+        public const string PROP_PROXYDOMAIN = PROP_PROXY_DOMAIN;
+        public const string PROP_PROXYPASSWORD = PROP_PROXY_PASSWORD;
+
 
 
         public const string PROP_AUTH_HEADER_DESC = "Authorization Header Name for Security Token. Default AuthHeader name is Authorization if you leave this field blank";

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using TelriTor.Common.Utilities;
+using TelriTor.Common.Util;
 
 namespace TelriTor.Common.ConsoleApp
 {

@@ -10,8 +10,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using TelriTor.Common.Conditions;
-using TelriTor.Common.Data.Excel;
 using TelriTor.Common.Data.MapFile;
 using TelriTor.Common.Parser.Query;
 using TelriTor.Common.Text;
@@ -580,7 +578,7 @@ namespace TelriTor.Common.Data
                             if (!string.IsNullOrEmpty(filepath2) && arg.StreamConnection == null)
                             {
                                 filepath2 = FileHelper.ExpandPath(filepath2);
-                                var err = FileHelper.CreateFolder(Path.GetDirectoryName(filepath2), throwError: true);
+                                var err = FileHelper.CreateFolder(Path.GetDirectoryName(filepath2), true);
                             }
                         }
 

@@ -38,5 +38,9 @@ namespace TelriTor.Common.Data
         public bool IsRaw { get; set; }
         public bool HideName { get; set; }
         public bool ExcludeFromRowCompare { get; set; }
+        /// <summary>
+        /// Output the column of the processed rows (see BulkLoaderArgBase.OutputOnlyKeys).
+        /// </summary>
+        public bool OutputSourceColumn { get; set; }
     }
 }

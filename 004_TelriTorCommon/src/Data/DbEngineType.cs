@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace TelriTor.Common.Data
 {
     /// <summary>
-    /// Generic is given 7 explicitly, so the numbers 3 through 6 are unused.
+    /// MsSqlServer and Postgre are other names of SqlServer and PostgreSql.
     /// </summary>
     public enum DbEngineType
     {
@@ -11,6 +11,12 @@ namespace TelriTor.Common.Data
         SqlServer,
         PostgreSql,
         Redshift,
-        Generic = 7
+        Oracle,
+        OleDB,
+        ODBC,
+        MySql,
+        Generic = 7,
+        MsSqlServer = SqlServer,
+        Postgre = PostgreSql
     }
 }

@@ -16,7 +16,8 @@ namespace TelriTor.Common.Data {
             if (!arg.Overwrite && !arg.Append) {
                 if (File.Exists(_path)) {
                     if (arg.ConfirmHandler != null) {
-                        Boolean confirmed = arg.ConfirmHandler(_path, null);
+                        var response = arg.ConfirmHandler(new ConsoleApp.ConfirmPromptRequest(_path, "Overwrite", 1)).Response;
+                        Boolean confirmed = response == ConsoleApp.ResponseType.Yes || response == ConsoleApp.ResponseType.YesAll;
                         if (!confirmed)
                             throw new Exception("File [" + _path + "] already exist. Set Overwrite=true to ovewrite. exiting");
                     } else

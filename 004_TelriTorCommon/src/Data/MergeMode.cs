@@ -14,7 +14,9 @@ namespace TelriTor.Common.Data
         [Description("Bulk Delete => based on matching records on target")]
         Delete, 
         [Description("Bulk Update => based on matching records on target")]
-        Update
+        Update,
+        [Description("Bulk Insert => all records inserted into target")]
+        Insert
     }
     public enum SqlDataAccessMode
     {

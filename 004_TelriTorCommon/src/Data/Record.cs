@@ -21,6 +21,11 @@ namespace TelriTor.Common.Data
         public List<IColumnInfo> Columns { get; private set; }
         public List<object> Values { get; private set; }
 
+        /// <summary>
+        /// Number of values (fields) in the record.
+        /// </summary>
+        public int Count { get { return Values.Count; } }
+
         public bool IsErrRow;
         
         object tag = null;

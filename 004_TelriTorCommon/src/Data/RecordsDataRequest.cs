@@ -40,7 +40,7 @@ namespace TelriTor.Common.Data
         /// on, the stream delegate reads the field when it is invoked, so it always yields whatever
         /// list was set last.
         /// </summary>
-        public void SetRecords(List<Record> list, List<IColumnInfo> columns)
+        public void SetRecords(List<Record> list, List<IColumnInfo> columns = null)
         {
             m_Records = list;
             Columns = columns;

@@ -2,7 +2,6 @@ using System;
 using System.Xml.XPath;
 using Microsoft.SqlServer.Server;
 using System.Data.SqlTypes;
-using TelriTor.Common.SqlServer.XmlTypes;
 
 namespace TelriTor.Common.Data
 {

@@ -1,3 +1,4 @@
+using System;
 using TelriTor.Common.Ssis;
 
 namespace TelriTor.Common.NoSql
@@ -15,6 +16,16 @@ namespace TelriTor.Common.NoSql
         }
 
         public object Value { get; set; }
+
+        public bool SysCol { get; set; }
+
+        /// <summary>
+        /// The argument is ignored; the type of the value is returned, string when it is null.
+        /// </summary>
+        public Type GetType(string type)
+        {
+            return Value != null ? Value.GetType() : typeof(string);
+        }
 
         /// <summary>
         /// The argument is ignored and the type given at construction is always returned.

@@ -16,7 +16,7 @@ namespace TelriTor.Common.NoSql
 
         INoSQLColumn CreateNoSQLColumn(NoSQLType typeName,
             string colName, object dataType,
-            object value, NoSqlColumnOptions options);
+            object value, NoSqlColumnOptions options = null);
 
         INoSQLEntity CreateNoSQLEntity(NoSQLType typeName);
         INoSQLContext CreateNoSQLContext(string typeName, INoSQLHelper helper);

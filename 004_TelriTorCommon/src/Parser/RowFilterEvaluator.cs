@@ -372,9 +372,9 @@ namespace TelriTor.Common.Parser
                 for (int i = 0; i < invalues.Length; i++)
                 {
                     if (string.Equals(actualStr, invalues[i], comparison))
-                        return true;
+                        return op != MatchOperator.NotIn;
                 }
-                return false;
+                return op == MatchOperator.NotIn;
             }
 
             // Handle string 'like' - OPTIMIZED: Use cached StringValue
@@ -384,11 +384,11 @@ namespace TelriTor.Common.Parser
                 // "contains", so an empty pattern matches every non-null row.
                 if (condition.CompiledRegex != null)
                 {
-                    return condition.CompiledRegex.IsMatch(actualStr);
+                    return condition.CompiledRegex.IsMatch(actualStr) != (op == MatchOperator.NotRegX);
                 }
                 else
                 {
-                    return actualStr.IndexOf(expectedStr, comparison) >= 0;
+                    return StringLike(actualStr, expectedStr, op, comparison);
                 }
             }
 
@@ -404,6 +404,20 @@ namespace TelriTor.Common.Parser
                 case MatchOperator.Lt: return cmp2 < 0;
                 case MatchOperator.LtEq: return cmp2 <= 0;
                 default: return false;
+            }
+        }
+
+        /// <summary>
+        /// Contains, or what op names: starts with, ends with, or does not contain.
+        /// </summary>
+        private static bool StringLike(string actual, string expected, MatchOperator op, StringComparison comparison)
+        {
+            switch (op)
+            {
+                case MatchOperator.StartsWith: return actual.StartsWith(expected, comparison);
+                case MatchOperator.EndsWith: return actual.EndsWith(expected, comparison);
+                case MatchOperator.NotContains: return actual.IndexOf(expected, comparison) < 0;
+                default: return actual.IndexOf(expected, comparison) >= 0;
             }
         }
 
@@ -485,9 +499,9 @@ namespace TelriTor.Common.Parser
                 for (int i = 0; i < invalues.Length; i++)
                 {
                     if (string.Equals(actualStr, invalues[i], comparison))
-                        return true;
+                        return op != MatchOperator.NotIn;
                 }
-                return false;
+                return op == MatchOperator.NotIn;
             }
 
             // Handle string 'like'
@@ -495,11 +509,11 @@ namespace TelriTor.Common.Parser
             {
                 if (condition.CompiledRegex != null)
                 {
-                    return condition.CompiledRegex.IsMatch(actualStr);
+                    return condition.CompiledRegex.IsMatch(actualStr) != (op == MatchOperator.NotRegX);
                 }
                 else
                 {
-                    return actualStr.IndexOf(likeStr, comparison) >= 0;
+                    return StringLike(actualStr, likeStr, op, comparison);
                 }
             }
 

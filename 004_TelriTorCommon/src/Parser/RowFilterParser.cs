@@ -367,8 +367,8 @@ namespace TelriTor.Common.Parser
         /// <summary>
         /// Splits on ';' and on the word OR (any case) with whitespace or a string edge on both
         /// sides. Both are ignored inside single or double quotes. A doubled quote is skipped as an
-        /// escape, so quote state does not flip. Each item carries true when it follows an OR. For
-        /// example "a=1 OR b=2;c=3" gives (a=1,false), (b=2,true), (c=3,false).
+        /// escape, so quote state does not flip. Each item carries true when an OR stands before or
+        /// after it. For example "a=1 OR b=2;c=3" gives (a=1,true), (b=2,true), (c=3,false).
         /// </summary>
         private static List<Tuple<string, bool>> SplitConditionsRespectingParens(string s)
         {

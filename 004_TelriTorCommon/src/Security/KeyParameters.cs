@@ -1,5 +1,7 @@
 using System;
 using System.Security.Cryptography;
+using Org.BouncyCastle.Math;
+using CipherParameters = Org.BouncyCastle.Crypto.ICipherParameters;
 
 namespace TelriTor.Common.Security
 {

@@ -194,10 +194,9 @@ namespace TelriTor.Common.Util
                         }
                         break;
                     case ':':
-                        // Outside strings the colon is replaced by a space rather than kept, so
-                        // "a":1 becomes "a" 1, and the output of this method is no longer JSON.
+                        // Outside strings the colon is followed by a space, so "a":1 becomes "a": 1.
                         if (!quoteMarkIsStart.HasValue)
-                            b.Append(" ");
+                            b.Append(d).Append(" ");
                         else
                             b.Append(d);
                         break;

@@ -31,5 +31,14 @@ namespace TelriTor.Common.Util
             else
                 return System.Linq.Queryable.OrderByDescending(source, keySelector);
         }
+
+        /// <summary>
+        /// Runs action on each item in order.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (T item in source)
+                action(item);
+        }
     }
 }

@@ -130,7 +130,7 @@ namespace TelriTor.Common.Web
 
 
             if (!string.IsNullOrEmpty(this.Thumbprint))
-                this.Thumbprint = this.Thumbprint.Replace("", "");
+                this.Thumbprint = this.Thumbprint.Replace("\u200e", "");
 
             // Returns null without an error message when there is no thumbprint to search for.
             if (GetStoreName(true) == 0 || string.IsNullOrEmpty(this.Thumbprint))

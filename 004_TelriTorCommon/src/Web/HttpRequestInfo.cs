@@ -11,6 +11,11 @@ using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
 using TelriTor.Common.Text;
 using TelriTor.Common.Xml;
+using TelriTor.Common.Log;
+using TelriTor.Common.Parser;
+using TelriTor.Common.Util;
+using TelriTor.Common.Ssis;
+using TelriTor.Common.OAuth;
 
 #endregion
 
@@ -139,6 +144,11 @@ namespace TelriTor.Common.Web
             set { _OverrideConnectionUrl = value; }
         }
         public const string GET_WITH_BODY = "GET-WITH-BODY";
+        /// <summary>
+        /// A meta field is referred to in MetaTemplate as {$name$}.
+        /// </summary>
+        public const string HTTP_META_URL_PFX = "{$";
+        public const string HTTP_META_URL_SFX = "$}";
 
         public IStreamConnection StreamConnection { get; set; }
 

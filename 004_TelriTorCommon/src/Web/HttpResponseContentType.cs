@@ -9,6 +9,7 @@ namespace TelriTor.Common.Web
 		None,
 		Json,
 		Xml,
-		Regex
+		Regex,
+		Auto
 	}
 }

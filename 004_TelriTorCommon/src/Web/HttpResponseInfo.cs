@@ -1,5 +1,4 @@
 using Rebex.Net;
-using Rebex.Zip;
 using HttpWebResponse=System.Net.HttpWebResponse;
 using WebResponse = System.Net.WebResponse;
 using WebRequest = System.Net.WebRequest;
@@ -13,9 +12,9 @@ namespace TelriTor.Common.Web
     /// </summary>
     public class HttpResponseInfo
     {
-        private IO.Stream _responseSeekableStream;
+        private System.IO.Stream _responseSeekableStream;
 
-        public IO.Stream ResponseSeekableStream
+        public System.IO.Stream ResponseSeekableStream
         {
             get { return _responseSeekableStream; }
             set { _responseSeekableStream = value; }

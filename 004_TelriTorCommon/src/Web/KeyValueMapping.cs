@@ -11,6 +11,11 @@ namespace TelriTor.Common.Web
     [Serializable]
     public class KeyValueMapping
     {
+        /// <summary>
+        /// Target that hands the value to a caller's function instead of a variable.
+        /// </summary>
+        public const string TARGET_EXTERNAL_FUNC = "{{ExternalFunc}}";
+
         #region Public Properties (4) 
 
         public string Key { get; set; }

@@ -40,6 +40,11 @@ namespace TelriTor.Common.Web
         public const string PAGETOKEN_IND = "[$pagetoken$]";
         public const string PAGENUM_IND = "[$pagenumber$]";
         public const string PLACEHOLDER_IND = "[$tag$]";
+        /// <summary>
+        /// Suffix of a page token in the body that starts one after the current page (after the
+        /// first page).
+        /// </summary>
+        public const string PARAM_START_PAGE_MINUS = "--start-page-minus";
         #endregion
 
         private string _pagingEndRules;

@@ -13,6 +13,9 @@ namespace TelriTor.Common.Web
     [Serializable]
     public class ProxyInfo
     {
+        public const string PROP_USE_PROXY = "UseProxy";
+        public const string PROP_PROXY_USERNAME = "ProxyUserName";
+        public const string PROP_PROXY_PASSWORD = "ProxyPassword";
 
         public ProxyInfo()
         {

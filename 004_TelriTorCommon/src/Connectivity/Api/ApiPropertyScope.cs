@@ -1,4 +1,4 @@
-using TelriTor.Common.Utils;
+using TelriTor.Common.Util;
 
 namespace TelriTor.Common.Connectivity.Api
 {

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using TelriTor.Common.Utils;
+using TelriTor.Common.Util;
 
 namespace TelriTor.Common.Connectivity.Api
 {

@@ -1,6 +1,5 @@
 using System;
-using TelriTor.Common.Connectivity.Api.Dto;
-using TelriTor.Common.Utils;
+using TelriTor.Common.Util;
 using TelriTor.Common.Web;
 
 namespace TelriTor.Common.Connectivity.Api

@@ -10,7 +10,7 @@ namespace TelriTor.Common.Data.Loader
     /// <summary>
     /// Options for bulk loading and merging rows into a destination table through a temp table.
     /// </summary>
-    public abstract class BulkLoaderArgBase  
+    public abstract class BulkLoaderArgBase : IBulkLoaderArg
     {
         protected BulkLoaderArgBase()
         {
@@ -367,6 +367,11 @@ namespace TelriTor.Common.Data.Loader
                         }
                     }
                 }
+
+            // With OutputOnlyKeys only the key columns are output, else every column.
+            if (columns != null)
+                foreach (var column in columns)
+                    column.OutputSourceColumn = !OutputOnlyKeys || column.IsKey;
         }
     }
 }

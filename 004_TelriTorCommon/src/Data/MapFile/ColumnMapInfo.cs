@@ -305,7 +305,7 @@ namespace TelriTor.Common.Data.MapFile
             if (HasFunctionTemplate) return StringHelper.ReplacePlaceHoldersDirectOnly(val); //Replace with value then handle actual escape
             // With no placeholder, the value and Function are wrapped in direct markers so the
             // helper combines them. This path also runs when Function is null or empty.
-            if (!HasFunctionValue) return StringHelper.ReplacePlaceHoldersDirectOnly(PLACEHOLDER_DIRECT_START + val + PLACEHOLDER_DIRECT_END + this.Function + PLACEHOLDER_DIRECT_END); //User has skipped placeholder
+            if (!HasFunctionValue) return StringHelper.ReplacePlaceHoldersDirectOnly(PLACEHOLDER_DIRECT_START + val + "," + this.Function + PLACEHOLDER_DIRECT_END); //User has skipped placeholder
             return val;
         }
 

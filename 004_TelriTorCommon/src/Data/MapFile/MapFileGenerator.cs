@@ -123,7 +123,7 @@ namespace TelriTor.Common.Data.MapFile
                         XmlHelper.AppendAttribute(oNode, C_ATTR_LIMIT, colMapItem.Limit);
 
                     XmlHelper.AppendAttribute(oNode, C_ATTR_MAPTYPE, colMapItem.MapType);
-                    if (colMapItem.DataType != DataType.Default)
+                    if (colMapItem.DataType != MappingDatatype.Notset)
                         XmlHelper.AppendAttribute(oNode, C_ATTR_DATATYPE, colMapItem.DataType);
 
                     if (!string.IsNullOrEmpty(colMapItem.Format))
@@ -138,7 +138,7 @@ namespace TelriTor.Common.Data.MapFile
                 }
                 else
                 {
-                    if (colMapItem.DataType != DataType.Default)
+                    if (colMapItem.DataType != MappingDatatype.Notset)
                         XmlHelper.AppendAttribute(oNode, C_ATTR_DATATYPE, colMapItem.DataType);
                     if (!string.IsNullOrEmpty(colMapItem.Format))
                         XmlHelper.AppendAttribute(oNode, MapFileActionBase.C_ATTR_FORMAT, colMapItem.Format);

@@ -75,7 +75,7 @@ namespace TelriTor.Common.Data.MapFile
         {
             var args = new CsvGenArgs
             {
-                DestinationFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), CommonUtil.NewGuid() + ".tmpmap." + _fileFormat.ToString()),
+                DestinationFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), CommonUtil.NewGuid(false) + ".tmpmap." + _fileFormat.ToString()),
                 Format = _fileFormat,
                 MapInfo = _mapInfo,
             };

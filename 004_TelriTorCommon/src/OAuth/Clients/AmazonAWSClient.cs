@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
-using TelriTor.AWS.Signers;
+using TelriTor.Common.OAuth.Clients;
 using TelriTor.Common.Data;
 using TelriTor.Common.Util;
 using TelriTor.Common.Web;

@@ -63,7 +63,7 @@ namespace TelriTor.Common.OAuth.Clients
 
             // The lowercased copy of the URL is used only for this check and the ContentMD5 check,
             // so matching there ignores case.
-            if (WebUtil.GetQueryStringValue(url, "Action", "").Contains("SubmitFeed"))
+            if (WebUtil.GetQueryStringValue(url, "Action", "").Contains("submitfeed"))
             {
                 // SubmitFeed needs a ContentMD5 of the body in the signed query; when the URL
                 // already has one it is signed like any other POST.

@@ -13,6 +13,17 @@ namespace TelriTor.Common.OAuth.Clients
     {
         private bool _privateApp;
 
+        /// <summary>
+        /// With a certificate, requests are signed with RSA-SHA1 using its private key; without one,
+        /// with HMAC-SHA1.
+        /// </summary>
+        public XeroClientBase(string consumerKey, string consumerSecret, bool privateApp, X509Certificate2 cert)
+            : base(string.Empty, string.Empty, string.Empty, consumerKey, consumerSecret, cert == null ? "HMAC-SHA1" : "RSA-SHA1", string.Empty)
+        {
+            _privateApp = privateApp;
+            Authorization.Certificate = cert;
+        }
+
         public override string ProviderName { get { return "Xero"; } }
 
         public override AccessToken AccessToken

@@ -7,6 +7,10 @@ namespace TelriTor.Common.Parser.Query
     /// </summary>
     public abstract class Query
     {
+        protected const string Wildcard = "*";
+        protected const string BraceOpen = "(";
+        protected const string BraceClose = ")";
+
         private string _table;
         private string _tableAlias;
 

@@ -18,6 +18,11 @@ namespace Parsing.Gold
 			this.tokens = new List<QueryToken>();
 		}
 
+		internal void Add(QueryToken token)
+		{
+			this.tokens.Add(token);
+		}
+
 		public void Undo()
 		{
 			// At position 0 this stays at 0, so an extra Undo does nothing.

@@ -19,6 +19,7 @@ using TelriTor.Common.Connectivity;
 using TelriTor.Common.Connectivity.OAuth;
 using TelriTor.Common.Util;
 using TelriTor.Common.Web;
+using static TelriTor.Common.Consts;
 
 namespace TelriTor.OAuth
 {
@@ -337,7 +338,7 @@ namespace TelriTor.OAuth
             AccessTokenAttrName = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(loweredConnProperties, "accesstokenattrname", AccessTokenAttrName), "");
 
             // The base class properties are loaded after this class's own keys.
-            base.LoadPropertiesFromConnectionString(sConnectionString);
+            base.LoadPropertiesFromConnectionString(sConnectionString, loweredConnProperties);
 
         }
 

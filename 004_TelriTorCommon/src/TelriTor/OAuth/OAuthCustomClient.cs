@@ -1,5 +1,4 @@
 using Nemiro.OAuth;
-using Nemiro.OAuth.Exceptions;
 
 namespace TelriTor.OAuth
 {
@@ -21,5 +20,22 @@ namespace TelriTor.OAuth
         /// be told apart by this property.
         /// </summary>
         public override string ProviderName { get { return "Custom"; } }
+    }
+
+    /// <summary>
+    /// OAuth 2.0 client for any provider, driven only by the connection's URLs and settings.
+    /// </summary>
+    public class OAuth2CustomClient : OAuth2Client
+    {
+        private readonly string _providerName;
+
+        public OAuth2CustomClient(string authorizeUrl, string accessTokenUrl, string clientId, string clientSecret, string grantType, string providerName = "Custom")
+            : base(authorizeUrl, accessTokenUrl, clientId, clientSecret, grantType)
+        {
+            _providerName = providerName;
+            SupportRefreshToken = true;
+        }
+
+        public override string ProviderName { get { return _providerName; } }
     }
 }

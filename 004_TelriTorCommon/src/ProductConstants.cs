@@ -1,0 +1,13 @@
+namespace TelriTor.Common
+{
+    /// <summary>
+    /// Names shared by the products.
+    /// </summary>
+    public static class ProductConstants
+    {
+        /// <summary>
+        /// The company's name in registry keys and folders (the same as LcMgr.COMPANY).
+        /// </summary>
+        public const string COMPANY_CODE = LcMgr.COMPANY;
+    }
+}

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+
+namespace TelriTor.Common.Text
+{
+    /// <summary>
+    /// Regular-expression helpers the library calls by pattern text. A match that is required and
+    /// not found throws MatchException.
+    /// </summary>
+    public static class RegxHelper
+    {
+        private static Regex Create(string pattern, bool ignoreCase)
+        {
+            RegexOptions options = RegexOptions.CultureInvariant;
+            if (ignoreCase)
+                options |= RegexOptions.IgnoreCase;
+            return new Regex(pattern, options);
+        }
+
+        public static bool IsMatch(string input, string pattern)
+        {
+            return Create(pattern, false).IsMatch(input);
+        }
+
+        public static bool IsMatchCaseInsensetive(string input, string pattern)
+        {
+            return Create(pattern, true).IsMatch(input);
+        }
+
+        public static string Replace(string input, string pattern, string replacement, bool ignoreCase = false)
+        {
+            return Create(pattern, ignoreCase).Replace(input, replacement);
+        }
+
+        /// <summary>
+        /// All matches; the case is ignored unless ignoreCase is false.
+        /// </summary>
+        public static MatchCollection GetRegxMatchAll(string input, string pattern, bool ignoreCase = true)
+        {
+            return Create(pattern, ignoreCase).Matches(input);
+        }
+
+        /// <summary>
+        /// The match at matchIndex (every match when it is negative), each as the group at
+        /// groupIndex (the whole match when it is negative), joined by separator. No match gives
+        /// null, or throws when throwIfNotFound.
+        /// </summary>
+        public static string GetRegxMatch(string input, string pattern, bool ignoreCase, int matchIndex, int groupIndex,
+            string separator, bool throwIfNotFound)
+        {
+            MatchCollection matches = GetRegxMatchAll(input, pattern, ignoreCase);
+            List<string> values = new List<string>();
+            for (int i = 0; i < matches.Count; i++)
+            {
+                if (matchIndex >= 0 && i != matchIndex)
+                    continue;
+                Match m = matches[i];
+                values.Add(groupIndex >= 0 ? m.Groups[groupIndex].Value : m.Value);
+            }
+
+            if (values.Count == 0)
+            {
+                if (throwIfNotFound)
+                    throw new MatchException("No match found for expression [" + pattern + "]");
+                return null;
+            }
+            return string.Join(separator, values.ToArray());
+        }
+
+        /// <summary>
+        /// The first match of expression in text, or every match joined by separator when
+        /// firstMatchOnly is false. The case counts.
+        /// </summary>
+        public static string GetRegxMatchExtended(string text, string expression, bool throwIfNotFound,
+            string separator = "\r\n", bool firstMatchOnly = true)
+        {
+            return GetRegxMatch(text, expression, false, firstMatchOnly ? 0 : -1, -1, separator, throwIfNotFound);
+        }
+    }
+}
