@@ -1049,7 +1049,7 @@ namespace TelriTor.AWS.Redshift
             int counter = 0;
             foreach (string filePath in files)
             {
-                string name = string.Format("s3://{0}/{1}{2}", tgtFolderPath, filePrefix, Path.GetFileName(filePath));
+                string name = string.Format("s3://{0}/{1}{2}", FileSpecs.TrimEndSlash(tgtFolderPath), filePrefix, Path.GetFileName(filePath));
                 if (counter > 0)
                     sb.AppendLine(",");
                 sb.Append(entrySructure.Replace("{0}", name));

@@ -19,14 +19,14 @@ namespace TelriTor.Azure
         {
             // A substring match, so any type name containing "TableStorage" is accepted.
             if (typeName.Contains("TableStorage"))
-                return CreateNoSQLColumn(NoSQLType.TableStorage, colName, dataType, value, options);
+                return CreateNoSQLColumn(NoSQLType.AzureTableStorage, colName, dataType, value, options);
 
             throw new Exception("Failed to create NoSQLColumn. Invalid Type " + typeName);
         }
 
         public INoSQLColumn CreateNoSQLColumn(NoSQLType typeName, string colName, object dataType, object value, NoSqlColumnOptions options)
         {
-            if (typeName == NoSQLType.TableStorage)
+            if (typeName == NoSQLType.AzureTableStorage)
                 return new AzureTableColumn(colName, (string)dataType, value);
 
             throw new Exception("Failed to create NoSQLColumn. Invalid Type " + typeName.ToString());
@@ -34,7 +34,7 @@ namespace TelriTor.Azure
 
         public INoSQLEntity CreateNoSQLEntity(NoSQLType typeName)
         {
-            if (typeName == NoSQLType.TableStorage)
+            if (typeName == NoSQLType.AzureTableStorage)
                 return new AzureTableEntity();
 
             throw new Exception("Failed to create NoSQLEntity. Invalid Type " + typeName.ToString());
@@ -67,7 +67,7 @@ namespace TelriTor.Azure
         public ParserType GetParserType(string typeName)
         {
             if (typeName.Contains("TableStorage"))
-                return ParserType.LinqToJson;
+                return ParserType.AzureTableStorageSQL;
 
             throw new Exception("Failed to find Parser. Invalid Type " + typeName);
         }

@@ -315,6 +315,9 @@ namespace TelriTor.Azure.Storage
                                                   if (request_.VisibilityTimeout > 0)
                                                       timeout = TimeSpan.FromSeconds(request_.VisibilityTimeout);
                                                   var queue = client as CloudQueue;
+                                                  // The service returns at most 32 messages per
+                                                  // call, so a larger batch size is capped.
+                                                  batchsize = Math.Min(batchsize, this.DefaultBatchSize);
 
                                                   IEnumerable<CloudQueueMessage> messages = null;
                                                   if (pick_)

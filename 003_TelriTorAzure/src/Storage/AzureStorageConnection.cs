@@ -471,7 +471,7 @@ namespace TelriTor.Azure.Storage
             List<IColumnInfo> list = new List<IColumnInfo>();
             if (request.IsWrite)
             {
-                if (request.WriteMode == SqlDataWriteMode.Insert || request.WriteMode == SqlDataWriteMode.InsertRecreate)
+                if (request.WriteMode == SqlDataWriteMode.Insert || request.WriteMode == SqlDataWriteMode.Reload)
                 {
                     AddMessageCol(list);
                     AddTTLCol(list);
@@ -702,9 +702,8 @@ namespace TelriTor.Azure.Storage
                 switch (request.WriteMode)
                 {
                     case SqlDataWriteMode.Insert: h.PushMessage(request, msg); break;
-                    // The queue is cleared before every message in this mode. With several
-                    // records, only the last one is left after the loop.
-                    case SqlDataWriteMode.InsertRecreate: h.ClearQueue(request); h.PushMessage(request, msg); break;
+                    // The queue is cleared once, before the first message of the first request.
+                    case SqlDataWriteMode.Reload: if (firstRequest) { h.ClearQueue(request); firstRequest = false; } h.PushMessage(request, msg); break;
                     case SqlDataWriteMode.Update: h.UpdateMessage(request,msg); break;
                     case SqlDataWriteMode.Delete: h.DeleteMessage(request, msg); break;
                     default: throw new ArgumentOutOfRangeException("WriteMode=" + request.WriteMode.ToString() + " not supported");

@@ -14,6 +14,7 @@ using TelriTor.Common.Connectivity;
 using System.Xml;
 using TelriTor.Common.Util;
 using TelriTor.Common.Parser;
+using TelriTor.Common.Ssis;
 
 namespace TelriTor.Azure.Storage
 {
@@ -79,7 +80,7 @@ namespace TelriTor.Azure.Storage
             {
                 if (specs.ParsedQuery == null)
                 {
-                    specs.ParseQuery(TelriTor.Common.Parser.Query.ParserType.Parser2);
+                    specs.ParseQuery(TelriTor.Common.Parser.Query.ParserType.AzureTableStorageSQL);
                 }
 
                 // Returns null, meaning skip nothing, when no columns are given or the first
@@ -190,7 +191,7 @@ namespace TelriTor.Azure.Storage
             {
                 if (specs.ParsedQuery == null)
                 {
-                    specs.ParseQuery(TelriTor.Common.Parser.Query.ParserType.Parser2);
+                    specs.ParseQuery(TelriTor.Common.Parser.Query.ParserType.AzureTableStorageSQL);
                 }
             }
             var adjustedBatchSize = specs.GetAdjustedBatchSize();

@@ -31,7 +31,7 @@ namespace TelriTor.Azure.Storage
         private const int MAX_ALLOWED_BATCHSIZE = 100;
        public ICloudStorageConnection Connection { get { return _connection; } }
        public object TableClient { get { return _client; } }
-       public AzureTableStorageHelper(AzureStorageConnection connection, INoSQLFactory factory) : base(NoSQLType.AzureTable,factory, connection)
+       public AzureTableStorageHelper(AzureStorageConnection connection, INoSQLFactory factory) : base(NoSQLType.AzureTableStorage,factory, connection)
        {
            this._connection = connection;
            this._client =null;
@@ -89,7 +89,7 @@ namespace TelriTor.Azure.Storage
             // being set.
             if(specs.IsQuery && specs.ParsedQuery == null)
             {
-                specs.ParseQuery(TelriTor.Common.Parser.Query.ParserType.Parser2);
+                specs.ParseQuery(TelriTor.Common.Parser.Query.ParserType.AzureTableStorageSQL);
             }
 
             List<INoSQLEntity> records = new List<INoSQLEntity>();
@@ -419,9 +419,9 @@ namespace TelriTor.Azure.Storage
                     {
                         ExecuteBatch(opType, table, batchOp, specs, entities, ctx, errorHandlingOptions);
 
-                        // The progress message inside the loop needs a log level above Quite. The
-                        // one for the final batch also fires at Quite.
-                        if (specs.Logger != null && specs.Logger.LogLevel > LogLevel.Quite)
+                        // The progress message inside the loop needs a log level above Low. The
+                        // one for the final batch also fires at Low.
+                        if (specs.Logger != null && specs.Logger.LogLevel > LogDetailLevel.Low)
                             this.FireInfo(string.Format(opType.ToString() + " for [{0}]... {1} of {2}", specs.TableName, processedRows, totalRows));
                         batchOp.Clear();
                     }
@@ -432,7 +432,7 @@ namespace TelriTor.Azure.Storage
                 if (batchOp.Count > 0)
                 {
                     ExecuteBatch(opType, table, batchOp, specs, entities, ctx, errorHandlingOptions);
-                    if (specs.Logger != null && specs.Logger.LogLevel >= LogLevel.Quite)
+                    if (specs.Logger != null && specs.Logger.LogLevel >= LogDetailLevel.Low)
                         this.FireInfo(string.Format(opType.ToString() + " for [{0}]... {1} of {2}", specs.TableName, processedRows, totalRows));
                 }
             }
@@ -531,6 +531,16 @@ namespace TelriTor.Azure.Storage
         public INoSQLContext CreateContext(ICloudStorageConnection conn)
         {
             return new AzureTableContext((AzureStorageConnection)conn, this);
+        }
+
+        public void InsertRecord(object record, string tablename, INoSQLContext ctx, ErrorHandlingOptions errorHandlingOptions)
+        {
+            _client.GetTableReference(tablename).Execute(TableOperation.Insert((ITableEntity)record));
+        }
+
+        public INoSQLEntity CreateEntityFromJson(string jsondata, QuerySpecs specs)
+        {
+            return AzureTableEntity.FromJson(jsondata);
         }
 
         public INoSQLEntity CreateEntity(string partKey, string rowKey)

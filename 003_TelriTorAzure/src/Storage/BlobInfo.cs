@@ -161,7 +161,7 @@ namespace TelriTor.Azure.Storage
             get
             {
                 if (CopyState == null)
-                    return ProgressStatus.none;
+                    return ProgressStatus.None;
 
                 return ParseProgressStatus(CopyState.Status.ToString());
             }

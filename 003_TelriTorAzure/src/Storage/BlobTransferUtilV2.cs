@@ -453,13 +453,10 @@ namespace TelriTor.Azure.Storage
             {
                 this.LastError = ex.Message; //if connection is aborted...it falls here (CommunicationException)
 
-                // A storage error with no cancel request is rethrown on the callback thread, and
-                // TransferCompleted is not raised.
-                if (!state.Cancelled)
-                    throw ex;
-
+                // The storage error reaches TransferCompleted; it counts as cancelled only when a
+                // cancel was requested.
                 AsyncCompletedEventArgs e =
-                    new AsyncCompletedEventArgs(ex, true, null);
+                    new AsyncCompletedEventArgs(ex, state.Cancelled, null);
                 this.asyncOp.PostOperationCompleted((e2) => this.OnTaskCompleted((AsyncCompletedEventArgs)e2), e);
             }
             catch (Exception ex)

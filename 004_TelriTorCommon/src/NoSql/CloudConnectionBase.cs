@@ -1,4 +1,8 @@
 using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using TelriTor.Common.NoSql;
 
 namespace TelriTor.Common.Connectivity
 {
@@ -37,5 +41,74 @@ namespace TelriTor.Common.Connectivity
         /// Use the local storage emulator instead of a cloud account.
         /// </summary>
         public bool UseDevelopmentStorage { get; set; }
+
+        /// <summary>
+        /// Service endpoints of the cloud, in the order the cloud gives them (Azure: blob, table,
+        /// queue).
+        /// </summary>
+        public string Endpoint1 { get; set; }
+        public string Endpoint2 { get; set; }
+        public string Endpoint3 { get; set; }
+
+        /// <summary>
+        /// Reads the settings kept by this base (transfer settings, connection file, retain,
+        /// certificate, proxy) from a connection string.
+        /// </summary>
+        protected void LoadProps(string connStr)
+        {
+            var lookup = CommonUtil.GetConnectionStringLookup(connStr);
+            LoadPropertiesFromConnectionString(connStr, lookup);
+            Timeout = CommonUtil.GetSafeInt(CommonUtil.GetConnParameter(lookup, CONNSTR_TIMEOUT, Timeout));
+            RetryInterval = CommonUtil.GetSafeInt(CommonUtil.GetConnParameter(lookup, CONNSTR_RETRYINTERVAL, RetryInterval));
+            MaxParallelThreads = CommonUtil.GetSafeInt(CommonUtil.GetConnParameter(lookup, CONNSTR_MAXPARALLELTHREADS, MaxParallelThreads));
+            ProgressUpdateIntervalKB = CommonUtil.GetSafeInt(CommonUtil.GetConnParameter(lookup, CONNSTR_PROGRESSUPDATEINTERVAL, ProgressUpdateIntervalKB));
+        }
+
+        /// <summary>
+        /// Appends the settings kept by this base to a connection string (the counterpart of
+        /// LoadProps).
+        /// </summary>
+        protected string AddProps(string str, bool hidesensetive)
+        {
+            AddPair(ref str, CONNSTR_TIMEOUT, Timeout);
+            AddPair(ref str, CONNSTR_RETRYINTERVAL, RetryInterval);
+            AddPair(ref str, CONNSTR_MAXPARALLELTHREADS, MaxParallelThreads);
+            AddPair(ref str, CONNSTR_PROGRESSUPDATEINTERVAL, ProgressUpdateIntervalKB);
+            return CreateConnectionStringFromProperties(hidesensetive, str);
+        }
+
+        /// <summary>
+        /// No preset table list: null tells the caller to list tables itself.
+        /// </summary>
+        public ArrayList GetTables()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Names of the tables the NoSQL helper lists.
+        /// </summary>
+        public ArrayList GetTables(INoSQLHelper helper)
+        {
+            return new ArrayList(helper.GetTableInfoList().Select(t => t.Name).ToList());
+        }
+
+        /// <summary>
+        /// Reader over a stored file, through this connection's storage helper.
+        /// </summary>
+        public TextReader GetStreamReader(FileSpecs specs)
+        {
+            var conn = (ICloudStorageConnection)this;
+            return new StreamReader(conn.CreateHelper().GetReadStream(conn, specs, false));
+        }
+
+        /// <summary>
+        /// Writer to a stored file, through this connection's storage helper.
+        /// </summary>
+        public TextWriter GetStreamWriter(FileSpecs specs)
+        {
+            var conn = (ICloudStorageConnection)this;
+            return new StreamWriter(conn.CreateHelper().GetWriteStream(conn, specs));
+        }
     }
 }

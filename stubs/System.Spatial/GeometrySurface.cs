@@ -1,0 +1,7 @@
+// Stand-in for System.Spatial (not served): only the type AzureStorageConnection names.
+namespace System.Spatial
+{
+    public abstract class GeometrySurface
+    {
+    }
+}
