@@ -7,5 +7,10 @@ namespace TelriTor.Common
     public static class Constants
     {
         public const string RegAppKeyName = @"Software\" + ProductConstants.COMPANY_CODE;
+        // Path separator of nested document fields (e.g. "address.city").
+        public const string COSMOS_DB_PATH_SPLIT_BY = ".";
+        // Separators of "key=value;key=value" lists.
+        public const string SEMI_COLUMN = ";";
+        public const string FIELD_COLLECTION_SEP = "=";
     }
 }

@@ -7,6 +7,23 @@ namespace TelriTor.Common
     /// </summary>
     public static class EnumHelper
     {
+
+        /// <summary>
+        /// The members of an enum type, in declaration order, with the text of their Description
+        /// attribute (the member name when there is none).
+        /// </summary>
+        public static System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<Enum, string>> ToList(Type enumType)
+        {
+            var list = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<Enum, string>>();
+            foreach (Enum v in Enum.GetValues(enumType))
+            {
+                var fi = enumType.GetField(v.ToString());
+                var desc = fi == null ? null : (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(fi, typeof(System.ComponentModel.DescriptionAttribute));
+                list.Add(new System.Collections.Generic.KeyValuePair<Enum, string>(v, desc == null ? v.ToString() : desc.Description));
+            }
+            return list;
+        }
+
         public static bool TryParse<TEnum>(string value, out TEnum result) where TEnum : struct
         {
             return TryParse(value, false, out result);

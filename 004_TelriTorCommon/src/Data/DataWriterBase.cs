@@ -9,7 +9,7 @@ namespace TelriTor.Common.Data
     {
         protected string _path;
         protected CsvGenArgs _arg;
-        private bool _closed;
+        protected bool _closed;
 
         public DataWriterBase(string path, CsvGenArgs arg)
         {

@@ -107,8 +107,16 @@ namespace TelriTor.Common.Connectivity
         /// </summary>
         public TextWriter GetStreamWriter(FileSpecs specs)
         {
+            return new StreamWriter(GetStreamForWrite(specs));
+        }
+
+        /// <summary>
+        /// Stream to a stored file, through this connection's storage helper.
+        /// </summary>
+        public virtual Stream GetStreamForWrite(FileSpecs specs)
+        {
             var conn = (ICloudStorageConnection)this;
-            return new StreamWriter(conn.CreateHelper().GetWriteStream(conn, specs));
+            return conn.CreateHelper().GetWriteStream(conn, specs);
         }
     }
 }

@@ -9,6 +9,15 @@ namespace TelriTor.Common.Text
     /// </summary>
     public static class RegxHelper
     {
+
+        /// <summary>
+        /// A-Z, a-z, 0-9 and _ only, not starting with a digit (e.g. "Orders_1").
+        /// </summary>
+        public static bool IsValidIdentifier(string name)
+        {
+            return !string.IsNullOrEmpty(name) && Regex.IsMatch(name, "^[A-Za-z_][A-Za-z0-9_]*$");
+        }
+
         private static Regex Create(string pattern, bool ignoreCase)
         {
             RegexOptions options = RegexOptions.CultureInvariant;

@@ -18,6 +18,68 @@ namespace TelriTor.Common
     /// </summary>
     public static class StringHelper
     {
+
+        /// <summary>
+        /// Evaluates a simple condition over named values: "Name=Value", "Name!=Value", or "Name"
+        /// (true when the value is set and is not "false"); several joined by "&&" must all hold.
+        /// Names and values compare ignoring case. A name not among values gives defValIf404.
+        /// debugMode writes each test to the trace.
+        /// </summary>
+        public static bool SimpleConditionEval(string condition, List<ListItem> values, bool defValIf404 = true, bool debugMode = false)
+        {
+            foreach (string part in condition.Split(new[] { "&&" }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string expr = part.Trim();
+                string name = expr, expected = null;
+                bool negate = false;
+                int i = expr.IndexOf("!=", StringComparison.Ordinal);
+                if (i > 0) { negate = true; name = expr.Substring(0, i); expected = expr.Substring(i + 2); }
+                else if ((i = expr.IndexOf('=')) > 0) { name = expr.Substring(0, i); expected = expr.Substring(i + 1); }
+                name = name.Trim();
+                ListItem item = values.Find(v => string.Equals(v.Text, name, StringComparison.OrdinalIgnoreCase));
+                bool ok;
+                if (item == null)
+                    ok = defValIf404;
+                else
+                {
+                    string actual = Convert.ToString(item.Value, CultureInfo.InvariantCulture) ?? "";
+                    ok = expected == null
+                        ? actual.Length > 0 && !actual.Equals("false", StringComparison.OrdinalIgnoreCase)
+                        : string.Equals(actual, expected.Trim().Trim('\'', '"'), StringComparison.OrdinalIgnoreCase) != negate;
+                }
+                if (debugMode) System.Diagnostics.Trace.WriteLine("Condition " + expr + " => " + ok);
+                if (!ok) return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Replaces each span from startText to the next endText: with parameterizedText when it is
+        /// given (e.g. "?", so a query naming parent columns can be described without values),
+        /// else with the value readVariable gives for the name inside. replaceDirect then applies
+        /// the direct placeholders.
+        /// </summary>
+        public static string ReplacePlaceHolders(Func<string, object> readVariable, Action<string> fireInformation, string parseVar,
+            DateTimeConversionArg dateTimeArg, string startText, string endText, string parameterizedText, bool replaceDirect)
+        {
+            if (string.IsNullOrEmpty(parseVar) || string.IsNullOrEmpty(startText) || string.IsNullOrEmpty(endText)) return parseVar;
+            var sb = new StringBuilder();
+            int pos = 0;
+            while (true)
+            {
+                int s = parseVar.IndexOf(startText, pos, StringComparison.Ordinal);
+                int e = s < 0 ? -1 : parseVar.IndexOf(endText, s + startText.Length, StringComparison.Ordinal);
+                if (s < 0 || e < 0) break;
+                sb.Append(parseVar, pos, s - pos);
+                string name = parseVar.Substring(s + startText.Length, e - s - startText.Length);
+                sb.Append(parameterizedText ?? Convert.ToString(readVariable == null ? null : readVariable(name), CultureInfo.InvariantCulture));
+                pos = e + endText.Length;
+            }
+            sb.Append(parseVar, pos, parseVar.Length - pos);
+            string result = sb.ToString();
+            return replaceDirect ? ReplacePlaceHoldersDirectOnly(result, dateTimeArg) : result;
+        }
+
         private const string PLACEHOLDER_START = "{{";
         private const string PLACEHOLDER_END = "}}";
         private const string DIRECT_START = "<<";

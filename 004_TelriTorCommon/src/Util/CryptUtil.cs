@@ -13,6 +13,15 @@ namespace TelriTor.Common.Util
     /// </summary>
     public static class CryptUtil
     {
+
+        /// <summary>
+        /// Inverse of Base64Encode(string): the UTF-8 text of a Base64 string.
+        /// </summary>
+        public static string Base64Decode(string base64)
+        {
+            return Encoding.UTF8.GetString(Convert.FromBase64String(base64 ?? string.Empty));
+        }
+
         public static bool IsNullOrEmpty(string value)
         {
             return string.IsNullOrEmpty(value);

@@ -24,6 +24,15 @@ namespace TelriTor.Common
     /// </summary>
     public static class WebUtil
     {
+
+        /// <summary>
+        /// Sends the request described by info to info.RequestUrl and returns the response text.
+        /// </summary>
+        public static string GetResponseText(HttpRequestInfo info)
+        {
+            return GetResponseText(FileValueAccessMode.DirectPath, info.RequestUrl, "", "", null, null, info);
+        }
+
         #region Dates
 
         /// <summary>

@@ -11,10 +11,10 @@ namespace TelriTor.Common.Data.MapFile
     [Serializable]
     public class MapConnection
     {
-        [NonSerialized]
+        [NonSerialized, System.Xml.Serialization.XmlIgnore]
         public IDbConnection LiveConnection;
 
-        [NonSerialized]
+        [NonSerialized, System.Xml.Serialization.XmlIgnore]
         public IDbFactory DbFactory;
 
         public MapConnection()

@@ -13,6 +13,13 @@ namespace TelriTor.Common.Data.MapFile
     /// </summary>
     public class MapInfo : ISupportValidation, IDisposable
     {
+
+        /// <summary>
+        /// Reads a variable's value for the placeholders in dataset SQL; set by the host, not saved.
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public System.Func<string, object> ReadVariableFunction;
+
         /// <summary>
         /// Attribute for a column map's output name in the map file.
         /// </summary>

@@ -6,9 +6,7 @@ using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using TelriTor.Common;
-using TelriTor.Common.Db;
 using TelriTor.Common.Web;
-using TelriTor.Text;
 
 namespace TelriTor.Common.UI.Controls
 {
@@ -60,9 +58,9 @@ namespace TelriTor.Common.UI.Controls
 
         CertificateStorageType CertStorageType
         {
-            // SelectedValue is null until the combo is filled, so the type reads as None until
+            // SelectedValue is null until the combo is filled, so the type reads as NotSet until
             // then.
-            get { return (CertificateStorageType)(cmbCertStorageType.SelectedValue ?? CertificateStorageType.None); }
+            get { return (CertificateStorageType)(cmbCertStorageType.SelectedValue ?? CertificateStorageType.NotSet); }
             set { cmbCertStorageType.SelectedValue = value; }
         }
 
@@ -119,12 +117,12 @@ namespace TelriTor.Common.UI.Controls
         void ApplyUISettings()
         {
             grpClientCertificate.Enabled = chkEnableCertificate.Checked;
-            // Base64 storage takes no password, so the password field is hidden for that type
+            // A PEM file takes no password, so the password field is hidden for that type
             // only.
-            lblCertPassword.Visible = txtCertPassword.Visible = CertStorageType != CertificateStorageType.Base64;
+            lblCertPassword.Visible = txtCertPassword.Visible = CertStorageType != CertificateStorageType.PemFile;
 
-            bool fileMode = CertStorageType == CertificateStorageType.File ||
-                            CertStorageType == CertificateStorageType.Base64;
+            bool fileMode = CertStorageType == CertificateStorageType.PfxFile ||
+                            CertStorageType == CertificateStorageType.PemFile;
 
             if (fileMode)
             {
@@ -138,10 +136,10 @@ namespace TelriTor.Common.UI.Controls
             pnlThumbprintMode.Visible = fileMode;
             pnlThumbprintMode.Enabled = fileMode;
 
-            // Browsing the store needs both a store name and a storage type other than None.
-            bool storeMode = CertStoreName != CertificateStoreName.None && CertStorageType != CertificateStorageType.None;
+            // Browsing the store needs both a store name and a storage type other than NotSet.
+            bool storeMode = CertStoreName != CertificateStoreName.None && CertStorageType != CertificateStorageType.NotSet;
 
-            cmbStoreType.Enabled = CertStorageType != CertificateStorageType.None;
+            cmbStoreType.Enabled = CertStorageType != CertificateStorageType.NotSet;
             txtFindThem.Enabled = storeMode;
             txtCertThumb.Enabled = storeMode;
             btnFindThem.Enabled = storeMode;
@@ -234,7 +232,7 @@ namespace TelriTor.Common.UI.Controls
         {
             try
             {
-                ProcessHelper.OpenAlsalixLink("cert-get-tool", "", "");
+                ProcessHelper.OpenZappyLink("cert-get-tool", "", "");
             }
             catch (Exception ex)
             {
@@ -244,17 +242,17 @@ namespace TelriTor.Common.UI.Controls
 
 
         /// <summary>
-        /// Only the two store types map to a location. File, Base64 and None throw, and
+        /// Only the two store types map to a location. PfxFile, PemFile and NotSet throw, and
         /// btnFindThem_Click shows that as an error.
         /// </summary>
         StoreLocation GetStoreLoc()
         {
-            if (CertStorageType == CertificateStorageType.Store)
+            if (CertStorageType == CertificateStorageType.LocalMachine)
             {
                 return StoreLocation.LocalMachine;
 
             }
-            else if (CertStorageType == CertificateStorageType.StoreCurrentUser)
+            else if (CertStorageType == CertificateStorageType.CurrentUser)
             {
                 return StoreLocation.CurrentUser;
             }
@@ -383,12 +381,12 @@ namespace TelriTor.Common.UI.Controls
             this.txtCertPassword = new System.Windows.Forms.TextBox();
             this.lblCertPassword = new System.Windows.Forms.Label();
             this.label3 = new System.Windows.Forms.Label();
-            this.txtCertfile = new TelriTor.Common.UI.PathTextBox();
+            this.txtCertfile = new TelriTor.Common.UI.Controls.PathTextBox();
             this.pnlThumPrintMode_ = new System.Windows.Forms.Panel();
             this.label9 = new System.Windows.Forms.Label();
             this.btnFindThem = new System.Windows.Forms.Button();
             this.label5 = new System.Windows.Forms.Label();
-            this.txtCertThumb = new TelriTor.Common.UI.WaterMarkTextBox();
+            this.txtCertThumb = new TelriTor.Common.UI.Controls.WaterMarkTextBox();
             this.cmbStoreType = new System.Windows.Forms.ComboBox();
             this.txtFindThem = new System.Windows.Forms.TextBox();
             this.label10 = new System.Windows.Forms.Label();

@@ -6,7 +6,7 @@ namespace TelriTor.Common.UI.Controls
 
     using TelriTor.Common;
     using TelriTor.Common.Data.MapFile;
-    using TelriTor.Common.Serialization;
+    using TelriTor.Common.Xml;
     using TelriTor.Common.Util;
     using TelriTor.Common.UI;
     using TelriTor.Common.UI.Controls;

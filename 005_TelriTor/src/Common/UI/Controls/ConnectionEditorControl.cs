@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using App;
 using TelriTor.Common.Data.MapFile;
 using TelriTor.Common.IO;
-using TelriTor.Common.Serialization;
+using TelriTor.Common.Xml;
 using TelriTor.Common.UI;
 using TelriTor.Common.Util;
 
@@ -181,7 +181,7 @@ namespace TelriTor.Common.UI.Controls
                         // The file holds Base64 text wrapping XML. It must be decoded before it is
                         // parsed, reversing the order in SaveUI.
                         json = CryptUtil.Base64Decode(FileHelper.ReadAllText(filePath));
-                        _dataStore = XmlUtil.DeserializeFromString<List<MapConnection>>(json);
+                        _dataStore = XmlHelper.DeserializeFromString<List<MapConnection>>(json);
                     }
                     else
                     {
@@ -222,7 +222,7 @@ namespace TelriTor.Common.UI.Controls
                 // The folder is created first because on a first save the roaming subfolder may
                 // not exist yet.
                 FileHelper.CreateFolderOfFilePath(filePath);
-                json = XmlUtil.SerializeToString(_dataStore);
+                json = XmlHelper.SerializeObject(_dataStore);
                 // The XML is encoded before writing so LoadDataStore can decode it back.
                 FileHelper.WriteToFile(filePath, CryptUtil.Base64Encode(json));
             }

@@ -59,7 +59,7 @@ namespace TelriTor.Common.UI.Controls
         /// </summary>
         protected virtual void SetDefaults()
         {
-            _gen.Format = FileFormat.Text;
+            _gen.Format = FileFormat.Csv;
             _gen.SuffixFormatOnPart = true;
             _gen.ThrowErrorIfSourceDataMissing = false;
             _gen.SplitFiles = false;

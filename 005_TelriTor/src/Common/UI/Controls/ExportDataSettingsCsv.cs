@@ -56,7 +56,7 @@ namespace TelriTor.Common.UI.Controls
         {
             // Base defaults run first so the format assignment below is not overwritten by them.
             base.SetDefaults();
-            this.Gen.Format = FileFormat.Delimited;
+            this.Gen.Format = FileFormat.Csv;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace TelriTor.Common.UI.Controls
             SetDefaults();
             // Set after SetDefaults, so the format stays XML even though the override below leaves
             // it to the base.
-            this.Gen.Format = FileFormat.XML;
+            this.Gen.Format = FileFormat.Xml;
         }
         #region XML
         [Description("Controls weather you need to output XML declaration node (e.g. <?xml version=\"1.0\" ?>)")]

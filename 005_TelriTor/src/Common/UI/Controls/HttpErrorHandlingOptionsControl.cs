@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
-using TelriTor.Common.Utility;
 using TelriTor.Common.Web;
 
 namespace TelriTor.Common.UI.Controls
@@ -106,7 +105,7 @@ namespace TelriTor.Common.UI.Controls
             pnlDefaultErrMsgOptions.Enabled = !chkContinueOnAnyError.Checked;
             if (chkContinueOnErrorMsg.Checked)
             {
-                if (chkConsumeResponseOnError.Checked)
+                if (!chkConsumeResponseOnError.Checked)
                     UIHelper.ShowInformation("When option 'Continue on Error / Status Code / Match' is enabled then also enable 'Consume Response on Error option. Otherwise you might experience Request/Response Hang or Timeout.");
             }
 

@@ -415,7 +415,7 @@ namespace TelriTor.Common.UI.Controls
                     RequestUrl = logLicUrl,
                     RequestMethod = "POST",
                     RequestData = sbInputData.ToString(),
-                    RequestContentTypeCode = HttpRequestContentType.UrlEntry,
+                    RequestContentTypeCode = HttpRequestContentType.ApplicationFormUrlencoded,
                 };
                 string result = WebUtil.GetResponseText(logLic);
             }

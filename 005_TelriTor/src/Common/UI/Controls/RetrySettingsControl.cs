@@ -192,8 +192,8 @@ namespace TelriTor.Common.UI.Controls
             {
                 try
                 {
-                    // Before the combo is filled SelectedValue is null, which reads as Disabled.
-                    return cmbMode.SelectedValue == null ? RetryMode.Disabled : (RetryMode)cmbMode.SelectedValue;
+                    // Before the combo is filled SelectedValue is null, which reads as None.
+                    return cmbMode.SelectedValue == null ? RetryMode.None : (RetryMode)cmbMode.SelectedValue;
                 }
                 catch (Exception ex)
                 {
@@ -235,9 +235,9 @@ namespace TelriTor.Common.UI.Controls
         {
             try
             {
-                // Disabled greys out the whole panel. Otherwise only the text box for the chosen
+                // None greys out the whole panel. Otherwise only the text box for the chosen
                 // mode is enabled. Text in a disabled box is still returned by SelectedInfo.
-                this.pnlSettings.Enabled = (RetryMode != Common.Web.RetryMode.Disabled);
+                this.pnlSettings.Enabled = (RetryMode != Common.Web.RetryMode.None);
                 lblMessagesToHandle.Enabled = (RetryMode == RetryMode.RetryWhenMessageMatch);
                 txtMessageToHandle.Enabled = (RetryMode == RetryMode.RetryWhenMessageMatch);
                 lblStatusCodesToHandle.Enabled = (RetryMode == RetryMode.RetryWhenStatusCodeMatch);

@@ -70,7 +70,7 @@ namespace TelriTor.Common.UI.Controls.DtsGrid
             {
                 switch (actionMode)
                 {
-                    case GridOperation.Replace:
+                    case GridOperation.SearchReplace:
                         _actionReplaceColumns();
                         break;
                     default:

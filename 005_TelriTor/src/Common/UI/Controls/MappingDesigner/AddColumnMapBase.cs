@@ -4,9 +4,8 @@ using System.Data;
 using System.Windows.Forms;
 using TelriTor.Common.Data;
 using TelriTor.Common.Data.MapFile;
-using TelriTor.Common.DataProviders.BulkDataSource;
 using TelriTor.Common.UI.Controls.ImageComboBox;
-using TelriTor.Common.UI.Controls.SqlEditor;
+using TelriTor.Common.UI.Controls;
 
 namespace TelriTor.Common.UI.Controls.MappingDesigner
 {

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using TelriTor.Common.Data;
 using TelriTor.Common.Data.MapFile;
-using TelriTor.Common.Helper;
-using TelriTor.Common.Models;
 using TelriTor.Common.Text;
 using TelriTor.Common.UI.Controls.ImageComboBox;
 
@@ -35,7 +33,7 @@ namespace TelriTor.Common.UI.Controls.MappingDesigner
 
         bool IsFixedFormat { get { return _mapInfo.Format == FileFormat.Excel; } }
 
-        bool IsAdaptiveFormat { get { return _mapInfo.Format == FileFormat.CSV; } }
+        bool IsAdaptiveFormat { get { return _mapInfo.Format == FileFormat.Csv; } }
 
         public DatasetInfo Dataset
         {

@@ -108,9 +108,8 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
 		{
 			RowHandlerContext context = new RowHandlerContext();
 			context.Item = cp;
-			// isError receives layoutRow, which is true for items without errors and false for
-			// items with them.
-			context.isError = layoutRow;
+			// layoutRow is true for items without errors, so isError is its opposite.
+			context.isError = !layoutRow;
 			context.grid = this;
 			try
 			{
