@@ -1388,7 +1388,7 @@ namespace TelriTor.Common
 
         }
 
-        public static string SafeString(object val, string defaultVal = "")
+        public static string SafeString(this object val, string defaultVal = "")
         {
             if (val == null || val == DBNull.Value)
                 return defaultVal;

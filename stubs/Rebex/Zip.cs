@@ -8,7 +8,8 @@ namespace Rebex.IO
 {
     public enum TraversalMode
     {
-        NonRecursive
+        NonRecursive,
+        Recursive
     }
 }
 

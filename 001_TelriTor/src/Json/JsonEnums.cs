@@ -39,4 +39,11 @@ namespace TelriTor.Json
         [Description("Single column containing CSV values")] OutputSingleColumn,
         [Description("Output both ways")] OutputBoth
     }
+
+    /// <summary>
+    /// Kept on JsonFilterInfo; no value of it is read or set anywhere.
+    /// </summary>
+    public enum DateTimeValueHandling
+    {
+    }
 }

@@ -263,7 +263,7 @@ namespace TelriTor.Json
             if (IncludeParentColumns && !OriginalFilter.EndsWith("]"))
                 return OriginalFilter;
 
-            if (IsXmlMode && ArrayTransformType != ArrayTransformType.NoTransform && !IncludeParentColumns && !OriginalFilter.EndsWith("]"))
+            if (IsXmlMode && ArrayTransformType != ArrayTransformType.None && !IncludeParentColumns && !OriginalFilter.EndsWith("]"))
                 return OriginalFilter;
 
             return InnerFilter;
@@ -306,7 +306,7 @@ namespace TelriTor.Json
             get
             {
                 return SupportPagination() || (IncludeParentColumns && RawFilter != null && !RawFilter.EndsWith(JsonFilterInfo.STREAMMODE_SUFFIX))
-                           || ArrayTransformType != ArrayTransformType.NoTransform
+                           || ArrayTransformType != ArrayTransformType.None
                     ;
             }
         }

@@ -172,7 +172,7 @@ namespace TelriTor.Json
             // Fast path: a plain JObject with no pivot and no array transform is wrapped directly.
             // Every other case goes through a JSON string so the transform logic in the entity
             // applies.
-            if (filterInfo != null && !filterInfo.EnablePivot && filterInfo.ArrayTransformType == ArrayTransformType.Notset && isJobj != null)
+            if (filterInfo != null && !filterInfo.EnablePivot && filterInfo.ArrayTransformType == ArrayTransformType.None && isJobj != null)
             {
                 //This is 3-4x times faster because we dont parse from JSON string. We load from already created JObject
                 doc = new JsonEntity(isJobj, null, filterInfo);
@@ -1021,14 +1021,14 @@ namespace TelriTor.Json
             int recCount = 0;
             List<INoSQLEntity> list = new List<INoSQLEntity>();
             FileValueAccessMode newAccessMode = FileValueAccessMode.DirectValue;
-            if (!string.IsNullOrEmpty(directPath)) newAccessMode = FileValueAccessMode.FilePath;
+            if (!string.IsNullOrEmpty(directPath)) newAccessMode = FileValueAccessMode.DirectPath;
 
             // Direct text has no next page, so pagination is turned off.
             if (newAccessMode == FileValueAccessMode.DirectValue) paginate = false;
             bool directCmdMode = false;
             // A path starting with "cmd:>" is passed on as the value itself. Pagination and path
             // rewriting are skipped for it.
-            if (newAccessMode == FileValueAccessMode.FilePath && directPath != null && directPath.StartsWith("cmd:>"))
+            if (newAccessMode == FileValueAccessMode.DirectPath && directPath != null && directPath.StartsWith("cmd:>"))
             {
                 directCmdMode = true;
                 directValue = directPath;
@@ -1365,7 +1365,7 @@ namespace TelriTor.Json
             if (doc == null)
                 return;
 
-            if (filterInfo != null && filterInfo.ArrayTransformType != ArrayTransformType.Notset)
+            if (filterInfo != null && filterInfo.ArrayTransformType != ArrayTransformType.None)
             {
                 if (filterInfo.TransformationColumns == null || filterInfo.ArrayTransformType == ArrayTransformType.TransformKeyValuePivot)
                 {
@@ -1870,7 +1870,7 @@ namespace TelriTor.Json
         {
             string data = stream.ReadToEnd();
             bool hasTemplateCol = !string.IsNullOrEmpty(fi.RawOutputDataRowTemplate);
-            if (fi.RawOutputExtractMode != HttpResponseContentType.Unknown && !string.IsNullOrEmpty(fi.RawOutputFilterExpr))
+            if (fi.RawOutputExtractMode != HttpResponseContentType.None && !string.IsNullOrEmpty(fi.RawOutputFilterExpr))
             {
                 Func<string, string, string> fn = TelriTor.Common.Web.HttpRequestInfo.GetFilterFunction(fi.RawOutputExtractMode);
 
@@ -2091,7 +2091,7 @@ namespace TelriTor.Json
             IEnumerable<string> pathList = new List<string>();
             if (readVariable != null)
             {
-                if (accessMode == FileValueAccessMode.FilePath)
+                if (accessMode == FileValueAccessMode.DirectPath)
                 {
                     directPath = StringHelper.ReplacePlaceHolders(readVariable, fireInformation, directPath);
                 }
@@ -2137,7 +2137,7 @@ namespace TelriTor.Json
                 matchCount = pathList.Count();
             }
             else if (httpRequestInfo != null && httpRequestInfo.StreamConnection != null &&
-                     accessMode == FileValueAccessMode.FilePath)
+                     accessMode == FileValueAccessMode.DirectPath)
             {
                 var fileSpec = new FileSpecs(directPath);
                 if (filterInfo.MetaDataMode && fileSpec.HasPattern)
@@ -4067,7 +4067,7 @@ namespace TelriTor.Json
                     throw new MalformedDocumentException(jex.Message, jex);
                 }
 
-                if (filterInfo.ArrayTransformType != ArrayTransformType.Notset && filterInfo.ArrayTransformType != ArrayTransformType.TransformKeyValuePivot && filterInfo.ArrayTransformType != ArrayTransformType.TransformPivotColumnlessArray)
+                if (filterInfo.ArrayTransformType != ArrayTransformType.None && filterInfo.ArrayTransformType != ArrayTransformType.TransformKeyValuePivot && filterInfo.ArrayTransformType != ArrayTransformType.TransformPivotColumnlessArray)
                 {
                     InitPivotColumns(jsonObj, filterInfo); //Setting up columns
                 }

@@ -787,7 +787,7 @@ namespace TelriTor.Json
                     }
                     else
                     {
-                        var strVal = JsonHelper.ConvertJsonToXmlFromJVal(tkn, false, null, null, _filterInfo.IndentOutput, rootName: _filterInfo.OriginalFilter);
+                        var strVal = JsonHelper.ConvertJsonToXmlFromJVal(tkn, false, null, null, _filterInfo.IndentOutput, filter: _filterInfo.OriginalFilter);
                         SetBufferValueEx(strVal, null, "", "");
                     }
                     
@@ -800,7 +800,7 @@ namespace TelriTor.Json
             object val = null;
 
             //Cast all inner columns if needed , Example => $.items[*].*
-            if (_filterInfo != null && _filterInfo.ArrayTransformType != ArrayTransformType.Default && _filterInfo.ArrayTransformType!= ArrayTransformType.TransformPivotColumnlessArray && !isParentColLookup)
+            if (_filterInfo != null && _filterInfo.ArrayTransformType != ArrayTransformType.None && _filterInfo.ArrayTransformType!= ArrayTransformType.TransformPivotColumnlessArray && !isParentColLookup)
             {
                 if (_filterInfo.ArrayTransformType == ArrayTransformType.TransformSimpleTwoDimensionalArray ||
                     _filterInfo.ArrayTransformType == ArrayTransformType.TransformColumnslessArray || _filterInfo.ArrayTransformType == ArrayTransformType.TransformJsonLineArray)
@@ -1063,7 +1063,7 @@ namespace TelriTor.Json
 
                             bool processSingleMode = _filterInfo.ArrayFlatteningMode == ArrayFlatteningMode.OutputSingleColumn
                                                      || _filterInfo.ArrayFlatteningMode == ArrayFlatteningMode.OutputBoth;
-                            bool processFlattenMode = _filterInfo.ArrayFlatteningMode == ArrayFlatteningMode.Default 
+                            bool processFlattenMode = _filterInfo.ArrayFlatteningMode == ArrayFlatteningMode.OutputMultipleColumns 
                                 || _filterInfo.ArrayFlatteningMode == ArrayFlatteningMode.OutputBoth;
 
                             StringBuilder sbSingleMode=null;
@@ -1254,7 +1254,7 @@ namespace TelriTor.Json
         internal void ProcessPath( IEnumerable<string> fileList)
         {
 
-            FileValueAccessMode newAccessMode = FileValueAccessMode.FileOnDisk;
+            FileValueAccessMode newAccessMode = FileValueAccessMode.DirectPath;
             
             if (fileList == null)
             {
@@ -1296,7 +1296,7 @@ namespace TelriTor.Json
             if (docText != null && docText.StartsWith("cmd:>" ))
             {
                 isScriptMode = true;
-                newAccessMode = FileValueAccessMode.FromScriptProcess;
+                newAccessMode = FileValueAccessMode.DirectPath;
             }
                 
             // Anything that is neither a command nor a URI is treated as a local file. Files never

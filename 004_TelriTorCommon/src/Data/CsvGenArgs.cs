@@ -741,7 +741,7 @@ namespace TelriTor.Common.Data
         {
             if (CachedWriter != null) return CachedWriter;
             if (Format == FileFormat.Csv) return new CsvWriter(path, this);
-            else if (Format == FileFormat.Json) return new JsonWriter(path, this);
+            else if (Format == FileFormat.Json) return new JsonFileWriter(path, this);
             else if (Format == FileFormat.Xml) return new XmlFileWriter(path, this);
             else if (CreateCustomDataWriter != null)
                 return CreateCustomDataWriter(path, this);

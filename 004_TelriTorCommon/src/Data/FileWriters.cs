@@ -99,11 +99,11 @@ namespace TelriTor.Common.Data
     /// (strings quoted, null as null) from DataExportHelper. With a map, each row is shaped by
     /// the map's column maps instead (see WriteMapDocument).
     /// </summary>
-    internal class JsonWriter : CsvWriter
+    internal class JsonFileWriter : CsvWriter
     {
         private int _rows;
 
-        public JsonWriter(string path, CsvGenArgs arg) : base(path, arg)
+        public JsonFileWriter(string path, CsvGenArgs arg) : base(path, arg)
         {
         }
 

@@ -19,7 +19,10 @@ namespace TelriTor.Common.Ssis
         DirectPath,
 
         [Description("File path or web URL from variable")]
-        PathFromVariable
+        PathFromVariable,
+
+        [Description("Stream of the request's stream connection")]
+        Stream
     }
 
 }

@@ -378,5 +378,22 @@ namespace TelriTor.Common
             }
             return null;
         }
+
+        /// <summary>
+        /// A reader over the text.
+        /// </summary>
+        public static System.IO.TextReader GenerateStreamReaderFromString(string text)
+        {
+            return new System.IO.StringReader(text ?? "");
+        }
+
+        /// <summary>
+        /// The text with the prefix in front unless it starts with it already; null stays null.
+        /// </summary>
+        public static string EnsureStartWith(string text, string prefix)
+        {
+            if (text == null || text.StartsWith(prefix, StringComparison.Ordinal)) return text;
+            return prefix + text;
+        }
     }
 }

@@ -5,10 +5,8 @@ namespace TelriTor.Common.Web
 	/// </summary>
 	public enum RestApiPagingMode
 	{
-		Default,
-		Off,
-		Notset,
 		ByNextLink,
+		Off,
 		ByUrlParameter,
 		ByUrlParameterMulti,
 		ByUrlPath,
@@ -23,16 +21,19 @@ namespace TelriTor.Common.Web
 		ByPageTokenInHeader,
 		ByPageTokenInBody,
 		ByRelLinkInHeader,
-		QueryString,
-		CustomSearch,
-		PathSegment,
-		HeaderKeyValue,
-		HeaderLinks,
-		HeaderToken,
-		PostBody,
 		PageNumber,
 		Offset,
-		UrlFindPage
+		UrlFindPage,
+		// Other names the code uses for the same modes.
+		Default = ByNextLink,
+		Notset = ByNextLink,
+		QueryString = ByUrlParameter,
+		CustomSearch = ByUrlParameterMulti,
+		PathSegment = ByUrlPath,
+		HeaderKeyValue = ByResponseHeader,
+		HeaderLinks = ByRelLinkInHeader,
+		HeaderToken = ByPageTokenInHeader,
+		PostBody = ByPostData
 	}
 
 	/// <summary>

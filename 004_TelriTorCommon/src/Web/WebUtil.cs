@@ -750,6 +750,7 @@ namespace TelriTor.Common
         /// </summary>
         public static bool IsMultiPartResponse(HttpRequestInfo info)
         {
+            if (info == null) return false;
             if (info.GetMultiPartStreamFlag()) return false;
             if (info.TreatResponseAsMultiPart) return true;
             if (info.DisableAutoConvertMultiPartStream || info.ResponseObject == null) return false;
@@ -856,6 +857,109 @@ namespace TelriTor.Common
                 // The body may already have been read and closed.
             }
             if (!string.IsNullOrEmpty(responseText)) sb.Append("\r\nResponse: " + responseText);
+        }
+
+        #endregion
+
+        #region Paging and responses (used by TelriTor.Json)
+
+        /// <summary>
+        /// True when the URL carries the "--dont-escape--" marker at its end.
+        /// </summary>
+        public static bool HasDontEscapeFlag(string url)
+        {
+            return url != null && url.EndsWith("--dont-escape--");
+        }
+
+        /// <summary>
+        /// Appends "name=value" text to the query as it is, without encoding.
+        /// </summary>
+        public static string AppendRawQueryToUrl(string url, string rawQuery)
+        {
+            return AppendQueryString(url, rawQuery);
+        }
+
+        /// <summary>
+        /// Sets a query parameter (name compared without case) to the value, adding it when missing.
+        /// </summary>
+        public static string SetUrlParameter(string url, string name, string value)
+        {
+            string encoded = Uri.EscapeDataString(value ?? "");
+            var regex = new Regex("([?&])" + Regex.Escape(name) + "=[^&#]*", RegexOptions.IgnoreCase);
+            if (regex.IsMatch(url))
+                return regex.Replace(url, m => m.Groups[1].Value + name + "=" + encoded, 1);
+            return AppendQueryString(url, name + "=" + encoded);
+        }
+
+        /// <summary>
+        /// As GetQueryStringValue, telling whether the parameter was in the URL.
+        /// </summary>
+        public static T GetQueryStringValue<T>(string url, string key, T defaultValue, out bool isFound)
+        {
+            isFound = GetQueryPairs(url).Any(p => string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase));
+            return GetQueryStringValue(url, key, defaultValue);
+        }
+
+        /// <summary>
+        /// Closes the response the request info holds, if any, and forgets it.
+        /// </summary>
+        public static void CloseResponse(HttpRequestInfo info)
+        {
+            if (info == null || info.ResponseObject == null) return;
+            info.ResponseObject.Close();
+            info.ResponseObject = null;
+        }
+
+        /// <summary>
+        /// The error text with the request's URL after it; maxLength above 0 cuts the text.
+        /// </summary>
+        public static string GetCustomError(string message, HttpRequestInfo info, int maxLength)
+        {
+            string text = message ?? "";
+            if (maxLength > 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
+            if (info != null && !string.IsNullOrEmpty(info.RequestUrl)) text += " URL: " + info.RequestUrl;
+            return text;
+        }
+
+        /// <summary>
+        /// Splits a header paging setting: RESPONSE_HEADER, NEXT_PARAM=RESPONSE_HEADER or
+        /// NEXT_PARAM=RESPONSE_HEADER(regex). replaceWith is NEXT_PARAM (null when absent), saveAs the
+        /// response header, replaceHeaderKey the regex that picks the value out of it.
+        /// </summary>
+        public static void ParseHeaderPaginationProps(string setting, out string replaceWith, out string saveAs, out string replaceHeaderKey, out bool captureFromNestedTag)
+        {
+            replaceWith = null;
+            replaceHeaderKey = null;
+            captureFromNestedTag = false;
+            string rest = setting ?? "";
+            int eq = rest.IndexOf('=');
+            int paren = rest.IndexOf('(');
+            if (eq > 0 && (paren < 0 || eq < paren))
+            {
+                replaceWith = rest.Substring(0, eq).Trim();
+                rest = rest.Substring(eq + 1);
+            }
+            paren = rest.IndexOf('(');
+            if (paren > 0 && rest.EndsWith(")"))
+            {
+                replaceHeaderKey = rest.Substring(paren + 1, rest.Length - paren - 2);
+                rest = rest.Substring(0, paren);
+                captureFromNestedTag = true;
+            }
+            saveAs = rest.Trim();
+        }
+
+        /// <summary>
+        /// A response header's value; with a regex, its first group (or whole match) in that value,
+        /// null when it does not match.
+        /// </summary>
+        public static string GetHeaderValue(WebHeaderCollection headers, string name, string regex)
+        {
+            string value = headers?[name];
+            if (string.IsNullOrEmpty(value) || string.IsNullOrEmpty(regex)) return value;
+            Match m = Regex.Match(value, regex);
+            if (!m.Success) return null;
+            return m.Groups.Count > 1 ? m.Groups[1].Value : m.Value;
         }
 
         #endregion

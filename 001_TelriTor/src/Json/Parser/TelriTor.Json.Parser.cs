@@ -9,7 +9,6 @@ using TelriTor.Common.Web;
 using TelriTor.Common.Parser;
 using System.Text.RegularExpressions;
 using TelriTor.Common;
-using TelriTor.Common.Interpretation;
 
 namespace TelriTor.Json.Parser
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using TelriTor.Common;
 using TelriTor.Common.Connectivity;
-using TelriTor.Common.Utils;
 using TelriTor.Common.Web;
 using TelriTor.Ssrs.ReportExecution2005;
 
