@@ -44,6 +44,12 @@ namespace TelriTor.Common
         public const string NEW_LINE = "\r\n";
 
         /// <summary>
+        /// Separators of the pairs and of name and value in "name=value;name=value" lookups.
+        /// </summary>
+        public const string LOOKUP_VALUE_SEPERATOR = ";";
+        public const string LOOKUP_NAME_SEPERATOR = "=";
+
+        /// <summary>
         /// The record's values as one CSV line: each quoted, inner quotes doubled, null empty.
         /// </summary>
         public static string RecordToCsv(TelriTor.Common.Data.Record rec)
@@ -1725,7 +1731,7 @@ namespace TelriTor.Common
                 return defaultValue;
             }
         }
-        public static float ParseSingle(object val, CultureInfo cultureInfo)
+        public static float ParseSingle(this object val, CultureInfo cultureInfo)
         {
             if (val is string)
             {
@@ -1739,7 +1745,7 @@ namespace TelriTor.Common
 
             return Convert.ToSingle(val);
         }
-        public static decimal ParseDecimal(object val, CultureInfo cultureInfo)
+        public static decimal ParseDecimal(this object val, CultureInfo cultureInfo)
         {
             if (val is string)
             {
@@ -1754,7 +1760,7 @@ namespace TelriTor.Common
             return Convert.ToDecimal(val);
         }
 
-        public static double ParseDouble(object val, CultureInfo cultureInfo)
+        public static double ParseDouble(this object val, CultureInfo cultureInfo)
         {
             if (val is string)
             {

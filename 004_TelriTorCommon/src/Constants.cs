@@ -6,6 +6,8 @@ namespace TelriTor.Common
     /// </summary>
     public static class Constants
     {
+        // Product name the tasks pass to their base as class name.
+        public const string ProductTitle = "SSIS PowerPack";
         public const string RegAppKeyName = @"Software\" + ProductConstants.COMPANY_CODE;
         // Path separator of nested document fields (e.g. "address.city").
         public const string COSMOS_DB_PATH_SPLIT_BY = ".";

@@ -1342,7 +1342,7 @@ END");
         /// Unspecified; the offset is dropped. A null input throws NullReferenceException in the
         /// message line, not the intended exception.
         /// </summary>
-        public static DateTime ConvertDateTimeToDateTime(object inputValue, DateTimeConversionMode mode)
+        public static DateTime ConvertDateTimeToDateTime(this object inputValue, DateTimeConversionMode mode)
         {
             DateTime dt;
             if (inputValue is string)

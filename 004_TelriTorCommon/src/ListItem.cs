@@ -46,6 +46,11 @@ namespace  TelriTor.Common
             set { _tag = value; }
         }
 
+        /// <summary>
+        /// The name kept in Tag (for an input column item, the column's name).
+        /// </summary>
+        public string Name { get { return Tag as string; } }
+
         public override string ToString()
         {
             return this.Text;

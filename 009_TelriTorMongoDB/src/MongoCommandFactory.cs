@@ -67,10 +67,10 @@ namespace TelriTor.MongoDB
                 return;
             }
             // A null document or a missing element leaves the command untouched.
-            if (doc.Contains(""))
+            if (doc.Contains(MongoDBConnection.CMD_PROP_TYPE))
             {
                 T commandType;
-                if (EnumHelper.TryParse<T>(doc.GetElement("").Value.ToString(), true, out commandType))
+                if (EnumHelper.TryParse<T>(doc.GetElement(MongoDBConnection.CMD_PROP_TYPE).Value.ToString(), true, out commandType))
                 {
                     apply(commandType);
                 }
@@ -86,11 +86,11 @@ namespace TelriTor.MongoDB
             var context = new CommandContext();
             context.Command = command;
             context.Document = doc;
-            TryReadElement(context.Document, "", context.ApplyFirstElement);
-            TryReadElement(context.Document, "", context.ApplySecondElement);
-            TryReadElement(context.Document, "", context.ApplyThirdElement);
-            TryReadElement(context.Document, "", context.ApplyFourthElement);
-            TryReadElement(context.Document, "", context.ApplyFifthElement);
+            TryReadElement(context.Document, MongoDBConnection.CMD_PROP_SCOPE, context.ApplyFirstElement);
+            TryReadElement(context.Document, MongoDBConnection.CMD_PROP_DB, context.ApplySecondElement);
+            TryReadElement(context.Document, MongoDBConnection.CMD_PROP_TABLE, context.ApplyThirdElement);
+            TryReadElement(context.Document, MongoDBConnection.CMD_PROP_FILTER, context.ApplyFourthElement);
+            TryReadElement(context.Document, MongoDBConnection.CMD_PROP_SAFE, context.ApplyFifthElement);
         }
 
         /// <summary>
@@ -113,22 +113,66 @@ namespace TelriTor.MongoDB
         private sealed partial class TableScope
         {
             public MongoTableCommand Table;
+
+            public void SetCommandType(MongoTableCommandType type)
+            {
+                Table.command = type;
+            }
         }
 
         private sealed partial class ServerScope
         {
             public MongoServerCommand Server;
+
+            public void SetCommandType(MongoServerCommandType type)
+            {
+                Server.command = type;
+            }
         }
 
         private sealed partial class DatabaseScope
         {
             public MongoDatabaseCommand Database;
+
+            public void SetCommandType(MongoDatabaseCommandType type)
+            {
+                Database.command = type;
+            }
         }
 
         private sealed partial class CommandContext
         {
             public MongoCommand Command;
             public BsonDocument Document;
+
+            // The five elements fill the command fields in their declared order: scope, db, table,
+            // filter and safe.
+            public void ApplyFirstElement(BsonElement elem)
+            {
+                MongoCommandType scope;
+                if (EnumHelper.TryParse<MongoCommandType>(elem.Value.ToString(), true, out scope))
+                    Command.scope = scope;
+            }
+
+            public void ApplySecondElement(BsonElement elem)
+            {
+                Command.db = elem.Value.ToString();
+            }
+
+            public void ApplyThirdElement(BsonElement elem)
+            {
+                Command.table = elem.Value.ToString();
+            }
+
+            public void ApplyFourthElement(BsonElement elem)
+            {
+                Command.filter = elem.Value.ToString();
+            }
+
+            public void ApplyFifthElement(BsonElement elem)
+            {
+                Command.safe = elem.Value.ToBoolean();
+            }
         }
     }
 }

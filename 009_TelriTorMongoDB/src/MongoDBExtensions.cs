@@ -1,6 +1,6 @@
 using MongoDB.Bson;
+using MongoDB.Bson.IO;
 using MongoDB.Driver;
-using MongoDB.Driver.Builders;
 using System;
 using System.Collections.Generic;
 
@@ -15,17 +15,16 @@ namespace TelriTor.MongoDB
         /// <summary>
         /// Checks if collection exist (OLD way)
         /// </summary>
-        public static bool CollectionExistsLegacy(this MongoDatabase database, string collectionName)
+        public static bool CollectionExistsLegacy(this IMongoDatabase database, string collectionName)
         {
             // Existence is probed by reading one document; the server raises a command error when
             // the namespace is missing, which is mapped to false below.
             try
             {
-                var collection = database.GetCollection(collectionName);
-                // Query.Null matches any document, so the probe succeeds even on an empty
+                var collection = database.GetCollection<BsonDocument>(collectionName);
+                // The empty filter matches any document, so the probe succeeds even on an empty
                 // collection and returns true.
-                IMongoQuery query = Query.Null;
-                collection.FindOne(query);
+                collection.Find(FilterDefinition<BsonDocument>.Empty).FirstOrDefault();
                 return true;
             }
             catch (MongoCommandException ex)
@@ -49,7 +48,7 @@ namespace TelriTor.MongoDB
         /// <summary>
         /// Checks if a collection exists (legacy, MongoDB Fx35 compatible).
         /// </summary>
-        public static bool CollectionExistsLegacyViaCommand(this MongoDatabase db, string collectionName)
+        public static bool CollectionExistsLegacyViaCommand(this IMongoDatabase db, string collectionName)
         {
             // Reads every collection description first and then scans them, so the cost grows with
             // the number of collections in the database.
@@ -67,12 +66,12 @@ namespace TelriTor.MongoDB
         /// <summary>
         /// Lists known collection (legacy, MongoDB Fx35 compatible via cursor batching).
         /// </summary>
-        public static List<BsonDocument> ListAllCollectionsLegacy(MongoDatabase _database)
+        public static List<BsonDocument> ListAllCollectionsLegacy(IMongoDatabase _database)
         {
             var collections = new List<BsonDocument>();
             // listCollections answers with a cursor. Its first batch is embedded in the reply and
             // later batches need getMore.
-            var resp = _database.RunCommand(new CommandDocument("listCollections", 1)).Response["cursor"].AsBsonDocument;
+            var resp = _database.RunCommand(new CommandDocument("listCollections", 1))["cursor"].AsBsonDocument;
             var olderRes = resp["firstBatch"].AsBsonArray;
             // A cursor id of 0 means the server has no more batches, so the loop below runs only
             // for larger results.
@@ -92,7 +91,7 @@ namespace TelriTor.MongoDB
                 var GetMoreRes = _database.RunCommand(new CommandDocument{
                     { "getMore", cursorId },
                     { "collection", "$cmd.listCollections" }
-                }).Response["cursor"].AsBsonDocument;
+                })["cursor"].AsBsonDocument;
 
                 var innerRes = GetMoreRes["nextBatch"].AsBsonArray;
                 // The id is refreshed on every round; it must be read before the next iteration or
@@ -107,6 +106,26 @@ namespace TelriTor.MongoDB
             return collections;
         }
 
+        /// <summary>
+        /// Runs a command document against the database and returns the server's reply.
+        /// </summary>
+        public static BsonDocument RunCommand(this IMongoDatabase database, CommandDocument command)
+        {
+            return database.RunCommand<BsonDocument>(new BsonDocumentCommand<BsonDocument>(command));
+        }
+
+        public static string ToRawJsonText(this BsonDocument doc, JsonWriterSettings settings)
+        {
+            return doc.ToJson(settings);
+        }
+
+        /// <summary>
+        /// Unwraps the shell-style values (ISODate, NumberLong, ...) of JSON text.
+        /// </summary>
+        public static string DecodeBson(this string json)
+        {
+            return new MongoDocToJsonConverter().Clean(json);
+        }
 
 
     }

@@ -70,7 +70,7 @@ db.customers.find({ name: {last: {$gt: 'Pop'} } })";
             switch (typeName)
             {
                 default:
-                    return ParserType.Delegate;
+                    return ParserType.MongoDBSQL;
             }
         }
     }

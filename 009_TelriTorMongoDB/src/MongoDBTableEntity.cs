@@ -4,7 +4,6 @@ using MongoTestSupport;
 using System;
 using System.Collections.Generic;
 using TelriTor.Common;
-using TelriTor.Common.Json;
 using TelriTor.Common.NoSql;
 using TelriTor.Common.Util;
 
@@ -56,7 +55,7 @@ namespace TelriTor.MongoDB
 
             // When a raw document column is requested, the document is emitted whole as "$" plus
             // the alias and no flattened columns are produced.
-            if (!CreateRawDocColumn(specs, delegate { return new MongoNoSqlColumn("$" + MainAlias, TelriTor.Common.NoSql.NoSQLDataType.Document, _bsonDoc.ToRawJsonText(jsonWriterSettings)?.DecodeBson()); }))
+            if (!CreateRawDocColumn(specs, delegate { return new MongoNoSqlColumn("$" + RAW_DOC_COL_NAME, BsonType.Document, _bsonDoc.ToRawJsonText(jsonWriterSettings)?.DecodeBson()); }))
             {
 
                 Seriarize(_bsonDoc, _props, "", specs.ColumnOptions);
@@ -70,9 +69,9 @@ namespace TelriTor.MongoDB
 
             // Strict mode also renders arrays and sub-documents that are not valid standalone
             // JSON; JavaScript mode is kept for modes that need a document at the root.
-            if (_outputMode == JsonColumnOutputMode.Default || _outputMode == JsonColumnOutputMode.FlatColumnValues)
+            if (_outputMode == JsonColumnOutputMode.Columns || _outputMode == JsonColumnOutputMode.RawDocuments)
                 jsonWriterSettings.OutputMode = JsonOutputMode.Strict;    // Support all documents (Array/Document even if its invalid json)
-            else if (_outputMode == JsonColumnOutputMode.SelfContained || _outputMode == JsonColumnOutputMode.ArrayOfRootDocumentColumnValues) //Force Valid Json
+            else if (_outputMode == JsonColumnOutputMode.ColumnsWithCleanJson || _outputMode == JsonColumnOutputMode.RawDocumentsShellMode) //Force Valid Json
                 jsonWriterSettings.OutputMode = JsonOutputMode.JavaScript;  // Only Support Valid Document (not arrays)
         }
 
@@ -97,7 +96,7 @@ namespace TelriTor.MongoDB
                         {
                             // Logging failures are swallowed so a broken logger cannot turn a
                             // skipped element into a row failure.
-                            if (_specs.Logger != null) if (_specs.Logger.LogLevel >= QueryLogLevel.Warn) try { _specs.Logger.FireWarning("Failed to serialize property '" + element.Name + "' Sample JSON: " + element.ToString() + ". Error message: " + ex.Message); }
+                            if (_specs.Logger != null) if (_specs.Logger.LogLevel >= LogDetailLevel.Low) try { _specs.Logger.FireWarning("Failed to serialize property '" + element.Name + "' Sample JSON: " + element.ToString() + ". Error message: " + ex.Message); }
                                     catch { }
 
                             continue;

@@ -30,9 +30,8 @@ namespace TelriTor.MongoDB
         public string Clean(string doc)
         {
             doc = _numberIntLongRegex.Replace(doc, "$2");
-            doc = _isoDateRegex.Replace(doc, "$1");
-            // The replacement drops the closing quote of the ObjectId argument.
-            doc = _objectIdRegex.Replace(doc, "ObjectId(\"$1)");
+            doc = _isoDateRegex.Replace(doc, "\"$1\"");
+            doc = _objectIdRegex.Replace(doc, "ObjectId(\"$1\")");
             return doc;
         }
 

@@ -1,5 +1,4 @@
 using TelriTor.Common;
-using TelriTor.Common.Exceptions;
 using TelriTor.Common.Parser.Query;
 using TelriTor.Common.Util;
 

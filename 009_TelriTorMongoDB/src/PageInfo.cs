@@ -15,7 +15,7 @@ namespace TelriTor.MongoDB
         public int BatchSize;
         public int CurrentPageIndex;
         public IEnumerator<BsonDocument> Enumrator;
-        public IEnumerable<BsonDocument> Cursor;
+        public IAsyncCursor<BsonDocument> Cursor;
         public object CompiledQuery;
     }
 }

@@ -35,6 +35,7 @@ namespace TelriTor.MongoDB
         public MongoDBConnection()
             : base(null, null)
         {
+            ClientCertificateInfo = new ClientCertificateInfo();
             InitDelegates();
         }
 
@@ -88,6 +89,7 @@ namespace TelriTor.MongoDB
 
         #region Connection String properties
 
+        public const string CmType = "ZS-MONGODB";
         public const string PROP_CURSOR_OPTIONS = "CursorOptions";
         public const string PROP_READCONCERN = "ReadConcern";
 
@@ -179,7 +181,7 @@ namespace TelriTor.MongoDB
         {
             get
             {
-                string result = "mongodb://{0}{1}{2}";
+                string result = "mongodb://{0}{1}{2}{3}";
                 string sAuth = "";
                 string sHost = "localhost:27017";
                 string sDbName = "";
@@ -525,7 +527,7 @@ namespace TelriTor.MongoDB
                     CertificatePassword = certificatePassword,
                     CertificatePath = certificatePath,
                     EnableCertificate = true, //Necesary this for certificate to work
-                    StorageType = CertificateStorageType.File_PFX_PEM,
+                    StorageType = CertificateStorageType.PfxFile,
                 };
 
             var cert = info.Load(out error) as X509Certificate2; //Load Certificate
@@ -617,8 +619,8 @@ namespace TelriTor.MongoDB
             );
 
             ret = base.AddClientCertInfo(base.ClientCertificateInfo, mask, ret, false);
-            AddPair(ref ret, PROP_CHECK_CERT_REVOCATION, CheckCertificateRevocation);
-            AddPair(ref ret, PROP_ALLOW_INVALID_CERT, AllowInvalidCertificate);
+            AddPair(ref ret, PROP_CERT_CHECK_REVOCATION, CheckCertificateRevocation);
+            AddPair(ref ret, PROP_CERT_ALLOW_INVALID, AllowInvalidCertificate);
 
             AddPair(ref ret, PROP_CURSOR_OPTIONS, CursorOptions);
             AddPair(ref ret, PROP_READCONCERN, ReadConcern);
@@ -652,11 +654,11 @@ namespace TelriTor.MongoDB
             base.LoadClientCertInfo(base.ClientCertificateInfo, conStr);
             CheckCertificateRevocation =
                 CommonUtil.GetSafeBool(
-                    CommonUtil.GetConnParameter(conStr, PROP_CHECK_CERT_REVOCATION, CheckCertificateRevocation), true);
+                    CommonUtil.GetConnParameter(conStr, PROP_CERT_CHECK_REVOCATION, CheckCertificateRevocation), true);
 
             AllowInvalidCertificate =
                 CommonUtil.GetSafeBool(
-                    CommonUtil.GetConnParameter(conStr, PROP_ALLOW_INVALID_CERT, AllowInvalidCertificate), false);
+                    CommonUtil.GetConnParameter(conStr, PROP_CERT_ALLOW_INVALID, AllowInvalidCertificate), false);
 
             base.LoadProps(conStr);
         }
@@ -814,7 +816,7 @@ namespace TelriTor.MongoDB
                             throw new NullReferenceException("MongoDB collection/table name is null. If command is other then admin command you must specify table name in command json. [" + tcmd.table +
                                                              "]}");
 
-                        if (tcmd.command == MongoTableCommandType.Undefined)
+                        if (tcmd.command == MongoTableCommandType.Custom)
                         {
                             result = db.RunCommand<BsonDocument>(commandDoc);
                         }
@@ -831,7 +833,7 @@ namespace TelriTor.MongoDB
                     if (db == null)
                         throw new NullReferenceException("MongoDB Database with name is null. DB Name:" + dcmd.db);
 
-                    if (dcmd.command == MongoDatabaseCommandType.Undefined)
+                    if (dcmd.command == MongoDatabaseCommandType.Custom)
                     {
                         result = db.RunCommand(commandDoc);
                     }
@@ -846,7 +848,7 @@ namespace TelriTor.MongoDB
                     if (db == null)
                         throw new NullReferenceException("MongoDB Database with name is null. DB Name:");
 
-                    if (scmd.command == MongoServerCommandType.Undefined)
+                    if (scmd.command == MongoServerCommandType.Custom)
                     {
                         result = db.RunCommand(commandDoc);
                     }
@@ -1203,9 +1205,9 @@ namespace TelriTor.MongoDB
             {
                 var ctx = MakeContext();
 
-                QuerySpecs qs = new QuerySpecs(cmd.GetRawDoc(), ParserType.BsonQuery)
+                QuerySpecs qs = new QuerySpecs(cmd.GetRawDoc(), ParserType.MongoDBSQL)
                 {
-                    JsonColumnOutputMode = JsonColumnOutputMode.BothJsonAndNonJsonColumnsWithFullHierarchy,
+                    JsonColumnOutputMode = JsonColumnOutputMode.Columns,
                     Indent = true
                 };//just like full json project
 
@@ -1460,23 +1462,23 @@ namespace TelriTor.MongoDB
                 {
                     case MongoCommandType.Table:
                         MongoTableCommand tcmd = (MongoTableCommand) command;
-                        if (input.TableCommandType != MongoTableCommandType.Undefined)
-                            if (tcmd.command == MongoTableCommandType.Undefined)
+                        if (input.TableCommandType != MongoTableCommandType.Custom)
+                            if (tcmd.command == MongoTableCommandType.Custom)
                                 tcmd.command = input.TableCommandType;
 
                         command = tcmd;
                         break;
                     case MongoCommandType.Database:
                         MongoDatabaseCommand dcmd = (MongoDatabaseCommand) command;
-                        if (input.DatabaseCommandType != MongoDatabaseCommandType.Undefined)
-                            if (dcmd.command == MongoDatabaseCommandType.Undefined)
+                        if (input.DatabaseCommandType != MongoDatabaseCommandType.Custom)
+                            if (dcmd.command == MongoDatabaseCommandType.Custom)
                                 dcmd.command = input.DatabaseCommandType;
                         command = dcmd;
                         break;
                     case MongoCommandType.Server:
                         MongoServerCommand scmd = (MongoServerCommand) command;
-                        if (input.ServerCommandType != MongoServerCommandType.Undefined)
-                            if (scmd.command == MongoServerCommandType.Undefined)
+                        if (input.ServerCommandType != MongoServerCommandType.Custom)
+                            if (scmd.command == MongoServerCommandType.Custom)
                                 scmd.command = input.ServerCommandType;
                         command = scmd;
                         break;

@@ -12,6 +12,8 @@ using TelriTor.Common.NoSql;
 using TelriTor.Common.Parser.Query;
 using TelriTor.Common.Xml;
 using MongoDBDocument = MongoDB.Bson.BsonDocument;
+using SSISLogLevel = TelriTor.Common.LogDetailLevel;
+using MongoTestSupport;
 
 namespace TelriTor.MongoDB
 {
@@ -34,6 +36,8 @@ namespace TelriTor.MongoDB
         public const string CURSOR_OPT_TAILABLECURSOR = "TAILABLECURSOR";
         public const string CURSOR_OPT_SLAVEOK = "SLAVEOK";
         public const string CURSOR_OPT_QUERY_TIMEOUT = "QUERYTIMEOUT";
+        // In raw JSON mode a key column of the row is found under its own name.
+        private const string RawModeColNameSuffix = "";
 
         public MongoDBHelper(MongoDBConnection connection, INoSQLFactory factory) : base(NoSQLType.MongoDB, factory, connection)
         {
@@ -82,7 +86,7 @@ namespace TelriTor.MongoDB
 
             check1 = check1.Replace("\r\n", "");
 
-            bool testPassed = CommonUtil.AssertValue("BSON date serialization check", TelriTor.Common.Web.MatchOperator.Equal, check1, actualResult1.Replace("\r\n", ""), true, false);
+            bool testPassed = CommonUtil.AssertValue("BSON date serialization check", TelriTor.Common.Web.MatchOperator.Eq, check1, actualResult1.Replace("\r\n", ""), true, false);
 
             var doc11 = global::MongoDB.Bson.BsonDocument.Parse(actualResult1);
             Console.WriteLine("BSONParse=" + doc11);
@@ -98,7 +102,7 @@ namespace TelriTor.MongoDB
                 .Replace("%7b", "{")
                 .Replace("%7d", "}");
 
-            testPassed = CommonUtil.AssertValue("BSON date serialization check", TelriTor.Common.Web.MatchOperator.Equal, check2, actualResult2, true, false);
+            testPassed = CommonUtil.AssertValue("BSON date serialization check", TelriTor.Common.Web.MatchOperator.Eq, check2, actualResult2, true, false);
 
             var doc2 = global::MongoDB.Bson.BsonDocument.Parse(actualResult2);
 
@@ -316,7 +320,7 @@ namespace TelriTor.MongoDB
                 //Init with main col, gets changed when the column holds a document path
                 string docColName = col.ColumnName;
 
-                string joinSeparator = " " + Operator.GetName(OperatorType.Join) + " ";
+                string joinSeparator = " JOIN ";
                 bool isNestedPath = false;
 
                 int sepIndex = col.ColumnName.IndexOf(joinSeparator, StringComparison.OrdinalIgnoreCase);
@@ -1145,10 +1149,8 @@ namespace TelriTor.MongoDB
         public static Dictionary<string, string> GetCursorOptions(string cursorOptions)
         {
             return CommonUtil.GetKeyValueLookup(cursorOptions, "|", ":",
-                suffixListTillEnd: false,
-                appendLinesWithoutDelimiter: false,
-                appendEmptyLinesAsMarker: false,
-                caseInsensitive: true);
+                throwIfMissingVal: false,
+                caseSensitive: false);
         }
 
 
@@ -1331,7 +1333,7 @@ namespace TelriTor.MongoDB
 
             if (specs.DataLoadOptions.ContainsKey("cursortype"))
             {
-                findOptions.CursorType = EnumHelper.Parse<global::MongoDB.Driver.CursorType>(specs.DataLoadOptions["cursortype"], true);
+                findOptions.CursorType = (global::MongoDB.Driver.CursorType)Enum.Parse(typeof(global::MongoDB.Driver.CursorType), specs.DataLoadOptions["cursortype"], true);
             }
 
             if (specs.DataLoadOptions.ContainsKey("nocursortimeout"))
@@ -1430,7 +1432,7 @@ namespace TelriTor.MongoDB
                         return filterDef;
                     }
 
-                    specs.ParseQuery(ParserType.MongoDB);
+                    specs.ParseQuery(ParserType.MongoDBSQL);
                 }
 
                 if (specs.FilterConditions != null)
@@ -1600,7 +1602,7 @@ namespace TelriTor.MongoDB
 
             string attrName = null;
 
-            if (node.Operator != OperatorType.NotEmpty)
+            if (node.Operator != OperatorType.None)
             {
                 attrName = node.GetAttrName()?.Trim('[', ']');
             }
@@ -1625,19 +1627,19 @@ namespace TelriTor.MongoDB
                 case OperatorType.GreaterThan:
                     retVal = builder.Gt(attrName, ValToBsonValueOrNull(node.GetValue(), false));
                     break;
-                case OperatorType.GreaterThanOrEqual:
+                case OperatorType.GreaterThanEqual:
                     retVal = builder.Gte(attrName, ValToBsonValueOrNull(node.GetValue(), false));
                     break;
                 case OperatorType.LessThan:
                     retVal = builder.Lt(attrName, ValToBsonValueOrNull(node.GetValue(), false));
                     break;
-                case OperatorType.LessThanOrEqual:
+                case OperatorType.LessThanEqual:
                     retVal = builder.Lte(attrName, ValToBsonValueOrNull(node.GetValue(), false));
                     break;
-                case OperatorType.Null:
+                case OperatorType.IsNull:
                     retVal = builder.Eq(attrName, global::MongoDB.Bson.BsonNull.Value);
                     break;
-                case OperatorType.NotNull:
+                case OperatorType.IsNotNull:
                     retVal = builder.Ne(attrName, global::MongoDB.Bson.BsonNull.Value);
                     break;
                 case OperatorType.In:
@@ -1661,7 +1663,7 @@ namespace TelriTor.MongoDB
                         )
                     );
                     break;
-                case OperatorType.StartsWith:
+                case OperatorType.BeginsWith:
                     retVal = builder.Regex(attrName, MongoDBRegex(node.GetValue(), true, false));
                     break;
                 case OperatorType.Contains:
@@ -1993,14 +1995,14 @@ namespace TelriTor.MongoDB
 
         public List<PartitionDocument> GetTestData(bool createErrorData = false, int maxRows = 10)
         {
-            TestDataGenerator gen = new TestDataGenerator();
+            MongoTestDataCreator gen = new MongoTestDataCreator();
 
-            return gen.Gen(createErrorData, maxRows);
+            return gen.GetTestData(createErrorData, maxRows);
         }
 
         public string GetTestJson(int id, bool createError = false)
         {
-            return new TestDataGenerator().GetJson(id, false, false, 4194304);
+            return new MongoTestDataCreator().GetJson(id, false, false, 4194304);
         }
 
 
@@ -2028,9 +2030,9 @@ namespace TelriTor.MongoDB
             {
                 if (m_readdDone) return false;
 
-                m_readdDone = m_en.MoveNext();
+                m_readdDone = !m_en.MoveNext();
 
-                return m_readdDone;
+                return !m_readdDone;
             }
 
             public Task<bool> MoveNextAsync(CancellationToken cancellationToken = new CancellationToken())

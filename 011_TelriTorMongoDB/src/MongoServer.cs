@@ -21,8 +21,13 @@ namespace TelriTor.MongoDB
         {
         }
 
-        internal void Shutdown(MongoServer mongoServer)
+        internal void Shutdown()
         {
+        }
+
+        public IMongoDatabase GetDatabase(string name)
+        {
+            return client.GetDatabase(name);
         }
     }
 }

@@ -376,7 +376,7 @@ namespace TelriTor.Office.Excel
             ApplyExcelProtection(_xls, _arg);
 
 
-            _saveFormat = ToSaveFormat(_arg.ExcelVersion.ToString());
+            _saveFormat = ToSaveFormat("Excel" + _arg.ExcelVersion);
 
             bool fileAlreadyExist = File.Exists(_path);
 
@@ -492,8 +492,7 @@ namespace TelriTor.Office.Excel
             if (value == "Excel2010")
                 return TExcelFileFormat.v2010;
 
-            // The name Excel2012 maps to the 2013 file format.
-            if (value == "Excel2012")
+            if (value == "Excel2013")
                 return TExcelFileFormat.v2013;
 
             // Any other version string is rejected, not defaulted.
@@ -765,9 +764,7 @@ namespace TelriTor.Office.Excel
                 {
                     report.Compress = true;
                     report.AllowOverwritingFiles = _arg.Overwrite;
-                    // The export file name is the path plus an .xls or .xlsx extension, chosen by
-                    // the save format.
-                    report.Export(_path + (_saveFormat == TExcelFileFormat.v2003 ? ".xls" : ".xlsx"), false);
+                    report.Export(_path, false);
                 }
             }
             else if (SaveAsFormat == SaveFormat.Html)
@@ -775,7 +772,7 @@ namespace TelriTor.Office.Excel
                 using (var report = new FlexCelHtmlExport(_xls))
                 {
                     report.AllowOverwritingFiles = _arg.Overwrite;
-                    report.Export(_path + (_saveFormat == TExcelFileFormat.v2003 ? ".xls" : ".xlsx"), false, null);
+                    report.Export(_path, false, null);
                 }
             }
             else if (stream != null)

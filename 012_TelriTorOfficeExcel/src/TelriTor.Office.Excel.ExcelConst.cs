@@ -3,12 +3,12 @@ namespace TelriTor.Office.Excel
 	public enum ExcelVersion
 	{
 		Default,
-		v2003,
-		v2007,
-		v2010,
+		Excel2003,
+		Excel2007,
+		Excel2010,
 		/// <summary>
 		/// Explicit 4 equals the implicit count, so the numeric values stay 0 to 4.
 		/// </summary>
-		v2013 = 4
+		Excel2013 = 4
 	}
 }

@@ -3,7 +3,8 @@ using System.ComponentModel;
 namespace TelriTor.Common.Data
 {
     /// <summary>
-    /// MsSqlServer and Postgre are other names of SqlServer and PostgreSql.
+    /// MsSqlServer and Postgre are other names of SqlServer and PostgreSql; MsSql_Ado, MsSql_OleDb
+    /// and MsSql_Odbc name SQL Server reached through ADO.NET, OLE DB and ODBC; Unknown is Generic.
     /// </summary>
     public enum DbEngineType
     {
@@ -17,6 +18,10 @@ namespace TelriTor.Common.Data
         MySql,
         Generic = 7,
         MsSqlServer = SqlServer,
-        Postgre = PostgreSql
+        Postgre = PostgreSql,
+        MsSql_Ado = SqlServer,
+        MsSql_OleDb = OleDB,
+        MsSql_Odbc = ODBC,
+        Unknown = Generic
     }
 }

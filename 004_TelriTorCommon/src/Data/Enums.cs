@@ -10,7 +10,8 @@ namespace TelriTor.Common.Data
         Json,
         Excel,
         Pdf,
-        Html
+        Html,
+        Complex
     }
     
     /// <summary>

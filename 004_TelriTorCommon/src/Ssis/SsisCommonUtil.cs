@@ -202,6 +202,30 @@ namespace TelriTor.Common.Ssis
             return typeof(object);
         }
 
+        private static readonly SsisDataType[] GuessOrder =
+        {
+            SsisDataType.DT_BOOL, SsisDataType.DT_UI1, SsisDataType.DT_I1, SsisDataType.DT_I2, SsisDataType.DT_UI2,
+            SsisDataType.DT_I4, SsisDataType.DT_UI4, SsisDataType.DT_I8, SsisDataType.DT_UI8, SsisDataType.DT_R4,
+            SsisDataType.DT_R8, SsisDataType.DT_NUMERIC, SsisDataType.DT_DBTIMESTAMP, SsisDataType.DT_DBTIMESTAMPOFFSET,
+            SsisDataType.DT_DBTIME2, SsisDataType.DT_GUID, SsisDataType.DT_IMAGE
+        };
+
+        /// <summary>
+        /// The column type of a value from its CLR type (the reverse of ToDotnetType), with that
+        /// type's default precision and scale. Text and any other value get the string rule of
+        /// NoSQLColumnBase.GetSsisDataTypeForString (DT_WSTR of its length, DT_NTEXT past 4000).
+        /// </summary>
+        public static void GuessSsisDataType(object value, out SsisDataType type, out int length, out int precision, out int scale, out int codePage)
+        {
+            length = 0;
+            codePage = 0;
+            type = Array.Find(GuessOrder, dt => value != null && dt.ToDotnetType() == value.GetType());
+            if (type == SsisDataType.DT_EMPTY)
+                type = TelriTor.Common.NoSql.NoSQLColumnBase.GetSsisDataTypeForString(value, ref length);
+            precision = GetDefaultPrecision(type);
+            scale = GetDefaultScale(type, precision);
+        }
+
         /// <summary>
         /// Widens col so that a value of newType (with the given length, precision and scale) fits
         /// it, and returns true when col changed. A column that had no data yet (its name is not

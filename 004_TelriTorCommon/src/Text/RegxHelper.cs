@@ -85,5 +85,29 @@ namespace TelriTor.Common.Text
         {
             return GetRegxMatch(text, expression, false, firstMatchOnly ? 0 : -1, -1, separator, throwIfNotFound);
         }
+
+        /// <summary>
+        /// As the other GetRegxMatch; with singleLine "." matches line breaks too.
+        /// </summary>
+        public static string GetRegxMatch(string input, string pattern, bool ignoreCase, int matchIndex, int groupIndex,
+            string separator, bool throwIfNotFound, bool singleLine)
+        {
+            return GetRegxMatch(input, singleLine ? "(?s)" + pattern : pattern, ignoreCase, matchIndex, groupIndex, separator, throwIfNotFound);
+        }
+
+        /// <summary>
+        /// The table after FROM in a query; FROMs of sub-queries in brackets are skipped. Null when
+        /// there is none.
+        /// </summary>
+        public static string GetTableNameFromQuery(string query)
+        {
+            string outer = query ?? "", prev;
+            do
+            {
+                prev = outer;
+                outer = Regex.Replace(outer, @"\([^()]*\)", "");
+            } while (outer != prev);
+            return GetRegxMatch(outer, @"\bFROM\s+([\w\.]+)", true, 0, 1, "", false);
+        }
     }
 }

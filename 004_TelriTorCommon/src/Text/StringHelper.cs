@@ -16,8 +16,10 @@ namespace TelriTor.Common
     /// Direct placeholders: &lt;&lt;value,FUN_NAME&gt;&gt; apply a function to the value (e.g.
     /// &lt;&lt;user:pass,FUN_BASE64ENC&gt;&gt;); &lt;&lt;value&gt;&gt; or &lt;&lt;value,&gt;&gt; give the value itself.
     /// </summary>
-    public static class StringHelper
+    public static partial class StringHelper
     {
+        /// <summary>ISO date/time with milliseconds, as relaxed extended JSON writes UTC dates.</summary>
+        public const string DateTimeFormatWithMilliSecPrecision = "yyyy-MM-ddTHH:mm:ss.fffZ";
 
         /// <summary>
         /// Evaluates a simple condition over named values: "Name=Value", "Name!=Value", or "Name"
@@ -110,6 +112,33 @@ namespace TelriTor.Common
             int i = text.LastIndexOfAny(separators);
             if (i < 0) return text;
             return includeSeparator ? text.Substring(i) : text.Substring(i + 1);
+        }
+
+        public static string GetLastPart(string text, char separator, bool includeSeparator)
+        {
+            return GetLastPart(text, new[] { separator }, includeSeparator);
+        }
+
+        /// <summary>
+        /// The text before the first separator, e.g. "Field (Type)" gives "Field " ("Field" with
+        /// trim); the whole text when it has none.
+        /// </summary>
+        public static string GetFirstPart(string text, char separator, bool trim)
+        {
+            if (string.IsNullOrEmpty(text)) return text;
+            int i = text.IndexOf(separator);
+            string part = i < 0 ? text : text.Substring(0, i);
+            return trim ? part.Trim() : part;
+        }
+
+        /// <summary>
+        /// The trimmed item at index of a list split by separator; null past its end.
+        /// </summary>
+        public static string GetItemFromCsv(string csv, int index, string separator)
+        {
+            if (csv == null) return null;
+            string[] items = csv.Split(new[] { separator }, StringSplitOptions.None);
+            return index < items.Length ? items[index].Trim() : null;
         }
 
         /// <summary>
@@ -241,7 +270,8 @@ namespace TelriTor.Common
         /// Replaces variable placeholders with the values readVariable returns for their names,
         /// then (with replaceDirect) the direct placeholders.
         /// Placeholders are recognised between {{ and }}, between the regular expressions
-        /// startPattern and endPattern, and between the literal texts startText and endText (each
+        /// startPattern and endPattern (matched as plain text when one is no valid regular
+        /// expression, e.g. "[LIST_VARS:"), and between the literal texts startText and endText (each
         /// pair only when both parts are given). A name must be qualified (Namespace::Name).
         /// Values: a date or number with a format is formatted with it (dates also take the
         /// formats of ToStringInvariant); a date without one goes through dateTimeArg when given;
@@ -264,7 +294,7 @@ namespace TelriTor.Common
                     new KeyValuePair<string, string>(Regex.Escape(PLACEHOLDER_START), Regex.Escape(PLACEHOLDER_END))
                 };
                 if (!string.IsNullOrEmpty(startPattern) && !string.IsNullOrEmpty(endPattern))
-                    markers.Add(new KeyValuePair<string, string>(startPattern, endPattern));
+                    markers.Add(new KeyValuePair<string, string>(AsPattern(startPattern), AsPattern(endPattern)));
                 if (!string.IsNullOrEmpty(startText) && !string.IsNullOrEmpty(endText))
                     markers.Add(new KeyValuePair<string, string>(Regex.Escape(startText), Regex.Escape(endText)));
 
@@ -279,6 +309,19 @@ namespace TelriTor.Common
                 parseVar = ReplacePlaceHoldersDirectOnly(parseVar, dateTimeArg);
 
             return parseVar;
+        }
+
+        private static string AsPattern(string marker)
+        {
+            try
+            {
+                new Regex(marker);
+                return marker;
+            }
+            catch (ArgumentException)
+            {
+                return Regex.Escape(marker);
+            }
         }
 
         private static string ReplaceVariable(Match m, Func<string, object> readVariable, Action<string> fireInformation, DateTimeConversionArg dateTimeArg,

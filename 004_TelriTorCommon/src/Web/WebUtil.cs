@@ -33,6 +33,16 @@ namespace TelriTor.Common
             return GetResponseText(FileValueAccessMode.DirectPath, info.RequestUrl, "", "", null, null, info);
         }
 
+        /// <summary>
+        /// Sends the request described by info to url (always as a web request) and returns the
+        /// response text.
+        /// </summary>
+        public static string GetResponseText(string url, HttpRequestInfo info)
+        {
+            using (TextReader reader = GetWebResponseTextStream(null, null, info, null, url))
+                return reader.ReadToEnd();
+        }
+
         #region Dates
 
         /// <summary>
@@ -52,6 +62,30 @@ namespace TelriTor.Common
         {
             int issued = (int)DateTimeToUnixEpochTimestamp(DateTime.UtcNow);
             return new[] { issued + expiresInSec, issued };
+        }
+
+        /// <summary>
+        /// Epoch values past the year 9999 in seconds (more than 11 digits) are taken as milliseconds.
+        /// </summary>
+        public static bool IsUnixTimestampInMilliseconds(long timestamp)
+        {
+            return Math.Abs(timestamp) > 253402300799L;
+        }
+
+        /// <summary>
+        /// The UTC time of an epoch value in seconds.
+        /// </summary>
+        public static DateTime UnixTimeStampToDateTime(long timestamp)
+        {
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(timestamp);
+        }
+
+        /// <summary>
+        /// The UTC time of an epoch value in milliseconds.
+        /// </summary>
+        public static DateTime UnixTimeStampToDateTimeMilliSec(long timestamp)
+        {
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(timestamp);
         }
 
         #endregion
@@ -136,6 +170,22 @@ namespace TelriTor.Common
             if (string.IsNullOrEmpty(endpoint) || IsUri(url)) return url;
             if (string.IsNullOrEmpty(url)) return endpoint;
             return endpoint.TrimEnd('/') + "/" + url.TrimStart('/');
+        }
+
+        /// <summary>
+        /// The scheme, host and port of url, e.g. "https://host:8080" for "https://host:8080/a/b?c=1".
+        /// </summary>
+        public static string GetUrlProtocolAndHost(string url)
+        {
+            return new Uri(url).GetLeftPart(UriPartial.Authority);
+        }
+
+        /// <summary>
+        /// Joins relativeUrl to baseUrl, or with fromHostRoot to the scheme and host of baseUrl only.
+        /// </summary>
+        public static string CombineWithBaseUrl(string baseUrl, string relativeUrl, bool fromHostRoot)
+        {
+            return Combine(fromHostRoot ? GetUrlProtocolAndHost(baseUrl) : baseUrl, relativeUrl);
         }
 
         public static string AbsoluteUriExcludingQuery(Uri uri)
@@ -387,6 +437,17 @@ namespace TelriTor.Common
         }
 
         /// <summary>
+        /// Marks the request body as gzip (a GzipWebRequest wrapper compresses it) and lets
+        /// gzip/deflate replies be decompressed.
+        /// </summary>
+        public static void EnableCompression(WebRequest request)
+        {
+            var http = request as HttpWebRequest;
+            if (http != null) http.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
+            request.Headers["Content-Encoding"] = "gzip";
+        }
+
+        /// <summary>
         /// A request for url with the request settings applied: SSL protocol, certificate checks,
         /// redirects, timeouts, compression, user agent and the request's own creator.
         /// </summary>
@@ -576,6 +637,33 @@ namespace TelriTor.Common
                 if (maxWaitTimeMs > 0 && wait > maxWaitTimeMs) wait = maxWaitTimeMs;
                 if (logger != null) logger.FireInfo("Web call failed (" + (result.Exception == null ? result.CustomError : result.Exception.Message) + "). Retry " + (attempt + 1) + " of " + maxRetryCount + " after " + wait + " ms");
                 Thread.Sleep(wait);
+            }
+        }
+
+        /// <summary>
+        /// Runs action, and again up to MaxRetryCount times while it fails with a web, io, timeout
+        /// or channel error (not a fault the service sent) that retryInfo's mode retries.
+        /// </summary>
+        public static T GetResponseWithRetry<T>(Func<T> action, RetryInfo retryInfo, ILogger logger)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    return action();
+                }
+                catch (Exception ex)
+                {
+                    var http = (ex as WebException)?.Response as HttpWebResponse;
+                    bool transient = ex is WebException || ex is IOException || ex is TimeoutException
+                        || (ex is System.ServiceModel.CommunicationException && !(ex is System.ServiceModel.FaultException));
+                    if (retryInfo == null || attempt >= retryInfo.MaxRetryCount || !transient
+                        || !ShouldRetry(retryInfo, ex as WebException ?? new WebException(ex.Message, ex), http == null ? 0 : (int)http.StatusCode))
+                        throw;
+                    int wait = retryInfo.MultiplyWaitTimeForEachAttempt ? retryInfo.WaitTimeMs * (attempt + 1) : retryInfo.WaitTimeMs;
+                    if (logger != null) logger.FireInfo("Call failed (" + ex.Message + "). Retry " + (attempt + 1) + " of " + retryInfo.MaxRetryCount + " after " + wait + " ms");
+                    Thread.Sleep(wait);
+                }
             }
         }
 
@@ -799,7 +887,7 @@ namespace TelriTor.Common
         /// Writes the request (method, URL, headers, body) and, when logResponse, the response
         /// (status, headers, body from responseCopy) to the request's logger or the console.
         /// </summary>
-        public static void LogRequestResponse(HttpRequestInfo info, bool enableHttpLogging, bool logResponse, WebRequest request, WebResponse response, Stream responseCopy)
+        public static void LogRequestResponse(HttpRequestInfo info, bool enableHttpLogging, bool logResponse, WebRequest request, WebResponse response, Stream responseCopy, string status = null)
         {
             if (!enableHttpLogging) return;
             var sb = new StringBuilder();
@@ -812,7 +900,7 @@ namespace TelriTor.Common
             if (logResponse && response != null)
             {
                 var http = response as HttpWebResponse;
-                sb.AppendLine("Response: " + (http == null ? "" : ((int)http.StatusCode).ToString()));
+                sb.AppendLine("Response: " + (http == null ? "" : ((int)http.StatusCode).ToString()) + (string.IsNullOrEmpty(status) ? "" : " " + status));
                 sb.AppendLine(HttpRequestInfo.GetHeadersRaw(response.Headers));
                 if (responseCopy != null && responseCopy.CanSeek)
                 {

@@ -1,6 +1,5 @@
 using MongoDB.Bson;
 using System;
-using TelriTor.Common.Bson;
 using TelriTor.Common.NoSql;
 using TelriTor.Common.Ssis;
 using TelriTor.Common.Util;
@@ -17,7 +16,7 @@ namespace MongoTestSupport
     {
         private bool _sysCol = false;
 
-        public MongoNoSqlColumn(string colName, BsonType bsonType, object value, NoSqlColumnOptions options) : base(colName, value)
+        public MongoNoSqlColumn(string colName, BsonType bsonType, object value, NoSqlColumnOptions options = null) : base(colName, value)
         {
             // A missing options object falls back to defaults, so the options branches below never
             // see null.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using MongoDB.Bson;
 using TelriTor.Common.NoSql;
 using TelriTor.Common.Util;
@@ -15,6 +16,14 @@ namespace MongoTestSupport
               DateFunction = "ISODate";
               NumberFunction = "NumberLong";
             
+        }
+
+        /// <summary>
+        /// Sample documents parsed into BSON, ready to insert.
+        /// </summary>
+        public List<PartitionDocument> GetTestData(bool createErrorData = false, int maxRows = 10)
+        {
+            return GetTestDocumentsEx(createErrorData, maxRows, TelriTor.MongoDB.MongoDBHelper.ParseBsonDocument);
         }
     }
 }

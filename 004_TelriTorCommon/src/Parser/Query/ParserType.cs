@@ -19,6 +19,8 @@ namespace TelriTor.Common.Parser.Query
 
         SQL = 4,
 
-        OdbcSQL =5
+        OdbcSQL =5,
+
+        Soql = 6
     }
 }

@@ -47,6 +47,21 @@ namespace TelriTor.Common.UI
         }
 
         /// <summary>
+        /// With yesNo the warning asks Yes/No and gives true for Yes; otherwise it has OK and gives
+        /// true.
+        /// </summary>
+        public static bool ShowWarning(string message, bool yesNo = false, IWin32Window owner = null)
+        {
+            return MessageBox.Show(owner, message, "Warning", yesNo ? MessageBoxButtons.YesNo : MessageBoxButtons.OK,
+                       MessageBoxIcon.Warning) != DialogResult.No;
+        }
+
+        public static bool ShowYesNoWarning(string message)
+        {
+            return ShowWarning(message, true);
+        }
+
+        /// <summary>
         /// True when the user answers Yes.
         /// </summary>
         public static bool ShowYesNo(string message, string title, bool defaultNo, IWin32Window owner = null)
@@ -251,7 +266,7 @@ namespace TelriTor.Common.UI
         /// Fills the combo with items (shows Text, SelectedValue is Value) and selects the item
         /// whose value equals selectedValue.
         /// </summary>
-        public static void LoadComboFromListItem(ComboBox cmb, List<ListItem> items, object selectedValue)
+        public static void LoadComboFromListItem(ComboBox cmb, List<ListItem> items, object selectedValue = null)
         {
             cmb.DataSource = null;
             cmb.DisplayMember = "Text";
@@ -272,6 +287,14 @@ namespace TelriTor.Common.UI
         public static Image Get16X16Image(string name)
         {
             return new Bitmap(16, 16);
+        }
+
+        /// <summary>
+        /// image drawn at 16x16.
+        /// </summary>
+        public static Image Get16X16Image(Image image)
+        {
+            return new Bitmap(image, 16, 16);
         }
 
         /// <summary>
