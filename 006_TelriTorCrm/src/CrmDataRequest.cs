@@ -351,8 +351,8 @@ namespace TelriTor.Crm
 
         public CrmDataRequest()
         {
-            InputDateTimeConversionMode = DateTimeConversionMode.ConvertFromStringToLocalDateTime;
-            OutputDateTimeConversionMode = DateTimeConversionMode.ConvertFromUTCToLocalDateTime;
+            InputDateTimeConversionMode = DateTimeConversionMode.UtcToLocal;
+            OutputDateTimeConversionMode = DateTimeConversionMode.UtcToLocal;
             // BatchSize set here overrides any default from the base class.
             BatchSize = 200;
         }

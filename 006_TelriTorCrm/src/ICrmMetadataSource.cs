@@ -10,7 +10,7 @@ namespace TelriTor.Crm
     internal interface ICrmMetadataSource
     {
         List<IColumnInfo> SsisColumns { get; set; }
-        IEnumerable<object> Records { get; }
+        IEnumerable<object> Fields { get; }
         /// <summary>
         /// Typed as object so any describe payload shape can be kept without a dependency on its
         /// type.

@@ -35,7 +35,7 @@ namespace TelriTor.Crm
             {
                 if (!httpConnectionBase.UseWebProxy)
                 {
-                    requestInfo.SslVersion = TelriTor.Common.Web.SslVersion.Auto;
+                    requestInfo.SslVersion = TelriTor.Common.Web.SslVersion.Default;
                     // TLS choice and third-party request use are set only when the connection does
                     // not go through a web proxy.
                     requestInfo.UseThirdPartyWebRequest = !connection.DisableThirdPartWebRequest;

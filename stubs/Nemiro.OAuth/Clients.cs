@@ -165,6 +165,22 @@ namespace Nemiro.OAuth
         public bool DoNotIncludeCredentialsInHeader { get; set; }
         public bool DoNotIncludeCredentialsInBody { get; set; }
 
+        private AccessToken _accessToken;
+
+        /// <summary>
+        /// A client-credentials or password client fetches its token itself on first use.
+        /// </summary>
+        public override AccessToken AccessToken
+        {
+            get
+            {
+                if (ReferenceEquals(_accessToken, null) && (GrantType == "client_credentials" || GrantType == "password"))
+                    GetAccessToken();
+                return _accessToken;
+            }
+            protected set { _accessToken = value; }
+        }
+
         protected override void GetAccessToken()
         {
             var parameters = new HttpParameterCollection();

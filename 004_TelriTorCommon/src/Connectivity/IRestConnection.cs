@@ -88,5 +88,9 @@ namespace TelriTor.Common.Connectivity
         /// Returns the key columns the given request needs as input.
         /// </summary>
         List<IApiColumn> GetInputKeyFields(SqlDataRequest request);
+        /// <summary>
+        /// Sends the request's records to the mapped write endpoint, one result per record sent.
+        /// </summary>
+        IEnumerable<ISaveResult> WriteApi(RecordsDataRequest request, bool lastCapturedInputHasSucceded);
     }
 }

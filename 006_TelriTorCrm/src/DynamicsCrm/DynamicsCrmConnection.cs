@@ -10,7 +10,7 @@ using System.ServiceModel.Description;
 using System.Text;
 using System.Web.Script.Serialization;
 using System.Xml;
-using Microsoft.Crm.Services.Utility;
+using TelriTor.Crm.DynamicsCrm;
 using Microsoft.IdentityModel.Protocols.WSTrust;
 using Microsoft.IdentityModel.Protocols.WSTrust.Bindings;
 using TelriTor.Common;
@@ -54,7 +54,7 @@ namespace TelriTor.Crm.DynamicsCrm
     using DynamicsCrmDisc2011 =
         TelriTor.Crm.DynamicsCrm.Discovery2011;
 
-	public class DynamicsCrmConnection : CrmConnectionBase, ISqlDataSave, ISupportOAuth
+	public class DynamicsCrmConnection : CrmConnectionBase, ICrmConnection, ISqlDataSave, ISupportOAuth
 	{
         public const String PROP_DISCOVERY_URL = "DiscoveryUrl";
         public const String PROP_ONLINE_REGION = "OnlineRegion";
@@ -214,7 +214,7 @@ namespace TelriTor.Crm.DynamicsCrm
         {
             get
             {
-                 return this.AuthType == DynamicsCrmAuthType.Online || this.AuthType == DynamicsCrmAuthType.OAuth;
+                 return this.AuthType == DynamicsCrmAuthType.OnlineFederation || this.AuthType == DynamicsCrmAuthType.OAuth;
             }
         }
 
@@ -299,7 +299,7 @@ namespace TelriTor.Crm.DynamicsCrm
 
                     // The home realm is the sign-in authority followed by the service host,
                     // without its path or query.
-                    string homeRealm = "https://login.microsoftonline.com/" + WebUtil.GetUriWithoutPathAndQuery(endPointUrl);
+                    string homeRealm = "https://login.microsoftonline.com/" + WebUtil.GetUrlProtocolAndHost(endPointUrl);
 
                     CreateOAuthInstanceWithTokenForClientCreds(appliesTo, homeRealm, true);
 
@@ -344,7 +344,7 @@ namespace TelriTor.Crm.DynamicsCrm
 
             }
 
-            if (this.AuthType == DynamicsCrmAuthType.Online)
+            if (this.AuthType == DynamicsCrmAuthType.OnlineFederation)
             {
                 if (!IsOAuth)
                 {
@@ -1930,6 +1930,7 @@ namespace TelriTor.Crm.DynamicsCrm
 
         private void loadEntityMetadataListSoap()
         {
+            loadEntityMetadataListWebApi();
         }
 
         public List<string> GetTablesAndViews() => GetTables();

@@ -4,9 +4,9 @@ using TelriTor.Crm.DynamicsCrm.Organization2011;
 
 namespace TelriTor.Crm.DynamicsCrm
 {
-    internal class ODataEntityCache : ODataEntityClassInfo, IEntityCache 
+    internal class DynamicsCrmTableMetadataInfo : TableMetadataInfo, IEntityCache 
     {
-        public ODataEntityCache()
+        public DynamicsCrmTableMetadataInfo()
                 {
         }
 

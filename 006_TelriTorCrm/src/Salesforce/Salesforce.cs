@@ -15,13 +15,12 @@ using System.Web.Services;
 using System.ServiceModel;
 using TelriTor.Crm.DynamicsCrm;
 using TelriTor.Crm.SdfcPartnerApi;
-using TelriTor.Common.Utility;
+using TelriTor.Common.Util;
 using TelriTor.Common.Data;
-using TelriTor.Common.Http;
-using TelriTor.Xml;
+using TelriTor.Common.Web;
+using TelriTor.Common.Xml;
 using TelriTor.Json;
-using TelriTor.Crm.Utility;
-using Microsoft.IdentityModel.Tokens;
+using TelriTor.Crm;
 
 namespace TelriTor.Crm.Salesforce
 {
@@ -80,6 +79,23 @@ namespace TelriTor.Crm.Salesforce
         {
             this.crmRequest = crmRequest;
             this.crmConnection = crmConnection;
+        }
+
+        /// <summary>
+        /// Reads the request's rows through the connection and hands each one on: AddRowhandler
+        /// starts a row (false stops reading) and SetBufferValueEx sets each column of it.
+        /// </summary>
+        public void Process()
+        {
+            long count = 0;
+            foreach (CrmDataRow row in crmConnection.GetCrmRows(crmRequest))
+            {
+                if ((MaxRows > 0 && count >= MaxRows) || (AddRowhandler != null && !AddRowhandler())) break;
+                if (SetBufferValueEx != null && crmRequest.Columns != null)
+                    foreach (IColumnInfo col in crmRequest.Columns)
+                        SetBufferValueEx(row.GetValueSafe(col.Name), col, col.Name, null);
+                count++;
+            }
         }
     }
     #endregion
@@ -461,22 +477,22 @@ DELETE FROM account WHERE Id = '@Id'";
     }
     #endregion
 }
-namespace A {
+namespace TelriTor.Crm.Salesforce {
     using System;
-    using TelriTor.Common.Utility;
+    using TelriTor.Common.Util;
     using System.ComponentModel;
     using TelriTor.Common;
     using System.Collections.Generic;
     using TelriTor.Common.Data;
-    using TelriTor.Crm.Utility;
-    using TelriTor.Xml;
+    using TelriTor.Crm;
+    using TelriTor.Common.Xml;
     using System.Linq;
     using TelriTor.Crm.Salesforce;
     using TelriTor.Crm.SdfcPartnerApi;
 
-    internal class SalesforceObjectMetadata : f, d {
+    internal class SalesforceDescCacheItem : DescCacheItem, ICrmMetadataSource {
 
-        public SalesforceObjectMetadata() {
+        public SalesforceDescCacheItem() {
         }
 
         /// <summary>

@@ -45,6 +45,7 @@ namespace TelriTor.Crm.Salesforce
 		public const string TOKEN_URL_SANDBOX_OAUTH_CLIENTCREDS = "https://{your-domain}--{your-sandbox-name}.sandbox.my.salesforce.com/services/oauth2/token";
 
 		public const string PROP_SECURITY_TOKEN = "SecurityToken";
+		const string PROP_OWNERCHANGE_OPTS = "OwnerChangeOptions";
 		public const string PROP_SERVICETYPE = "ServiceType";
 
 		public const string PropReferenceTo = "ReferenceTo";
@@ -120,6 +121,8 @@ namespace TelriTor.Crm.Salesforce
 			get { return _apiVersion; }
 			set { _apiVersion = value; }
 		}
+
+		public string SecurityToken { get; set; }
 
 		public SalesforceAuthType AuthType
 		{
@@ -298,7 +301,7 @@ namespace TelriTor.Crm.Salesforce
 			{
 				OwnerChangeOptions ownerChangeOptions = new OwnerChangeOptions();
 				service.OwnerChangeOptionsValue = ownerChangeOptions;
-				var opts = EnumHelper.ToList(typeof(OwnerChangeOptionType), "", null);
+				var opts = LcHelper.ToList(typeof(OwnerChangeOptionType), "", null);
 				var valUsr = val.ToLower().Replace(" ", "");
 				var execAllow = "," + valUsr + ",";
 				// The matching string has "new" and "existing" removed, so a qualified entry still

@@ -166,7 +166,7 @@ namespace TelriTor.Crm.UI {
             this.lzcComboTables.Size = new System.Drawing.Size(252, 27);
             this.lzcComboTables.TabIndex = 32;
             this.lzcComboTables.SelectedIndexChanged += new System.EventHandler(this.lzcComboTables_SelectedIndexChanged);
-            this.lzcComboTables.ComboTextChanged += new System.EventHandler(this.lzcComboTables_ComboTextChanged);
+            this.lzcComboTables.TextChanged += new System.EventHandler(this.lzcComboTables_ComboTextChanged);
             // 
             // CrmObjectBrowser
             // 

@@ -23,7 +23,7 @@ namespace TelriTor.Crm.UI {
             _GetOpenConnection = fGetOpenConnection;
             // A null error callback falls back to a warning dialog, so _SetError is never null
             // after this call.
-            _SetError = fSetError ?? (x => UIHelper.ShowWarning(x));
+            _SetError = fSetError ?? (Action<string>)(x => UIHelper.ShowWarning(x));
             _OnInsertClicked = fOnInsertClicked;
         }
 
@@ -33,7 +33,7 @@ namespace TelriTor.Crm.UI {
             _SkipEvent = true;
             try
             {
-                lzcComboTables.InitLazyCombo(_SetError, _GetTables, CrmConnection.STR_EntityName);
+                lzcComboTables.InitLazyCombo(_SetError, _GetTables, CrmConnectionBase.STR_EntityName);
                 lzcComboTables.AlwaysWaitForLoad = true;
 
                 RefreshUI();

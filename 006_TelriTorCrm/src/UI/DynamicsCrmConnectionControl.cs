@@ -404,7 +404,7 @@ namespace TelriTor.Crm.UI
         {
             // OAuth and auto discovery pick an online region; other methods need a server, port
             // and SSL setting instead.
-            bool autoMode = AuthType == DynamicsCrmAuthType.AutoDiscovery || AuthType == DynamicsCrmAuthType.OAuth;
+            bool autoMode = AuthType == DynamicsCrmAuthType.OnlineFederation || AuthType == DynamicsCrmAuthType.OAuth;
             pnlAutoMode.Visible = autoMode;
             pnlServer.Visible = !autoMode;
 

@@ -699,7 +699,7 @@ namespace TelriTor.GoogleData.Common
 
 
             bool ifTypeNot = filter.FilterType == GaFilterType.Not;
-            if (ofType == GaColumnType.METRIC && filter.FilterTypeForMetric != GaFilterType.None)
+            if (ofType == GaColumnType.METRIC && filter.FilterTypeForMetric != GaFilterType.Default)
                 ifTypeNot = filter.FilterTypeForMetric == GaFilterType.Not;
 
 

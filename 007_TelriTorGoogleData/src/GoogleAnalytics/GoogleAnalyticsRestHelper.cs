@@ -1247,7 +1247,7 @@ namespace TelriTor.GoogleData.GoogleAnalytics
 
         private static GoogleResponseBase GetDataResponseFromRaw(string requestUrl, string data, GoogleDataRequest request)
         {
-            if (requestUrl.Contains("metadata/ga/columns"))
+            if (requestUrl.Contains("/data/ga?"))
             {
                 GoogleDataResponse gaResponse = JsonHelper.DeserializeFromString<GoogleDataResponse>(data);
                 gaResponse.RawData = data;

@@ -8,6 +8,11 @@ namespace TelriTor.Common.Connectivity.Api
         Default,
         Json,
         Xml,
-        Csv
+        Csv,
+        JsonLines,
+        SQLResultset,
+        AnyTextXml,
+        Auto = Default,
+        JSon = Json
     }
 }

@@ -16,6 +16,8 @@ namespace TelriTor.Common.Connectivity.Api
         [Description("Upsert (Update or Insert)")]
         Upsert,
         [Description("Select")]
-        Select
+        Select,
+        Normal,
+        SyncIn
     }
 }

@@ -11,6 +11,12 @@ namespace TelriTor.Common.Connectivity.Api
         StaticDynamicVirtual,
         MergeStaticDynamic,
         Dynamic,
-        DynamicVirtual
+        DynamicVirtual,
+        Method,
+        Smart,
+        FirstRow,
+        None = Default,
+        // Orders before Scan count as static (RestConnection compares with <).
+        Scan = Dynamic
     }
 }

@@ -71,6 +71,14 @@ namespace TelriTor.Common.UI
         }
 
         /// <summary>
+        /// Asks Yes/No/Cancel; true only when the user answers Yes.
+        /// </summary>
+        public static bool ShowYesNoCancel(string message, string title, IWin32Window owner = null)
+        {
+            return MessageBox.Show(owner, message, title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes;
+        }
+
+        /// <summary>
         /// Offers the download page of a newer version; Yes opens it in the browser.
         /// </summary>
         public static void ShowProductUpdateForm(string updateUrl, string productCode, string productName, string currentVersion)

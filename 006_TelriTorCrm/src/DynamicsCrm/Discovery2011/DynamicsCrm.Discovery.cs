@@ -1,5 +1,7 @@
 namespace TelriTor.Crm.DynamicsCrm.Discovery2011
 {
+    using TelriTor.Crm.DynamicsCrm.Organization2011;
+
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.SerializableAttribute()]
