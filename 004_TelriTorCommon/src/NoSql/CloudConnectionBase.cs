@@ -28,6 +28,11 @@ namespace TelriTor.Common.Connectivity
         public int RetryInterval { get; set; }
 
         /// <summary>
+        /// Times a failed request is tried again.
+        /// </summary>
+        public int MaxRetryOnError { get; set; }
+
+        /// <summary>
         /// Threads used for parallel transfers and inserts.
         /// </summary>
         public int MaxParallelThreads { get; set; }

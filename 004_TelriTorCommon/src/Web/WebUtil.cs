@@ -65,6 +65,14 @@ namespace TelriTor.Common
         }
 
         /// <summary>
+        /// The HTTP status of a response; 0 for a response that is not HTTP.
+        /// </summary>
+        public static HttpStatusCode GetResponseStatusCode(WebResponse response)
+        {
+            return (response as HttpWebResponse)?.StatusCode ?? 0;
+        }
+
+        /// <summary>
         /// Epoch values past the year 9999 in seconds (more than 11 digits) are taken as milliseconds.
         /// </summary>
         public static bool IsUnixTimestampInMilliseconds(long timestamp)
