@@ -9,6 +9,7 @@ namespace TelriTor.Tests.Crm
     /// <summary>
     /// The CRM editors (connection editor, object browser), as the designer opens them.
     /// </summary>
+    [Collection("WinForms")]
     public class CrmEditorTests
     {
         [Fact]
