@@ -356,6 +356,14 @@ namespace TelriTor.Common
         }
 
         /// <summary>
+        /// True for an absolute http, https or ftp address (see WebUtil.IsUri).
+        /// </summary>
+        public static bool IsUri(this string value)
+        {
+            return WebUtil.IsUri(value);
+        }
+
+        /// <summary>
         /// True for "true", "1", "yes" and "on" in any case and with surrounding blanks; false
         /// for anything else, null included.
         /// </summary>

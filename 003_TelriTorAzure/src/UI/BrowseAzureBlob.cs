@@ -11,12 +11,12 @@ namespace TelriTor.Azure.UI
 	public class BrowseAzureBlob : IBrowserDialog
 	{
 
-		public BrowseAzureBlob(TelriTor.Common.BrowseDialogType dialogType)
+		public BrowseAzureBlob(BrowseDialogType dialogType)
 		{
 			this.DialogType = dialogType;
 		}
 
-		public TelriTor.Common.BrowseDialogType DialogType { get; private set; }
+		public BrowseDialogType DialogType { get; private set; }
 
 		public DialogResult ShowDialog(string title, BrowseFormInputArg arg, out BrowseFormReturnArg returnValue)
 		{
@@ -24,7 +24,7 @@ namespace TelriTor.Azure.UI
 			DialogResult result = DialogResult.Cancel;
 			try
 			{
-				UIHelper.ShowLoading("", "", null, arg?.Owner);
+				UIHelper.ShowLoading();
 				// A null or non-Azure arg throws here and ends in the catch.
 				BrowseFormInputArgAzure arg2 = (BrowseFormInputArgAzure)arg;
 

@@ -334,8 +334,8 @@ namespace TelriTor.Common.Connectivity
 
             if (this is IClientCertificateSupport)
             {
-                // Created on demand so that LoadClientCertInfo never gets a null target. Proxy has
-                // no such guard, so a null Proxy fails in LoadProxyInfo.
+                // Created on demand so that LoadClientCertInfo never gets a null target. Proxy is
+                // created with the bag.
                 if (ClientCertificateInfo == null)
                     ClientCertificateInfo = new ClientCertificateInfo();
                 LoadClientCertInfo(ClientCertificateInfo, connStr, lookup);
@@ -443,7 +443,7 @@ namespace TelriTor.Common.Connectivity
 
         #region Proxy
 
-        private ProxyInfo _proxyInfo;
+        private ProxyInfo _proxyInfo = new ProxyInfo();
         public ProxyInfo Proxy
         {
             get { return _proxyInfo; }

@@ -142,6 +142,18 @@ namespace TelriTor.Common.UI
             }
         }
 
+        /// <summary>
+        /// Asks for one value in a plain text box; on OK data is the entered text and true is
+        /// returned.
+        /// </summary>
+        public static bool ShowInputSingle(string message, string title, object defaultValue, out object data)
+        {
+            string text = defaultValue?.ToString();
+            bool ok = ShowPasswordInput(title, ref text, null, true, message, null);
+            data = text;
+            return ok;
+        }
+
         public static DialogResult ShowTextReadOnly(string text, string label, string title, bool wordWrap, IWin32Window owner)
         {
             var txt = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = wordWrap, Text = text ?? "" };
