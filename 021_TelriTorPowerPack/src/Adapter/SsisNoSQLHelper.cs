@@ -19,7 +19,7 @@ namespace TelriTor.PowerPack.Adapter
         public static List<IColumnInfo> PopulateOutputColumnsFromNoSQLContext(INoSQLContext context, string tableOrQuery, bool createColumns, IDTSOutput100 output, bool safe = false, int maxScan = 100, HashSet<string> columnsToSkip = null, int minLength = 0, Dictionary<string, IColumnInfo> minColLengthLookup = null, List<IColumnInfo> extraColumnsToAdd = null, MetaDataScanOptions metaScanOptions = null, NoSqlColumnOptions columnoptions = null)
         {
             return NoSqlUtil.PopulateOutputColumnsFromNoSQLContextGeneric(context, tableOrQuery, createColumns, safe, maxScan,
-                columnsToSkip, minLength, minColLengthLookup, extraColumnsToAdd, clearOutputColumns: (q) =>
+                columnsToSkip, minLength, minColLengthLookup, extraColumnsToAdd, saveOutputColumnsFunc: (q) =>
                 {
                     // A null output means only the column list is computed and nothing is changed.
                     if (output != null)
@@ -30,7 +30,7 @@ namespace TelriTor.PowerPack.Adapter
                         output.OutputColumnCollection.RemoveAll();
                     }
 
-                }, addMoreColumns: (lstColumnInfo) =>
+                }, mergeExtColumnMetadataFunc: (lstColumnInfo) =>
                 {
                     if (output == null) return;
 
@@ -59,7 +59,7 @@ namespace TelriTor.PowerPack.Adapter
                         }
                     }
                 },
-                colInfoConverter: ColInfoConverter, metaScanOptions: metaScanOptions, columnoptions: columnoptions);
+                convertNoSqlColumnToDtsColumnFunc: ColInfoConverter, metaScanOptions: metaScanOptions, columnoptions: columnoptions);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace TelriTor.PowerPack.Adapter
         public static List<IColumnInfo> PopulateOutputColumnsFromNoSQLRows(bool createColumns, IDTSOutput100 output, IEnumerable<INoSQLEntity> entitylist, INoSQLEntity entityFirst = null, bool safe = false, HashSet<string> columnsToSkip = null, int minLength = 0, Dictionary<string, IColumnInfo> minColLengthLookup = null, List<IColumnInfo> extraColumnsToAdd = null,
             MetaDataScanOptions metaScanOptions = null, bool skipBlankScan = false)
         {
-            return NoSqlUtil.PopulateOutputColumnsFromNoSQLRowsGeneric(createColumns, entitylist, entityFirst, safe, columnsToSkip, minLength, minColLengthLookup, extraColumnsToAdd, clearOutputColumns: (q) =>
+            return NoSqlUtil.PopulateOutputColumnsFromNoSQLRowsGeneric(createColumns, entitylist, entityFirst, safe, columnsToSkip, minLength, minColLengthLookup, extraColumnsToAdd, saveOutputColumnsFunc: (q) =>
             {
                 if (output != null)
                 {
@@ -79,10 +79,10 @@ namespace TelriTor.PowerPack.Adapter
                     output.OutputColumnCollection.RemoveAll();
                 }
 
-            }, addMoreColumns: (lstColumnInfo) =>
+            }, mergeExtColumnMetadataFunc: (lstColumnInfo) =>
             {
                 SsisNoSQLHelper.AddLockedColToColumnInfoList(output, lstColumnInfo);
-            }, colInfoConverter: ColInfoConverter, metaScanOptions: metaScanOptions, skipBlankScan: skipBlankScan);
+            }, convertNoSqlColumnToDtsColumnFunc: ColInfoConverter, metaScanOptions: metaScanOptions, skipBlankScan: skipBlankScan);
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace TelriTor.PowerPack.Adapter
             foreach (var column in columns)
             {
                 // The empty value is fine because only the schema is built here, not row data.
-                var r = new JsonColumn(column.Name, "");
+                var r = new JsonColumn(column.Name, Newtonsoft.Json.Linq.JTokenType.String, "");
                 r.DtsType = column.DataTypeBase;
                 r.Length = column.Length;
 

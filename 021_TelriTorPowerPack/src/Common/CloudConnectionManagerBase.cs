@@ -4,15 +4,8 @@ namespace TelriTor.PowerPack.Common
     using System.ComponentModel;
     using System.Xml;
     using Microsoft.SqlServer.Dts.Runtime;
-    using TelriTor.Common.Logging;
     using TelriTor.Common.Connectivity;
-    using TelriTor.Common.Web.Http;
-    using TelriTor.Azure.StorageModule;
     using TelriTor.Json;
-    using TelriTor.PowerPack.ConnectionManager.BlobStorageConnectionManager;
-    using TelriTor.Common.Net.Extensions;
-    using TelriTor.Crm.CrmModule;
-    using TelriTor.PowerPack.UI;
     using System.Globalization;
 
     /// <summary>

@@ -13,7 +13,6 @@ using System.Threading;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using System.Xml;
 using System.Runtime.InteropServices;
-using A = TelriTor.A;
 
 namespace TelriTor.PowerPack.Common
 {
@@ -21,7 +20,7 @@ namespace TelriTor.PowerPack.Common
     /// This is the base class for custom SSIS tasks. <br/>
     /// Note: Inherit this class not Task Directly
     /// </summary>
-    public class DtsBaseTask : Task, IDisposable, IDTSComponentPersist, IDTSSuspend, IDTSBreakpointSite, ILogger
+    public class DtsBaseTask : Microsoft.SqlServer.Dts.Runtime.Task, IDisposable, IDTSComponentPersist, IDTSSuspend, IDTSBreakpointSite, ILogger
     {
         private string _taskName;
 
@@ -127,6 +126,28 @@ namespace TelriTor.PowerPack.Common
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Name of the connection manager with this ID (or name); the value itself while the task
+        /// has no connections yet (when its settings load) or none matches.
+        /// </summary>
+        protected string GetConnectionName(Connections connections, string connNameOrID)
+        {
+            if (connections == null || string.IsNullOrEmpty(connNameOrID) || !connections.Contains(connNameOrID))
+                return connNameOrID;
+            return connections[connNameOrID].Name;
+        }
+
+        /// <summary>
+        /// ID of the connection manager with this name (or ID); the value itself while the task
+        /// has no connections yet or none matches.
+        /// </summary>
+        protected string GetConnectionID(Connections connections, string connNameOrID)
+        {
+            if (connections == null || string.IsNullOrEmpty(connNameOrID) || !connections.Contains(connNameOrID))
+                return connNameOrID;
+            return connections[connNameOrID].ID;
         }
 
         /// <summary>
@@ -940,7 +961,7 @@ namespace TelriTor.PowerPack.Common
         /// <returns></returns>
         protected bool ValidatePlaceHolders(string txt, string propName = "", bool failOnError = false)
         {
-            var result = SsisHelper.ValidatePlaceHolders(txt, VariableDispenser, logError: FireError, failOnError: failOnError, propName: propName);
+            var result = SsisHelper.ValidatePlaceHolders(txt, VariableDispenser, null, null, FireError, failOnError, propName);
             // Valid only when no placeholder problems come back; errors are reported through
             // FireError as they are found.
             return result.Count == 0;

@@ -1,7 +1,6 @@
 using Microsoft.SqlServer.Dts.Pipeline;
 using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.Executable;
 using TelriTor.Common.Ssis;
 using TelriTor.Json;
 using TelriTor.PowerPack.Common;
@@ -12,7 +11,7 @@ namespace TelriTor.PowerPack.Common
     /// Shared setting names, help texts and defaults inherited by component constant classes, so
     /// one key keeps the same spelling across components.
     /// </summary>
-    public class GlobalConsts
+    public partial class GlobalConsts
     {
         /// <summary>
         /// The string value is the stored property key; renaming it would orphan the value saved in

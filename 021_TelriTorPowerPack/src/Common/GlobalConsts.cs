@@ -6,7 +6,7 @@ namespace TelriTor.PowerPack.Common
     /// Shared names and values used by every component. Property names here are stored in package
     /// XML, so renaming one breaks packages saved with the old name.
     /// </summary>
-    public class GlobalConsts
+    public partial class GlobalConsts
     {
         /// <summary>
         /// These are the column names of the error output that receives redirected rows. They must
@@ -146,7 +146,7 @@ namespace TelriTor.PowerPack.Common
         /// The default must be a compile-time constant because it is declared const. Only enum
         /// values or literals can go here.
         /// </summary>
-        public const TelriTor.Common.LoggingMode PROP_LOGGINGMODE_DEFAULT = TelriTor.Common.LoggingMode.Normal;
+        public const LoggingMode PROP_LOGGINGMODE_DEFAULT = LoggingMode.Normal;
 
         public const string PROP_LOGLEVEL = "LogLevel";
         public const string PROP_LOGLEVEL_DESC = "LogLevel determines how much information is logged during Package Execution. Set Logging mode to Debugging for maximum log.";
@@ -264,7 +264,7 @@ select * from MyTable where col3='ABC' --// returns all rows where col3 = 'ABC' 
 
 
         public const string PROP_METADATA_SCAN_MODE = "MetaDataScanMode";
-        public const MetaDataScanMode PROP_METADATA_SCAN_MODE_DEFAULT = MetaDataScanMode.ScanAutoDetect;
+        public const MetaDataScanMode PROP_METADATA_SCAN_MODE_DEFAULT = MetaDataScanMode.Auto;
         public const string PROP_METADATA_SCAN_MODE_DESC = "Metadata scan mode controls how data type and length is determined. By default few records scanned to determine datatype/length. Changing ScanMode affects length/datatype accuracy.";
 
 

@@ -182,7 +182,7 @@ namespace TelriTor.PowerPack.Common
             string sSource = getShort(source);
             if (LogInformation)
             {
-                SSISLogEntry msg = new SSISLogEntry(MessageType.Info, sSource, "[" + informationCode + ":" + subComponent + "] " + description + " - " + sSource + " )");
+                SSISLogEntry msg = new SSISLogEntry(MessageType.Information, sSource, "[" + informationCode + ":" + subComponent + "] " + description + " - " + sSource + " )");
                 lock (syncLock)
                 {
                     InfoMessages.Add(msg);

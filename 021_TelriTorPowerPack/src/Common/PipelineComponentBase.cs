@@ -202,7 +202,7 @@ namespace TelriTor.PowerPack.Common
             IDTSInput100 input = GetInput();
             foreach (string colName in cols)
             {
-                if (!SsisHelper.IsInputColumnMapped(input, colName))
+                if (!SsisHelper.IsExternalColumnMapped(input, colName))
                 {
                     if (funGetCustomMsg == null)
                         FireError(string.Format("Please input column '{0}' to map one input column.", colName));
@@ -1885,7 +1885,7 @@ namespace TelriTor.PowerPack.Common
             if (string.IsNullOrEmpty(extColName))
                 return DTSValidationStatus.VS_ISVALID;
 
-            if (!SsisHelper.IsInputColumnMapped(GetInput(), extColName))
+            if (!SsisHelper.IsExternalColumnMapped(GetInput(), extColName))
             {
                 string errMsg = string.Format("Input coulmn '{0}' is required but it's not mapped. Please map Input and External columns.", extColName);
                 if (string.IsNullOrEmpty(msg))
@@ -2751,7 +2751,7 @@ namespace TelriTor.PowerPack.Common
         {
             ComponentMetaData.RuntimeConnectionCollection.RemoveAll();
             if (supportRuntimeConnection)
-                SsisHelper.CreateRuntimeConnection(MyComponentMetaData, name, desc);
+                SsisHelper.CreateRuntimeConnection(MyComponentMetaData, name, desc, false);
         }
 
 

@@ -7,7 +7,6 @@ using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using System.IO;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common.Connectivity;
-using A = TelriTor.A;
 
 
 

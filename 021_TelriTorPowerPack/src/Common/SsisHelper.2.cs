@@ -9,7 +9,6 @@ using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
 using TelriTor.Common.NoSql;
 using TelriTor.Common.Util;
-using TelriTor.Common.Validation;
 using TelriTor.Json;
 using TelriTor.PowerPack.Adapter;
 
@@ -276,7 +275,7 @@ namespace TelriTor.PowerPack.Common
             if (jsonStrList == null || jsonStrList.Count <= 0) return null;
             string strFirst = jsonStrList.First();
             if (strFirst.StartsWith("["))
-                strFirst = TelriTor.Json.JsonHelper.GetJsonStringList(strFirst, new JsonFilterInfo("",false), maxCount: 1)[0]; //Get first { } block (not entire array). This block takes care header count
+                strFirst = TelriTor.Json.JsonHelper.GetJsonStringList(strFirst, new JsonFilterInfo("",false), maxScan: 1)[0]; //Get first { } block (not entire array). This block takes care header count
 
             return new JsonEntity(strFirst, filterInfo);
         }

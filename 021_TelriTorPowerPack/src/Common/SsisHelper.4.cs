@@ -740,7 +740,7 @@ namespace TelriTor.PowerPack.Common
         /// </summary>
         internal static void SetRowValue(PipelineBuffer buffer, object objValue, ColumnInfoBase columnInfo, CultureInfo culture = null)
         {
-            SetRowValue(buffer, columnInfo.BufferColumnIndex, objValue, columnInfo.DataType, null, culture, columnInfo, false, false, false);
+            SetBufferValue(buffer, columnInfo.BufferColumnIndex, objValue, columnInfo.DataType, null, culture, columnInfo, false, false, false);
         }
     }
 }

@@ -72,49 +72,49 @@ namespace TelriTor.PowerPack.Common
 
 
         /// <summary>
-        /// Builds the unencoded sample table once and caches it. xk is checked outside the lock and
+        /// Builds the unencoded sample table once and caches it. dt is checked outside the lock and
         /// is not checked again inside it, so two threads can each build one and the last write
-        /// wins. An exception while building leaves xk null, and the method returns null.
+        /// wins. An exception while building leaves dt null, and the method returns null.
         /// </summary>
         private static DataTable GetDummyDataTable()
         {
-            if (xk == null)
+            if (dt == null)
             {
                 try
                 {
-                    lock (xi)
+                    lock (lockobj)
                     {
-                        xk = SsisHelper.GetDummyDataTable(false);
+                        dt = SsisHelper.GetDummyDataTable(false);
                     }
                 }
                 catch (Exception ex) { }
             }
 
-            return xk;
+            return dt;
         }
 
 
         /// <summary>
-        /// Adds the placeholder Object variable to vars at most once and caches it in xl. Any
+        /// Adds the placeholder Object variable to vars at most once and caches it in fakeObjectVar. Any
         /// exception from Add, such as when the name already exists, is swallowed, and the cached
         /// value stays null.
         /// </summary>
         private static Variable GetDummyObjectVariableForLess2016(VariableDispenser varsDisp, Variables vars, IDTSVariableDispenser100 varsIDTSDisp)
         {
-            if (xl == null)
+            if (fakeObjectVar == null)
             {
                 try
                 {
-                    lock (xi)
+                    lock (lockobj)
                     {
-                        xl = vars.Add(FakeObjectVariableName, false, "System", new object());
+                        fakeObjectVar = vars.Add(FakeObjectVariableName, false, "System", new object());
                     }
 
                 }
                 catch (Exception ex) { }
             }
 
-            return xl;
+            return fakeObjectVar;
         }
 
 

@@ -227,7 +227,7 @@ namespace TelriTor.PowerPack.Common
 			return ConvertExternalMetadataColumnToColumnInfo(extcol);
 		}
 
-		public static IColumnInfo ConvertExternalMetadataColumnToColumnInfo(IDTSExternalMetadataColumn100 extcol)
+		public static IColumnInfo ConvertExternalMetadataColumnToColumnInfo(this IDTSExternalMetadataColumn100 extcol)
 		{
 			var customProps = GetCustomPropsFromExtCol(extcol);
 

@@ -239,7 +239,7 @@ namespace TelriTor.PowerPack.Common
             switch (secProt)
             {
                 case HttpsSecurityProtocolType.Default:
-                    return SslVersion.Auto;
+                    return SslVersion.Default;
                 case HttpsSecurityProtocolType.Ssl3:
                     return SslVersion.Ssl3;
                 case HttpsSecurityProtocolType.Ssl3Plus:

@@ -307,7 +307,7 @@ namespace TelriTor.PowerPack.Common
                                     // them.
                                     bool createNewRecord = !(excludeExtrnalCols != null && excludeExtrnalCols.Contains(inputCol.Name));
                                     SetDataTypeForExternalColumnWithAddAndMap(Metadata, DesigntimeComponent, input, inputCol,
-                                        createNewRecord);
+                                        createNewRecord, true);
                                 }
                             }
 
@@ -387,14 +387,14 @@ namespace TelriTor.PowerPack.Common
 
             if (FireError != null)
             {
-                FireError(CommonUtil.GetError(exOut, appendStackTrace: false));
+                FireError(CommonUtil.GetError(exOut, includeCallstack: false));
                 return;
             }
             else
             {
                 // With no FireError callback this throws; the outer message is built from the
                 // original exception and the enriched one becomes the inner exception.
-                throw new Exception(CommonUtil.GetError(ex, appendStackTrace: false)+stackStr, exOut);
+                throw new Exception(CommonUtil.GetError(ex, includeCallstack: false)+stackStr, exOut);
             }
         }
 

@@ -43,5 +43,65 @@ namespace TelriTor.PowerPack.Licensing
                 return _mgrTrial;
             }
         }
+
+        /// <summary>
+        /// The licence check of a task or component, through LcMgr; a licence found valid is kept
+        /// for the process unless forceValidate. A free task or component needs any valid licence
+        /// or trial of the product; otherwise one of the types in supportedLic (or the single type
+        /// asked for) must be valid. When none is, LcMgr's own LicenseException is thrown.
+        /// </summary>
+        internal static LcInfo Check(List<LicenseType> supportedLic, LicenseType single, bool freeTaskOrComp, bool forceValidate)
+        {
+            lock (lckObj)
+            {
+                var types = new List<LicenseType>();
+                if (single != LicenseType.None && single != LicenseType.Unknown)
+                    types.Add(single);
+                else if (!freeTaskOrComp && supportedLic != null)
+                    types.AddRange(supportedLic);
+                if (types.Count == 0)
+                    types.Add(LicenseType.Unknown);
+
+                LcInfo found;
+                if (!forceValidate && _licChecked)
+                    foreach (var t in types)
+                        if (_valid.TryGetValue(t, out found))
+                            return _info = found;
+
+                LicenseException error = null;
+                foreach (var t in types)
+                {
+                    List<LcInfo> list = null;
+                    try
+                    {
+                        _mgr.Check(ref list, forceValidate, false, t, throwExIfNotFound: true);
+                    }
+                    catch (LicenseException ex)
+                    {
+                        error = ex;
+                        continue;
+                    }
+                    found = list[0];
+                    _valid[t] = found;
+                    _licChecked = true;
+                    _activated = true;
+                    return _info = found;
+                }
+                throw error;
+            }
+        }
+
+        /// <summary>
+        /// Forgets the licence found, so the next check asks LcMgr again.
+        /// </summary>
+        internal static void Reset()
+        {
+            lock (lckObj)
+            {
+                _valid.Clear();
+                _licChecked = false;
+                _info = null;
+            }
+        }
     }
 }

@@ -81,7 +81,7 @@ namespace TelriTor.PowerPack.Task
             var r2 = base.Execute(connections, varDispenser, events, log, transaction);
             // The license check runs after base.Execute but before the try block, so a failure
             // here is not reported through FireError and Release is not called.
-            CheckLicenseDts(checkForCurrentOnly: true);
+            CheckLicenseDts(true);
 
             _cacheSupported = true;
 

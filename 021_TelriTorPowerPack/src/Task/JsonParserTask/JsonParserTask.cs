@@ -28,6 +28,8 @@ namespace TelriTor.PowerPack.Task.JsonParserTask
     IconResource = "TelriTor.PowerPack.Resources.Task.JsonParserTask.ico")]
     public class JsonParserTask : ParserTaskBase, IParserTask
     {
+        const string DisplayName = Consts.DISPLAY_NAME_BASE;
+
         public JsonParserTask() : base(DisplayName, Constants.ProductTitle) { SetDefaultHtmlParserConfig(); }
 
         public override void InitializeTask(Connections connections, VariableDispenser varDispenser, IDTSInfoEvents events, IDTSLogging log, EventInfos eventInfos, LogEntryInfos logEntryInfos, ObjectReferenceTracker refTracker)

@@ -1,0 +1,122 @@
+using System;
+using Microsoft.SqlServer.Dts.Pipeline;
+using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+using Microsoft.SqlServer.Dts.Runtime;
+using TelriTor.Common;
+using TelriTor.Common.Data;
+using TelriTor.Common.Ssis;
+using DataType = Microsoft.SqlServer.Dts.Runtime.Wrapper.DataType;
+using IDTSVariableDispenser100 = Microsoft.SqlServer.Dts.Runtime.Wrapper.IDTSVariableDispenser100;
+
+namespace TelriTor.PowerPack.Common
+{
+    /// <summary>
+    /// Members of SsisHelper that its pieces and the bases call and that no piece holds.
+    /// </summary>
+    public static partial class SsisHelper
+    {
+        /// <summary>
+        /// Sample value shown for a placeholder whose value is not known at design time.
+        /// </summary>
+        public const string STR_UNKNOWN = "<Unknown>";
+
+        // The columns the engine adds to an error output, which output syncs keep.
+        const string errorRedirectDefaultColName = "ErrorColumn";
+        const string errorRedirectDefaultIdColName = "ErrorCode";
+        const string errorRedirectDefaultIdNegativeColName = "ErrorColumnNegative";
+
+        /// <summary>
+        /// The SSIS DataType of a column type (same names and numbers).
+        /// </summary>
+        public static DataType ToDtsType(this SsisDataType dt)
+        {
+            return (DataType)(int)dt;
+        }
+
+        public static SsisDataType ToDtsTypeGen(DataType dt)
+        {
+            return (SsisDataType)(int)dt;
+        }
+
+        public static bool CodePageIgnored(DataType dt)
+        {
+            return SsisCommonUtil.CodePageIgnored(ToDtsTypeGen(dt));
+        }
+
+        public static bool DataTypeLengthIgnored(DataType dt)
+        {
+            return SsisCommonUtil.DataTypeLengthIgnored(ToDtsTypeGen(dt));
+        }
+
+        public static bool PrecisionIgnored(DataType dt)
+        {
+            return SsisCommonUtil.PrecisionIgnored(ToDtsTypeGen(dt));
+        }
+
+        public static bool ScaleIgnored(DataType dt)
+        {
+            return SsisCommonUtil.ScaleIgnored(ToDtsTypeGen(dt));
+        }
+
+        /// <summary>
+        /// Writes a value into the column's buffer cell, converted to the column's type.
+        /// </summary>
+        internal static void SetBufferDateValue(PipelineBuffer buffer, object value, ColumnInfoBase colInfo)
+        {
+            SetBufferValue(buffer, colInfo.BufferColumnIndex, value, colInfo.DataType, null, null, colInfo);
+        }
+
+        /// <summary>
+        /// Writes a value into a buffer cell, converted to the given type.
+        /// </summary>
+        public static void SetSsisValueEx(this PipelineBuffer buffer, int bufferColIndex, object value, DataType dataType)
+        {
+            SetBufferValue(buffer, bufferColIndex, value, dataType);
+        }
+
+        /// <summary>
+        /// The connection a connection manager hands out, as the type the component expects.
+        /// </summary>
+        public static T GetConnectionManagerFromDtsConnection<T>(ConnectionManager connMgr) where T : TelriTor.Common.Connectivity.ConnectionPropBag
+        {
+            return (T)connMgr.AcquireConnection(null);
+        }
+
+        /// <summary>
+        /// Whether the output is attached in a package that runs under the debugger now; its
+        /// columns must then be left as they are.
+        /// </summary>
+        public static bool IsAttachedToRunningPackage(this IDTSOutput100 output)
+        {
+            return output.IsAttached && System.Diagnostics.Process.GetCurrentProcess().ProcessName.ToUpperInvariant().Contains("DTSDEBUGHOST");
+        }
+
+        /// <summary>
+        /// Replaces the value placeholders (&lt;#=User::Name#&gt;) in the text with the values of the
+        /// variables; with replaceRecordSet a recordset variable becomes an HTML table in the style.
+        /// </summary>
+        public static string ReplacePlaceHolders(string txt, Variables vars, Action<string> logWarning, bool replaceRecordSet, TableStyle style, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true)
+        {
+            return ProcessVariableJson(txt, null, vars, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing);
+        }
+
+        public static string ReplacePlaceHolders(string txt, VariableDispenser varsDisp, Action<string> logWarning = null, bool replaceRecordSet = false, TableStyle style = null, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true, Action<string> fireDebugMessage = null)
+        {
+            return ProcessVariableJson(txt, varsDisp, null, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);
+        }
+
+        public static string ReplacePlaceHolders(string txt, IDTSVariableDispenser100 varsDisp, Action<string> logWarning = null, bool replaceRecordSet = false, TableStyle style = null, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true, Action<string> fireDebugMessage = null)
+        {
+            return ProcessVariableJson(txt, null, null, varsDisp, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);
+        }
+    }
+
+    /// <summary>
+    /// The Newtonsoft.Json assembly SsisHelper's resolver would load from its own bytes. No copy is
+    /// embedded in this build, so the resolver takes the one already loaded.
+    /// </summary>
+    internal static class SsisHelperM
+    {
+        internal static byte[] EmbeddedAsmJson => null;
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using Microsoft.SqlServer.Dts.Runtime;
+using TelriTor.PowerPack.Common;
+using Xunit;
+
+namespace TelriTor.Tests.PowerPack
+{
+    public class VariableTests
+    {
+        [Theory]
+        [InlineData(0, "42", 42)]
+        [InlineData(0d, "1.5", 1.5)]
+        [InlineData(false, "True", true)]
+        [InlineData("", 12, "12")]
+        public void SetVariable_ConvertsToTheVariablesTypeThroughTheDispenser(object initial, object written, object expected)
+        {
+            var vars = new Variables();
+            vars.Add("V", false, "User", initial);
+            var disp = new VariableDispenser(vars);
+
+            SsisHelper.SetVariable(disp, "User::V", written);
+
+            Assert.Equal(expected, SsisHelper.ReadVariable(disp, "User::V"));
+        }
+
+        [Fact]
+        public void ReadAndSetVariable_RefuseAVariableThePackageLacks()
+        {
+            var disp = new VariableDispenser(new Variables());
+
+            Assert.Contains("User::Nope Not Found", Assert.Throws<Exception>(() => SsisHelper.ReadVariable(disp, "User::Nope")).Message);
+            Assert.Contains("User::Nope Not Found", Assert.Throws<Exception>(() => SsisHelper.SetVariable(disp, "User::Nope", 1)).Message);
+        }
+    }
+}
