@@ -18,5 +18,6 @@ namespace TelriTor.Common.Data
     , [Description("Set string columns with MAX Length - i.e. DT_WSTR(4000)")]TreatStringAsMaxLength = 7 //for DT_STR i.e. DT_STR(8000), DT_WSTR(4000)
     , [Description("Set string columns as BLOB - i.e. DT_NTEXT")]TreatStringAsBlob = 8 //for DT_STR i.e. DT_TEXT, DT_NTEXT
     , Default = Auto
+    , ScanMaxRows = Auto // scan up to MaxRows rows (RestConnection's default)
     }
 }

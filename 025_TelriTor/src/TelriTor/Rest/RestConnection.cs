@@ -9,28 +9,27 @@ using System.ComponentModel.Design;
 using System.Collections;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
-using TelriTor.Connectivity.Cli.Common;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
 using TelriTor.Common.Log;
 using TelriTor.Common.Ssis;
 using TelriTor.Common.Util;
-using TelriTor.Common.Data.Contracts;
 using TelriTor.Common;
 using TelriTor.Common.Web;
 using TelriTor.Common.UI;
 using TelriTor.Common.Text;
 using TelriTor.Common.Connectivity.Api;
 using TelriTor.Json;
-using TelriTor.Json.Contracts;
 using TelriTor.Rest.Framework;
-using TelriTor.Common.Config;
 using TelriTor.Common.NoSql;
 using System.Collections.Concurrent;
 
 namespace TelriTor.Rest
 {
-    public partial class RestConnection : HttpConnectionBase, IRestConnection, IHttpConnection
+    public partial class RestConnection : HttpConnectionBase, IRestConnection, ISupportUrl, IHttpConnection, IRetrySupport, IProxySupport
+        , IClientCertificateSupport, IHttpCreateRequest, ISupportConnectionString, ISupportConnectionStringFile, ISupportConnect, ICloneable
+        , ISqlDataConnection, ISupportMetadataQuery, ISupportRetainConnection, ISqlDataReader, ISqlDataWriter, ISqlDataSave
+        , IApiConfigFetcher, INoSqlDataReader, ISupportTableWriteList, ISupportCustomFeatureReporting, IExamples
     {
         #region Data Reader
 
@@ -293,7 +292,7 @@ namespace TelriTor.Rest
 
         /// <summary>
         /// Keeps every column of the first list, including its own duplicates. It then appends
-        /// columns from the second list whose ColumnName is not yet present, compared
+        /// columns from the second list whose Name is not yet present, compared
         /// case-sensitively. Example: [A,B] and [b,B,C] give [A,B,b,C]. A null list counts as
         /// empty.
         /// </summary>
@@ -309,7 +308,7 @@ namespace TelriTor.Rest
                 foreach (var col in columnsSecondPriority)
                 {
                     //Check required so we wont get same column twice
-                    if (finalInfo.FirstOrDefault(x => x.ColumnName == col.ColumnName) == null)
+                    if (finalInfo.FirstOrDefault(x => x.Name == col.Name) == null)
                         finalInfo.Add(col);
                 }
             }
@@ -530,7 +529,7 @@ namespace TelriTor.Rest
 
                     List<INoSQLEntity> rows = new List<INoSQLEntity>();
 
-                    INoSQLEntity newRaw = new GenericNoSqlEntity();
+                    var newRaw = new GenericNoSqlEntity();
 
                     newRaw.AddProperty("__RawOutput", resp.Raw, SsisDataType.NText);
                     newRaw.AddProperty("__StatusCode", resp.StatusCode, SsisDataType.Int32);
@@ -582,7 +581,7 @@ namespace TelriTor.Rest
 
             // Parameters are joined in list order, so the same values in a different order give
             // different keys: "a=1;b=2;" and "b=2;a=1;" are not cache hits for each other.
-            return CryptUtil.GetHash($"{req.TableName}-{req.ApiWriteMode}-{req.RawOutput}-{paraValue}-{this.ConnectionString}", Util.Common.DEFAULT_HASH, false);
+            return CryptUtil.GetHash($"{req.TableName}-{req.ApiWriteMode}-{req.RawOutput}-{paraValue}-{this.ConnectionString}", ApiCommon.DEFAULT_HASH, false);
         }
 
         private string GetRequestHash(bool writeMode, HttpRequestInfo request, JsonFilterInfo filter)
@@ -601,7 +600,7 @@ namespace TelriTor.Rest
                 }
 
             }
-            return CryptUtil.GetHash($"{request.RequestUrl};{request.RequestData};{this.ConnectionString}{filterKey}", Util.Common.DEFAULT_HASH, false);
+            return CryptUtil.GetHash($"{request.RequestUrl};{request.RequestData};{this.ConnectionString}{filterKey}", ApiCommon.DEFAULT_HASH, false);
         }
 
 
@@ -677,6 +676,81 @@ namespace TelriTor.Rest
             }
         }
         #endregion
+
+        /// <summary>
+        /// Runs lazily as an iterator, so the service is not called until the caller starts
+        /// enumerating.
+        /// </summary>
+        public IEnumerable<SqlDataRow> ReadApi(SqlDataRequest request, IApiEndPoint apiEndPoint, IApiFilterInfo quickFilter, List<IApiParameter> paras, bool noPgCountQuery, ApiMetaDetectionOrder metaDetectionOrder)
+        {
+            IEnumerable<INoSQLEntity> res = RestMainEngine(request, apiEndPoint, quickFilter, paras, null, noPgCountQuery, null);
+
+            List<IApiColumn> resultColumns = null;
+
+            bool isSimpleReaderMetaDetection = (apiEndPoint.MetaDetectionOrder == ApiMetaDetectionOrder.FirstRow);
+            // A default value means the caller made no choice, so the endpoint's own detection
+            // order applies.
+            if (metaDetectionOrder != default(ApiMetaDetectionOrder))
+                isSimpleReaderMetaDetection = metaDetectionOrder == ApiMetaDetectionOrder.FirstRow;
+
+            resultColumns = ((ISupportApiOutputColumns)apiEndPoint).OutputColumnsWithTemplate;
+
+            bool simpleReaderMetaDetected = false;
+            bool isRowByRowDtReader = false;
+            bool noColsDetected = false;
+            Dictionary<string, string> dupColTracker = null; //For column name dedup
+
+            // The path lookup is only needed when column layout is taken from the first row.
+            var findOutColByPath = isSimpleReaderMetaDetection ? ToOutColDictinary(resultColumns) : null;
+
+            int nRows = 0;
+            foreach (var response in res)
+            {
+                // The ref values carry detection state from one row to the next.
+                yield return ReadRowFromEntity(response, apiEndPoint, request, ref isRowByRowDtReader
+                    , ref noColsDetected, ref dupColTracker, ref simpleReaderMetaDetected
+                    , resultColumns, isSimpleReaderMetaDetection, findOutColByPath);
+                nRows++;
+                // A MaxRows of zero or less means no limit; stopping here also stops further reads
+                // from the engine.
+                if (request.MaxRows > 0 && nRows >= request.MaxRows)
+                    yield break;
+            }
+        }
+
+        IEnumerable<ISaveResult> IRestConnection.WriteApi(RecordsDataRequest request, bool lastCapturedInputHasSucceded)
+        {
+            var apiRequest = (ApiDataRequest)request;
+
+            // && binds tighter than ||, so auto-detect must be on and then either mapped
+            // parameters with several records, or a batch size of one.
+            if (apiRequest.AutoDetectForRowByRowSave && (apiRequest.HasMappedPara && request.Records?.Count > 1 || request.BatchSize == 1)) //Run all rows in separate API call (first case if some param is row based)
+            {
+                var records = request.Records;
+                var tmpApiReqClone = apiRequest;
+                foreach (var rec in records)
+                {
+                    // Each record gets its own cloned request, so the caller's request keeps its
+                    // full record list.
+                    apiRequest = (ApiDataRequest)tmpApiReqClone.Clone();
+                    apiRequest.Reset();
+                    apiRequest.SetRecords(new List<Record> { rec }, rec.Columns);
+                    foreach (var saveResult in WriteApiWithPaging(apiRequest, lastCapturedInputHasSucceded))
+                    {
+                        // The input document is copied back after every result, so the caller ends
+                        // up with the one from the last record.
+                        if (tmpApiReqClone.CaptureInputDocument)
+                            tmpApiReqClone.InputDocument = apiRequest.InputDocument;
+                        yield return saveResult;
+                    }
+                }
+            }
+            else
+            {
+                foreach (var saveResult in WriteApiWithPaging(apiRequest, lastCapturedInputHasSucceded))
+                    yield return saveResult;
+            }
+        }
 
     } //End class
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using TelriTor.Common;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Connectivity.Api;
 
