@@ -2,8 +2,10 @@
 //   task <TaskClass> <settings.xml>   create the task by class name, load its settings with its own
 //                                     LoadFromXML, hand it the file's connections and variables,
 //                                     then InitializeTask, Validate and Execute.
-//   flow <flow.xml>, edit <Class> [settings.xml]: not yet (they come with the components and editors).
+//   flow <flow.xml>                   run a data flow of sources and destinations (see Flow.cs).
+//   edit <TaskClass> [settings.xml]   open the task's editor as the designer does (see Edit.cs).
 // Settings file: <Host><Connections><Connection Name= ID= CreationName= ConnectionString= /></Connections>
+// (CreationName: FILE, or the ConnectionType of a connection manager class, e.g. ZS-HTTP)
 // <Variables><Variable Name="User::X" Type="Int32" Value="0" /></Variables><Task>(the task's own XML)</Task></Host>
 using System;
 using System.Xml;
@@ -15,6 +17,10 @@ namespace TelriTor.Host
     {
         public static int Main(string[] args)
         {
+            if (args.Length == 2 && args[0] == "flow")
+                return Flow.Run(args[1]);
+            if ((args.Length == 2 || args.Length == 3) && args[0] == "edit")
+                return Edit.Run(args[1], args.Length == 3 ? args[2] : null);
             if (args.Length >= 1 && (args[0] == "flow" || args[0] == "edit"))
             {
                 Console.WriteLine(args[0] + ": not yet");
@@ -44,7 +50,8 @@ namespace TelriTor.Host
             var connections = new Connections();
             foreach (XmlElement c in root.SelectNodes("Connections/Connection"))
             {
-                var cm = new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), ConnectionString = c.GetAttribute("ConnectionString") };
+                var cm = new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), InnerObject = CreateConnectionManager(c.GetAttribute("CreationName")) };
+                cm.ConnectionString = c.GetAttribute("ConnectionString");
                 if (c.HasAttribute("ID")) cm.ID = c.GetAttribute("ID");
                 connections.Add(cm);
             }
@@ -84,6 +91,21 @@ namespace TelriTor.Host
                 if (!v.SystemVariable)
                     Console.WriteLine("  " + v.QualifiedName + " (" + v.DataType + ") = " + v.Value);
             return result == DTSExecResult.Success ? 0 : 1;
+        }
+
+        /// <summary>
+        /// The connection manager class a creation name stands for, found as SSIS finds it by the
+        /// ConnectionType of its [DtsConnection]; none for the host's own kinds (FILE).
+        /// </summary>
+        static object CreateConnectionManager(string creationName)
+        {
+            foreach (var t in typeof(PowerPack.Common.DtsBaseTask).Assembly.GetTypes())
+            {
+                var a = (DtsConnectionAttribute)Attribute.GetCustomAttribute(t, typeof(DtsConnectionAttribute), false);
+                if (a != null && a.ConnectionType == creationName)
+                    return Activator.CreateInstance(t);
+            }
+            return null;
         }
 
         /// <summary>

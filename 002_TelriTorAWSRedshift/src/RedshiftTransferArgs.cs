@@ -15,7 +15,10 @@ namespace TelriTor.AWS.Redshift
     public enum RedshiftDataTransferAction
     {
         ImportLocalFilesToRedshift,
-        TransferFromSourceToTarget
+        TransferFromSourceToTarget,
+        // The data transfer task's names for the same two loads.
+        LoadDataFromStage = ImportLocalFilesToRedshift,
+        LoadDataFromSourceQuery = TransferFromSourceToTarget
     }
 
     public enum RedshiftDataTransferEndPointType
@@ -80,6 +83,14 @@ namespace TelriTor.AWS.Redshift
     {
         public RedshiftTransferArgs()
         {
+            GenerateNewId();
+        }
+
+        /// <summary>
+        /// Gives the next load its own id (a task run again in a loop).
+        /// </summary>
+        public void GenerateNewId()
+        {
             Id = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
@@ -105,6 +116,9 @@ namespace TelriTor.AWS.Redshift
         #region Connections
         public string SourceConnectionId { get; set; }
         public string TargetConnectionId { get; set; }
+        public string SourceStageConnectionId { get; set; }
+        public string TargetStageConnectionId { get; set; }
+        public ICloudStorageConnection SourceStageConnection { get; set; }
         public DriverType SourceDriverType { get; set; }
         public IDbConnection SourceDbConnection { get; set; }
         public IDbConnection TargetDbConnection { get; set; }
@@ -117,12 +131,22 @@ namespace TelriTor.AWS.Redshift
 
         #region Source and staging
         public string SourceQuery { get; set; }
+
+        /// <summary>
+        /// The source query as entered, placeholders kept; SourceQuery is what runs.
+        /// </summary>
+        public string SourceQueryOriginal { get; set; }
         public string SourcePath { get; set; }
         public bool IncludeFilesFromSubFolders { get; set; }
         public bool IsSourceFilesCompressed { get; set; }
         public bool AlwaysCompressFilesBeforeTransfer { get; set; }
         public string SourceStagePath { get; set; }
         public string TargetStagePath { get; set; }
+        public string TargetPath { get; set; }
+        public bool SplitFiles { get; set; }
+        public long MaxRowsPerFile { get; set; }
+        public long MaxRowsAllFiles { get; set; }
+        public string Culture { get; set; }
         public ArchiveSetting SourceArchiveSettings { get; set; } = new ArchiveSetting();
         public ArchiveSetting SourceStageArchiveSettings { get; set; } = new ArchiveSetting();
         public ArchiveSetting TargetStageArchiveSettings { get; set; } = new ArchiveSetting();
@@ -214,6 +238,11 @@ namespace TelriTor.AWS.Redshift
         public Action<string, object> WriteVariableFunction;
 
         /// <summary>
+        /// Reads a package variable by name; set by the task that runs the load.
+        /// </summary>
+        public Func<string, object> ReadVariableFunction;
+
+        /// <summary>
         /// Writes the results of the last load to the audit variables that are set.
         /// </summary>
         public void UpdateAuditInfo(TransferCounters counters)
@@ -284,8 +313,22 @@ namespace TelriTor.AWS.Redshift
             FileSettings.Columndelimiter = DelimiterForColumn;
             FileSettings.FirstRowHasColumnNames = FirstRowHasColumnNames;
             FileSettings.QuotesAroundValue = QuotesAroundValue;
+            FileSettings.SplitFiles = SplitFiles;
+            if (MaxRowsPerFile > 0)
+                FileSettings.MaxRowsPerFile = MaxRowsPerFile;
+            FileSettings.MaxRowsToExport = MaxRowsAllFiles;
+            if (!string.IsNullOrEmpty(Culture))
+                FileSettings.Culture = Culture;
             if (!string.IsNullOrEmpty(NullStringAs))
                 FileSettings.Nullstring = NullStringAs;
+        }
+
+        /// <summary>
+        /// Limits of the source query's export.
+        /// </summary>
+        public void SetLimits(Limit limit)
+        {
+            FileSettings.SetLimits(limit);
         }
 
         /// <summary>

@@ -14,5 +14,7 @@ namespace TelriTor.Common
         // Separators of "key=value;key=value" lists.
         public const string SEMI_COLUMN = ";";
         public const string FIELD_COLLECTION_SEP = "=";
+        // Error when a task's connection manager gives no connection of the kind it needs.
+        public const string CantReadConnInfo = "Could not read the connection: the connection manager is missing or of another type.";
     }
 }

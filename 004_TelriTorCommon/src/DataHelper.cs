@@ -2492,7 +2492,7 @@ END");
         /// null and DBNull give false. Other values go through Convert.ToBoolean, which throws for
         /// text other than True or False.
         /// </summary>
-        public static bool GetSafeBool(Object val)
+        public static bool GetSafeBool(this Object val)
         {
             if (val == DBNull.Value)
             {
@@ -2549,7 +2549,7 @@ END");
         }
 
 
-        public static string GetSafeString(Object val)
+        public static string GetSafeString(this Object val)
         {
             if (val == DBNull.Value)
             {

@@ -10,7 +10,7 @@ namespace TelriTor.Common
         /// characters or fewer go to StringHelper.GetSpecialDateFormat first, and a null return
         /// from it falls through to standard invariant formatting.
         /// </summary>
-        public static string ToStringInvariant(this DateTime dt, string format)
+        public static string ToStringInvariant(this DateTime dt, string format = null)
         {
             const string EPOCH_TIMESTAMP_FORMAT = "{epoch}";
             const string EPOCH_MILLSECOND_TIMESTAMP_FORMAT = "{epochms}";

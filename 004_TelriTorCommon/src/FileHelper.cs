@@ -22,11 +22,15 @@ using Path = System.IO.Path;
 
 namespace TelriTor.Common
 {
-    public static class FileHelper
+    public static partial class FileHelper
     {
         public const int KB = 1024;
         public const int MB = 1024 * 1024;
         public const int GB = 1024 * 1024 * 1024;
+        /// <summary>
+        /// The wildcard characters of a path pattern (as FileSpecs reads them).
+        /// </summary>
+        public const string ANY_WILDCARD = "*?";
         private const int RmRebootReasonNone = 0;
         private const int CCH_RM_MAX_APP_NAME = 255;
         private const int CCH_RM_MAX_SVC_NAME = 63;

@@ -490,7 +490,8 @@ namespace TelriTor.Common
             if (safe || IsVirtualProtocol(path))
                 return GetLastPart(path);
 
-            return Path.GetFileName(path);
+            // A backslash separates folders on every system (Mono's Path knows only '/').
+            return Path.GetFileName(path.Replace('\\', Path.DirectorySeparatorChar));
         }
 
         static bool IsVirtualProtocol(string path)
@@ -809,7 +810,8 @@ namespace TelriTor.Common
             // Setting the type also rebuilds the Encoding, so the two never disagree.
             private set {
                 _encodingType = value;
-                _encoding = FileHelper.ParseEncoding(value);
+                // A name ParseEncoding does not know keeps the current encoding.
+                _encoding = FileHelper.ParseEncoding(value, _encoding);
             }
         }
 

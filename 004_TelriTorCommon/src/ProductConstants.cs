@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace TelriTor.Common
 {
     /// <summary>
@@ -9,5 +11,11 @@ namespace TelriTor.Common
         /// The company's name in registry keys and folders (the same as LcMgr.COMPANY).
         /// </summary>
         public const string COMPANY_CODE = LcMgr.COMPANY;
+
+        /// <summary>
+        /// The product licences that cover the file tasks beside their own types: the SSIS
+        /// PowerPack's.
+        /// </summary>
+        public static readonly List<LicenseType> FileTaskLicense = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
     }
 }

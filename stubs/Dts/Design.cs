@@ -8,5 +8,16 @@ namespace Microsoft.SqlServer.Dts.Design
     /// </summary>
     public interface IErrorCollectionService
     {
+        /// <summary>
+        /// The errors and warnings collected, as messages.
+        /// </summary>
+        System.Collections.ICollection GetErrors();
+
+        /// <summary>
+        /// All collected messages in one text.
+        /// </summary>
+        string GetErrorMessage();
+
+        void ClearErrors();
     }
 }

@@ -138,6 +138,15 @@ namespace Microsoft.SqlServer.Dts.Pipeline
 
         public int RowCount => _rows.Count;
 
+        public int ColumnCount => _types.Length;
+
+        /// <summary>
+        /// Set by the component that fills the buffer once it has added its last row.
+        /// </summary>
+        public bool EndOfRowset { get; private set; }
+
+        public void SetEndOfRowset() => EndOfRowset = true;
+
         public int CurrentRow
         {
             get { return _current; }
@@ -150,6 +159,17 @@ namespace Microsoft.SqlServer.Dts.Pipeline
             _rows.Add(new object[_types.Length]);
             _direct.Add(-1);
             _current = _rows.Count - 1;
+        }
+
+        /// <summary>
+        /// Removes the current row; the row before it becomes current.
+        /// </summary>
+        public void RemoveRow()
+        {
+            _ = Row; // throws when there is no current row
+            _rows.RemoveAt(_current);
+            _direct.RemoveAt(_current);
+            _current--;
         }
 
         public bool NextRow()
@@ -347,6 +367,22 @@ namespace Microsoft.SqlServer.Dts.Pipeline
         }
 
         public virtual void PrimeOutput(int outputs, int[] outputIDs, PipelineBuffer[] buffers)
+        {
+        }
+
+        public virtual void ProcessInput(int inputID, PipelineBuffer buffer)
+        {
+        }
+
+        public virtual void AcquireConnections(object transaction)
+        {
+        }
+
+        public virtual void Cleanup()
+        {
+        }
+
+        public virtual void OnInputPathAttached(int inputID)
         {
         }
 

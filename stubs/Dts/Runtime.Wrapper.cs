@@ -127,6 +127,15 @@ namespace Microsoft.SqlServer.Dts.Runtime.Wrapper
     }
 
     /// <summary>
+    /// The expression evaluator as the designer's expression editors use it.
+    /// </summary>
+    public interface ExpressionEvaluator
+    {
+        string Expression { get; set; }
+        void Evaluate(IDTSVariableDispenser100 variableDispenser, out object result, bool evaluate);
+    }
+
+    /// <summary>
     /// The engine's expression evaluator, for the part of the expression language the project's
     /// callers use: literals (numbers, "strings" with \ escapes, TRUE, FALSE, NULL(type)),
     /// variables (@[User::Name], @Name), casts such as (DT_WSTR, 50) or (DT_I4), ( ), ! - * / % + -,
@@ -134,7 +143,7 @@ namespace Microsoft.SqlServer.Dts.Runtime.Wrapper
     /// LEFT, RIGHT, SUBSTRING, REPLACE, FINDSTRING, ISNULL and GETDATE. Errors are fired on Events
     /// and thrown.
     /// </summary>
-    public class ExpressionEvaluatorClass
+    public class ExpressionEvaluatorClass : ExpressionEvaluator
     {
         string _text;
         int _pos;

@@ -69,6 +69,13 @@ namespace Microsoft.SqlServer.Dts.Runtime
 
         public DtsProperties Properties => new DtsProperties(this);
 
+        VariableDispenser _variableDispenser;
+
+        /// <summary>
+        /// Locks this container's variables for the code that reads and writes them.
+        /// </summary>
+        public VariableDispenser VariableDispenser => _variableDispenser ?? (_variableDispenser = new VariableDispenser(Variables));
+
         readonly Dictionary<string, string> _expressions = new Dictionary<string, string>();
 
         /// <summary>
@@ -141,6 +148,17 @@ namespace Microsoft.SqlServer.Dts.Runtime
         Connections _connections;
 
         public Connections Connections => _connections ?? (_connections = new Connections());
+
+        /// <summary>
+        /// The prefix of a task's full class ID (prefix + class name). The host example names
+        /// tasks by their class name alone, so no ID it gives carries it.
+        /// </summary>
+        public const string FullClassIDPrefix = "DTS.ClassID.";
+
+        /// <summary>
+        /// When set, the designer does not connect to validate connection managers.
+        /// </summary>
+        public bool OfflineMode { get; set; }
 
         internal override string PackagePathSegment => "Package";
     }
@@ -265,6 +283,20 @@ namespace Microsoft.SqlServer.Dts.Runtime
         public string TaskContact { get; set; }
         public string UITypeName { get; set; }
         public string TaskType { get; set; }
+        public string IconResource { get; set; }
+    }
+
+    /// <summary>
+    /// Marks a class as a connection manager; ConnectionType is the creation name a package gives it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class DtsConnectionAttribute : Attribute
+    {
+        public string ConnectionType { get; set; }
+        public string DisplayName { get; set; }
+        public string Description { get; set; }
+        public string ConnectionContact { get; set; }
+        public string UITypeName { get; set; }
         public string IconResource { get; set; }
     }
 
@@ -704,7 +736,8 @@ namespace Microsoft.SqlServer.Dts.Runtime
     /// <summary>
     /// A connection manager of a package. AcquireConnection gives what the connection's kind
     /// gives: a managed connection manager (InnerObject) gives its own connection; a FILE or
-    /// FLATFILE connection gives its path, that is its connection string.
+    /// FLATFILE connection gives its path, that is its connection string (an HTTP one its server URL);
+    /// an ADO.NET connection ("ADO.NET:" and the connection class's type name) an open connection.
     /// </summary>
     public class ConnectionManager : DtsObject, IDTSPropertiesProvider, IDTSConnectionManager100
     {
@@ -718,6 +751,11 @@ namespace Microsoft.SqlServer.Dts.Runtime
         public string ID { get; set; } = Guid.NewGuid().ToString("B").ToUpperInvariant();
 
         public string CreationName { get; set; }
+
+        /// <summary>
+        /// The designer's site of the connection manager (its container holds the package).
+        /// </summary>
+        public System.ComponentModel.ISite Site { get; set; }
 
         /// <summary>
         /// The connection's own object (for a managed connection manager, the ConnectionManagerBase).
@@ -748,6 +786,13 @@ namespace Microsoft.SqlServer.Dts.Runtime
         public object AcquireConnection(object txn)
         {
             if (InnerObject is ConnectionManagerBase cm) return cm.AcquireConnection(txn);
+            if (CreationName != null && CreationName.StartsWith("ADO.NET:", StringComparison.OrdinalIgnoreCase))
+            {
+                var con = (System.Data.IDbConnection)Activator.CreateInstance(Type.GetType(CreationName.Substring(8), true));
+                con.ConnectionString = ConnectionString;
+                con.Open();
+                return con;
+            }
             return ConnectionString;
         }
 
@@ -772,6 +817,50 @@ namespace Microsoft.SqlServer.Dts.Runtime
 
         public virtual void ReleaseConnection(object connection)
         {
+        }
+
+        public virtual DTSExecResult Validate(IDTSInfoEvents infoEvents)
+        {
+            return DTSExecResult.Success;
+        }
+    }
+
+    /// <summary>
+    /// The client of an HTTP connection (what its AcquireConnection gives: the server URL);
+    /// downloads through System.Net.
+    /// </summary>
+    public class HttpClientConnection
+    {
+        public HttpClientConnection(object innerObject)
+        {
+            ServerURL = innerObject as string;
+        }
+
+        public string ServerURL { get; set; }
+
+        public void DownloadFile(string fileName, bool OverwriteDestination)
+        {
+            try
+            {
+                if (!OverwriteDestination && System.IO.File.Exists(fileName))
+                    throw new System.IO.IOException("The file \"" + fileName + "\" already exists.");
+                using (var client = new System.Net.WebClient()) client.DownloadFile(ServerURL, fileName);
+            }
+            catch (Exception ex) when (ex is System.Net.WebException || ex is System.IO.IOException)
+            {
+                throw new DtsRuntimeException(ex.Message, ex);
+            }
+        }
+    }
+
+    /// <summary>
+    /// An error of the runtime, with the HRESULT of its cause (ErrorCode).
+    /// </summary>
+    public class DtsRuntimeException : COMException
+    {
+        public DtsRuntimeException(string message, Exception innerException) : base(message, innerException)
+        {
+            HResult = innerException.HResult;
         }
     }
 
@@ -812,7 +901,31 @@ namespace Microsoft.SqlServer.Dts.Runtime
             return _items.FirstOrDefault(x => x.ID == nameOrId) ?? _items.FirstOrDefault(x => x.Name == nameOrId);
         }
 
-        public IEnumerator GetEnumerator() => _items.GetEnumerator();
+        public ConnectionEnumerator GetEnumerator() => new ConnectionEnumerator(_items);
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>
+    /// Walks the connection managers of a Connections collection.
+    /// </summary>
+    public class ConnectionEnumerator : IEnumerator
+    {
+        readonly List<ConnectionManager> _items;
+        int _pos = -1;
+
+        internal ConnectionEnumerator(List<ConnectionManager> items)
+        {
+            _items = items;
+        }
+
+        public ConnectionManager Current => _items[_pos];
+
+        object IEnumerator.Current => Current;
+
+        public bool MoveNext() => ++_pos < _items.Count;
+
+        public void Reset() => _pos = -1;
     }
 
     /// <summary>

@@ -9,7 +9,8 @@ namespace TelriTor.Json
     {
         [Description("Notset")] Notset,
         [Description("JSON")] Json,
-        [Description("OData (v3,v4)")] Odata
+        [Description("OData (v3,v4)")] Odata,
+        Default = Json
     } 
 
     /// <summary>
@@ -27,6 +28,7 @@ namespace TelriTor.Json
         [Description("JSON Lines - Single Dimension Array(s) (i.e. [..][..] )")] TransformJsonLineArray,
         
         [Description("Pivot - Columnless array (e.g. [..] )")] TransformPivotColumnlessArray,
+        Blank = None,
     }
 
     /// <summary>

@@ -189,7 +189,7 @@ namespace TelriTor.Json
             return doc;
         }
 
-        public static INoSQLEntity NoSQLEntityFromJsonStr(string jsonStr, JsonFilterInfo filterInfo)
+        public static INoSQLEntity NoSQLEntityFromJsonStr(this string jsonStr, JsonFilterInfo filterInfo)
         {
             return new JsonEntity(jsonStr, filterInfo);
         }
@@ -2075,7 +2075,7 @@ namespace TelriTor.Json
             return GetJsonStringList(accessMode, directPath, directValue, pathVariable, valueVariable, filterInfo, fireInformation, readVariable, httpRequestInfo, 1)[0];
         }
 
-        public static List<string> GetJsonStringList(String directValue, JsonFilterInfo filterInfo, int maxScan)
+        public static List<string> GetJsonStringList(String directValue, JsonFilterInfo filterInfo, int maxScan = 0)
         {
             return GetJsonStringList(FileValueAccessMode.DirectValue, "", directValue, "", "", filterInfo, null, null, null, maxScan);
         }

@@ -15,10 +15,21 @@ namespace TelriTor.AWS.Storage
     public enum AmazonCredentialType
     {
         BasicAuth,
-        TemporaryToken
+        TemporaryToken,
+        InstanceProfile
     }
 
-    public class AmazonStorageConnection : CloudConnectionBase, ICloudStorageConnection
+    /// <summary>
+    /// The Amazon service a connection is for; None is a connection not set up yet.
+    /// </summary>
+    public enum AmazonServiceType
+    {
+        None,
+        S3,
+        S3Compatible
+    }
+
+    public class AmazonStorageConnection : CloudConnectionBase, ICloudStorageConnection, ICloneable
     {
         public AmazonStorageConnection() : base(null, null)
         {
@@ -43,7 +54,49 @@ namespace TelriTor.AWS.Storage
         /// </summary>
         public bool Encrypt { get; set; }
 
+        public AmazonServiceType ServiceType { get; set; }
+        public bool UseHttp { get; set; }
+        public bool UseDualStackEndPoint { get; set; }
+        public bool UseAcceleratedEndPoint { get; set; }
+
+        /// <summary>
+        /// KB per second; 0 means no limit.
+        /// </summary>
+        public int MaxUploadSpeedKbps { get; set; }
+        public bool DisableProxyAutoDetect { get; set; }
+        public EncryptionAlgorithmType EncryptionAlgorithm { get; set; }
+        public string EncryptionKeyFile { get; set; }
+        public string ProxyHost { get; set; }
+        public int ProxyPort { get; set; }
+        public string ProxyUser { get; set; }
+        public string ProxyPassword { get; set; }
+
+        /// <summary>
+        /// A server on this machine (ServiceUrl on the loopback address): it needs no region and
+        /// takes any credentials.
+        /// </summary>
+        public bool IsLocal
+        {
+            get
+            {
+                Uri url;
+                return Uri.TryCreate(ServiceUrl, UriKind.Absolute, out url) && url.IsLoopback;
+            }
+        }
+
         public AmazonS3Client Client { get; private set; }
+
+        /// <summary>
+        /// A copy of the settings without the client; its conversion delegates point at the copy.
+        /// </summary>
+        public object Clone()
+        {
+            var o = (AmazonStorageConnection)MemberwiseClone();
+            o.FuncConnStringToProps = o.LoadPropertiesFromConnectionString;
+            o.FuncPropsToConnString = o.CreateConnectionStringFromProperties;
+            o.Client = null;
+            return o;
+        }
 
         public object Connect()
         {
@@ -60,9 +113,19 @@ namespace TelriTor.AWS.Storage
         {
             AWSCredentials creds = CredentialType == AmazonCredentialType.TemporaryToken
                 ? (AWSCredentials)new SessionAWSCredentials(AccessKey, SecretKey, SessionToken)
+                : CredentialType == AmazonCredentialType.InstanceProfile
+                ? (AWSCredentials)new InstanceProfileAWSCredentials()
                 : new BasicAWSCredentials(AccessKey, SecretKey);
 
-            var config = new AmazonS3Config { ForcePathStyle = ForcePathStyle };
+            var config = new AmazonS3Config { ForcePathStyle = ForcePathStyle, UseHttp = UseHttp, UseDualstackEndpoint = UseDualStackEndPoint, UseAccelerateEndpoint = UseAcceleratedEndPoint };
+            if (MaxRetryOnError > 0) config.MaxErrorRetry = MaxRetryOnError;
+            if (!string.IsNullOrEmpty(ProxyHost))
+            {
+                config.ProxyHost = ProxyHost;
+                config.ProxyPort = ProxyPort;
+                if (!string.IsNullOrEmpty(ProxyUser))
+                    config.ProxyCredentials = new System.Net.NetworkCredential(ProxyUser, ProxyPassword);
+            }
             if (!string.IsNullOrEmpty(ServiceUrl))
             {
                 config.ServiceURL = ServiceUrl;
@@ -108,6 +171,22 @@ namespace TelriTor.AWS.Storage
             Encrypt = CommonUtil.GetSafeBool(CommonUtil.GetConnParameter(connStr, "Encrypt", Encrypt));
             CredentialType = (AmazonCredentialType)Enum.Parse(typeof(AmazonCredentialType),
                 CommonUtil.GetSafeString(CommonUtil.GetConnParameter(connStr, "CredentialType", CredentialType.ToString())), true);
+            ServiceType = (AmazonServiceType)Enum.Parse(typeof(AmazonServiceType),
+                CommonUtil.GetSafeString(CommonUtil.GetConnParameter(connStr, "ServiceType", ServiceType.ToString())), true);
+            EncryptionAlgorithm = (EncryptionAlgorithmType)Enum.Parse(typeof(EncryptionAlgorithmType),
+                CommonUtil.GetSafeString(CommonUtil.GetConnParameter(connStr, "EncryptionAlgorithm", EncryptionAlgorithm.ToString())), true);
+            EncryptionKeyFile = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(connStr, "EncryptionKeyFile", EncryptionKeyFile));
+            UseHttp = CommonUtil.GetSafeBool(CommonUtil.GetConnParameter(connStr, "UseHttp", UseHttp));
+            UseDualStackEndPoint = CommonUtil.GetSafeBool(CommonUtil.GetConnParameter(connStr, "UseDualStackEndPoint", UseDualStackEndPoint));
+            UseAcceleratedEndPoint = CommonUtil.GetSafeBool(CommonUtil.GetConnParameter(connStr, "UseAcceleratedEndPoint", UseAcceleratedEndPoint));
+            UseRegionSpecificEndpoint = CommonUtil.GetSafeBool(CommonUtil.GetConnParameter(connStr, "UseRegionSpecificEndpoint", UseRegionSpecificEndpoint));
+            DisableProxyAutoDetect = CommonUtil.GetSafeBool(CommonUtil.GetConnParameter(connStr, "DisableProxyAutoDetect", DisableProxyAutoDetect));
+            MaxUploadSpeedKbps = CommonUtil.GetSafeInt(CommonUtil.GetConnParameter(connStr, "MaxUploadSpeedKbps", MaxUploadSpeedKbps));
+            MaxRetryOnError = CommonUtil.GetSafeInt(CommonUtil.GetConnParameter(connStr, "MaxErrorRetry", MaxRetryOnError));
+            ProxyHost = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(connStr, "ProxyHost", ProxyHost));
+            ProxyPort = CommonUtil.GetSafeInt(CommonUtil.GetConnParameter(connStr, "ProxyPort", ProxyPort));
+            ProxyUser = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(connStr, "ProxyUserId", ProxyUser));
+            ProxyPassword = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(connStr, "ProxyPassword", ProxyPassword));
         }
 
         private string CreateConnectionStringFromProperties(bool hideSensitive)
@@ -119,10 +198,24 @@ namespace TelriTor.AWS.Storage
             AddPair(ref str, "ForcePathStyle", ForcePathStyle);
             AddPair(ref str, "Encrypt", Encrypt);
             AddPair(ref str, "CredentialType", CredentialType);
+            AddPair(ref str, "ServiceType", ServiceType);
+            AddPair(ref str, "EncryptionAlgorithm", EncryptionAlgorithm);
+            AddPair(ref str, "EncryptionKeyFile", EncryptionKeyFile);
+            AddPair(ref str, "UseHttp", UseHttp);
+            AddPair(ref str, "UseDualStackEndPoint", UseDualStackEndPoint);
+            AddPair(ref str, "UseAcceleratedEndPoint", UseAcceleratedEndPoint);
+            AddPair(ref str, "UseRegionSpecificEndpoint", UseRegionSpecificEndpoint);
+            AddPair(ref str, "DisableProxyAutoDetect", DisableProxyAutoDetect);
+            AddPair(ref str, "MaxUploadSpeedKbps", MaxUploadSpeedKbps);
+            AddPair(ref str, "MaxErrorRetry", MaxRetryOnError);
+            AddPair(ref str, "ProxyHost", ProxyHost);
+            AddPair(ref str, "ProxyPort", ProxyPort);
+            AddPair(ref str, "ProxyUserId", ProxyUser);
             if (!hideSensitive)
             {
                 AddPair(ref str, "SecretKey", SecretKey);
                 AddPair(ref str, "SessionToken", SessionToken);
+                AddPair(ref str, "ProxyPassword", ProxyPassword);
             }
             return str;
         }

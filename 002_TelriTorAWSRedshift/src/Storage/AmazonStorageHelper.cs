@@ -20,7 +20,11 @@ namespace TelriTor.AWS.Storage
     public enum AmazonStorageEncryptionMode
     {
         Default,
-        EncryptServerSide
+        EncryptServerSide,
+        /// <summary>
+        /// The same as Default.
+        /// </summary>
+        NoEncryption = Default
     }
 
     /// <summary>
@@ -50,7 +54,7 @@ namespace TelriTor.AWS.Storage
         BucketOwnerFullControl
     }
 
-    public class AmazonStorageHelper : CloudStorageHelper, ICloudStorageHelper
+    public partial class AmazonStorageHelper : CloudStorageHelper, ICloudStorageHelper
     {
         private S3CannedACL _defaultAcl = S3CannedACL.NoACL;
         private S3StorageClass _defaultStorageClass;
@@ -192,13 +196,14 @@ namespace TelriTor.AWS.Storage
         }
 
         /// <summary>
-        /// Objects of the bucket that the specs name: the exact key, or with a pattern every key
-        /// in the folder (and its subfolders when Recursive) whose name matches.
+        /// Objects of the bucket that the specs name: the exact key, or with a pattern (or a folder)
+        /// every key in the folder (and its subfolders when Recursive) whose name matches.
         /// </summary>
         private List<CloudObjectBase> ListObjects(AmazonS3Client client, FileSpecs specs)
         {
             string bucket = specs.RootFolder;
-            string folder = specs.CheckForPattern ? specs.FullPathWithoutRoot() : "";
+            bool many = specs.CheckForPattern || specs.IsFolder;
+            string folder = many ? specs.FullPathWithoutRoot() : "";
             string prefix = specs.CheckForPattern ? specs.FullPathUntilPattern(true) : specs.FullPathWithoutRoot();
             var ret = new List<CloudObjectBase>();
 
@@ -209,20 +214,21 @@ namespace TelriTor.AWS.Storage
                 resp = client.ListObjectsV2(req);
                 foreach (var o in resp.S3Objects)
                 {
-                    if (!specs.CheckForPattern)
+                    if (!many)
                     {
                         if (o.Key != prefix) continue;
                     }
                     else
                     {
                         string rest = o.Key.Substring(folder.Length);
-                        if (!specs.Recursive && rest.Contains("/")) continue;
-                        if (!specs.Pattern.IsMatch(FileSpecs.GetLastPart(o.Key))) continue;
+                        if (rest.Length == 0 || (!specs.Recursive && rest.Contains("/"))) continue;
+                        if (specs.CheckForPattern && !specs.Pattern.IsMatch(FileSpecs.GetLastPart(o.Key))) continue;
                     }
 
                     ret.Add(new CloudObjectBase(bucket, o.Key)
                     {
                         Size = o.Size,
+                        LastModifiedDateUtc = new DateTimeOffset(o.LastModified.ToUniversalTime()),
                         Uri = new Uri("s3://" + bucket + "/" + o.Key),
                         InnerObject = o
                     });
@@ -284,28 +290,14 @@ namespace TelriTor.AWS.Storage
         }
 
         #region Not used on S3 by the project's callers
-        public object GetCloudFileProperty(ICloudStorageConnection conn, FileSpecs srcSpecs, string propName, bool safe) { throw NotUsed(); }
         public string ExecuteCommand(ICloudStorageConnection conn, string command, bool safe) { throw NotUsed(); }
-        public void CreateBucket(ICloudStorageConnection conn, FileSpecs srcSpecs, bool safeCreate) { throw NotUsed(); }
-        public void DeleteBucket(ICloudStorageConnection srcAcct, FileSpecs srcSpecs, bool safeDelete) { throw NotUsed(); }
-        public void RenameBlob(ICloudStorageConnection srcAcct, FileSpecs srcSpecs, ICloudStorageConnection tgtAcct, FileSpecs tgtSpecs, bool safeRename) { throw NotUsed(); }
-        public bool Exists(ICloudStorageConnection conn, string pathOrPattern) { throw NotUsed(); }
-        public bool Exists(ICloudStorageConnection conn, FileSpecs fileSpecs) { throw NotUsed(); }
-        public void DownloadCloudStorageToLocal(ICloudStorageConnection srcConn, FileSpecs srcSpecs, FileSpecs tgtSpecs, bool deleteWhenDone) { throw NotUsed(); }
-        public void DownloadCloudStorageToLocal(ICloudStorageConnection srcConn, FileSpecs srcSpecs, FileSpecs tgtSpecs, ArchiveSetting archiveSetting) { throw NotUsed(); }
         public void DeleteFolder(ICloudStorageConnection connCloud, FileSpecs srcFileSpecs, bool safeDelete) { throw NotUsed(); }
         public void CreateFolder(ICloudStorageConnection connCloud, FileSpecs srcFileSpecs, bool ignoreifExist) { throw NotUsed(); }
-        public CloudObjectBase GetBlobInfo(ICloudStorageConnection conn, FileSpecs specs) { throw NotUsed(); }
-        public CloudObjectBase GetBlobInfo(ICloudStorageConnection conn, FileSpecs specs, bool safe) { throw NotUsed(); }
         public IEnumerable<CloudObjectBase> GetContainerInfoList(ICloudStorageConnection conn1) { throw NotUsed(); }
         public IEnumerable<CloudObjectBase> GetContainerInfoList(ICloudStorageConnection conn1, FileSpecs specs, bool safe) { throw NotUsed(); }
         public IEnumerable<CloudObjectBase> GetContainerInfoList(ICloudStorageConnection conn1, FileSpecs specs) { throw NotUsed(); }
         public CloudObjectBase GetContainerInfo(ICloudStorageConnection conn1, FileSpecs specs) { throw NotUsed(); }
-        public DataTable GetBlobListAsDataTable(ICloudStorageConnection conn1, FileSpecs specs, bool filterByName = true, int maxitem = 0) { throw NotUsed(); }
-        public DataTable GetFolderListAsDataTable(ICloudStorageConnection conn1, FileSpecs specs, bool filterByName = true, int maxitem = 0) { throw NotUsed(); }
         public void SetFileProperties(ICloudStorageConnection conn1, FileSpecs specs, bool safe, bool resetMeta, bool resetTags) { throw NotUsed(); }
-        public bool BucketExists(ICloudStorageConnection conn, string bucketName) { throw NotUsed(); }
-        public void SetPermission(ICloudStorageConnection conn, FileSpecs srcSpecs, string cannedAcl, List<string> grants, string objectType, bool safe, bool reset) { throw NotUsed(); }
         public void CreateSnapshot(ICloudStorageConnection conn1, FileSpecs srcSpecs) { throw NotUsed(); }
         public void KillCopyOrMove(ICloudStorageConnection conn1, FileSpecs srcSpecs) { throw NotUsed(); }
         public Stream GetReadStream(ICloudStorageConnection srcAcct, FileSpecs srcSpecs, bool safe) { throw NotUsed(); }

@@ -17,7 +17,7 @@ using TelriTor.Common.Connectivity;
 
 namespace TelriTor.Azure.Storage
 {
-    public class AzureStorageHelper : AzureStorageHelperBase, ICloudStorageHelper
+    public partial class AzureStorageHelper : AzureStorageHelperBase, ICloudStorageHelper
     {
         public AzureStorageHelper() : base(CloudType.AzureStorage)
         {
@@ -65,9 +65,9 @@ namespace TelriTor.Azure.Storage
             {
                 var container = GetContainer(conn, s);
                 if (safeCreate)
-                    container.CreateIfNotExists();
+                    container.CreateIfNotExists(PublicAccess(DefaultPermission));
                 else
-                    container.Create();
+                    container.Create(PublicAccess(DefaultPermission));
             }, srcSpecs);
         }
 
@@ -408,14 +408,9 @@ namespace TelriTor.Azure.Storage
         #endregion
 
         #region Not used on Azure by the project's callers
-        public object GetCloudFileProperty(ICloudStorageConnection conn, FileSpecs srcSpecs, string propName, bool safe) { throw NotUsed(); }
         public string ExecuteCommand(ICloudStorageConnection conn, string command, bool safe) { throw NotUsed(); }
-        public void RenameBlob(ICloudStorageConnection srcAcct, FileSpecs srcSpecs, ICloudStorageConnection tgtAcct, FileSpecs tgtSpecs, bool safeRename) { throw NotUsed(); }
-        public void CopyOrMove(ICloudStorageConnection srcAcct, FileSpecs srcSpecs, ICloudStorageConnection tgtAcct, FileSpecs tgtSpecs, bool deleteSrcAfterCopy, bool safeOp) { throw NotUsed(); }
         public void DeleteFolder(ICloudStorageConnection connCloud, FileSpecs srcFileSpecs, bool safeDelete) { throw NotUsed(); }
         public void CreateFolder(ICloudStorageConnection connCloud, FileSpecs srcFileSpecs, bool ignoreifExist) { throw NotUsed(); }
-        public DataTable GetFolderListAsDataTable(ICloudStorageConnection conn1, FileSpecs specs, bool filterByName = true, int maxitem = 0) { throw NotUsed(); }
-        public void SetFileProperties(ICloudStorageConnection conn1, FileSpecs specs, bool safe, bool resetMeta, bool resetTags) { throw NotUsed(); }
         public void SetPermission(ICloudStorageConnection conn, FileSpecs srcSpecs, string cannedAcl, List<string> grants, string objectType, bool safe, bool reset) { throw NotUsed(); }
         public void CreateSnapshot(ICloudStorageConnection conn1, FileSpecs srcSpecs) { throw NotUsed(); }
         public void KillCopyOrMove(ICloudStorageConnection conn1, FileSpecs srcSpecs) { throw NotUsed(); }

@@ -1384,7 +1384,7 @@ namespace TelriTor.Common.Cloud
                 var dtEntries = table.DefaultView;
 
                 if (isSortApplied)
-                    dtEntries.Sort = FileHelper.GetFileSortByColumn(sortBy) + " " +
+                    dtEntries.Sort = GetFileInfoSortColumn(sortBy) + " " +
                                      (sortDir == SortDirection.Desc ? "DESC" : "ASC");
 
                 if (!string.IsNullOrEmpty(srcSpecs.WhereClause))
@@ -1411,9 +1411,47 @@ namespace TelriTor.Common.Cloud
             return table;
         }
 
+        // The table has the columns GetFileInfoDataTable fills, under the names it fills them with
+        // (FileHelper's local file table names its columns otherwise).
         private static DataTable CreateAmazonFileInfoDataTable(bool retFilteredList)
         {
-            return FileHelper.CreateFileInfoDataTable(retFilteredList);
+            var table = new DataTable("FileInfo");
+            table.Columns.Add(FileProperty.FileName.ToString(), typeof(string));
+            table.Columns.Add(FileProperty.ShortName.ToString(), typeof(string));
+            table.Columns.Add(FileProperty.FileSize.ToString(), typeof(long));
+            table.Columns.Add(FileProperty.CreationTimeInUTCDays.ToString(), typeof(int));
+            table.Columns.Add(FileProperty.CreationTimeLocal.ToString(), typeof(DateTime));
+            table.Columns.Add(FileProperty.CreationTimeUTC.ToString(), typeof(DateTime));
+            table.Columns.Add(FileProperty.LastModifiedTimeInUTCDays.ToString(), typeof(int));
+            table.Columns.Add(FileProperty.LastModifiedTimeLocal.ToString(), typeof(DateTime));
+            table.Columns.Add(FileProperty.LastModifiedTimeInUTC.ToString(), typeof(DateTime));
+            table.Columns.Add(FileProperty.ExtensionName.ToString(), typeof(string));
+            table.Columns.Add("__IsDir", typeof(bool));
+            if (retFilteredList)
+                table.Columns.Add("__object", typeof(object));
+            return table;
+        }
+
+        /// <summary>
+        /// The column of CreateAmazonFileInfoDataTable that a sort by the property orders on.
+        /// </summary>
+        private static string GetFileInfoSortColumn(FileProperty sortBy)
+        {
+            switch (sortBy)
+            {
+                case FileProperty.Size: return FileProperty.FileSize.ToString();
+                case FileProperty.LastModifiedDate:
+                case FileProperty.LastModifiedDateUtc: return FileProperty.LastModifiedTimeInUTC.ToString();
+                case FileProperty.CreationDate:
+                case FileProperty.CreationDateUtc: return FileProperty.CreationTimeUTC.ToString();
+                case FileProperty.AgeInDays: return FileProperty.CreationTimeInUTCDays.ToString();
+                case FileProperty.LastEditInDays: return FileProperty.LastModifiedTimeInUTCDays.ToString();
+                case FileProperty.FileName: return FileProperty.ShortName.ToString();
+                case FileProperty.FolderPath:
+                case FileProperty.FilePath: return FileProperty.FileName.ToString();
+                case FileProperty.FileExtension: return FileProperty.ExtensionName.ToString();
+                default: return sortBy.ToString();
+            }
         }
 
         public static DataTable CreateDirectoryInfoDataTable(bool retFilteredList)

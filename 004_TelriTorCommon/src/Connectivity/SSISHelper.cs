@@ -10,5 +10,13 @@ namespace TelriTor.Common.Ssis
         /// HttpConnectionBase.PROP_AUTH_PREFIX_DESC).
         /// </summary>
         public const string DEFAULT_AUTH_SCHEME = "Bearer";
+
+        /// <summary>
+        /// The characters that make a path a pattern.
+        /// </summary>
+        public static class DirectoryPathInfo
+        {
+            public static readonly char[] WildcardChars = FileHelper.ANY_WILDCARD.ToCharArray();
+        }
     }
 }

@@ -74,7 +74,7 @@ namespace TelriTor.Common.Data
             else
             {
                 // Without a map file, the source may list several SQL statements or table names.
-                // They are separated by SourceSplitChar, which defaults to a comma.
+                // They are separated by SourceSplitChar, which defaults to a vertical bar.
                 sqlList = ParseQueryArray(query, gen.SourceSplitChar);
             }
             if (sqlList == null)
@@ -331,9 +331,9 @@ namespace TelriTor.Common.Data
             if (source == null)
                 throw new ArgumentNullException("source");
             if (string.IsNullOrEmpty(splitchar))
-                splitchar = ",";
+                splitchar = "|";
 
-            // Empty entries are dropped, so "a,,b" yields two items. An empty source yields an
+            // Empty entries are dropped, so "a||b" yields two items. An empty source yields an
             // empty list, not null.
             return source.Split(new string[] { splitchar }, StringSplitOptions.RemoveEmptyEntries).ToList();
 

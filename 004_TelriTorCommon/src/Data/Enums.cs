@@ -11,7 +11,11 @@ namespace TelriTor.Common.Data
         Excel,
         Pdf,
         Html,
-        Complex
+        Complex,
+        JsonArray,
+        CSV = Csv,
+        XML = Xml,
+        JSON = Json
     }
     
     /// <summary>

@@ -19,5 +19,6 @@ namespace TelriTor.Common.Data
     , [Description("Set string columns as BLOB - i.e. DT_NTEXT")]TreatStringAsBlob = 8 //for DT_STR i.e. DT_TEXT, DT_NTEXT
     , Default = Auto
     , ScanMaxRows = Auto // scan up to MaxRows rows (RestConnection's default)
+    , Balanced = Auto // the NoSQL component editors' default
     }
 }

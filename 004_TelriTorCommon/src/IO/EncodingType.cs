@@ -21,6 +21,10 @@ namespace TelriTor.Common
         /// <summary>
         /// Detect the encoding from the file itself.
         /// </summary>
-        AutoDetect
+        AutoDetect,
+
+        // Other names the parts give the same encodings.
+        Auto = AutoDetect,
+        Utf8 = UTF8
     }
 }

@@ -10,7 +10,7 @@ namespace TelriTor.Common.Connectivity
     /// Base of the cloud storage and NoSQL connections: credentials and the transfer settings
     /// that the cloud helpers read.
     /// </summary>
-    public class CloudConnectionBase : ConnectionPropBag
+    public class CloudConnectionBase : ConnectionPropBag, ICloudStorageConnection
     {
         public CloudConnectionBase(Func<bool, string> funcPropsToToConnString, Action<string> funcConnStringToProps)
             : base(funcPropsToToConnString, funcConnStringToProps)
@@ -54,6 +54,27 @@ namespace TelriTor.Common.Connectivity
         public string Endpoint1 { get; set; }
         public string Endpoint2 { get; set; }
         public string Endpoint3 { get; set; }
+
+        /// <summary>
+        /// Separator of folders in the storage's paths.
+        /// </summary>
+        public virtual string PathDelimiter
+        {
+            get { return "/"; }
+        }
+
+        /// <summary>
+        /// Send requests to the endpoint of the connection's own region (Amazon).
+        /// </summary>
+        public bool UseRegionSpecificEndpoint { get; set; }
+
+        /// <summary>
+        /// The storage helper of this kind of connection; each storage connection gives its own.
+        /// </summary>
+        public virtual Cloud.ICloudStorageHelper CreateHelper()
+        {
+            throw new NotSupportedException(GetType().Name + " has no storage helper.");
+        }
 
         /// <summary>
         /// Reads the settings kept by this base (transfer settings, connection file, retain,

@@ -42,7 +42,9 @@ namespace TelriTor.Common.Parser
             map.SetValue(val);
 
             //Remember if we set parser variable
-            System.Text.RegularExpressions.Regex rx = new System.Text.RegularExpressions.Regex(@"^\${.+}$",
+            // Targets naming a variable ("User::Name", as the editor's Target list and the JSON
+            // parser have them) receive the value.
+            System.Text.RegularExpressions.Regex rx = new System.Text.RegularExpressions.Regex(@"([a-zA-Z0-9_]+::[a-zA-Z0-9_]+)",
                 System.Text.RegularExpressions.RegexOptions.CultureInvariant);
 
             if (_variableSetter != null && rx.IsMatch(map.Target))

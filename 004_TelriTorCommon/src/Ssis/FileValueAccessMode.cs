@@ -22,7 +22,11 @@ namespace TelriTor.Common.Ssis
         PathFromVariable,
 
         [Description("Stream of the request's stream connection")]
-        Stream
+        Stream,
+
+        // Other names the parts give the same modes.
+        FilePath = DirectPath,
+        DirectClipboard = DirectValue
     }
 
 }

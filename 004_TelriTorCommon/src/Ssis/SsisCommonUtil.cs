@@ -9,10 +9,36 @@ namespace TelriTor.Common.Ssis
     /// Rules of the SSIS column types: which settings a type uses, their defaults, the CLR type of
     /// a column and how a column type widens when a value of another type arrives.
     /// </summary>
-    public static class SsisCommonUtil
+    public static partial class SsisCommonUtil
     {
+        /// <summary>
+        /// The value a setting takes in its access mode: the direct value, the variable's value as
+        /// text, or the connection's connection string (for a file connection, its path).
+        /// </summary>
+        public static string GetSelectedValue(ValueAccessMode mode, string directValue, string variableName, string connNameOrId,
+            Func<string, object> readVariable, Func<string, string> getConnectionString)
+        {
+            switch (mode)
+            {
+                case ValueAccessMode.Variable:
+                    return Convert.ToString(readVariable(variableName), CultureInfo.InvariantCulture);
+                case ValueAccessMode.Connection:
+                    return getConnectionString(connNameOrId);
+                default:
+                    return directValue;
+            }
+        }
+
         public const int MaxWStrLength = 4000;
         public const int MaxStrLength = 8000;
+
+        /// <summary>
+        /// Whether the mode reads a path or URL (typed in or from a variable) rather than a value.
+        /// </summary>
+        public static bool IsPathMode(FileValueAccessMode mode)
+        {
+            return mode == FileValueAccessMode.DirectPath || mode == FileValueAccessMode.PathFromVariable;
+        }
 
         public static bool IsStringDataType(this SsisDataType dt)
         {

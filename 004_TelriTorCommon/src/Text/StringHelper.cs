@@ -20,6 +20,10 @@ namespace TelriTor.Common
     {
         /// <summary>ISO date/time with milliseconds, as relaxed extended JSON writes UTC dates.</summary>
         public const string DateTimeFormatWithMilliSecPrecision = "yyyy-MM-ddTHH:mm:ss.fffZ";
+        /// <summary>
+        /// Response text that marks a page past the last one when paging by URL.
+        /// </summary>
+        public const string DEFAULT_ERROR_PHRASES = "not found";
 
         /// <summary>
         /// Evaluates a simple condition over named values: "Name=Value", "Name!=Value", or "Name"

@@ -17,6 +17,11 @@ namespace TelriTor.Common.Util
         RawDocuments = 10,
 
         [Description("Output Raw JSON documents (Shell Mode)")]
-        RawDocumentsShellMode = 11
+        RawDocumentsShellMode = 11,
+
+        // Other names the parts give the same modes.
+        ValueOnly = Columns,
+        TextAndNumbers = Columns,
+        EntireDocAsText = RawDocuments
     }
 }

@@ -36,6 +36,7 @@ namespace TelriTor.Common.Web
 		[Description("Multipart Mixed (multipart/mixed)")]
 		MultiPartMixed,
 		[Description("GraphQL (application/graphql)")]
-		ApplicationGraphql
+		ApplicationGraphql,
+		UrlEncoded = ApplicationFormUrlencoded
 	}
 }

@@ -689,7 +689,7 @@ namespace TelriTor.Common.Web
             return headers;
         }
 
-        public void SetConvertFunction(Func<string, Dictionary<string, XmlAttribute>, string> convertXmlToJson, Dictionary<string, XmlAttribute> additionalAttr, bool usePerformanceMode)
+        public void SetConvertFunction(Func<string, Dictionary<string, XmlAttribute>, string> convertXmlToJson, Dictionary<string, XmlAttribute> additionalAttr = null, bool usePerformanceMode = false)
         {
             // Performance mode drops any conversion function, but the extra attributes are stored
             // either way.

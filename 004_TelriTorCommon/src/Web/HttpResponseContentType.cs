@@ -10,6 +10,7 @@ namespace TelriTor.Common.Web
 		Json,
 		Xml,
 		Regex,
-		Auto
+		Auto,
+		JsonPath = Json
 	}
 }

@@ -6,7 +6,6 @@ namespace TelriTor.Common.Web
 	public enum RestApiPagingMode
 	{
 		ByNextLink,
-		Off,
 		ByUrlParameter,
 		ByUrlParameterMulti,
 		ByUrlPath,
@@ -27,6 +26,7 @@ namespace TelriTor.Common.Web
 		// Other names the code uses for the same modes.
 		Default = ByNextLink,
 		Notset = ByNextLink,
+		Off = ByNextLink,
 		QueryString = ByUrlParameter,
 		CustomSearch = ByUrlParameterMulti,
 		PathSegment = ByUrlPath,

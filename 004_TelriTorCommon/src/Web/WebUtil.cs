@@ -330,7 +330,7 @@ namespace TelriTor.Common
         /// Headers from the XML form written by HttpRequestInfo.GetRequestHeadersAsXml, or from raw
         /// "Name: value" lines (split at "||" when present, else at line breaks).
         /// </summary>
-        public static NameValueCollection ParseHeadersAsNameValue(string headersXmlOrRaw)
+        public static NameValueCollection ParseHeadersAsNameValue(this string headersXmlOrRaw)
         {
             var headers = new NameValueCollection();
             if (string.IsNullOrEmpty(headersXmlOrRaw)) return headers;
@@ -532,6 +532,14 @@ namespace TelriTor.Common
         }
 
         /// <summary>
+        /// The name/value mappings (header or cookie to variable) saved as XML; none for no text.
+        /// </summary>
+        public static List<KeyValueMapping> ParseNaveValueList(this string mappings)
+        {
+            return ReadMappings(mappings);
+        }
+
+        /// <summary>
         /// For each mapping, hands the response header's value to setValue(target, value). A
         /// missing required header throws.
         /// </summary>
@@ -595,6 +603,19 @@ namespace TelriTor.Common
         }
 
         /// <summary>
+        /// The URL without its query string (scheme, host, port and path).
+        /// </summary>
+        public static string UrlWithoutQuery(Uri url)
+        {
+            return url.GetLeftPart(UriPartial.Path);
+        }
+
+        public static void DownloadFile(string url, string path)
+        {
+            using (var client = new MyWebClient()) client.DownloadFile(url, path);
+        }
+
+        /// <summary>
         /// Copies a stream into memory (position 0) and closes it.
         /// </summary>
         public static Stream CopyAndClose(Stream stream)
@@ -606,14 +627,48 @@ namespace TelriTor.Common
         }
 
         /// <summary>
-        /// Reads text the way FileHelper.GetTextStream does (a URL is requested with the request
-        /// settings) and returns all of it.
+        /// Reads text the way FileHelper.GetTextStream does and returns all of it, except that a
+        /// web URL (the path given or read from pathVariable, or the request connection's own URL
+        /// unless the request overrides it) is requested here with the request settings and its
+        /// response goes through the request's convert function. The request's filter function
+        /// then picks ResponseContentFilter out of the text.
         /// </summary>
-        public static string GetResponseText(FileValueAccessMode accessMode, string directPath, string directValue, string pathVariable,
+        public static string GetResponseText(FileValueAccessMode accessMode, string directPath, string pathVariable, string directValue,
             Action<string> fireInformation, Func<string, object> readVariable, HttpRequestInfo httpRequestInfo, Action<string, object> writeVariable = null)
         {
-            using (TextReader reader = FileHelper.GetTextStream(accessMode, directPath, directValue, pathVariable, null, fireInformation, readVariable, httpRequestInfo, writeVariable))
-                return reader.ReadToEnd();
+            string url = directPath;
+            if (accessMode == FileValueAccessMode.PathFromVariable && string.IsNullOrEmpty(url) && readVariable != null)
+                url = (string)readVariable(pathVariable);
+            var conn = httpRequestInfo == null ? null : httpRequestInfo.HttpConnection as ISupportUrl;
+            if (conn != null && !httpRequestInfo.OverrideConnectionUrl)
+                url = conn.Url;
+
+            string text;
+            if (httpRequestInfo != null && (accessMode == FileValueAccessMode.DirectPath || accessMode == FileValueAccessMode.PathFromVariable) && IsUri(url))
+            {
+                using (TextReader reader = GetWebResponseTextStream(fireInformation, readVariable, httpRequestInfo, writeVariable, url))
+                    text = reader.ReadToEnd();
+                if (httpRequestInfo.ConvertFunction != null)
+                    text = httpRequestInfo.ConvertFunction(text, httpRequestInfo.ExtraAttributes);
+            }
+            else
+            {
+                using (TextReader reader = FileHelper.GetTextStream(accessMode, directPath, directValue, pathVariable, null, fireInformation, readVariable, httpRequestInfo, writeVariable))
+                    text = reader.ReadToEnd();
+            }
+
+            if (httpRequestInfo != null && httpRequestInfo.FilterFunc != null && !string.IsNullOrEmpty(httpRequestInfo.ResponseContentFilter))
+            {
+                try
+                {
+                    text = httpRequestInfo.FilterFunc(text, httpRequestInfo.ResponseContentFilter);
+                }
+                catch (Exception) when (httpRequestInfo.ContinueOnResponseFilterError)
+                {
+                    text = string.Empty;
+                }
+            }
+            return text;
         }
 
         /// <summary>

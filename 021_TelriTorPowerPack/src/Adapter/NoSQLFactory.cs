@@ -1,9 +1,9 @@
 using TelriTor.AWS.Storage;
+using TelriTor.Azure;
 using TelriTor.Azure.Storage;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.NoSql;
 using TelriTor.Common.Parser.Query;
-using TelriTor.Crm.Engine;
 using TelriTor.MongoDB;
 
 namespace TelriTor.PowerPack.Adapter
@@ -30,11 +30,11 @@ namespace TelriTor.PowerPack.Adapter
         {
             switch (typeName)
             {
-                case NoSQLType.DD:
+                case NoSQLType.AmazonDynamoDB:
                     return new AmazonNoSQLFactory();
-                case NoSQLType.Azure:
+                case NoSQLType.AzureTableStorage:
                     return new AzureNoSQLFactory();
-                case NoSQLType.Mongo:
+                case NoSQLType.MongoDB:
                     return new MongoDBNoSQLFactory();
                 default:
                     throw new System.Exception("Invalid Type: " + typeName);
@@ -47,11 +47,11 @@ namespace TelriTor.PowerPack.Adapter
         private INoSQLFactory GetInstance(string typeName)
         {
             if (typeName == "dynamodb" || typeName == "AWSDynamoDB")
-                return GetInstance(NoSQLType.DD);
+                return GetInstance(NoSQLType.AmazonDynamoDB);
             if (typeName == "AzureTableStorage" || typeName == "azure table storage")
-                return GetInstance(NoSQLType.Azure);
+                return GetInstance(NoSQLType.AzureTableStorage);
             if (typeName == "Mongo" || typeName == "mongodb")
-                return GetInstance(NoSQLType.Mongo);
+                return GetInstance(NoSQLType.MongoDB);
             throw new System.Exception("Invalid Type: " + typeName);
         }
 
@@ -82,11 +82,11 @@ namespace TelriTor.PowerPack.Adapter
         public ParserType GetParserType(string typeName)
         {
             if (typeName == "dynamodb" || typeName == "AWSDynamoDB")
-                return ParserType.DynamoDB;
+                return ParserType.AmazonDynamoDBSQL;
             if (typeName == "AzureTableStorage" || typeName == "azure table storage")
-                return ParserType.Azure;
+                return ParserType.AzureTableStorageSQL;
             if (typeName == "Mongo" || typeName == "mongodb")
-                return ParserType.Mongo;
+                return ParserType.MongoDBSQL;
 
             throw new System.Exception("Invalid Type: " + typeName);
         }

@@ -28,6 +28,7 @@ namespace TelriTor.PowerPack.Adapter
                             //**** VERY IMPORTANT (Otherwise SSIS BIDS freeze/crash when running in Debug mode)
                             return;
                         output.OutputColumnCollection.RemoveAll();
+                        SsisHelper.SaveOutputColumnsEx(output, q);
                     }
 
                 }, mergeExtColumnMetadataFunc: (lstColumnInfo) =>
@@ -77,6 +78,7 @@ namespace TelriTor.PowerPack.Adapter
                       //**** VERY IMPORTANT (Otherwise SSIS BIDS freeze/crash when running in Debug mode)
                         return;
                     output.OutputColumnCollection.RemoveAll();
+                    SsisHelper.SaveOutputColumnsEx(output, q);
                 }
 
             }, mergeExtColumnMetadataFunc: (lstColumnInfo) =>

@@ -9,7 +9,7 @@ namespace TelriTor.PowerPack.Common
     /// (ConnectionPropBag), the connection logs through Logger (set by the component that uses it),
     /// and settings are kept as attributes of the manager's XML.
     /// </summary>
-    public class DtsBaseConnection : Microsoft.SqlServer.Dts.Runtime.ConnectionManagerBase
+    public partial class DtsBaseConnection : Microsoft.SqlServer.Dts.Runtime.ConnectionManagerBase
     {
         public ConnectionPropBag ConnectionPropBag { get; set; }
 

@@ -16,6 +16,7 @@ using System.Runtime.InteropServices;
 
 namespace TelriTor.PowerPack.Common
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// This is the base class for custom SSIS tasks. <br/>
     /// Note: Inherit this class not Task Directly
@@ -827,7 +828,7 @@ namespace TelriTor.PowerPack.Common
         /// </summary>
         /// <param name="hResult"></param>
         /// <param name="args"></param>
-        protected void FireErrorWithArgs(int hResult, object[] args)
+        protected void FireErrorWithArgs(int hResult, params object[] args)
         {
             if (this.Events == null) return;
             bool cancel;
@@ -899,6 +900,28 @@ namespace TelriTor.PowerPack.Common
         protected List<LicenseType> GetLicenseTypes(LicenseType lc1 = LicenseType.None, LicenseType lc2 = LicenseType.None, LicenseType lc3 = LicenseType.None, List<LicenseType> licTypes = null)
         {
             return A.d.aba(lc1, lc2, lc3, licTypes);
+        }
+
+        /// <summary>
+        /// licTypes: further licence type names separated by '~' ("~" adds none); text that names no
+        /// licence type (such as an assembly name) adds none.
+        /// </summary>
+        protected List<LicenseType> GetLicenseTypes(LicenseType lc1, LicenseType lc2, LicenseType lc3, string licTypes)
+        {
+            var more = new List<LicenseType>();
+            LicenseType parsed;
+            foreach (var name in (licTypes ?? "").Split(new[] { '~' }, StringSplitOptions.RemoveEmptyEntries))
+                if (Enum.TryParse(name.Trim(), true, out parsed))
+                    more.Add(parsed);
+            return GetLicenseTypes(lc1, lc2, lc3, more);
+        }
+
+        /// <summary>
+        /// A fourth licence type in place of the list.
+        /// </summary>
+        protected List<LicenseType> GetLicenseTypes(LicenseType lc1, LicenseType lc2, LicenseType lc3, LicenseType lc4)
+        {
+            return GetLicenseTypes(lc1, lc2, lc3, new List<LicenseType> { lc4 });
         }
 
         /// <summary>

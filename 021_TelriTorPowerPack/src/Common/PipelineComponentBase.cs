@@ -18,10 +18,10 @@ using TelriTor.Common.Web;
 using TelriTor.PowerPack.Adapter;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using DataType = Microsoft.SqlServer.Dts.Runtime.Wrapper.DataType;
-using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
 
 namespace TelriTor.PowerPack.Common
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     public class PipelineComponentBase : PipelineComponent, ILogger
     {
         public const string PROP_DoNotCreateOutputs = "DoNotCreateOutputs";

@@ -13,6 +13,7 @@ using TelriTor.Common;
 
 namespace TelriTor.PowerPack.Common
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     public static partial class SsisHelper
     {
         /// <summary>

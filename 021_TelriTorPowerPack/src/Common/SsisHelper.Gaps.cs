@@ -10,6 +10,7 @@ using IDTSVariableDispenser100 = Microsoft.SqlServer.Dts.Runtime.Wrapper.IDTSVar
 
 namespace TelriTor.PowerPack.Common
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// Members of SsisHelper that its pieces and the bases call and that no piece holds.
     /// </summary>
@@ -19,6 +20,11 @@ namespace TelriTor.PowerPack.Common
         /// Sample value shown for a placeholder whose value is not known at design time.
         /// </summary>
         public const string STR_UNKNOWN = "<Unknown>";
+
+        /// <summary>
+        /// Source named by the errors and warnings a connection manager fires.
+        /// </summary>
+        public const string ConnectionErrMsgSource = "Connection Manager";
 
         // The columns the engine adds to an error output, which output syncs keep.
         const string errorRedirectDefaultColName = "ErrorColumn";
@@ -75,6 +81,27 @@ namespace TelriTor.PowerPack.Common
         }
 
         /// <summary>
+        /// Reads a buffer cell as GetRowValue does (blobs as text or bytes, nulls as null).
+        /// </summary>
+        public static object GetBufferValue(DataType dataType, int bufferColIndex, PipelineBuffer buffer, bool base64encode)
+        {
+            return GetRowValue(dataType, bufferColIndex, buffer, base64encode);
+        }
+
+        public static object GetValueFromBuffer(DataType dataType, int bufferColIndex, PipelineBuffer buffer, bool base64encode = false)
+        {
+            return GetRowValue(dataType, bufferColIndex, buffer, base64encode);
+        }
+
+        /// <summary>
+        /// Sets the process's SSL/TLS protocols to the chosen one before a request.
+        /// </summary>
+        public static void SetSsl(HttpsSecurityProtocolType sslVer)
+        {
+            SetSecurityProtocol(sslVer);
+        }
+
+        /// <summary>
         /// The connection a connection manager hands out, as the type the component expects.
         /// </summary>
         public static T GetConnectionManagerFromDtsConnection<T>(ConnectionManager connMgr) where T : TelriTor.Common.Connectivity.ConnectionPropBag
@@ -108,6 +135,24 @@ namespace TelriTor.PowerPack.Common
         public static string ReplacePlaceHolders(string txt, IDTSVariableDispenser100 varsDisp, Action<string> logWarning = null, bool replaceRecordSet = false, TableStyle style = null, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true, Action<string> fireDebugMessage = null)
         {
             return ProcessVariableJson(txt, null, null, varsDisp, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);
+        }
+
+        /// <summary>
+        /// The task's ID (its class name) from a type name such as "Ns.CsvExportTask, Assembly, ...".
+        /// </summary>
+        public static string GetTaskIDFromUITypeName(string typeName)
+        {
+            var fullName = GetTaskNameFromUITypeName(typeName);
+            return fullName.Substring(fullName.LastIndexOf('.') + 1);
+        }
+
+        /// <summary>
+        /// The task's full class name from a type name such as "Ns.CsvExportTask, Assembly, ...".
+        /// </summary>
+        public static string GetTaskNameFromUITypeName(string typeName)
+        {
+            int comma = typeName.IndexOf(',');
+            return (comma < 0 ? typeName : typeName.Substring(0, comma)).Trim();
         }
     }
 

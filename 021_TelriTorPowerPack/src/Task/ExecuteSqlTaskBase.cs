@@ -17,16 +17,17 @@ using System.IO;
 using TelriTor.PowerPack.Common;
 using System.Xml.Serialization;
 using TelriTor.Common.Data;
-using TelriTor.PowerPack.Property;
 
 namespace TelriTor.PowerPack.Task
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     public class ExecuteSqlTaskBase : DtsBaseTask
     {
         public const string PROP_RESULTSETTYPE = "ResultsetType";
         public const string PROP_SQLSOURCETYPE = "SqlStatementSourceType";
         public const string PROP_SQLSOURCE = "SqlStatementSource";
         public const string PROP_SQLSOURCE_VARIABLE = "SqlStatementVariable";
+        public const string PROP_RESULTSET_VARIABLE = "ResultsetVariable";
         public const string PROP_CONNECTION = "Connection";
         public const string PROP_TIMEOUT = "Timeout";
         protected const string PROP_RESULTSETTYPE_DESC = "ResultSet Type. It can be None, FullResultset or SingleValue. When FullResultset is specified then you have to store result in Object type variable. Full result is ADO.net DataTable. SingleValue is Object datatype";
@@ -317,61 +318,5 @@ namespace TelriTor.PowerPack.Task
   
         #endregion
 
-    }
-
-    public class ExportTaskPrintBase : ExportTaskBase
-    {
-        public ExportTaskPrintBase(string task,string className)
-            : base(task,className)
-        {
-
-        }
-
-        [Category("Settings")]
-        [Description("Printer mode to landscape when exporting file. Only applicable to Html. Pdf, Excel files")]
-        public bool PrintLandscape
-        {
-            // Printer settings are held by the shared generator, so reads and writes go straight
-            // through without a local copy.
-            get { return _gen.PrintLandscape; }
-            set { _gen.PrintLandscape = value; }
-        }
-
-        [Category("Settings")]
-        [Description("Printer paper size (e.g. A4, Letter, Legal). Only applicable to Html. Pdf, Excel files")]
-        public PaperSize PrintPaperSize
-        {
-            get { return _gen.PrintPaperSize; }
-            set { _gen.PrintPaperSize = value; }
-        }
-    }
-
-    public class ExportTaskFileBase : ExportTaskBase
-    {
-        public ExportTaskFileBase(string task,string className) : base(task,className)
-        {
-        }
-
-        [Description("Character set for generated output. If you set this property then Encoding property is ignored. If you need to export data with encoding without BOM (preamble) then set this property to blank and use Encoding property (It has option to pick with BOM or without BOM).")]
-        [Category("Settings")]
-        [TaskProperty()]
-        public string CharacterSet
-        {
-            get { return Gen.CharSet; }
-            // CharacterSet and Encoding are set together through SetEncoding. Each setter passes
-            // the other setting's current value so it is kept.
-            set { Gen.SetEncoding(Gen.EncodingType ,value); }
-        }
-
-        [TaskProperty()]
-        [Category("Settings")]
-        [Description("File encoding Type (e.g. ASCII, UTF8...)")]
-        public EncodingType Encoding
-        {
-            get { return Gen.EncodingType; }
-            // Setting the encoding type keeps the current character set. Per the description, a
-            // non-blank character set takes priority over this setting.
-            set { Gen.SetEncoding(value ,Gen.CharSet); }
-        }
     }
 }

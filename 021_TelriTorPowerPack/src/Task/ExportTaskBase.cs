@@ -13,6 +13,7 @@ using TelriTor.Office.Excel;
 using TelriTor.PowerPack.Common;
 
 namespace TelriTor.PowerPack.Task {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// Shared base for export tasks. Every property below reads or writes the single CsvGenArgs in
     /// _gen, which is handed to DataExportHelper.ExportFile in PerformAction, so a setting takes
@@ -36,14 +37,14 @@ namespace TelriTor.PowerPack.Task {
         }
 
         /// <summary>
-        /// Format starts as Raw, which DoBeforePerformAction later swaps for a format detected from
+        /// Format starts as Unknown, which DoBeforePerformAction later swaps for a format detected from
         /// Target. A missing source row no longer fails the task unless
         /// ThrowErrorIfSourceDataMissing is turned on.
         /// </summary>
         protected override void SetDefaults() {
             base.SetDefaults();
             _gen = new CsvGenArgs();
-            _gen.Format = FileFormat.Raw;
+            _gen.Format = FileFormat.Unknown;
             _gen.SuffixFormatOnPart = true;
             _gen.ThrowErrorIfSourceDataMissing = false; //New default value
             _gen.SplitFiles = false;
@@ -418,9 +419,9 @@ namespace TelriTor.PowerPack.Task {
                     }
                 }
                 
-                // Excel0 output is built by ExcelDataWriter from a file path, so the Variable
+                // Excel output is built by ExcelDataWriter from a file path, so the Variable
                 // target mode is rejected for this format as well.
-                if (_gen.Format == FileFormat.Excel0) 
+                if (_gen.Format == FileFormat.Excel) 
                 {
                     if (TargetAccessMode == ValueAccessMode.Variable) 
                     {
@@ -466,8 +467,8 @@ namespace TelriTor.PowerPack.Task {
             // starts.
             _gen.SetLimits(null);
 
-            // Template paths are resolved only for Excel0. For other formats they are ignored.
-            if (_gen.Format == FileFormat.Excel0) {
+            // Template paths are resolved only for Excel. For other formats they are ignored.
+            if (_gen.Format == FileFormat.Excel) {
                 _gen.ExcelReportTemplatePath = ReplacePlaceHolders(_excelReportTemplatePath, false);
                 _gen.ExcelReportTemplateRelations = ReplacePlaceHolders(_excelReportTemplateRelations, false);
             }
@@ -548,7 +549,7 @@ namespace TelriTor.PowerPack.Task {
                 return map_loader.LoadMap(ReplacePlaceHolders(MappingDirectValue, false), false);
             }
 
-            if (MappingAccessMode == FileValueAccessMode.Variable) {
+            if (MappingAccessMode == FileValueAccessMode.ValueFromVariable) {
                 return map_loader.LoadMap(ReplacePlaceHolders((string)ReadVariable(MappingVariable), false), false);
             }
 
@@ -558,12 +559,12 @@ namespace TelriTor.PowerPack.Task {
             string content_load_file = MappingFilePath;
             bool load_as_text = false;
 
-            if (MappingAccessMode == FileValueAccessMode.VariableFilePath) {
+            if (MappingAccessMode == FileValueAccessMode.PathFromVariable) {
                 load_as_text = true;
                 content_load_file = ReplacePlaceHolders((string)ReadVariable(MappingFilePathVariable), false);
             }
 
-            if (MappingAccessMode == FileValueAccessMode.ManagerFilePath) { //ConnectionManger Path
+            if (MappingAccessMode == FileValueAccessMode.DirectPath) { //ConnectionManger Path
                 load_as_text = true;
             }
 
@@ -599,9 +600,9 @@ namespace TelriTor.PowerPack.Task {
                 _gen.RowFooter = ReplacePlaceHolders(_gen.RowFooter, false);
             }
 
-            // Raw means the format is detected from the Target path. Because it is overwritten
+            // Unknown means the format is detected from the Target path. Because it is overwritten
             // here, later runs use the detected format instead of detecting it again.
-            if (_gen.Format == FileFormat.Raw)
+            if (_gen.Format == FileFormat.Unknown)
                 _gen.Format = FileHelper.DetectFormat(Target);
             else if (_gen.Format == FileFormat.Json) {
                 _gen.EscapeFun = JsonHelper.EscapeForJson;
@@ -619,24 +620,24 @@ namespace TelriTor.PowerPack.Task {
                     _gen.FormatDateTimeFun = JsonHelper.EscapeForJsonNoQuote;
                 _gen.FormatDateTimeOffsetFun = JsonHelper.EscapeForJsonNoQuote;
             }
-            else if (_gen.Format == FileFormat.FixedWidth) {
-                // Fixed width follows the same rule: unquoted escaped dates unless a DateFormat is
+            else if (_gen.Format == FileFormat.Xml) {
+                // XML follows the same rule: unquoted escaped dates unless a DateFormat is
                 // set.
                 if (string.IsNullOrEmpty(((ExportTaskFileBase)this).DateFormat))
                     _gen.FormatDateTimeFun = JsonHelper.EscapeForJsonNoQuote;
                 _gen.FormatDateTimeOffsetFun = JsonHelper.EscapeForJsonNoQuote;
             }
-            else if (_gen.Format == FileFormat.Excel0) {
-                // Excel0, Excel1 and Excel2 are written by custom writers, created per output
+            else if (_gen.Format == FileFormat.Excel) {
+                // Excel, Pdf and Html are written by custom writers, created per output
                 // path, for Excel, PDF and HTML output.
                 _gen.CreateCustomDataWriter =
                     (outputFilePath, options) => new ExcelDataWriter(outputFilePath, options);
             }
-            else if (_gen.Format == FileFormat.Excel1) {
+            else if (_gen.Format == FileFormat.Pdf) {
                 _gen.CreateCustomDataWriter =
                     (outputFilePath, options) => new PdfDataWriter(outputFilePath, options);
             }
-            else if (_gen.Format == FileFormat.Excel2) {
+            else if (_gen.Format == FileFormat.Html) {
                 _gen.CreateCustomDataWriter =
                     (outputFilePath, options) => new HtmlDataWriter(outputFilePath, options); 
             }

@@ -3,9 +3,7 @@ using System.Data.Common;
 using System.Linq;
 using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.Exporter;
 using TelriTor.Common.Ssis;
-using TelriTor.Common.XsdReader;
 using TelriTor.PowerPack.Common;
 
 namespace TelriTor.PowerPack.Task

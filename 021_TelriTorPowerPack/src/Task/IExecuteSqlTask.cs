@@ -7,6 +7,7 @@ using TelriTor.PowerPack.Common;
 
 namespace TelriTor.PowerPack.Task
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// Common contract for execute-SQL style tasks. Connections are handled as plain objects so
     /// that each store can supply its own connection type.

@@ -23,6 +23,8 @@ using Thread = System.Threading.Thread;
 
 namespace TelriTor.PowerPack.Task
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
+
     public class TransferTaskBase : SourceWithFilterBase, ISupportContinueOnError
     {
         OverwriteAction _overWriteOption;
@@ -864,7 +866,7 @@ namespace TelriTor.PowerPack.Task
             if (validationFunction != null)
                 validationFunction(s3URI);
 
-            object result = helper.GetCloudFileProperty(s3URI, src, prop);
+            object result = helper.GetCloudFileProperty(s3URI, src, prop, SafeOperation);
 
 
             SsisHelper.SetVariable(VariableDispenser, ResultVariable, result, true);

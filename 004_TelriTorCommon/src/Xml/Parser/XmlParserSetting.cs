@@ -23,6 +23,13 @@ namespace TelriTor.Common.Xml.Parser
         {
             Mappings = new List<XmlParserMapping>();
         }
+        /// <summary>
+        /// The XML words for what the JSON data mapper calls an array and an object; the parser
+        /// page's messages use them in XML mode.
+        /// </summary>
+        public const string ARRAY_INDICATOR = "repeating node";
+        public const string OBJECT_INDICATOR = "node";
+
         public List<XmlParserMapping> Mappings { get; set; }
         public string Path { get; set; }
       

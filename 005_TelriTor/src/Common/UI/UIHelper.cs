@@ -15,7 +15,7 @@ namespace TelriTor.Common.UI
     /// Shared WinForms helpers of the editors: message boxes, small input forms, browse dialogs,
     /// combo filling, images and the loading window.
     /// </summary>
-    public static class UIHelper
+    public static partial class UIHelper
     {
         static ImageList _sharedImageList16X16;
         static LoadingForm _loadingForm;
@@ -29,11 +29,13 @@ namespace TelriTor.Common.UI
         }
 
         /// <summary>
-        /// owner is the window (or component) the error comes from; a window owns the box.
+        /// owner is the window (or component) the error comes from; a window owns the box. A
+        /// given converter first turns the error into the one to show.
         /// </summary>
-        public static void ShowException(Exception ex, object owner = null, string title = null)
+        public static void ShowException(Exception ex, object owner = null, Func<Exception, Exception> convert = null)
         {
-            MessageBox.Show(owner as IWin32Window, ex.Message, string.IsNullOrEmpty(title) ? "Error" : title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            if (convert != null) ex = convert(ex) ?? ex;
+            MessageBox.Show(owner as IWin32Window, ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         public static void ShowException(string message)

@@ -6,7 +6,6 @@ using System.Drawing;
 using Microsoft.SqlServer.Dts.Pipeline;
 using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.Executable;
 using TelriTor.Common.Ssis;
 using TelriTor.Common.Util;
 using TelriTor.Common.Web;

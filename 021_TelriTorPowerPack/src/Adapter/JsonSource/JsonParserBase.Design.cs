@@ -320,11 +320,11 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
         {
             List<IColumnInfo> extraCols = new List<IColumnInfo>();
             if (outputFileName)
-                if (AccessMode == FileValueAccessMode.FilePath || AccessMode == FileValueAccessMode.Variable)
+                if (AccessMode == FileValueAccessMode.FilePath || AccessMode == FileValueAccessMode.PathFromVariable)
                     extraCols.Add(new ColumnInfoBase(FileNameColumnName, DataType.DT_WSTR, 150, 0, null));
 
             if (outputFilePath)
-                if (AccessMode == FileValueAccessMode.FilePath || AccessMode == FileValueAccessMode.Variable)
+                if (AccessMode == FileValueAccessMode.FilePath || AccessMode == FileValueAccessMode.PathFromVariable)
                     extraCols.Add(new ColumnInfoBase(FilePathColumnName, DataType.DT_WSTR, 255, 0, null));
 
             return extraCols;

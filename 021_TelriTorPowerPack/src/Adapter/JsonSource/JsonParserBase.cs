@@ -27,6 +27,9 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
         private const string FilePathColumnName = "File Path";
         private const string RawDocAttrName = "!INLINE";
         private const string DirectContentPrefix = "data:";
+        private const string ARCHIVE_FILE_NAME = FileHelper.PLACEHOLDER_NAME;
+        private const string ARCHIVE_FILE_EXT = FileHelper.PLACEHOLDER_EXT;
+        private const string ARCHIVE_FILE_DATE_YYYYMMDD = FileHelper.PLACEHOLDER_TIMESTAMP;
 
         #region public  props
 
@@ -91,7 +94,7 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
 
         public override void ProvideComponentProperties()
         {
-            ProvideComponentPropertiesHelper(ReplaceWithOldPlaceHolders(_displayName), ReplaceWithOldPlaceHolders(_description), ReplaceWithOldPlaceHolders(_contactInfo), CreateInputs, CreateOutputs, DeclareProperties, CreateRuntimeConnections);
+            ProvideComponentPropertiesInternal(ReplaceWithOldPlaceHolders(_displayName), ReplaceWithOldPlaceHolders(_description), ReplaceWithOldPlaceHolders(_contactInfo), CreateInputs, CreateOutputs, DeclareProperties, CreateRuntimeConnections);
         }
 
         private void CreateRuntimeConnections()
@@ -488,7 +491,7 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
             _filterInfo.EnableArrayFlattening = this.GetProperty(CN.EnableArrayFlattening, false);
             _filterInfo.MaxArrayItemsToFlatten = this.GetProperty(CN.MaxArrayItemsToFlatten, 10);
 
-            if (LoggingMode >= JsonFilterInfo.LogModes.Low)
+            if (LoggingMode >= LoggingMode.Normal)
             {
                 if (!string.IsNullOrEmpty(_filterInfo.OriginalFilter))
                 {
@@ -662,7 +665,7 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
             {
                 directPath = ReplaceVariablePlaceholders(DirectPath, null, true);
             }
-            if (AccessMode == FileValueAccessMode.Variable)
+            if (AccessMode == FileValueAccessMode.PathFromVariable)
             {
                 directPath = (string)ReadVariable(PathVariable);
             }
@@ -951,7 +954,7 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
             {
                 directPath = filterInfo.PagingInfo.ReplacePathPlaceholders(filterInfo.OriginalUrl);
 
-                if (this.AccessMode == FileValueAccessMode.Variable)
+                if (this.AccessMode == FileValueAccessMode.PathFromVariable)
                     accessMode = FileValueAccessMode.FilePath;
             }
         }
@@ -1112,7 +1115,7 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
             bool isVirtualFile = false;
 
             if (accessMode != FileValueAccessMode.DirectValue && !WebUtil.IsUri(value)
-                && (AccessMode == FileValueAccessMode.FilePath || AccessMode == FileValueAccessMode.Variable))
+                && (AccessMode == FileValueAccessMode.FilePath || AccessMode == FileValueAccessMode.PathFromVariable))
             {
                 isVirtualFile = true;
                 _archiveFiles = value;
@@ -1143,7 +1146,7 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
                         var jsonProc = new JsonProcessor(
                             _filterInfo,
                              texReader,
-                            () => maxRows > 0 && _rowIdx >= maxRows,
+                            () => AddRow(maxRows),
                             (ex, throwErr) =>
                             {
                                 ProvideTroubleShootMaterial(ex);

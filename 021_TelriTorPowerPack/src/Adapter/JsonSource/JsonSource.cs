@@ -8,9 +8,7 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Xml.Serialization;
-using TelriTor.Components;
 using TelriTor.Json;
-using JsonValueType = TelriTor.Json.JsonValueType;
 
 namespace TelriTor.PowerPack.Adapter.JsonSource
 {
@@ -34,11 +32,11 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
         /// Both constructors must pass the same flags and tags to the base class; only the class
         /// name differs, so a change to one belongs in the other too.
         /// </summary>
-        public JsonSource() : base("JsonSource", ComponentType.SourceAdapter, Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform, JsonSourceDefaults.SettingsTag, JsonSourceDefaults.TableSourceTag, JsonSourceDefaults.REST_BodyProperty) { }
+        public JsonSource() : base("JsonSource", ComponentType.SourceAdapter, Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO) { }
 
         /// <summary>
         /// Lets a derived component reuse this setup under its own class name.
         /// </summary>
-        public JsonSource(String classname) : base(classname, ComponentType.SourceAdapter, Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform, JsonSourceDefaults.SettingsTag, JsonSourceDefaults.TableSourceTag, JsonSourceDefaults.REST_BodyProperty) { }
+        public JsonSource(String classname) : base(classname, ComponentType.SourceAdapter, Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO) { }
     }
 }

@@ -1,4 +1,3 @@
-using Microsoft.SqlServer.Dts.Pipeline.Localization;
 using System;
 using Microsoft.SqlServer.Dts.Pipeline;
 

@@ -26,11 +26,7 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
     public class TrashDestination : PipelineComponentBase
     {
         #region Constructor
-        /// <summary>
-        /// PreventRedirect is passed as true, so this destination never offers redirecting failed
-        /// rows.
-        /// </summary>
-        public TrashDestination() : base("TrashDestination", ComponentType.DestinationAdapter, SupportErrorOut: Consts.SupportErrorOut, SupportConnection: Consts.SupportConnection, SupportExternalMetadata: Consts.SupportExternalMetadata, IsSorceInsideBlackBox: Consts.IsAsyncTransform, PreventRedirect: true)
+        public TrashDestination() : base("TrashDestination", ComponentType.DestinationAdapter, Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform)
         {
         }
         #endregion
@@ -157,10 +153,9 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
         {
             try
             {
-                base.ProvideComponentPropertiesBase(
+                base.ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE,
                     "The trash destination is used to create dummy destination which ends data path without any processing."
-                    , "http://telritor.com/products/ssis-powerpack/dummy-trash-destination/"
-                    , "Trash Destination; 1stWorks(c) All Rights Reserved; SSIS PowerPack; http://www.telritor.com/support", CreateInputs, CreateOutputs, doUpgrade, performPostUpgradeAdj: performPostUpgradeAdj);
+                    , "Trash Destination; 1stWorks(c) All Rights Reserved; SSIS PowerPack; http://www.telritor.com/support", CreateInputs, CreateOutputs, doUpgrade, performPostUpgradeAdj);
             }
             catch (Exception ex)
             {
@@ -176,16 +171,16 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
         {
             base.CreateDefaultProperties();
 
-            base.CreatePropertySafe("Destination File Path", "Enter file path like D:\\dest.txt", "", "", defaultPropagateInvalidValue: true);
-            var save = base.CreatePropertySafe("Save Data To File", "Enable this option to save incoming data to text file", false, "", defaultPropagateInvalidValue: true);
-            base.CreatePropertySafe("Append", "", false, "", defaultPropagateInvalidValue: true);
-            base.CreatePropertySafe("Row Delimiter", "Row Delimiter", Environment.NewLine, "", defaultPropagateInvalidValue: true);
-            CreatePropertySafe("Overwrite If File Exists", "When enabled, existing file will be overwritten otherwise throws error", true, "", defaultPropagateInvalidValue: true);
-            var colDelim = CreatePropertySafe("Column Delimiter", "Column Delimiter", ",", "", defaultPropagateInvalidValue: true);
-            base.CreatePropertySafe("Support Unicode", "Support Unicode", true, "", defaultPropagateInvalidValue: true);
-            var addHeader = base.CreatePropertySafe("Add Column Name Header", "Add Column Name Header", true, "", defaultPropagateInvalidValue: true);
-            var qouteIfNeeded = CreatePropertySafe("QuoteIfNeeded", "QuoteIfNeeded", true, "", defaultPropagateInvalidValue: true);
-            CreatePropertySafe("DateTimeFormat", "Enable this option to support Unicode characters", "yyyy-MM-dd HH:mm:ss", "", defaultPropagateInvalidValue: true);
+            base.CreatePropertySafe("Destination File Path", "Enter file path like D:\\dest.txt", "", "", showInExprList: true);
+            var save = base.CreatePropertySafe("Save Data To File", "Enable this option to save incoming data to text file", false, "", showInExprList: true);
+            base.CreatePropertySafe("Append", "", false, "", showInExprList: true);
+            base.CreatePropertySafe("Row Delimiter", "Row Delimiter", Environment.NewLine, "", showInExprList: true);
+            CreatePropertySafe("Overwrite If File Exists", "When enabled, existing file will be overwritten otherwise throws error", true, "", showInExprList: true);
+            var colDelim = CreatePropertySafe("Column Delimiter", "Column Delimiter", ",", "", showInExprList: true);
+            base.CreatePropertySafe("Support Unicode", "Support Unicode", true, "", showInExprList: true);
+            var addHeader = base.CreatePropertySafe("Add Column Name Header", "Add Column Name Header", true, "", showInExprList: true);
+            var qouteIfNeeded = CreatePropertySafe("QuoteIfNeeded", "QuoteIfNeeded", true, "", showInExprList: true);
+            CreatePropertySafe("DateTimeFormat", "Enable this option to support Unicode characters", "yyyy-MM-dd HH:mm:ss", "", showInExprList: true);
         }
 
         void performPostUpgradeAdj()
@@ -270,7 +265,7 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
         /// </summary>
         public override void PreExecute()
         {
-            CheckLicenseDts(needFormula: true);
+            CheckLicenseDts();
 
 
             base.PreExecute();
@@ -282,7 +277,7 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
                 return;
 
 
-            LoadInputCols();
+            LoadInputCols(null);
 
             // Closes any writer left from an earlier run before a new one is opened below.
             ResetVars();

@@ -7,7 +7,6 @@ using TelriTor.Common.Connectivity;
 using TelriTor.Common.Web;
 using TelriTor.PostgreSql;
 using TelriTor.PowerPack.Common;
-using A=TelriTor.PowerPack.Loc;
 
 namespace TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager
 {

@@ -1,5 +1,3 @@
-using TelriTor.Data.SsisHelper;
-
 namespace TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager
 {
     public static class Consts

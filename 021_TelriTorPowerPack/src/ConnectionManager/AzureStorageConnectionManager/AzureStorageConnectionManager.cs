@@ -5,7 +5,6 @@ using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Azure.Storage;
 using TelriTor.Common.Connectivity;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.Agent.Messages.Connection;
 
 namespace TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager
 {

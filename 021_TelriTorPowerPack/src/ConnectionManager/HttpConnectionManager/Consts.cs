@@ -1,5 +1,3 @@
-using TelriTor.Data.SsisHelper;
-
 namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
 {
     public static class Consts

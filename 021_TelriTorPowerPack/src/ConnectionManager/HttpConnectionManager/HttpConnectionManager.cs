@@ -6,8 +6,6 @@ using TelriTor.Common.Connectivity;
 using System.ComponentModel;
 using System.Xml;
 using TelriTor.Common.Web;
-using TelriTor.Common.Base;
-using TelriTor.Common.Helper;
 using A;
 
 namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
@@ -368,7 +366,7 @@ namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
             }
             // For Credential type, validation fails only when both UserName and Password are
             // empty. Either one alone passes, and other credential types get no check here.
-            if (InnerConnection.CredentialType == CredentialType.Credential)
+            if (InnerConnection.CredentialType == CredentialType.Basic)
             {
                 if (string.IsNullOrEmpty(InnerConnection.UserName))
                 {

@@ -1,5 +1,3 @@
-using TelriTor.Data.SsisHelper;
-
 namespace TelriTor.PowerPack.ConnectionManager.SalesforceConnectionManager
 {
     public static class Consts

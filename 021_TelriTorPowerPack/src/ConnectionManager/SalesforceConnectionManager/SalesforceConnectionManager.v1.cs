@@ -5,11 +5,8 @@ using System.Linq;
 using System.Xml;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
-using TelriTor.Common.Attributes;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Web;
-using TelriTor.Crm.Bulk.DataTaskLib;
-using TelriTor.Crm.CrmODataLib;
 using TelriTor.Crm.Salesforce;
 using TelriTor.PowerPack.Common;
 
@@ -432,7 +429,7 @@ namespace TelriTor.PowerPack.ConnectionManager.SalesforceConnectionManager
 
             // Password auth is the only mode with hard errors. Each check stops at the first
             // missing value, so only one error is fired per run.
-            if (InnerConnection.AuthType == SalesforceAuthType.Password)
+            if (InnerConnection.AuthType == SalesforceAuthType.UserIdPassword)
             {
                 if (string.IsNullOrEmpty(InnerConnection.UserName))
                 {

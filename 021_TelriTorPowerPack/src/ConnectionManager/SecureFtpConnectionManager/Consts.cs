@@ -1,5 +1,3 @@
-using TelriTor.Data.SsisHelper;
-
 namespace TelriTor.PowerPack.ConnectionManager.SecureFtpConnectionManager
 {
     public static class Consts

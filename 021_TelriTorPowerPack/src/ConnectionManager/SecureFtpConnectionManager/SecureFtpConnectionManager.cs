@@ -7,7 +7,6 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common.Connectivity;
 using TelriTor.IO.Ftp;
-using TelriTor.PackageExplorer;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.ConnectionManager.SecureFtpConnectionManager;
 
@@ -214,7 +213,7 @@ namespace TelriTor.PowerPack.ConnectionManager.SecureFtpConnectionManager
         }
         [Category("Proxy Settings")]
         [Description("Proxy authentication mode")]
-        [DefaultValue(TelriTor.Common.IO.SocketProxyAuthMode.None)]
+        [DefaultValue(TelriTor.Common.IO.SocketProxyAuthMode.Basic)]
         public TelriTor.Common.IO.SocketProxyAuthMode ProxyAuthMode
         {
             get { return InnerConnection.Proxy.ProxyAuthMode; }

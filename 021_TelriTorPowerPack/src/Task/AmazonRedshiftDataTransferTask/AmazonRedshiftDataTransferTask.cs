@@ -126,7 +126,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask
 					// custom credentials.
 					if (connS3.Encrypt)
 					{
-						if (connS3.EncryptionAlgorithm != EncryptionAlgorithmType.AWSKMS)
+						if (connS3.EncryptionAlgorithm != EncryptionAlgorithmType.KMS)
 						{
 							if (!UseCustomCredentials)
 							{
@@ -202,7 +202,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask
 			{
 				string eMsg = ex.Message;
 
-				if (LogLevel >= LoggingLevel.Debug)
+				if (LogLevel >= LogDetailLevel.Debug)
 				{
 					eMsg = ex.ToString();
 				}

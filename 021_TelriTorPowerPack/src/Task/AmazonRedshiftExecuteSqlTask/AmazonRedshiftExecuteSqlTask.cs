@@ -83,7 +83,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask
 			{
 				string eMsg = ex.Message;
 
-				if (LogLevel >= LoggingLevel.Debug)
+				if (LogLevel >= LogDetailLevel.Debug)
 				{
 					eMsg = ex + Environment.NewLine + DebugHelper.GetStackTrace();
 				}
@@ -94,7 +94,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask
 
 				// At Debug level this replaces the stack trace text built above with just the
 				// exception text.
-				if (LogLevel >= LoggingLevel.Debug)
+				if (LogLevel >= LogDetailLevel.Debug)
 				{
 					eMsg = ex.ToString();
 				}

@@ -10,10 +10,10 @@ using TelriTor.Common.Cloud;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Common;
-using A=TelriTor.PowerPack.Strings;
-using B=TelriTor.PowerPack.UIStrings;
 namespace TelriTor.PowerPack.Task.AmazonStorageTask
 {
+using A=TelriTor.PowerPack.Strings;
+using B=TelriTor.PowerPack.UIStrings;
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsTaskAttribute(
      TaskContact = "Amazon S3 Storage Task; TelriTor LLC (c) All Rights Reserved; SSIS PowerPack; http://www.telritor.com/support",
@@ -216,7 +216,7 @@ namespace TelriTor.PowerPack.Task.AmazonStorageTask
             AmazonStorageHelper helper = new AmazonStorageHelper();
             // The helper's log level is raised only at Maximum. At lower levels the helper keeps
             // its own default.
-            if (LogLevel >= CloudTaskLogLevel.Maximum) helper.LogLevel = this.LogLevel;
+            if (LogLevel >= LogDetailLevel.All) helper.LogLevel = this.LogLevel;
             // Permission, storage class, encryption mode and the resolved key are set on the
             // helper before any action runs, so each action uses the same defaults.
             helper.SetDefaults(Permission, StorageClass.ToString(), EncryptionMode, GetEncryptionKey());
@@ -256,18 +256,18 @@ namespace TelriTor.PowerPack.Task.AmazonStorageTask
                 return PerformStorageAction_DownloadBlob(source, target, helper, this.DeleteSourceWhenDone, true);
             }
             // In the sync variants, the sixth argument enables deleting items that are missing at
-            // the source. useHashCompare switches the comparison to checksums.
+            // the source.
             if (StorageAction == AmazonStorageAction.S3_SyncToRemote_DeleteIfMissingAtSource)
             {
                 return PerformStorageAction_DownloadBlob(source, target, helper, this.DeleteSourceWhenDone, true,true);
             }
             if (StorageAction == AmazonStorageAction.S3_SyncToRemote_UseCheckSum)
             {
-                return PerformStorageAction_DownloadBlob(source, target, helper, this.DeleteSourceWhenDone, true,useHashCompare:true);
+                return PerformStorageAction_DownloadBlob(source, target, helper, this.DeleteSourceWhenDone, true);
             }
             if (StorageAction == AmazonStorageAction.S3_SyncToRemote_DeleteIfMissingAtSource_UseCheckSum)
             {
-                return PerformStorageAction_DownloadBlob(source, target, helper, this.DeleteSourceWhenDone, true,true,useHashCompare:true);
+                return PerformStorageAction_DownloadBlob(source, target, helper, this.DeleteSourceWhenDone, true,true);
             }
             if (StorageAction == AmazonStorageAction.S3_SyncToLocal)
             {
@@ -279,11 +279,11 @@ namespace TelriTor.PowerPack.Task.AmazonStorageTask
             }
             if (StorageAction == AmazonStorageAction.S3_SyncToLocal_UseCheckSum)
             {
-                return PerformStorageAction_UploadBlob(source, target, helper, this.DeleteSourceWhenDone, true,useHashCompare:true);
+                return PerformStorageAction_UploadBlob(source, target, helper, this.DeleteSourceWhenDone, true);
             }
             if (StorageAction == AmazonStorageAction.S3_SyncToLocal_DeleteIfMissingAtSource_UseCheckSum)
             {
-                return PerformStorageAction_UploadBlob(source, target, helper, this.DeleteSourceWhenDone, true,true,useHashCompare:true);
+                return PerformStorageAction_UploadBlob(source, target, helper, this.DeleteSourceWhenDone, true,true);
             }
             if (StorageAction == AmazonStorageAction.S3_Delete)
             {

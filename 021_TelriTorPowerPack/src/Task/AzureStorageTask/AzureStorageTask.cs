@@ -156,7 +156,11 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             // The license is checked before any storage work starts, so an unlicensed run does no
             // remote changes.
             CheckLicenseDts(false, GetLicenseTypes(LicenseType.Azure, LicenseType.AzureV2, LicenseType.Trial, LicenseType.ProAzure));
+            return ExecuteStorageAction(connections, varDispenser, events, log);
+        }
 
+        DTSExecResult ExecuteStorageAction(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log)
+        {
             // Reset on every execution, as in Validate.
             _isStorageAction = true;
 
@@ -169,7 +173,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
 
                 // Helper logging is raised only at Debug level or higher; otherwise the helper
                 // keeps its own default level.
-                if (LogLevel >= TaskLogLevel.Debug)
+                if (LogLevel >= LogDetailLevel.Debug)
                     s.LogLevel = LogLevel;
 
                 // Every blob the helper creates or updates gets this permission unless an action
@@ -205,43 +209,43 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
                 // and V7. The plain action has all three off. Uploads follow the same pattern.
                 if (StorageAction == AzureStorageAction.DownloadBlob) //Download Blob - Simple
                 {
-                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: false, processAccessControlList: false, processMetaTags: false);
+                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: false, retainFolderStructure: false, enableSyncWithDelete: false);
                 }
                 else if (StorageAction == AzureStorageAction.UploadBlob)
                 {
-                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: false, processAccessControlList: false, processMetaTags: false);
+                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: false, retainFolderStructure: false, enableSyncWithDelete: false);
                 }
                 else if (StorageAction == AzureStorageAction.DownloadBlobV2) //Download Blob - Adv
                 {
-                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: true, processAccessControlList: false, processMetaTags: false);
+                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: true, retainFolderStructure: false, enableSyncWithDelete: false);
                 }
                 else if (StorageAction == AzureStorageAction.DownloadBlobV3) //Download Blob - Adv + ACL
                 {
-                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: true, processAccessControlList: true, processMetaTags: false);
+                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: true, retainFolderStructure: true, enableSyncWithDelete: false);
                 }
                 else if (StorageAction == AzureStorageAction.DownloadBlobV6) //Download Blob - Adv + Meta
                 {
-                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: true, processAccessControlList: false, processMetaTags: true);
+                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: true, retainFolderStructure: false, enableSyncWithDelete: true);
                 }
                 else if (StorageAction == AzureStorageAction.DownloadBlobV7) //Download Blob - Adv + ACL + Meta
                 {
-                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: true, processAccessControlList: true, processMetaTags: true);
+                    PerformStorageAction_DownloadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: true, retainFolderStructure: true, enableSyncWithDelete: true);
                 }
                 else if (StorageAction == AzureStorageAction.UploadBlobV2)
                 {
-                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: true, processAccessControlList: false, processMetaTags: false);
+                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: true, retainFolderStructure: false, enableSyncWithDelete: false);
                 }
                 else if (StorageAction == AzureStorageAction.UploadBlobV3)
                 {
-                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: true, processAccessControlList: true, processMetaTags: false);
+                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: true, retainFolderStructure: true, enableSyncWithDelete: false);
                 }
                 else if (StorageAction == AzureStorageAction.UploadBlobV6)
                 {
-                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: true, processAccessControlList: false, processMetaTags: true);
+                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: true, retainFolderStructure: false, enableSyncWithDelete: true);
                 }
                 else if (StorageAction == AzureStorageAction.UploadBlobV7)
                 {
-                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, processAccessCondition: true, processAccessControlList: true, processMetaTags: true);
+                    PerformStorageAction_UploadBlob(sourcePath, targetPath, s, DeleteSourceWhenDone, sync: true, retainFolderStructure: true, enableSyncWithDelete: true);
                 }
                 else if (StorageAction == AzureStorageAction.DeleteBlob)
                 {
@@ -251,7 +255,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
                 {
                     // Copy and move share one routine; the fourth argument true makes it a move,
                     // which removes the source after copying.
-                    PerformStorageAction_CopyOrMoveBlob(sourcePath, targetPath, s, false, this.SafeOperation, copyExtBlob: false);
+                    PerformStorageAction_CopyOrMoveBlob(sourcePath, targetPath, s, false, this.SafeOperation, treatPathAsDirectPath: false);
                 }
                 else if (StorageAction == AzureStorageAction.CopyExtBlob)
                 {
@@ -259,7 +263,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
                 }
                 else if (StorageAction == AzureStorageAction.MoveBlob)
                 {
-                    PerformStorageAction_CopyOrMoveBlob(sourcePath, targetPath, s, true, this.SafeOperation, copyExtBlob: false);
+                    PerformStorageAction_CopyOrMoveBlob(sourcePath, targetPath, s, true, this.SafeOperation, treatPathAsDirectPath: false);
                 }
                 else if (StorageAction == AzureStorageAction.CreateBucket) //CreateContainer
                 {
@@ -317,7 +321,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
                 else if (StorageAction == AzureStorageAction.GetBlobAndContainerCount)
                     PerformStorageAction_GetFileListAsDataTable(sourcePath, s,false,null,false,true);
                 else if (StorageAction == AzureStorageAction.GetBlobPath)
-                    PerformStorageAction_GetFilePathLatestOrOldest(sourcePath, s);
+                    PerformStorageAction_GetFilePathLatestOrOldest(sourcePath, s, true);
                 else if (StorageAction == AzureStorageAction.GetBlobPathOldest)
                     PerformStorageAction_GetFilePathLatestOrOldest(sourcePath, s,false);
                 else
@@ -352,7 +356,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
 
             // Overwrite is off and directory conflicts fail. These actions only read, or change
             // properties in place, so no target is ever written here.
-            FileSpecs sourceFileSpec = GetStorageFileSpec(false, false, sourcePath, conn.PathDelimiter, allowOverwrite: false, overwriteActionForDir: OverwriteAction.FailIfExists);
+            FileSpecs sourceFileSpec = GetStorageFileSpec(false, false, sourcePath, conn.PathDelimiter, recursive: false, overwriteOpt: OverwriteAction.FailIfExists);
 
 
             // The final true is passed through to the folder list routine. The resulting table is
@@ -367,7 +371,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             AzureStorageConnection conn = Connections[SourceStorageConnection].AcquireConnection(null) as AzureStorageConnection;
             if (conn == null) throw new ArgumentNullException(Constants.CantReadConnInfo);
 
-            FileSpecs sourceFileSpec = GetStorageFileSpec(false, false, sourcePath, conn.PathDelimiter, allowOverwrite: false, overwriteActionForDir: OverwriteAction.FailIfExists);
+            FileSpecs sourceFileSpec = GetStorageFileSpec(false, false, sourcePath, conn.PathDelimiter, recursive: false, overwriteOpt: OverwriteAction.FailIfExists);
 
             // The changes apply to the blobs matched by the source spec. The safe operation flag
             // is passed through unchanged.
@@ -380,7 +384,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             AzureStorageConnection conn = Connections[SourceStorageConnection].AcquireConnection(null) as AzureStorageConnection;
             if (conn == null) throw new ArgumentNullException(Constants.CantReadConnInfo);
 
-            FileSpecs sourceFileSpec = GetStorageFileSpec(false, false, sourcePath, conn.PathDelimiter, allowOverwrite: false, overwriteActionForDir: OverwriteAction.FailIfExists);
+            FileSpecs sourceFileSpec = GetStorageFileSpec(false, false, sourcePath, conn.PathDelimiter, recursive: false, overwriteOpt: OverwriteAction.FailIfExists);
 
             // None is passed as the permission argument, so the permission actually applied is
             // left to the helper.

@@ -221,16 +221,16 @@ namespace TelriTor.PowerPack.Task.CompressionTask
 
                 if (step >= 1)//Step1
                 {
-                    // Both paths are required and validated with isFolder false, so a folder path
-                    // is not separately enforced here.
-                    if (this.ValidatePathSelection(connections, varDispenser, events, log, "Source", SourcePathAccessMode, SourcePathValue, SourcePathVariable, SourcePathConnection, isRequired: true, isFolder: false) == DTSExecResult.Failure)
+                    // Both paths are required (no empty value); a folder path is not separately
+                    // enforced here.
+                    if (this.ValidatePathSelection(connections, varDispenser, events, log, "Source", SourcePathAccessMode, SourcePathValue, SourcePathVariable, SourcePathConnection, allowEmptyValue: false) == DTSExecResult.Failure)
                         { error = true; }
                     
                 }
 
                 if (chk_source && chk_target)
                 {
-                    if (this.ValidatePathSelection(connections, varDispenser, events, log, "Target", TargetPathAccessMode, TargetPathValue, TargetPathVariable, TargetPathConnection, isRequired: true, isFolder: false) == DTSExecResult.Failure)
+                    if (this.ValidatePathSelection(connections, varDispenser, events, log, "Target", TargetPathAccessMode, TargetPathValue, TargetPathVariable, TargetPathConnection, allowEmptyValue: false) == DTSExecResult.Failure)
                         { error = true; }
 
 

@@ -133,7 +133,7 @@ namespace TelriTor.PowerPack.Task.CsvExportTask
             base.SetDefaults();
             // Format is forced to CSV after the base defaults run, so a base default format never
             // survives for this task.
-            this.Gen.Format = FileFormat.CSV;
+            this.Gen.Format = FileFormat.Csv;
         }
 
         [Description("Field separator character for data files. (NOTE: use \\t for tab) ")]
@@ -222,7 +222,7 @@ namespace TelriTor.PowerPack.Task.CsvExportTask
                
                 // At Info level or higher the full exception text, including the stack trace, is
                 // logged; below that only the message goes out through the fixed error code.
-                if (LogLevel >= SsisLogLevel.Info)
+                if (LogLevel >= LogDetailLevel.Basic)
                 {
                     FireError(ex.ToString());
                 }
@@ -268,7 +268,7 @@ namespace TelriTor.PowerPack.Task.CsvExportTask
         /// </summary>
         public FileFormat FileFormat
         {
-            get { return FileFormat.CSV; }
+            get { return FileFormat.Csv; }
         }
 
         #endregion

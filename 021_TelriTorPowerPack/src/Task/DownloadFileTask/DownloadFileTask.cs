@@ -10,6 +10,8 @@ using TelriTor.Common.Ssis;
 
 namespace TelriTor.PowerPack.Task.DownloadFileTask
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
+
     /// <summary>
     /// Task that downloads a file from a URL given directly, from a variable or through an HTTP
     /// connection manager, and saves it to a file or folder.

@@ -8,10 +8,6 @@ using TelriTor.PowerPack.Common;
 using TelriTor.Common;
 using TelriTor.Common.Ssis;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
-using TelriTor.Common.Buffer;
-using TelriTor.Common.Model;
-using TelriTor.Common.Model.Interface;
-using TelriTor.Common.Stream;
 using TelriTor.Office.Excel;
 
 namespace TelriTor.PowerPack.Task.ExcelExportTask

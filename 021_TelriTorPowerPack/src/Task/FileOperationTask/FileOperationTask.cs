@@ -236,7 +236,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             Action = FileOperationAction.CopyFile;
             ContinueOnError = false;
             CreateMissingTargetFolder = true;
-            Encoding = EncodingType.UTF8_WithoutBOM;
+            Encoding = EncodingType.UTF8WithoutBOM;
         }
 
         public override void InitializeTask(Connections connections, VariableDispenser varDispenser,

@@ -9,7 +9,6 @@ using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.Common;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
-using TelriTor.Common.SsisHelper;
 using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Common;
 
@@ -28,8 +27,9 @@ namespace TelriTor.PowerPack.Task.JsonExportTask
     [Guid("AEC72B4F-07C7-4388-85D8-66F33313583A")]
     public class JsonExportTask : ExportTaskMapFileBase, IExportFileTask, ISupportHeaderFooter
     {
+        const string DisplayName = Consts.DISPLAY_NAME_BASE;
 
-        public JsonExportTask() : base(DisplayName, Constants.ProductTitle, FileFormat.JSON) { SetDefaults(); }
+        public JsonExportTask() : base(DisplayName, Constants.ProductTitle, FileFormat.Json) { SetDefaults(); }
 
         #region Common Settings
         [Category("Settings")]
@@ -209,6 +209,6 @@ namespace TelriTor.PowerPack.Task.JsonExportTask
 
         public bool HasMapSupport => true;
 
-        public FileFormat FileFormat => FileFormat.JSON;
+        public FileFormat FileFormat => FileFormat.Json;
     }
 }

@@ -4,9 +4,6 @@ using System.Runtime.InteropServices;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.Common;
-using TelriTor.Common.Excel;
-using TelriTor.Common.Net;
-using TelriTor.Common.SsisHelper;
 using TelriTor.PowerPack.Common;
 using TelriTor.Common.Ssis;
 using TelriTor.Office.Excel;
@@ -31,6 +28,7 @@ namespace TelriTor.PowerPack.Task.LoggingTask
         /// run never carries over.
         /// </summary>
         private bool supressCustomMessages = true;
+        const string DisplayName = Consts.DISPLAY_NAME_BASE;
 
         public LoggingTask() : base(DisplayName, Constants.ProductTitle) { SetDefaults(); }
 
@@ -147,6 +145,30 @@ namespace TelriTor.PowerPack.Task.LoggingTask
             {
                 PreExecute(connections, varDispenser, events, log);
 
+                LogMessage();
+
+                return DTSExecResult.Success;
+            }
+            catch (Exception ex)
+            {
+                // Any failure in any mode, including file or variable writes, is raised as an
+                // error event and fails the task.
+                FireError(ex);
+                return DTSExecResult.Failure;
+            }
+            finally
+            {
+                // Runs on success and failure alike, after the result has been chosen.
+                Release();
+            }
+        }
+
+        /// <summary>
+        /// What Execute runs after the licence check and PreExecute: writes the message where LogMode
+        /// sends it.
+        /// </summary>
+        void LogMessage()
+        {
                 // Stays empty for any MessageType outside the three handled cases, so the file or
                 // variable line gets no prefix.
                 string type = "";
@@ -209,23 +231,6 @@ namespace TelriTor.PowerPack.Task.LoggingTask
                     }
                     else WriteVariable(LogVariableName, type + logMsg);
                 }
-
-
-
-                return DTSExecResult.Success;
-            }
-            catch (Exception ex)
-            {
-                // Any failure in any mode, including file or variable writes, is raised as an
-                // error event and fails the task.
-                FireError(ex);
-                return DTSExecResult.Failure;
-            }
-            finally
-            {
-                // Runs on success and failure alike, after the result has been chosen.
-                Release();
-            }
         }
         #endregion
 

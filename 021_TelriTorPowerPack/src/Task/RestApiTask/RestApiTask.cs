@@ -6,12 +6,8 @@ using System.Runtime.InteropServices;
 using System.ComponentModel;
 
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.Connectivity;
-using TelriTor.PowerPack.Common.SsisConnectionMG;
 using TelriTor.Common.Ssis;
 using TelriTor.Common;
-using TelriTor.PowerPack.Common.Web;
-using TelriTor.PowerPack.Common.Web.REST;
 #endregion
 
 namespace TelriTor.PowerPack.Task.RestApiTask

@@ -8,17 +8,13 @@ using System.Net;
 using System.Xml;
 using TelriTor.Common;
 using TelriTor.Common.Connectivity;
-using TelriTor.Common.Diagnostics;
-using TelriTor.Common.Net;
 using TelriTor.Common.Security;
 using TelriTor.Common.Ssis;
 using TelriTor.Common.Text;
 using TelriTor.Common.Web;
-using TelriTor.Common.Wizards;
 using TelriTor.Common.Xml;
 using TelriTor.PowerPack.Common;
 using TelriTor.Rest;
-using TelriTor.PowerPack.Common.Utils;
 
 namespace TelriTor.PowerPack.Task.RestApiTask
 {
@@ -354,7 +350,7 @@ namespace TelriTor.PowerPack.Task.RestApiTask
     bool _ConvertXmlToJson                     = false;
     String _ResponseDataVariable               = null;
     String _ResponseStatusCodeVariable         = null;
-    HttpResponseContentType _ResponseContentType= HttpResponseContentType.Default;
+    HttpResponseContentType _ResponseContentType= HttpResponseContentType.None;
     String _ResponseContentFilter              = null;
     bool _ContinueOnResponseFilterError;
     String _ResponseCharset                    = null;
@@ -863,7 +859,15 @@ namespace TelriTor.PowerPack.Task.RestApiTask
     protected DTSExecResult Execute(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log, object transaction, List<LicenseType> licTypes) {
       DTSExecResult result = base.Execute(connections, varDispenser, events, log, transaction);
       CheckLicenseDts(false, licTypes, LicenseType.Standard);
+      return ExecuteRequest(connections, varDispenser, events, log);
+    }
 
+    /// <summary>
+    /// What Execute runs once the licence check has passed: the request and what is kept of its
+    /// response.
+    /// </summary>
+    DTSExecResult ExecuteRequest(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log)
+    {
       _firstTimeInit = true;
 
       try
@@ -876,15 +880,15 @@ namespace TelriTor.PowerPack.Task.RestApiTask
         FileValueAccessMode sourceType;
         if (RequestAccessModeInternal == HttpRequestAccessMode.DirectUrl)
         {
-          sourceType = FileValueAccessMode.DirectValue;
+          sourceType = FileValueAccessMode.DirectPath;
         }
         else if (RequestAccessModeInternal == HttpRequestAccessMode.UrlFromVariable)
         {
-          sourceType = FileValueAccessMode.ReadFromVariable;
+          sourceType = FileValueAccessMode.PathFromVariable;
         }
         else if (RequestAccessModeInternal == HttpRequestAccessMode.UrlFromConnection)
         {
-          sourceType = FileValueAccessMode.DirectValue;
+          sourceType = FileValueAccessMode.DirectPath;
           // When the connection manager does not implement ISupportUrl, sUrl keeps RequestUrl.
           var cm     = CmRequestUrlConn as ISupportUrl;
 
@@ -911,10 +915,10 @@ namespace TelriTor.PowerPack.Task.RestApiTask
           }
         }
 
-        if (sourceType == FileValueAccessMode.ReadFromVariable)
+        if (sourceType == FileValueAccessMode.PathFromVariable)
         {
           // A null URL makes WebUtil read the URL from RequestUrlVariableInternal through
-          // ReadVariable, because sourceType is ReadFromVariable.
+          // ReadVariable, because sourceType is PathFromVariable.
           sUrl = null;//URL is read from variable
         }
 
@@ -976,7 +980,7 @@ namespace TelriTor.PowerPack.Task.RestApiTask
             // The sleep comes after the checks, so the first request is sent at once and a success
             // match never waits.
             SleepForNextStatusCheck();
-            if (LogLevel >= SsisLogLevel.Diagnostic)
+            if (LogLevel >= LogDetailLevel.Debug)
               FireInformation("Response received at " + DateTime.Now.ToStringInvariant());
 
           }
@@ -1138,11 +1142,11 @@ namespace TelriTor.PowerPack.Task.RestApiTask
 
       // At most one filter is set. Default, or any other content type, leaves FilterFunc unset and
       // the response is returned unfiltered.
-      if (ResponseContentType == HttpResponseContentType.JSON)
+      if (ResponseContentType == HttpResponseContentType.Json)
         info.FilterFunc = GetFilteredJsonValue;
       if (ResponseContentType == HttpResponseContentType.Xml)
         info.FilterFunc = GetFilteredXmlValue;
-      if (ResponseContentType == HttpResponseContentType.Regx)
+      if (ResponseContentType == HttpResponseContentType.Regex)
         info.FilterFunc = GetRegExMatchValue;
 
       return info;

@@ -6,11 +6,7 @@ using Microsoft.SqlServer.Dts.Runtime;
 using System.Runtime.InteropServices;
 
 using TelriTor.PowerPack.Task.RestApiTask;
-using TelriTor.PowerPack.Common.Web;
-using TelriTor.PowerPack.Common.Web.REST;
 using TelriTor.Common;
-using TelriTor.PowerPack.Common.OAuth;
-using TelriTor.PowerPack.Common.Connectivity;
 
 
 namespace TelriTor.PowerPack.Task.SalesforceApiTask

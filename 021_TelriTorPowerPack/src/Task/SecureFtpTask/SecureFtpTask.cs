@@ -13,8 +13,6 @@ using TelriTor.Common.Ssis;
 using TelriTor.IO;
 using TelriTor.IO.Ftp;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.AzureBlobTask;
-using TelriTor.PowerPack.Common.Connectivity;
 
 #endregion
 
@@ -33,7 +31,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 		),
 		EditorBrowsable(EditorBrowsableState.Never), Guid("6B39A125-30F5-48E7-9531-D9A65EFF9DDE")
 	]
-	public class SecureFtpTask : TelriTor.PowerPack.Common.Cloud.TransferTaskBase
+	public class SecureFtpTask : TransferTaskBase
 	{
 		private FtpStorageAction _storageAction;
 		private FileOverwriteAction _storageActionExistingFileAction;
@@ -213,7 +211,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 						, SourcePathValue
 						, SourcePathVariable
 						, SourcePathConnection
-						, isInput: true, isOutput: StorageAction == FtpStorageAction.CreateNewFile
+						, supportPlaceholder: true, allowEmptyValue: StorageAction == FtpStorageAction.CreateNewFile
 					) == DTSExecResult.Failure)
 						hasErrors = true;
 				}
@@ -229,7 +227,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 						, TargetPathValue
 						, TargetPathVariable
 						, TargetPathConnection
-						, isInput: true, isOutput: false
+						, supportPlaceholder: true, allowEmptyValue: false
 						) == DTSExecResult.Failure)
 							hasErrors = true;
 					}
@@ -292,7 +290,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 
 			// The helper gets the task's log level only at Diagnostic or above; otherwise it keeps
 			// its own default.
-			if (LogLevel >= LogLevel.Diagnostic)
+			if (LogLevel >= LogDetailLevel.Debug)
 				storageHelper.LogLevel = LogLevel;
 
 			storageHelper.NotifyStorageAction += OnNotifyStorageAction;
@@ -507,17 +505,17 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 
 			FileSpecs srcSpecs = GetStorageFileSpec
 			(
-				isTarget: false,
-				isZipSource: false,
+				istarget: false,
+				isFolderSpec: false,
 				path: sourcePath,
-				pathDelm: sourceConnManager.PathDelimiter,
+				delimiter: sourceConnManager.PathDelimiter,
 				recursive: Recursive,
-				actionOnExistingFiles: OverwriteAction.Overwrite,
-				updateTimesWhenSourceNotFile: false,
-				metaDataFile: false,
-				timeTrackerFile: false,
-				disposeSourceAdaptor: true,
-				disposeTargetAdaptor: false);
+				overwriteOpt: OverwriteAction.Overwrite,
+				treatSourceAsUrl: false,
+				sync: false,
+				retainFolderStructure: false,
+				advOp: true,
+				trimRoot: false);
 
 			// Without a pattern the path is treated as a folder, so a trailing slash is added to
 			// list its contents instead of matching it as a name.

@@ -220,6 +220,26 @@ namespace TelriTor.PowerPack.Task.TimerTask
             {
                 PreExecute(connections, varDispenser, events, log);
 
+                Wait(varDispenser);
+
+                return DTSExecResult.Success;
+            }
+            catch (Exception ex)
+            {
+                FireError(ex);
+                return DTSExecResult.Failure;
+            }
+            finally
+            {
+                Release();
+            }
+        }
+
+        /// <summary>
+        /// What Execute runs after the licence check and PreExecute: works out the wait and sleeps.
+        /// </summary>
+        void Wait(VariableDispenser varDispenser)
+        {
                 TimeSpan ts;
 
                 if (Mode == TimerMode.Absolute)
@@ -274,19 +294,6 @@ namespace TelriTor.PowerPack.Task.TimerTask
                 {
                     FireInformation("Not waiting since time is already passed...");
                 }
-
-                return DTSExecResult.Success;
-
-            }
-            catch (Exception ex)
-            {
-                FireError(ex);
-                return DTSExecResult.Failure;
-            }
-            finally
-            {
-                Release();
-            }
         }
 
     }

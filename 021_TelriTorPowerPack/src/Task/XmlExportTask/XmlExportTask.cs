@@ -2,13 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Microsoft.SqlServer.Dts.Runtime;
-using TelriTor.Common.CsvWizzard;
+using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.Exporter;
 using TelriTor.Common.Ssis;
 using TelriTor.Common.Xml;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Task.XmlParserTask;
 
 namespace TelriTor.PowerPack.Task.XmlExportTask
 {
@@ -24,7 +22,7 @@ namespace TelriTor.PowerPack.Task.XmlExportTask
     public class XmlExportTask : ExportTaskMapFileBase, IExportFileTask
     {
         public XmlExportTask()
-            : base("ZS Export XML Task", "TelriTor.PowerPack.Task.XmlExportTask.Xml.XmlExportTask", FileFormat.XML)
+            : base("ZS Export XML Task", "TelriTor.PowerPack.Task.XmlExportTask.Xml.XmlExportTask", FileFormat.Xml)
         {
             // SetDefaults is called again here after the base constructor, and this sealed
             // override does not call base.SetDefaults.
@@ -129,7 +127,7 @@ namespace TelriTor.PowerPack.Task.XmlExportTask
             var r2 = base.Execute(connections, varDispenser, events, log, transaction);
 
             // Any of the XML, JSON, CSV or Email license types allows the export to run.
-            CheckLicenseDts(checkForCurrentOnly: false, validLic: GetLicenseTypes(LicenseType.TelriTorXML, LicenseType.TelriTorJSON, LicenseType.TelriTorCSV, LicenseType.Email));
+            CheckLicenseDts(false, GetLicenseTypes(LicenseType.TelriTorXML, LicenseType.TelriTorJSON, LicenseType.TelriTorCSV, LicenseType.Email));
 
             try
             {
@@ -168,7 +166,7 @@ namespace TelriTor.PowerPack.Task.XmlExportTask
 
         public FileFormat FileFormat
         {
-            get { return FileFormat.XML; }
+            get { return FileFormat.Xml; }
         }
     }
 }

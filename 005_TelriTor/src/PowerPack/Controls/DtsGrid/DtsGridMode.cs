@@ -3,12 +3,15 @@ namespace TelriTor.PowerPack.Controls.DtsGrid
     public enum DtsGridMode
     {
         Normal,
+        Default = Normal,
         InputColumns,
         InputColumnsWithAlias,
 
         OutputColumns,
         OutputColumnsWithExtMeta,
 
-        OutputColumnsFromInput
+        OutputColumnsFromInput,
+
+        ColumnPicker
     }
 }

@@ -73,7 +73,8 @@ namespace TelriTor.IO.Ftp
 
     /// <summary>
     /// What the Secure FTP task does; FtpStorageHelper.ParseStorageAction tells which side of each
-    /// is local.
+    /// is local. Actions numbered above 1000 write their result into the task's result variable
+    /// (CloudStorageHelper.ActionRequiresResultVariable).
     /// </summary>
     public enum FtpStorageAction
     {
@@ -102,7 +103,7 @@ namespace TelriTor.IO.Ftp
         CreateNewContainer,
         DeleteContainer,
         CreateNewFile,
-        GetFileSize,
+        GetFileSize = 1001,
         GetFileModifiedDate,
         GetFileCreatedDate,
         DoesFileExists,

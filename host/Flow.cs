@@ -1,0 +1,205 @@
+// Host example, `flow <flow.xml>`: does what SSIS does for a data flow of sources and destinations.
+// It creates each component class by name with its metadata, calls ProvideComponentProperties, sets
+// the custom properties of the file, attaches the paths (output -> input), calls
+// ReinitializeMetaData (a destination's input then reads every upstream column) and Validate; then
+// AcquireConnections, PreExecute, PrimeOutput of each source into its buffers, ProcessInput of the
+// destinations with the same buffers, PostExecute and Cleanup, and prints the rows of each path.
+// Flow file: <Flow><Connections/><Variables/> (as in the task settings file)
+//   <Component Name="Src" ComponentClassID="Namespace.Class"><Property Name="Prop">value</Property>
+//     <RuntimeConnection Name="Connection" ConnectionManager="(connection name)" /></Component>
+//   <Path From="Src" To="Dest" /></Flow>
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
+using Microsoft.SqlServer.Dts.Pipeline;
+using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+using Microsoft.SqlServer.Dts.Runtime;
+using Microsoft.SqlServer.Dts.Runtime.Wrapper;
+
+namespace TelriTor.Host
+{
+    public static class Flow
+    {
+        public static int Run(string flowPath)
+        {
+            var doc = new XmlDocument();
+            doc.Load(flowPath);
+            var root = doc.DocumentElement;
+            var events = new FlowEvents();
+
+            var connections = new Connections();
+            foreach (XmlElement c in root.SelectNodes("Connections/Connection"))
+                connections.Add(new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), ConnectionString = c.GetAttribute("ConnectionString") });
+
+            var variables = new Variables();
+            foreach (XmlElement v in root.SelectNodes("Variables/Variable"))
+            {
+                var name = v.GetAttribute("Name");
+                int sep = name.IndexOf("::", StringComparison.Ordinal);
+                var typeCode = (TypeCode)Enum.Parse(typeof(TypeCode), v.HasAttribute("Type") ? v.GetAttribute("Type") : "String");
+                variables.Add(sep < 0 ? name : name.Substring(sep + 2), false, sep < 0 ? "User" : name.Substring(0, sep), Convert.ChangeType(v.GetAttribute("Value"), typeCode, CultureInfo.InvariantCulture));
+            }
+
+            // Design time: what the designer does as the package is built.
+            var components = new List<PipelineComponent>();
+            var byName = new Dictionary<string, PipelineComponent>();
+            foreach (XmlElement c in root.SelectNodes("Component"))
+            {
+                var type = typeof(PowerPack.Common.PipelineComponentBase).Assembly.GetType(c.GetAttribute("ComponentClassID"), true);
+                var component = (PipelineComponent)Activator.CreateInstance(type);
+                component.ComponentMetaData = new DtsComponentMetaData { Name = c.GetAttribute("Name"), ComponentClassID = type.FullName, Events = events };
+                component.ProvideComponentProperties();
+                component.ComponentMetaData.Name = c.GetAttribute("Name");
+                foreach (XmlElement p in c.SelectNodes("Property"))
+                    SetProperty(component.ComponentMetaData.CustomPropertyCollection[p.GetAttribute("Name")], p.InnerText);
+                foreach (XmlElement rc in c.SelectNodes("RuntimeConnection"))
+                    component.ComponentMetaData.RuntimeConnectionCollection[rc.GetAttribute("Name")].ConnectionManager = connections[rc.GetAttribute("ConnectionManager")];
+                components.Add(component);
+                byName.Add(component.ComponentMetaData.Name, component);
+            }
+
+            var paths = new List<Tuple<IDTSOutput100, PipelineComponent>>();
+            foreach (XmlElement p in root.SelectNodes("Path"))
+            {
+                var from = byName[p.GetAttribute("From")];
+                var to = byName[p.GetAttribute("To")];
+                var output = from.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().First(o => !o.IsErrorOut);
+                var input = (DtsInput)to.ComponentMetaData.InputCollection[0];
+                input.AttachTo(output);
+                to.OnInputPathAttached(input.ID);
+                paths.Add(Tuple.Create(output, to));
+            }
+
+            foreach (var component in components)
+            {
+                component.ReinitializeMetaData();
+                foreach (IDTSInput100 input in component.ComponentMetaData.InputCollection)
+                    if (input.IsAttached && input.InputColumnCollection.Count == 0)
+                    {
+                        var vInput = input.GetVirtualInput();
+                        foreach (IDTSVirtualInputColumn100 vc in vInput.VirtualInputColumnCollection)
+                            component.SetUsageType(input.ID, vInput, vc.LineageID, DTSUsageType.UT_READONLY);
+                    }
+                var status = component.Validate();
+                Console.WriteLine(component.ComponentMetaData.Name + ": Validate " + status);
+                if (status != DTSValidationStatus.VS_ISVALID) return 1;
+            }
+
+            // Run time: what the data-flow engine does.
+            var bufferManager = new DtsBufferManager(components.Select(c => c.ComponentMetaData).ToList());
+            var dispenser = new VariableDispenser(variables);
+            var stage = "PreExecute";
+            try
+            {
+                foreach (var component in components)
+                {
+                    component.BufferManager = bufferManager;
+                    component.VariableDispenser = dispenser;
+                    component.AcquireConnections(null);
+                }
+                foreach (var component in components)
+                    component.PreExecute();
+
+                stage = "Execute";
+                foreach (var component in components)
+                {
+                    var outputs = component.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().Where(o => o.SynchronousInputID == 0).ToList();
+                    if (component.ComponentMetaData.InputCollection.Count > 0 || outputs.Count == 0) continue;
+                    var buffers = outputs.Select(o => bufferManager.CreateBuffer(o.Buffer)).ToArray();
+                    component.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
+                    for (int i = 0; i < outputs.Count; i++)
+                    {
+                        PrintRows(component.ComponentMetaData.Name, outputs[i], buffers[i], bufferManager);
+                        foreach (var path in paths.Where(p => p.Item1 == outputs[i]))
+                        {
+                            buffers[i].CurrentRow = -1;
+                            path.Item2.ProcessInput(path.Item2.ComponentMetaData.InputCollection[0].ID, buffers[i]);
+                        }
+                    }
+                }
+
+                stage = "PostExecute";
+                foreach (var component in components)
+                    component.PostExecute();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(stage + " stopped: " + ex.GetType().Name + ": " + ex.Message);
+                return 1;
+            }
+            finally
+            {
+                foreach (var component in components)
+                {
+                    component.Cleanup();
+                    component.ReleaseConnections();
+                }
+            }
+            Console.WriteLine("Execute: Success");
+            return 0;
+        }
+
+        /// <summary>
+        /// Sets a custom property from the file's text, as the type of the value the component gave
+        /// it (an enum by name or number, a bool, a number or text).
+        /// </summary>
+        static void SetProperty(IDTSCustomProperty100 prop, string text)
+        {
+            var current = prop.Value;
+            if (current is Enum)
+                prop.Value = Enum.Parse(current.GetType(), text);
+            else if (current != null && !(current is string))
+                prop.Value = Convert.ChangeType(text, current.GetType(), CultureInfo.InvariantCulture);
+            else
+                prop.Value = text;
+        }
+
+        static void PrintRows(string component, IDTSOutput100 output, PipelineBuffer buffer, DtsBufferManager bufferManager)
+        {
+            var cols = output.OutputColumnCollection.Cast<IDTSOutputColumn100>().ToList();
+            Console.WriteLine(component + " / " + output.Name + ": " + buffer.RowCount + " row(s)");
+            if (buffer.RowCount == 0) return;
+            Console.WriteLine("  " + string.Join(" | ", cols.Select(c => c.Name)));
+            var idx = cols.Select(c => bufferManager.FindColumnByLineageID(output.Buffer, c.LineageID)).ToList();
+            buffer.CurrentRow = -1;
+            while (buffer.NextRow())
+                Console.WriteLine("  " + string.Join(" | ", idx.Select((i, n) => Format(buffer[i], cols[n].DataType))));
+        }
+
+        static string Format(object value, DataType type)
+        {
+            if (value == null) return "NULL";
+            if (value is BlobColumn blob)
+            {
+                if (blob.IsNull) return "NULL";
+                var bytes = blob.GetBlobData(0, (int)blob.Length);
+                return type == DataType.DT_NTEXT ? System.Text.Encoding.Unicode.GetString(bytes) : type == DataType.DT_TEXT ? System.Text.Encoding.ASCII.GetString(bytes) : Convert.ToBase64String(bytes);
+            }
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The components' events, printed as SSIS shows them in its progress output.
+        /// </summary>
+        class FlowEvents : IDTSComponentEvents100
+        {
+            public void FireError(int errorCode, string subComponent, string description, string helpFile, int helpContext, out bool cancel)
+            {
+                cancel = false;
+                Console.WriteLine("[Error] " + subComponent + ": " + description);
+            }
+
+            public void FireWarning(int warningCode, string subComponent, string description, string helpFile, int helpContext)
+            {
+                Console.WriteLine("[Warning] " + subComponent + ": " + description);
+            }
+
+            public void FireInformation(int informationCode, string subComponent, string description, string helpFile, int helpContext, ref bool fireAgain)
+            {
+                Console.WriteLine("[Information] " + subComponent + ": " + description);
+            }
+        }
+    }
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Microsoft.SqlServer.Dts.Pipeline;
+using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+using Microsoft.SqlServer.Dts.Runtime;
+using Microsoft.SqlServer.Dts.Runtime.Wrapper;
+using TelriTor.PowerPack.Adapter.JsonSource;
+using TelriTor.PowerPack.Adapter.TrashDestination;
+
+namespace TelriTor.Tests.PowerPack.DataFlow
+{
+    /// <summary>
+    /// Does the host's part for a data flow of one source and one destination, as host/Flow.cs does:
+    /// the design-time steps through the stand-in metadata, then the run-time steps each
+    /// component's PreExecute takes behind its licence check, PrimeOutput and ProcessInput.
+    /// </summary>
+    class FlowHarness
+    {
+        public readonly Events Events = new Events();
+        public readonly Variables Variables = new Variables();
+        readonly List<PipelineComponent> _components = new List<PipelineComponent>();
+
+        public T Add<T>(string name, params object[] propNameValues) where T : PipelineComponent, new()
+        {
+            var c = new T();
+            c.ComponentMetaData = new DtsComponentMetaData { ComponentClassID = typeof(T).FullName, Events = Events };
+            c.ProvideComponentProperties();
+            c.ComponentMetaData.Name = name;
+            for (int i = 0; i < propNameValues.Length; i += 2)
+                c.ComponentMetaData.CustomPropertyCollection[(string)propNameValues[i]].Value = propNameValues[i + 1];
+            _components.Add(c);
+            return c;
+        }
+
+        // Attaches the path, refreshes the metadata and selects every upstream column.
+        public void Connect(PipelineComponent source, PipelineComponent destination)
+        {
+            source.ReinitializeMetaData();
+            var input = (DtsInput)destination.ComponentMetaData.InputCollection[0];
+            input.AttachTo(source.ComponentMetaData.OutputCollection[0]);
+            destination.OnInputPathAttached(input.ID);
+            destination.ReinitializeMetaData();
+            var vInput = input.GetVirtualInput();
+            foreach (IDTSVirtualInputColumn100 vc in vInput.VirtualInputColumnCollection)
+                destination.SetUsageType(input.ID, vInput, vc.LineageID, DTSUsageType.UT_READONLY);
+        }
+
+        public DtsBufferManager Start()
+        {
+            var bm = new DtsBufferManager(_components.Select(c => c.ComponentMetaData).ToList());
+            foreach (var c in _components)
+            {
+                c.BufferManager = bm;
+                c.VariableDispenser = new VariableDispenser(Variables);
+            }
+            return bm;
+        }
+
+        // JsonSource.PreExecute after CheckLicense, then PrimeOutput into a buffer per output;
+        // gives the data output's buffer.
+        public PipelineBuffer Prime(JsonSource source)
+        {
+            var bm = Start();
+            Invoke(source, typeof(JsonParserBase), "ResetData");
+            Invoke(source, typeof(JsonParserBase), "LoadProps", false);
+            source.LoadOutputCols();
+            var outputs = source.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().ToList();
+            var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
+            source.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
+            return buffers[0];
+        }
+
+        // TrashDestination.PreExecute after CheckLicenseDts with "Save Data To File" on: loads the
+        // input columns and settings and opens the file new; then ProcessInput of the buffer.
+        public void Consume(TrashDestination trash, PipelineBuffer buffer, string file)
+        {
+            Invoke(trash, typeof(TrashDestination), "LoadInputCols", null, false);
+            Invoke(trash, typeof(TrashDestination), "ResetVars");
+            Invoke(trash, typeof(TrashDestination), "LoadProperties");
+            typeof(TrashDestination).GetField("_file", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(trash, new System.IO.StreamWriter(file, false));
+            buffer.CurrentRow = -1;
+            trash.ProcessInput(trash.ComponentMetaData.InputCollection[0].ID, buffer);
+            trash.PostExecute();
+        }
+
+        public static List<Dictionary<string, object>> Rows(IDTSOutput100 output, PipelineBuffer buffer, DtsBufferManager bm)
+        {
+            var rows = new List<Dictionary<string, object>>();
+            buffer.CurrentRow = -1;
+            while (buffer.NextRow())
+                rows.Add(output.OutputColumnCollection.Cast<IDTSOutputColumn100>().ToDictionary(c => c.Name, c => buffer[bm.FindColumnByLineageID(output.Buffer, c.LineageID)]));
+            return rows;
+        }
+
+        static void Invoke(object target, Type type, string method, params object[] args)
+        {
+            var m = type.GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).First(x => x.Name == method && x.GetParameters().Length == args.Length);
+            try
+            {
+                m.Invoke(target, args);
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
+        }
+    }
+
+    class Events : IDTSComponentEvents100
+    {
+        public readonly List<string> Errors = new List<string>();
+        public readonly List<string> Warnings = new List<string>();
+
+        public void FireError(int errorCode, string subComponent, string description, string helpFile, int helpContext, out bool cancel)
+        {
+            cancel = false;
+            Errors.Add(description);
+        }
+
+        public void FireWarning(int warningCode, string subComponent, string description, string helpFile, int helpContext)
+        {
+            Warnings.Add(description);
+        }
+
+        public void FireInformation(int informationCode, string subComponent, string description, string helpFile, int helpContext, ref bool fireAgain)
+        {
+        }
+    }
+}

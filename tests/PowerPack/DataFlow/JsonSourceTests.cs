@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+using TelriTor.Common;
+using TelriTor.Common.Ssis;
+using TelriTor.PowerPack.Adapter.JsonSource;
+using TelriTor.PowerPack.Adapter.TrashDestination;
+using Xunit;
+
+namespace TelriTor.Tests.PowerPack.DataFlow
+{
+    public class JsonSourceTests
+    {
+        const string Orders = "{ \"Store\": \"North\", \"Orders\": [ { \"OrderID\": 1001, \"Customer\": { \"Name\": \"Ada Byron\" }, \"Total\": 120.5 }, { \"OrderID\": 1002, \"Customer\": { \"Name\": \"Alan Kay\" }, \"Total\": 99.25 } ] }";
+
+        [Fact]
+        public void RowsOfAJsonFile_PassThroughTheBufferIntoTheTrashDestinationsFile()
+        {
+            string json = Path.Combine(Path.GetTempPath(), "orders-" + Guid.NewGuid().ToString("N") + ".json");
+            string csv = Path.GetTempFileName();
+            File.WriteAllText(json, Orders);
+            try
+            {
+                var flow = new FlowHarness();
+                var source = flow.Add<JsonSource>("Source", "AccessMode", FileValueAccessMode.DirectPath, "DirectPath", json, "Filter", "$.Orders[*]");
+                var trash = flow.Add<TrashDestination>("Trash", "Save Data To File", true, "Destination File Path", csv);
+                flow.Connect(source, trash);
+
+                var buffer = flow.Prime(source);
+                flow.Consume(trash, buffer, csv);
+
+                var output = source.ComponentMetaData.OutputCollection[0];
+                var cols = output.OutputColumnCollection.Cast<IDTSOutputColumn100>().Select(c => c.Name).ToArray();
+                Assert.Equal(new[] { "OrderID", "Customer.Name", "Total", "File Name" }, cols);
+                Assert.Equal(new[] { "OrderID,Customer.Name,Total,File Name", "1001,\"Ada Byron\",120.5,\"" + Path.GetFileName(json) + "\"", "1002,\"Alan Kay\",99.25,\"" + Path.GetFileName(json) + "\"" },
+                    File.ReadAllLines(csv));
+            }
+            finally
+            {
+                File.Delete(json);
+                File.Delete(csv);
+            }
+        }
+
+        [Theory]
+        [InlineData("$.Orders[*]", 0, new[] { 1001L, 1002L })]
+        [InlineData("$.Orders[?(@.Total > 100)]", 0, new[] { 1001L })]
+        [InlineData("$.Orders[*]", 1, new[] { 1001L })]
+        public void DirectValue_FilterAndMaxRowsSelectTheRows(string filter, int maxRows, long[] orderIds)
+        {
+            var flow = new FlowHarness();
+            var source = flow.Add<JsonSource>("Source", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", Orders, "Filter", filter, "MaxRows", maxRows);
+            source.ReinitializeMetaData();
+
+            var buffer = flow.Prime(source);
+
+            var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], buffer, (DtsBufferManager)source.BufferManager);
+            Assert.Equal(orderIds, rows.Select(r => Convert.ToInt64(r["OrderID"])).ToArray());
+            Assert.True(buffer.EndOfRowset);
+        }
+
+        [Theory]
+        [InlineData(true, DTSValidationStatus.VS_ISVALID)]
+        [InlineData(false, DTSValidationStatus.VS_ISBROKEN)]
+        public void Validate_DirectValuePlaceholdersMustNameAVariable(bool variableExists, DTSValidationStatus expected)
+        {
+            var flow = new FlowHarness();
+            if (variableExists)
+                flow.Variables.Add("OrderId", false, "User", 1001);
+            var source = flow.Add<JsonSource>("Source", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ \"Id\": <#=User::OrderId#> }");
+            flow.Start();
+
+            Assert.Equal(expected, source.Validate());
+            Assert.Equal(variableExists, !flow.Events.Errors.Any(e => e.StartsWith("Parameter User::OrderId")));
+        }
+
+        [Theory]
+        [InlineData(typeof(JsonSource))]
+        [InlineData(typeof(TrashDestination))]
+        public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
+        {
+            var flow = new FlowHarness();
+            var component = (Microsoft.SqlServer.Dts.Pipeline.PipelineComponent)typeof(FlowHarness).GetMethod("Add").MakeGenericMethod(componentType).Invoke(flow, new object[] { "Component", new object[0] });
+            flow.Start();
+
+            var ex = Assert.Throws<LicenseException>(() => component.PreExecute());
+            Assert.NotEmpty(ex.Message);
+        }
+    }
+}
