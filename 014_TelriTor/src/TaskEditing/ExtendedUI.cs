@@ -6,7 +6,7 @@ using Microsoft.DataTransformationServices.Controls;
 using Microsoft.SqlServer.Dts.Design;
 using System.Drawing;
 using Microsoft.SqlServer.Dts.Runtime.Design;
-using TelriTor.PowerPack.Attribute;
+using TelriTor.PowerPack.Attributes;
 using TelriTor.PowerPack.Common;
 
 namespace TaskEditing

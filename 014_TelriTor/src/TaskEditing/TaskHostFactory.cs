@@ -1,6 +1,8 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using Microsoft.SqlServer.Dts.Runtime;
 
 namespace TaskEditing
 {
@@ -27,6 +29,15 @@ namespace TaskEditing
             }
             using (var bmp = new Bitmap(16, 16))
                 return Icon.FromHandle(bmp.GetHicon());
+        }
+
+        /// <summary>
+        /// The task host of the data flow whose component is edited: the one the designer's
+        /// services hand out, else the one given.
+        /// </summary>
+        internal static TaskHost ResolveTaskHost(TaskHost taskHost, IServiceProvider serviceProvider)
+        {
+            return serviceProvider.GetService(typeof(TaskHost)) as TaskHost ?? taskHost;
         }
     }
 }

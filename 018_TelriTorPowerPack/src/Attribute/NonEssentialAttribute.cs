@@ -1,6 +1,6 @@
 using System;
 
-namespace TelriTor.PowerPack.Attribute
+namespace TelriTor.PowerPack.Attributes
 {
     /// <summary>
     /// Applies to properties only; it carries no data, so its presence alone is the signal.

@@ -3,10 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using TelriTor.PowerPack.Controls;
 using TelriTor.Common.UI;
-using TelriTor.Common.Winform;
-using TelriTor.Common.Helpers;
 using TelriTor.Common;
-using TelriTor.Json.Helpers;
 
 namespace TelriTor.PowerPack.Common
 {

@@ -12,7 +12,6 @@ using TelriTor.Common.Connectivity;
 using System.Runtime.Remoting.Messaging;
 using System.Threading;
 using TelriTor.PowerPack.Adapter.JsonSource;
-using TelriTor.Common.Winform.PropertyGridEx;
 
 namespace TelriTor.PowerPack.Common
 {

@@ -10,11 +10,12 @@ using TelriTor.Common.UI;
 using TelriTor.Common.UI.Controls;
 using TelriTor.IO;
 using TelriTor.PowerPack.Controls;
-using TelriTor.PowerPack.UI.Properties;
+using TelriTor.PowerPack.Properties;
 using DialogResult = System.Windows.Forms.DialogResult;
 
 namespace TelriTor.PowerPack.Common
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// Base dialog that hosts IDTSPage user controls. Pages are loaded, validated and saved in the
     /// order they were added. The footer shows status text, and the header shows license and update
@@ -1058,7 +1059,7 @@ namespace TelriTor.PowerPack.Common
             // 
             this.linkHelp.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.linkHelp.AutoSize = true;
-            this.linkHelp.Image = global::TelriTor.PowerPack.UI.Properties.Resources.help;
+            this.linkHelp.Image = global::TelriTor.PowerPack.Properties.Resources.help;
             this.linkHelp.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.linkHelp.LinkColor = System.Drawing.Color.Blue;
             this.linkHelp.Location = new System.Drawing.Point(329, 12);
@@ -1075,7 +1076,7 @@ namespace TelriTor.PowerPack.Common
             // 
             this.linkFeedback.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.linkFeedback.AutoSize = true;
-            this.linkFeedback.Image = global::TelriTor.PowerPack.UI.Properties.Resources.email16;
+            this.linkFeedback.Image = global::TelriTor.PowerPack.Properties.Resources.email16;
             this.linkFeedback.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.linkFeedback.LinkColor = System.Drawing.Color.Blue;
             this.linkFeedback.Location = new System.Drawing.Point(383, 12);
@@ -1091,7 +1092,7 @@ namespace TelriTor.PowerPack.Common
             // lblLic
             // 
             this.lblLic.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblLic.Image = global::TelriTor.PowerPack.UI.Properties.Resources.info_16x16;
+            this.lblLic.Image = global::TelriTor.PowerPack.Properties.Resources.info_16x16;
             this.lblLic.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblLic.LinkColor = System.Drawing.Color.Red;
             this.lblLic.Location = new System.Drawing.Point(463, 12);
@@ -1163,7 +1164,7 @@ namespace TelriTor.PowerPack.Common
             // btnTestCancel
             // 
             this.btnTestCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnTestCancel.Image = global::TelriTor.PowerPack.UI.Properties.Resources.stop;
+            this.btnTestCancel.Image = global::TelriTor.PowerPack.Properties.Resources.stop;
             this.btnTestCancel.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnTestCancel.Location = new System.Drawing.Point(201, 8);
             this.btnTestCancel.Name = "btnTestCancel";
@@ -1191,7 +1192,7 @@ namespace TelriTor.PowerPack.Common
             // btnTestStart
             // 
             this.btnTestStart.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnTestStart.Image = global::TelriTor.PowerPack.UI.Properties.Resources.green_check;
+            this.btnTestStart.Image = global::TelriTor.PowerPack.Properties.Resources.green_check;
             this.btnTestStart.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnTestStart.Location = new System.Drawing.Point(274, 8);
             this.btnTestStart.Name = "btnTestStart";
@@ -1282,7 +1283,7 @@ namespace TelriTor.PowerPack.Common
             // 
             this.picClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.picClose.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.picClose.Image = global::TelriTor.PowerPack.UI.Properties.Resources.close;
+            this.picClose.Image = global::TelriTor.PowerPack.Properties.Resources.close;
             this.picClose.Location = new System.Drawing.Point(571, 0);
             this.picClose.Name = "picClose";
             this.picClose.Size = new System.Drawing.Size(15, 15);

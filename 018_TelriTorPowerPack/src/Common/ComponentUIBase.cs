@@ -12,9 +12,7 @@ using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.Common.UI;
 using Microsoft.SqlServer.Dts.Design;
 using TelriTor.Common;
-using TelriTor.Json.Helpers;
 using JsonUtil = TelriTor.Common.Util.JsonUtil;
-using TelriTor.Common.Winform;
 using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.Common.Connectivity;
 using System.Windows.Forms;
@@ -22,6 +20,7 @@ using System.Drawing;
 
 namespace TelriTor.PowerPack.Common
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// Shared UI base for pipeline components; DEFAULT_SCAN_ROWS is the row count used for scanning
     /// metadata.

@@ -14,6 +14,7 @@ using TelriTor.Common.Connectivity;
 
 namespace TelriTor.PowerPack.Common
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// Shared UI base for connection managers; it holds the managed ConnectionManager and its
     /// property bag for the dialog.

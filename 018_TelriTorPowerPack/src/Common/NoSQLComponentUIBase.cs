@@ -15,14 +15,11 @@ using Microsoft.SqlServer.Dts.Design;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.Json.Ds;
 using JsonUtil = TelriTor.Common.Util.JsonUtil;
-using TelriTor.Json.Helpers;
-using TelriTor.Common.Winform;
-using TelriTor.Common.Winform.PropertyGridEx;
 
 namespace TelriTor.PowerPack.Common
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// Component UI base for document-store sources; it lists tables and builds preview rows from a
     /// connection manager.

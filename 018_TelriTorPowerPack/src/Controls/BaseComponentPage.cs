@@ -29,6 +29,7 @@ using Microsoft.DataTransformationServices.Design;
 
 namespace TelriTor.PowerPack.Controls
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     public class BaseComponentPage : UserControl, IDTSPage
 	{
         bool isMetaDataLoaded;

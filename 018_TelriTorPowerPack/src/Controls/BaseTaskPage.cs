@@ -9,7 +9,6 @@ using TelriTor.Common.Data;
 using TelriTor.Common.UI;
 using TelriTor.Common.UI.Controls;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.UIHelpers;
 using Connections = Microsoft.SqlServer.Dts.Runtime.Connections;
 using Variables = Microsoft.SqlServer.Dts.Runtime.Variables;
 

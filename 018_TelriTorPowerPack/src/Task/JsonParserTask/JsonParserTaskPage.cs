@@ -12,14 +12,9 @@ using TelriTor.Common;
 using TelriTor.Common.UI.Controls.DtsGrid;
 using TelriTor.Common.Xml.Parser;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.UI.Controls;
 using TelriTor.PowerPack.Controls;
 using DataGridView = System.Windows.Forms.DataGridView;
-using Message = TelriTor.PowerPack.Controls.Message;
 using TelriTor.PowerPack.Controls.DtsGrid;
-using TelriTor.PowerPack.Task.DataMapperTask;
-using TelriTor.ADONetProxy;
-using TelriTor.ADONetProxy.Compatibility;
 using TelriTor.Common.NoSql;
 using TelriTor.Common.Parser;
 using TelriTor.Common.UI;
@@ -27,7 +22,6 @@ using TelriTor.Common.Web;
 using TelriTor.Common.Xml;
 using TelriTor.Json;
 using TelriTor.Json.Parser;
-using Parser = TelriTor.Common.Web.Parser;
 
 
 namespace TelriTor.PowerPack.Task.JsonParserTask
@@ -310,7 +304,7 @@ Press 'No' to just add columns which does not already exist in data grid (not su
             {
                 return XmlParserSetting.CreateFromDataTable(dt, txtPath.Text).Serialize();
             }
-            if (_settings.ParserMode == ParserMode.RegEx)
+            if (_settings.ParserMode == ParserMode.RegX)
             {
                 return RegXParserSetting.CreateFromDataTable(dt, txtPath.Text).Serialize(); 
             }
@@ -350,7 +344,7 @@ Press 'No' to just add columns which does not already exist in data grid (not su
                     setting = XmlHelper.DeserializeFromString<XmlParserSetting>(o.TargetSettings);
 
                 }
-                else if (_settings.ParserMode == ParserMode.RegEx)
+                else if (_settings.ParserMode == ParserMode.RegX)
                 {
                     setting = XmlHelper.DeserializeFromString<RegXParserSetting>(o.TargetSettings);
 
@@ -675,7 +669,7 @@ Press 'No' to just add columns which does not already exist in data grid (not su
             // 
             this.lnkPathHelp.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
             this.lnkPathHelp.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.lnkPathHelp.Image = global::TelriTor.PowerPack.UI.Properties.Resources.warning_16x16;
+            this.lnkPathHelp.Image = global::TelriTor.PowerPack.Properties.Resources.warning_16x16;
             this.lnkPathHelp.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lnkPathHelp.Location = new System.Drawing.Point(273, 19);
             this.lnkPathHelp.Name = "lnkPathHelp";

@@ -5,17 +5,12 @@ using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using System.Data.SqlClient;
-using TelriTor.PowerPack.UI.Task;
 using Microsoft.DataTransformationServices.Design;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.UI.Controls;
-using Application = Microsoft.SqlServer.Dts.Runtime.Application;
 using Task = Microsoft.SqlServer.Dts.Runtime.Task;
 using Variables = Microsoft.SqlServer.Dts.Runtime.Variables;
 using TelriTor.PowerPack.Controls;
-using TelriTor.PowerPack.Task.GoogleApi;
-using TelriTor.PowerPack.Task.DataMapperTask;
 using TelriTor.Common.Xml.Parser;
 
 namespace TelriTor.PowerPack.Task.JsonParserTask

@@ -1,0 +1,26 @@
+using System.Drawing;
+
+namespace TelriTor.PowerPack.Properties
+{
+    /// <summary>
+    /// Images of the editor windows. Resources.Designer.cs reads them from a resource set whose
+    /// name and keys are hidden strings and whose .resx is in no file. The art is not in the
+    /// sources: each is a blank 16x16 placeholder.
+    /// </summary>
+    internal static class Resources
+    {
+        static Bitmap Blank()
+        {
+            return new Bitmap(16, 16);
+        }
+
+        internal static Bitmap close => Blank();
+        internal static Bitmap email16 => Blank();
+        internal static Bitmap green_check => Blank();
+        internal static Bitmap help => Blank();
+        internal static Bitmap info_16x16 => Blank();
+        internal static Bitmap process_ind_green_circle => Blank();
+        internal static Bitmap stop => Blank();
+        internal static Bitmap warning_16x16 => Blank();
+    }
+}
