@@ -11,6 +11,8 @@ namespace TelriTor.Common
         public static readonly List<LicenseType> OfficePack = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
         public static readonly List<LicenseType> DefaultProducts = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
         public static readonly List<LicenseType> CsvProducts = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
+        public static readonly List<LicenseType> Primary = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
+        public static readonly List<LicenseType> Secondary = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
     }
 
     /// <summary>

@@ -406,12 +406,18 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
         }
 
         /// <summary>
-        /// There is no data-flow engine to host a component instance; the host creates the
-        /// component class and hands it this metadata.
+        /// The design-time side of a new instance of the component class (ComponentClassID, a
+        /// loaded type's full name) on this metadata, as the designer gets it.
         /// </summary>
         public CManagedComponentWrapper Instantiate()
         {
-            throw new NotSupportedException("There is no data-flow engine to instantiate " + ComponentClassID + " in.");
+            Type type = null;
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                if ((type = asm.GetType(ComponentClassID ?? "", false)) != null) break;
+            if (type == null) throw new System.Runtime.InteropServices.COMException("The component class " + ComponentClassID + " is not registered.");
+            var component = (Microsoft.SqlServer.Dts.Pipeline.PipelineComponent)Activator.CreateInstance(type);
+            component.ComponentMetaData = this;
+            return new CManagedComponentWrapperClass(component);
         }
 
         public string GetErrorDescription(int hResult)
@@ -433,6 +439,56 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
         public void FireInformation(int informationCode, string subComponent, string description, string helpFile, int helpContext, ref bool fireAgain)
         {
             Events?.FireInformation(informationCode, subComponent, description, helpFile, helpContext, ref fireAgain);
+        }
+    }
+
+    /// <summary>
+    /// A component instance's design-time methods, called on it; the methods the managed
+    /// component base leaves to the engine work on the metadata.
+    /// </summary>
+    public class CManagedComponentWrapperClass : CManagedComponentWrapper
+    {
+        readonly Microsoft.SqlServer.Dts.Pipeline.PipelineComponent _component;
+
+        internal CManagedComponentWrapperClass(Microsoft.SqlServer.Dts.Pipeline.PipelineComponent component)
+        {
+            _component = component;
+        }
+
+        IDTSComponentMetaData100 Meta => _component.ComponentMetaData;
+
+        public void ProvideComponentProperties() => _component.ProvideComponentProperties();
+        public void ReinitializeMetaData() => _component.ReinitializeMetaData();
+        public DTSValidationStatus Validate() => _component.Validate();
+        public void DeleteOutput(int outputID) => _component.DeleteOutput(outputID);
+        public void ReleaseConnections() => _component.ReleaseConnections();
+
+        public IDTSInputColumn100 SetUsageType(int inputID, IDTSVirtualInput100 virtualInput, int lineageID, DTSUsageType usageType)
+            => _component.SetUsageType(inputID, virtualInput, lineageID, usageType);
+
+        public void DeleteOutputColumn(int outputID, int outputColumnID)
+            => Meta.OutputCollection.GetObjectByID(outputID).OutputColumnCollection.RemoveObjectByID(outputColumnID);
+
+        public IDTSOutputColumn100 InsertOutputColumnAt(int outputID, int outputColumnIndex, string name, string description)
+        {
+            var col = Meta.OutputCollection.GetObjectByID(outputID).OutputColumnCollection.NewAt(outputColumnIndex);
+            col.Name = name;
+            col.Description = description;
+            return col;
+        }
+
+        public IDTSExternalMetadataColumn100 MapInputColumn(int inputID, int inputColumnID, int externalMetadataColumnID)
+        {
+            var input = Meta.InputCollection.GetObjectByID(inputID);
+            input.InputColumnCollection.GetObjectByID(inputColumnID).ExternalMetadataColumnID = externalMetadataColumnID;
+            return input.ExternalMetadataColumnCollection.GetObjectByID(externalMetadataColumnID);
+        }
+
+        public IDTSCustomProperty100 SetComponentProperty(string propertyName, object propertyValue)
+        {
+            var prop = Meta.CustomPropertyCollection[propertyName];
+            prop.Value = propertyValue;
+            return prop;
         }
     }
 

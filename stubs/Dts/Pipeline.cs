@@ -386,6 +386,10 @@ namespace Microsoft.SqlServer.Dts.Pipeline
         {
         }
 
+        public virtual void OnInputPathDetached(int inputID)
+        {
+        }
+
         public virtual void PostExecute()
         {
         }

@@ -22,6 +22,10 @@ namespace Microsoft.SqlServer.Dts.Runtime.Design
     /// </summary>
     public interface IDtsVariableService
     {
+        /// <summary>
+        /// Shows the designer's new-variable dialog on the container; null when it is cancelled.
+        /// </summary>
+        Variable PromptAndCreateVariable(IWin32Window parentWindow, DtsContainer container, string name, string nameSpace, Type dataType);
     }
 
     /// <summary>
@@ -41,6 +45,19 @@ namespace Microsoft.SqlServer.Dts.Runtime.Design
         void Initialize(TaskHost taskHost, IServiceProvider serviceProvider);
         ContainerControl GetView();
         void New(IWin32Window parentWindow);
+        void Delete(IWin32Window parentWindow);
+    }
+
+    /// <summary>
+    /// A connection manager's editor, named by its DtsConnection attribute (UITypeName). The
+    /// designer calls Initialize with the connection manager and its services, then New (a new
+    /// connection) or Edit; each returns true when the user confirmed the dialog.
+    /// </summary>
+    public interface IDtsConnectionManagerUI
+    {
+        void Initialize(ConnectionManager connectionManager, IServiceProvider serviceProvider);
+        bool New(IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg);
+        bool Edit(IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg);
         void Delete(IWin32Window parentWindow);
     }
 }

@@ -457,6 +457,8 @@ namespace Microsoft.SqlServer.Dts.Runtime
 
         public string QualifiedName => Namespace + "::" + Name;
 
+        public string ID { get; set; } = "{" + Guid.NewGuid().ToString().ToUpperInvariant() + "}";
+
         public bool ReadOnly { get; set; }
 
         public bool SystemVariable => Namespace == "System";

@@ -29,7 +29,7 @@ namespace TelriTor.AWS.Storage
         S3Compatible
     }
 
-    public class AmazonStorageConnection : CloudConnectionBase, ICloudStorageConnection, ICloneable
+    public class AmazonStorageConnection : CloudConnectionBase, ICloudStorageConnection, IStreamConnection, ICloneable
     {
         public AmazonStorageConnection() : base(null, null)
         {

@@ -300,8 +300,6 @@ namespace TelriTor.AWS.Storage
         public void SetFileProperties(ICloudStorageConnection conn1, FileSpecs specs, bool safe, bool resetMeta, bool resetTags) { throw NotUsed(); }
         public void CreateSnapshot(ICloudStorageConnection conn1, FileSpecs srcSpecs) { throw NotUsed(); }
         public void KillCopyOrMove(ICloudStorageConnection conn1, FileSpecs srcSpecs) { throw NotUsed(); }
-        public Stream GetReadStream(ICloudStorageConnection srcAcct, FileSpecs srcSpecs, bool safe) { throw NotUsed(); }
-        public Stream GetWriteStream(ICloudStorageConnection conn, FileSpecs fileSpecs) { throw NotUsed(); }
 
         private static Exception NotUsed([System.Runtime.CompilerServices.CallerMemberName] string member = "")
         {

@@ -47,4 +47,13 @@ namespace TelriTor.Crm.Salesforce
         Parallel = 1,
         Serial = 2
     }
+
+    /// <summary>
+    /// The Bulk API a bulk job goes through; the number is the request's BulkApiVersion.
+    /// </summary>
+    public enum BulkAPiVersion
+    {
+        V1 = 1,
+        V2 = 2
+    }
 }

@@ -372,7 +372,7 @@ namespace TelriTor.PowerPack.Common
             return false;
         }
 
-        public static void ShowLoading(string sAssemblyToVerify, string labelText = "", IWin32Window owner = null)
+        public static void ShowLoading(string sAssemblyToVerify = "", string labelText = "", IWin32Window owner = null)
         {
             Util.ShowLoading(sAssemblyToVerify, labelText, owner);
         }

@@ -32,8 +32,8 @@ namespace TelriTor.PowerPack.Common
         /// The base is initialized with no component metadata; only the connection manager is
         /// stored.
         /// </summary>
-        public void InitializeInternal(ConnectionManager conn, IServiceProvider serviceProvider, Connections connections, Variables variables,
-            string className, bool isFree = false)
+        public void InitializeInternal(ConnectionManager conn, IServiceProvider serviceProvider, Connections connections = null, Variables variables = null,
+            string className = null, bool isFree = false)
         {
             InitializeUI(null, null, serviceProvider, connections, variables, className, isFree);
             ConnectionManager = conn;

@@ -7,6 +7,8 @@ using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.Common;
 using TelriTor.Common.UI.Controls;
+using TelriTor.Common.UI;
+using TelriTor.IO;
 using TelriTor.PowerPack.Common;
 
 namespace TelriTor.PowerPack.Controls
@@ -16,38 +18,52 @@ namespace TelriTor.PowerPack.Controls
     /// Picks where a value comes from: typed in directly, read from a variable, or taken from a
     /// connection (for a file connection, its path). The top row chooses the mode, the row below
     /// edits the value of that mode. ValueChanged fires on every change of mode or value.
-    /// Options that the editors set for other kinds of paths (main connection, overwrite,
-    /// recursive, target folder, secure edit) are kept but not acted on here.
+    /// The file tasks' options (recursive, overwrite, create the target folder) show in a row
+    /// below when the page supports them; the main connection and secure edit are kept but not
+    /// acted on here.
     /// </summary>
-    public class PathSelection : UserControl
+    public partial class PathSelection : UserControl
     {
         readonly Label lblMode = new Label { Name = "lblMode", Location = new Point(3, 6), AutoSize = true };
         readonly ComboBox cmbMode = new ComboBox { Name = "cmbMode", DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(104, 3), Width = 150 };
         readonly MenuStrip mnuPlaceholders = new MenuStrip { Name = "mnuPlaceholders", Dock = DockStyle.None, Location = new Point(260, 1), AutoSize = true, Visible = false };
         readonly ToolStripMenuItem mnuPlaceholderItem = new ToolStripMenuItem();
         readonly Label lblValue = new Label { Name = "lblValue", Location = new Point(3, 33), AutoSize = true };
-        readonly TextBox txtValue = new TextBox { Name = "txtValue", Location = new Point(104, 30), ScrollBars = ScrollBars.Vertical };
+        readonly PathTextBox ptbValue = new PathTextBox { Name = "ptbValue", Location = new Point(104, 30) };
+        readonly TextBox txtValue;
+        readonly FlowLayoutPanel pnlOptions = new FlowLayoutPanel { Name = "pnlOptions", AutoSize = true, WrapContents = false, Visible = false };
+        readonly CheckBox chkRecursive = new CheckBox { Name = "chkRecursive", Text = "Include subfolders", AutoSize = true };
+        readonly CheckBox chkCreateTargetFolder = new CheckBox { Name = "chkCreateTargetFolder", Text = "Create missing folder", AutoSize = true };
+        readonly ComboBox cmbOverwrite = new ComboBox { Name = "cmbOverwrite", DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
         readonly ComboBox cmbVariable = new ComboBox { Name = "cmbVariable", DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(104, 30) };
         readonly ComboBox cmbConnection = new ComboBox { Name = "cmbConnection", DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(104, 30) };
 
         Variables _variables;
         Connections _connections;
         bool _filling;
+        string _mainConnectionId;
+        FileOverwriteAction _fileOverwriteOption;
+        bool _supportOverwrite, _supportRecursive, _supportCreateTargetFolder;
 
         public PathSelection()
         {
+            txtValue = ptbValue.ValueTextBox;
+            txtValue.Name = "txtValue";
+            txtValue.ScrollBars = ScrollBars.Vertical;
+            UIHelper.LoadComboFromEnum(cmbOverwrite, typeof(OverwriteAction), OverwriteAction.Overwrite);
+            pnlOptions.Controls.AddRange(new Control[] { chkRecursive, chkCreateTargetFolder, cmbOverwrite });
             mnuPlaceholders.Items.Add(mnuPlaceholderItem);
-            foreach (Control c in new Control[] { lblMode, cmbMode, mnuPlaceholders, lblValue, txtValue, cmbVariable, cmbConnection })
+            foreach (Control c in new Control[] { lblMode, cmbMode, mnuPlaceholders, lblValue, ptbValue, cmbVariable, cmbConnection, pnlOptions })
                 Controls.Add(c);
-            foreach (Control c in new Control[] { txtValue, cmbVariable, cmbConnection })
+            foreach (Control c in new Control[] { ptbValue, cmbVariable, cmbConnection })
                 c.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            txtValue.Anchor |= AnchorStyles.Bottom;
+            ptbValue.Anchor |= AnchorStyles.Bottom;
             cmbMode.SelectedIndexChanged += (s, e) => { ShowMode(); OnValueChanged(); };
             txtValue.TextChanged += (s, e) => OnValueChanged();
             cmbVariable.SelectedIndexChanged += (s, e) => OnValueChanged();
             cmbConnection.SelectedIndexChanged += (s, e) => OnValueChanged();
             Resize += (s, e) => LayoutEditors();
-            LayoutEditors();
+            ShowOptions();
         }
 
         public event EventHandler ValueChanged;
@@ -73,9 +89,9 @@ namespace TelriTor.PowerPack.Controls
         public bool SupportMainConnection { get; set; }
         public bool SupportPathPlaceholder { get; set; }
         public bool SupportSecureEdit { get; set; }
-        public bool SupportOverwriteOption { get; set; }
-        public bool SupportRecursiveOption { get; set; }
-        public bool SupportCreateTargetFolder { get; set; }
+        public bool SupportOverwriteOption { get { return _supportOverwrite; } set { _supportOverwrite = value; ShowOptions(); } }
+        public bool SupportRecursiveOption { get { return _supportRecursive; } set { _supportRecursive = value; ShowOptions(); } }
+        public bool SupportCreateTargetFolder { get { return _supportCreateTargetFolder; } set { _supportCreateTargetFolder = value; ShowOptions(); } }
         public bool ShowPathForConnection { get; set; }
 
         public bool IsMultiLineValueEdit
@@ -106,6 +122,73 @@ namespace TelriTor.PowerPack.Controls
         /// The chosen connection's ID ("" when none is chosen).
         /// </summary>
         public string SelectedPathConnectionId => (cmbConnection.SelectedItem as ListItem)?.Value as string ?? "";
+
+        /// <summary>
+        /// The main connection given to PopulateData (kept, not edited here).
+        /// </summary>
+        public string SelectedMainConnectionId => _mainConnectionId;
+
+        public bool SelectedRecursive => chkRecursive.Checked;
+
+        public bool SelectedCreateTargetFolder => chkCreateTargetFolder.Checked;
+
+        public OverwriteAction SelectedOverwriteOption => cmbOverwrite.SelectedValue is OverwriteAction o ? o : OverwriteAction.Overwrite;
+
+        /// <summary>
+        /// The file overwrite action given to PopulateData (kept, not edited here).
+        /// </summary>
+        public FileOverwriteAction SelectedFileOverwriteOption => _fileOverwriteOption;
+
+        /// <summary>
+        /// The box of the direct value, with its browse button.
+        /// </summary>
+        public PathTextBox PathTextBoxControl => ptbValue;
+
+        public void SetWaterMark(string text)
+        {
+            ptbValue.WaterMarkText = text;
+        }
+
+        /// <summary>
+        /// What the chosen mode points at, unresolved: the direct value, the variable's name or the
+        /// connection's ID ("" when none is given).
+        /// </summary>
+        public string GetSelectedPath()
+        {
+            var mode = SelectedPathAccessMode;
+            return mode == ValueAccessMode.Variable ? SelectedPathVariable : mode == ValueAccessMode.Connection ? SelectedPathConnectionId : SelectedPathDirectValue;
+        }
+
+        /// <summary>
+        /// The file tasks' form: after the task come the auto-complete source, the client history
+        /// key, the edit-as and logical path editor flags (not acted on here), the placeholders
+        /// (offered in the insert menu), a flag, the file overwrite action and a flag (kept). The
+        /// main connection, recursive, overwrite and create-folder values stand where the other
+        /// form has its main connection options.
+        /// </summary>
+        public void PopulateData(ValueAccessMode sourceAccessMode, bool supportsVariable, bool supportsDirect, bool supportsConnection,
+            bool supportBrowseConnection, bool supportSecureEdit, bool supportPathConnection, bool supportFolderConnectionType,
+            Variables vars, Connections connections, bool useMainConnectionOnly, string label, string sourceVariable,
+            string sourceConnection, string sourceValue, string mainConnection, bool recursive, OverwriteAction overwrite,
+            bool createTargetFolder, Type dataType, IDtsVariableService varService, IDtsConnectionService conService, TaskHost task,
+            AutoCompleteSource builtInAutoCompleteTypes, string clientHistoryKey = null, bool enableEditAs = false,
+            bool logicalPathEditorEnable = false, Dictionary<string, string> placeholders = null, bool supportFileOverwrite = false,
+            FileOverwriteAction fileOverwriteOption = default(FileOverwriteAction), bool supportsShowPath = true)
+        {
+            PopulateData(sourceAccessMode, supportsVariable, supportsDirect, supportsConnection, supportBrowseConnection, supportSecureEdit,
+                supportPathConnection, supportFolderConnectionType, vars, connections, useMainConnectionOnly, label, sourceVariable,
+                sourceConnection, sourceValue, "", false, overwrite, false, dataType, varService, conService, task, builtInAutoCompleteTypes,
+                CurrentConnectionTypes, supportsShowPath);
+            _mainConnectionId = mainConnection;
+            _fileOverwriteOption = fileOverwriteOption;
+            chkRecursive.Checked = recursive;
+            chkCreateTargetFolder.Checked = createTargetFolder;
+            cmbOverwrite.SelectedValue = overwrite;
+            if (builtInAutoCompleteTypes == AutoCompleteSource.FileSystem)
+                ptbValue.SetBrowseActionForFilePick();
+            if (placeholders != null)
+                LoadPlaceholders(placeholders, label);
+        }
 
         /// <summary>
         /// Fills the modes, the variables and the connections, and shows the given source.
@@ -202,7 +285,7 @@ namespace TelriTor.PowerPack.Controls
         void ShowMode()
         {
             var mode = SelectedPathAccessMode;
-            txtValue.Visible = mode == ValueAccessMode.Direct;
+            ptbValue.Visible = mode == ValueAccessMode.Direct;
             cmbVariable.Visible = mode == ValueAccessMode.Variable;
             cmbConnection.Visible = mode == ValueAccessMode.Connection;
             lblValue.Text = mode == ValueAccessMode.Variable ? VariableLabel : mode == ValueAccessMode.Connection ? ConnectionLabel : DirectLabel;
@@ -210,10 +293,21 @@ namespace TelriTor.PowerPack.Controls
 
         void LayoutEditors()
         {
-            int width = Math.Max(60, ClientSize.Width - txtValue.Left - 3);
+            int width = Math.Max(60, ClientSize.Width - ptbValue.Left - 3);
+            int options = pnlOptions.Visible ? pnlOptions.Height + 3 : 0;
             cmbVariable.Width = cmbConnection.Width = width;
-            txtValue.Width = width;
-            txtValue.Height = txtValue.Multiline ? Math.Max(20, ClientSize.Height - txtValue.Top - 3) : 20;
+            ptbValue.Width = width;
+            ptbValue.Height = txtValue.Multiline ? Math.Max(20, ClientSize.Height - ptbValue.Top - 3 - options) : 20;
+            pnlOptions.Location = new Point(ptbValue.Left, (txtValue.Multiline ? ptbValue.Bottom : 52) + 3);
+        }
+
+        void ShowOptions()
+        {
+            chkRecursive.Visible = _supportRecursive;
+            chkCreateTargetFolder.Visible = _supportCreateTargetFolder;
+            cmbOverwrite.Visible = _supportOverwrite;
+            pnlOptions.Visible = _supportRecursive || _supportCreateTargetFolder || _supportOverwrite;
+            LayoutEditors();
         }
 
         void OnValueChanged()

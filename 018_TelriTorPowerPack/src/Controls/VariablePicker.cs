@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
-using TelriTor.SSIS.Properties;
+using TelriTor.PowerPack.Properties;
 using TelriTor.Common;
 using TelriTor.Common.UI.Controls.ImageComboBox;
 using TelriTor.Common.UI;
@@ -298,7 +298,7 @@ namespace TelriTor.PowerPack.Controls
             }
             catch (Exception exc)
             {                
-                TelriTor.Common.UI.TaskMsg.ShowError(exc);
+                TelriTor.Common.UI.UIHelper.ShowException(exc);
             }
         }
 
@@ -343,7 +343,7 @@ namespace TelriTor.PowerPack.Controls
             }
             catch (Exception xep)
             {
-                TelriTor.Common.UI.TaskMsg.ShowError(xep);
+                TelriTor.Common.UI.UIHelper.ShowException(xep);
             }
             finally
             {

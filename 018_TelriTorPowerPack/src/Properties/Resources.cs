@@ -22,5 +22,9 @@ namespace TelriTor.PowerPack.Properties
         internal static Bitmap process_ind_green_circle => Blank();
         internal static Bitmap stop => Blank();
         internal static Bitmap warning_16x16 => Blank();
+
+        // The variable picker's first entry, which opens the designer's new-variable dialog; its
+        // resource text is in no file.
+        internal static string CreateNEWVariableOption => "<New variable...>";
     }
 }

@@ -10,5 +10,11 @@ namespace A
         {
             return af.aew(id);
         }
+
+        // The editors' (018) lookups: the same opaque token.
+        internal static string go(int id)
+        {
+            return af.aew(id);
+        }
     }
 }

@@ -6,7 +6,6 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using TelriTor.Common;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
-using TelriTor.Common.Json;
 using TelriTor.Common.NoSql;
 using TelriTor.Common.Util;
 using TelriTor.Common.Web;

@@ -1,6 +1,5 @@
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
-using TelriTor.Common.Data.Database;
 using TelriTor.Common.Parser.Query;
 using TelriTor.PowerPack.Common;
 

@@ -2,7 +2,6 @@ using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
-using TelriTor.Common.Data.Database;
 using TelriTor.Common.NoSql;
 using TelriTor.PowerPack.Common;
 using TelriTor.Json;

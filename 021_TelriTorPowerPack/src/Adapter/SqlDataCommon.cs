@@ -7,12 +7,9 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.FileParser;
 using TelriTor.Common.NoSql;
 using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.TypeConvert;
-using TelriTor.PowerPack.UI.Util;
 using DataType = Microsoft.SqlServer.Dts.Runtime.Wrapper.DataType;
 
 namespace TelriTor.PowerPack.Adapter

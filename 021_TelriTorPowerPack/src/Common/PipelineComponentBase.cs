@@ -784,6 +784,21 @@ namespace TelriTor.PowerPack.Common
             return SsisHelper.ReplacePlaceHolders(text, VariableDispenser, FireWarning, false, null, dateTimeConversionArg, processDirect, FireInformation);
         }
 
+        /// <summary>
+        /// With recursive, placeholders that the values bring in are replaced too, until the text
+        /// no longer changes.
+        /// </summary>
+        protected string ReplaceVariablePlaceholders(string text, bool recursive)
+        {
+            string replaced = ReplaceVariablePlaceholders(text);
+            while (recursive && replaced != text)
+            {
+                text = replaced;
+                replaced = ReplaceVariablePlaceholders(text);
+            }
+            return replaced;
+        }
+
         public override void PostExecute()
         {
             _end = DateTime.Now;
@@ -917,6 +932,14 @@ namespace TelriTor.PowerPack.Common
                 lc2,
                 lc3,
             };
+        }
+
+        /// <summary>
+        /// A fourth licence type in place of the list.
+        /// </summary>
+        protected List<LicenseType> GetLicenseTypes(LicenseType lc1, LicenseType lc2, LicenseType lc3, LicenseType lc4)
+        {
+            return GetLicenseTypes(lc1, lc2, lc3, new List<LicenseType> { lc4 });
         }
 
         public void LoadOutputCols()
@@ -2755,6 +2778,11 @@ namespace TelriTor.PowerPack.Common
         }
 
 
+        protected IDTSCustomProperty100 CreatePropertySafe(string propname, string propdesc, object defVal)
+        {
+            return CreatePropertySafe(propname, propdesc, defVal, "", true);
+        }
+
         protected IDTSCustomProperty100 CreatePropertySafe(string propname, string propdesc, object defVal, string typeConverter, bool showInExprList)
         {
             // Returning null lets a subclass skip properties it does not want.
@@ -3041,6 +3069,14 @@ namespace TelriTor.PowerPack.Common
             // The helper is handed a variable reader before the license check runs.
             SsisHelper.SetClusterId(ReadVariable);
             InteractiveConsoleLogUtil.CheckLicenseDts(this, supportedLic, singleLicTypeToChk, freeTaskOrComp, false, forceValidate);
+        }
+
+        /// <summary>
+        /// The supported licence types given one by one.
+        /// </summary>
+        protected internal void CheckLicenseDts(bool freeTaskOrComp, LicenseType lc1, LicenseType lc2 = LicenseType.None)
+        {
+            CheckLicenseDts(freeTaskOrComp, GetLicenseTypes(lc1, lc2));
         }
 
 

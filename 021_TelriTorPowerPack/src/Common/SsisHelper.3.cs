@@ -620,7 +620,7 @@ namespace TelriTor.PowerPack.Common
             prop.TypeConverter = GetVariableEditor();
         }
 
-        public static void SetPropEditor_MultiLineEdit(IDTSCustomProperty100 prop)
+        public static void SetPropEditor_MultiLineEdit(this IDTSCustomProperty100 prop)
         {
             prop.UITypeEditor = GetTextEditor();
         }

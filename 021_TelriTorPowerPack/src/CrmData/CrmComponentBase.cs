@@ -6,13 +6,11 @@ using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using Microsoft.SqlServer.Dts.Pipeline;
 using System.Globalization;
 using TelriTor.Crm;
-using TelriTor.Crm.Base;
 using TelriTor.Common;
 using TelriTor.Common.Data;
 using TelriTor.Common.NoSql;
 using TelriTor.PowerPack.Adapter;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.EventLog;
 
 namespace TelriTor.PowerPack.CrmData
 {

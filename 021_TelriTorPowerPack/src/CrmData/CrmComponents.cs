@@ -1,14 +1,10 @@
 using System.Collections.Generic;
-using TelriTor.Common.ExtensionMethods;
-using TelriTor.Common.Helpers;
 using TelriTor.Crm;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.Properties;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
-using TelriTor.Common.Interface;
 using TelriTor.Common.Data;
 
 namespace TelriTor.PowerPack.CrmData

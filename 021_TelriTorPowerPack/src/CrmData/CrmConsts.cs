@@ -78,7 +78,7 @@ namespace TelriTor.PowerPack.CrmData
         /// <summary>
         /// Input dates are treated as local time and turned into GMT before they reach the query.
         /// </summary>
-        public const DateTimeConversionMode PROP_INPUT_DATE_CONVERSION_MODE_DEFAULT = DateTimeConversionMode.LocalTimeZoneToGmtZone;
+        public const DateTimeConversionMode PROP_INPUT_DATE_CONVERSION_MODE_DEFAULT = DateTimeConversionMode.LocalToUtc;
         public const string PROP_OUTPUT_DATE_CONVERSION_MODE = "OutputDateTimeConversionMode";
 
         public const string PROP_OUTPUT_DATE_CONVERSION_MODE_DESC =
@@ -88,7 +88,7 @@ namespace TelriTor.PowerPack.CrmData
         /// Output dates come in as GMT and are turned into local time, the reverse of the input
         /// default.
         /// </summary>
-        public const DateTimeConversionMode PROP_OUTPUT_DATE_CONVERSION_MODE_DEFAULT = DateTimeConversionMode.GmtZoneToLocalTimeZone;
+        public const DateTimeConversionMode PROP_OUTPUT_DATE_CONVERSION_MODE_DEFAULT = DateTimeConversionMode.UtcToLocal;
         public const string PROP_UPSERT_KEY_FIELD = "UpsertKeyField";
     }
 }

@@ -60,7 +60,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
 
         // JsonSource.PreExecute after CheckLicense, then PrimeOutput into a buffer per output;
         // gives the data output's buffer.
-        public PipelineBuffer Prime(JsonSource source)
+        public PipelineBuffer Prime(JsonParserBase source)
         {
             var bm = Start();
             Invoke(source, typeof(JsonParserBase), "ResetData");

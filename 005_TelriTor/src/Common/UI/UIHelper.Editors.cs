@@ -62,6 +62,17 @@ namespace TelriTor.Common.UI
         }
 
         /// <summary>
+        /// Hands apply the size scaled by the screen's scale (DPI / 96); a 100% screen calls
+        /// nothing.
+        /// </summary>
+        public static void ScaleByDpiIfNeeded(Control ctl, int size, Action<int> apply)
+        {
+            float f = ScreenScale();
+            if (Math.Abs(f - 1f) > 0.01f)
+                apply((int)Math.Round(size * f));
+        }
+
+        /// <summary>
         /// Tells the user once per process that the screen is scaled and the editors are laid out
         /// for 100%.
         /// </summary>

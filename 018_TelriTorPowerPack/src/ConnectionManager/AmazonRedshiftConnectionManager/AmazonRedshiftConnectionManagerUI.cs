@@ -13,6 +13,7 @@ using TelriTor.Common.Connectivity;
 
 namespace TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager
 {
+	using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
 	/// <summary>
 	/// Designer entry point for the Redshift connection manager; SSIS calls Initialize first, then
 	/// New or Edit, and each returns true only when the dialog is confirmed.

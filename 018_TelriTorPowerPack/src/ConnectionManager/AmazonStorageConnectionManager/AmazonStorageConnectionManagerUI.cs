@@ -45,8 +45,8 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
 		{
 			// With an internal creation request, the connection is created under this name and no
 			// dialog opens.
-			if (TryCreateAsInternalConnection(connections, "Amazon Storage (PowerPack)", connectionUIArg)) return true;
-			return CreateNormal(parentWindow,p=>InitForm(p));
+			if (MyInitForm(connections, "Amazon Storage (PowerPack)", connectionUIArg)) return true;
+			return MyInitForm(parentWindow,p=>InitForm(p));
 		}
 
 		public void Delete(IWin32Window parentWindow)
@@ -56,7 +56,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
 		public bool Edit(IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
 		{
 			// Editing opens the same form as creating, with the same size.
-			return CreateNormal(parentWindow,p=>InitForm(p));
+			return MyInitForm(parentWindow,p=>InitForm(p));
 		}
 		#endregion
 	}

@@ -47,8 +47,8 @@ namespace TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager
 		{
 			// With an internal creation request, the connection is created under this name and no
 			// dialog opens.
-			if (TryCreateAsInternalConnection(connections, "Azure Blob Storage (PowerPack)", connectionUIArg)) return true;
-			return CreateNormal(parentWindow, p=>InitForm(p));
+			if (MyInitForm(connections, "Azure Blob Storage (PowerPack)", connectionUIArg)) return true;
+			return MyInitForm(parentWindow, p=>InitForm(p));
 		}
 
 		public void Delete(IWin32Window parentWindow)
@@ -58,7 +58,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager
 		public bool Edit(IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
 		{
 			// Editing reuses the create dialog and its size.
-			return CreateNormal(parentWindow, p=>InitForm(p));
+			return MyInitForm(parentWindow, p=>InitForm(p));
 		}
 		#endregion
 	}

@@ -4,10 +4,10 @@ using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Controls;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
-using TelriTor.PowerPack.UI.ExtFileConnectionManagerUI;
 
 namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// Designer entry point for HTTP/Web/REST connections, built on the same base as the MongoDB
     /// UI.
@@ -33,9 +33,9 @@ namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
         private BaseConnectionManagerForm GetConfigForm(bool isConnMgrNewObject)
         {
             // The type is passed as the literal "HTTP" and must match the one passed to
-            // AutoAssignConnectionStringAndCloseWindow in New; the form is widened by 190 and
+            // MyInitForm in New; the form is widened by 190 and
             // heightened by 200.
-            return InitForm(this, GetPages, "HTTP", Res.Caption_HTTPConnectionManagerCaption, Res.HelpKeywordHTTP, Res.HelpLinkHTTP, isConnMgrNewObject, DefaultWidth + 190, DefaultHeight + 200);
+            return (BaseConnectionManagerForm)InitForm(this, GetPages, "HTTP", Res.Caption_HTTPConnectionManagerCaption, Res.HelpKeywordHTTP, Res.HelpLinkHTTP, isConnMgrNewObject, DefaultWidth + 190, DefaultHeight + 200);
         }
 
         #endregion
@@ -52,10 +52,10 @@ namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
         {
             // Returning true without showing the form means an auto-assigned connection string is
             // accepted as is.
-            if (AutoAssignConnectionStringAndCloseWindow(connections, "HTTP", connectionUIArg))
+            if (MyInitForm(connections, "HTTP", connectionUIArg))
                 return true;
 
-            return ShowConfigDialog(parentWindow, GetConfigForm);
+            return MyInitForm(parentWindow, GetConfigForm);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
 
         public bool Edit(System.Windows.Forms.IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
         {
-            return ShowConfigDialog(parentWindow, GetConfigForm);
+            return MyInitForm(parentWindow, GetConfigForm);
         }
 
 

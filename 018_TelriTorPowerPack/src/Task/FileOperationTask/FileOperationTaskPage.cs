@@ -7,12 +7,8 @@ using TelriTor.Common.UI;
 using TelriTor.Common.IO;
 using TelriTor.IO;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.Connections;
 using TelriTor.PowerPack.Controls;
 using TelriTor.PowerPack.Properties;
-using TelriTor.PowerPack.Task.FolderIterationTask;
-using TelriTor.PowerPack.Task.FTPTask;
-using TelriTor.PowerPack.Task.SendMailTask;
 
 
 namespace TelriTor.PowerPack.Task.FileOperationTask

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.PowerPack.Controls;
-using TelriTor.PowerPack.Task.FTPTask;
 using TelriTor.PowerPack.Common;
 using Microsoft.SqlServer.Dts.Runtime;
 using System.Drawing.Design;
@@ -11,8 +10,6 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using TelriTor.PowerPack.Properties;
 
 
-using TelriTor.PowerPack.Task.SendMailTask;
-using TelriTor.PowerPack.Task.FolderIterationTask;
 
 
 namespace TelriTor.PowerPack.Task.FileOperationTask

@@ -5,11 +5,9 @@ using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using System.Data.SqlClient;
-using TelriTor.PowerPack.UI.Task;
 using Microsoft.DataTransformationServices.Design;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.UI.Controls;
 using TelriTor.PowerPack.Controls;
 
 namespace TelriTor.PowerPack.Task.JsonExportTask

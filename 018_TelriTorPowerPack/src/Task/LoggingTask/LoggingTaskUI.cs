@@ -4,15 +4,12 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
-using TelriTor.PowerPack.UI.Task;
 using Microsoft.DataTransformationServices.Design;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Controls;
-using Application = Microsoft.SqlServer.Dts.Runtime.Application;
 using Task = Microsoft.SqlServer.Dts.Runtime.Task;
 using Variables = Microsoft.SqlServer.Dts.Runtime.Variables;
-using TelriTor.PowerPack.Task.DataMapperTask;
 
 namespace TelriTor.PowerPack.Task.LoggingTask
 {

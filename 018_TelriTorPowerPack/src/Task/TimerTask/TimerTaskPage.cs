@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
-using TelriTor.PowerPack.Common.Helpers;
 using TelriTor.PowerPack.Controls;
+using TelriTor.Common.UI;
 
 namespace TelriTor.PowerPack.Task.TimerTask
 {
@@ -34,7 +34,7 @@ namespace TelriTor.PowerPack.Task.TimerTask
             }
             catch (Exception ex)
             {
-                ex.ShowMsg(this);
+                ex.ShowError(this);
             }
 
         }
@@ -74,9 +74,9 @@ namespace TelriTor.PowerPack.Task.TimerTask
                 var task = InnerTask;
 
                 if (radWait.Checked)
-                    task.Mode = TimerMode.Wait;
+                    task.Mode = TimerMode.Relative;
                 else
-                    task.Mode = TimerMode.RunUntil;
+                    task.Mode = TimerMode.Absolute;
 
                 // The four duration fields are always saved, even in RunUntil mode, so switching
                 // modes later keeps them.
@@ -101,7 +101,7 @@ namespace TelriTor.PowerPack.Task.TimerTask
             }
             catch (Exception ex)
             {
-                ex.ShowMsg(this);
+                ex.ShowError(this);
             }
 
             return false;
@@ -119,7 +119,7 @@ namespace TelriTor.PowerPack.Task.TimerTask
                 // preselected.
                 varDate.LoadVariables(false,new System.Collections.Generic.List<string>() { "System::StartTime"  , "System::ContainerStartTime"},VariableService, Task,Variables, task.TimerDateTimeVariable, true, typeof(DateTime), true);
 
-                if (task.Mode == TimerMode.Wait)
+                if (task.Mode == TimerMode.Relative)
                     radWait.Checked = true;
                 else
                     radWaitUntil.Checked = true;
@@ -153,7 +153,7 @@ namespace TelriTor.PowerPack.Task.TimerTask
             }
             catch (Exception ex)
             {
-                ex.ShowMsg(this);
+                ex.ShowError(this);
 
             }
 

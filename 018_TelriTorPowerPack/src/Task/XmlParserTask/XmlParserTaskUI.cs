@@ -7,18 +7,12 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
-using Microsoft.SqlServer.Dts.Design.AcquireConnection;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Pipeline;
 using TelriTor.Common;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Controls;
 using TelriTor.PowerPack.Task.JsonParserTask;
-using TelriTor.PowerPack.Task.WebTask;
-using A = TelriTor.PowerPack.C.E15234FE3F3FE82DF2519CB4070C526E;
-using C = TelriTor.PowerPack.C.C128FA8DF4C171F23BE69A8F1ECD5062;
-using TelriTor.PowerPack.C;
-using B = TelriTor.PowerPack.C.C85892FB1E1EC0898FE23F7F67A1B60E;
 
 #endregion
 

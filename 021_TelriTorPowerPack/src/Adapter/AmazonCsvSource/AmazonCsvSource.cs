@@ -6,8 +6,6 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using COMTypes = System.Runtime.InteropServices.ComTypes;
 using TelriTor.Common;
-using TelriTor.Common.Formatters;
-using TelriTor.Common.Logging;
 
 
 namespace TelriTor.PowerPack.Adapter.AmazonCsvSource
@@ -33,7 +31,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonCsvSource
         /// Initializes a new instance of the <see cref="AmazonCsvSource"/> class.
         /// </summary>
         public AmazonCsvSource() : base(@"ZS_AmazonCsvSource", Consts.COMP_TYPE,
-            Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform, TaskHelp.AmazonS3FileSource, TaskHelp.AmazonStorageConn, TaskHelp.AmazonS3FileSourceProps)
+            Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO)
         {
 
         }

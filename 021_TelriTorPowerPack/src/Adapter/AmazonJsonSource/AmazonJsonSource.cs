@@ -5,7 +5,6 @@ using System.ComponentModel;
 using TelriTor.AWS.Storage;
 using TelriTor.Common;
 using TelriTor.PowerPack.Adapter.AmazonJsonSource;
-using TelriTor.PowerPack.Adapter.CloudStorageAny;
 using TelriTor.PowerPack.Common;
 
 namespace TelriTor.PowerPack.Adapter.AmazonJsonSource

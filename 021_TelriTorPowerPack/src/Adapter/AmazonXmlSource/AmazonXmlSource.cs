@@ -6,7 +6,6 @@ using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.Common;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.License;
 
 namespace TelriTor.PowerPack.Adapter.AmazonXmlSource
 {

@@ -5,16 +5,11 @@ using System.Linq;
 using Microsoft.SqlServer.Dts.Pipeline;
 using TelriTor.Common;
 using TelriTor.Common.Connectivity;
-using TelriTor.Common.Licensing;
 using TelriTor.Common.Data;
-using TelriTor.Common.Misc;
 using TelriTor.PowerPack.CrmData;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.CrmData.Common;
 using TelriTor.Crm;
 using TelriTor.Crm.DynamicsCrm;
-using TelriTor.Crm.DynamicsCrm.Common;
-using TelriTor.Crm.MsCrmFetchXml;
 using System.ComponentModel;
 
 namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination

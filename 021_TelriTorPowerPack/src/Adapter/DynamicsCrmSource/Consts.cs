@@ -46,9 +46,9 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmSource
 
         /// <summary>
         /// This is the access mode used when a new component is created. LoadCrmRequestInfo falls
-        /// back to the same TableMode when the property is missing.
+        /// back to the same Table mode when the property is missing.
         /// </summary>
-        public const DynamicsCrmDataAccessMode PROP_ACCESSMODE_DEFAULT = DynamicsCrmDataAccessMode.TableMode;
+        public const DynamicsCrmDataAccessMode PROP_ACCESSMODE_DEFAULT = DynamicsCrmDataAccessMode.Table;
 
         /// <summary>
         /// This is the default number of rows fetched in each request. The destination default is

@@ -6,7 +6,6 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using TelriTor.Common;
 using TelriTor.Crm.DynamicsCrm;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.Runtime;
 using TelriTor.PowerPack.CrmData;
 
 namespace TelriTor.PowerPack.Adapter.DynamicsCrmSource

@@ -5,7 +5,6 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using TelriTor.Common;
 using TelriTor.Office.Excel;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.Runtime;
 
 namespace TelriTor.PowerPack.Adapter.ExcelDestination
 {

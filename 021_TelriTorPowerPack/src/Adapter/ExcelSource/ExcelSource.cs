@@ -6,7 +6,6 @@ using TelriTor.Common;
 using TelriTor.Common.Data;
 using TelriTor.Office.Excel;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.Runtime;
 
 namespace TelriTor.PowerPack.Adapter.ExcelSource
 {

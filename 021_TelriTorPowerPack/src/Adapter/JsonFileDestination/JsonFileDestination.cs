@@ -4,7 +4,6 @@ using System.Xml.Schema;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
-using Microsoft.SqlServer.Dts.Pipeline.Design;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 
 using TelriTor.PowerPack.Common;
@@ -13,7 +12,6 @@ using SSISHelper = TelriTor.PowerPack.Common.SsisHelper;
 using TelriTor.Common;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
-using TelriTor.Common.Raw;
 using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Transform.JsonGeneratorTransform;
 

@@ -99,6 +99,9 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
 
         private void CreateRuntimeConnections()
         {
+            // Cloud sources read their files through the storage connection of their runtime
+            // connection, as the cloud destinations write theirs.
+            if (isCloudMode) CreateRuntimeConnections(SupportConnection, "FILE", "https://help.example/cloud-storage");
             CreateRuntimeConnectionsFun?.Invoke();
         }
 

@@ -3,11 +3,8 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using System;
 using System.ComponentModel;
-using TelriTor.PowerPack.Adapter.Common;
-using TelriTor.PowerPack.Adapter.Common.NoSQL;
 using TelriTor.PowerPack.Adapter.MongoDBSource;
 using TelriTor.MongoDB;
-using TelriTor.AWSSDK.Helper;
 using TelriTor.Common;
 using TelriTor.Common.NoSql;
 

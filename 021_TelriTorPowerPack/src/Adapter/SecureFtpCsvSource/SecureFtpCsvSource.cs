@@ -4,8 +4,6 @@ using Microsoft.SqlServer.Dts.Pipeline;
 using TelriTor.Common;
 using TelriTor.Common.Data;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.FtpExt;
-using TelriTor.PowerPack.Common.JsonExt;
 
 namespace TelriTor.PowerPack.Adapter.SecureFtpCsvSource
 {
@@ -47,8 +45,8 @@ namespace TelriTor.PowerPack.Adapter.SecureFtpCsvSource
     public class SecureFtpCsvSource : CloudStorageCsvSource
     {
         public SecureFtpCsvSource()
-            : base(Consts.CLASSNAME, Consts.COMP_TYPE, SupportErrorOut: Consts.SupportErrorOut, SupportConnection: Consts.SupportConnection, SupportExternalMetadata: Consts.SupportExternalMetadata, IsSorceInsideBlackBox: Consts.IsAsyncTransform
-            , DisplayNameBase: Consts.DISPLAY_NAME_BASE, Description: Consts.DESCRIPTION, ToolboxDisplayName: Consts.DISPLAY_NAME_TOOLBOX)
+            : base(Consts.CLASSNAME, Consts.COMP_TYPE, Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform
+            , Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.DISPLAY_NAME_TOOLBOX)
         {
 
         }

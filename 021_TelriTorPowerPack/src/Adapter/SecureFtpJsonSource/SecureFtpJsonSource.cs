@@ -4,8 +4,6 @@ using Microsoft.SqlServer.Dts.Pipeline;
 using TelriTor.Common;
 using TelriTor.Common.Data;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.FtpExt;
-using TelriTor.PowerPack.Common.JsonExt;
 
 namespace TelriTor.PowerPack.Adapter.SecureFtpJsonSource
 {
@@ -45,8 +43,8 @@ namespace TelriTor.PowerPack.Adapter.SecureFtpJsonSource
     public class SecureFtpJsonSource : CloudStorageJsonSource
     {
         public SecureFtpJsonSource()
-            : base(Consts.CLASSNAME, Consts.COMP_TYPE, SupportErrorOut: Consts.SupportErrorOut, SupportConnection: Consts.SupportConnection, SupportExternalMetadata: Consts.SupportExternalMetadata, IsSorceInsideBlackBox: Consts.IsAsyncTransform
-            , DisplayNameBase: Consts.DISPLAY_NAME_BASE, Description: Consts.DESCRIPTION, ToolboxDisplayName: Consts.DISPLAY_NAME_TOOLBOX)
+            : base(Consts.CLASSNAME, Consts.COMP_TYPE, Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform
+            , Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.DISPLAY_NAME_TOOLBOX)
         {
 
         }
@@ -55,8 +53,8 @@ namespace TelriTor.PowerPack.Adapter.SecureFtpJsonSource
         /// display name, description and flags.
         /// </summary>
         public SecureFtpJsonSource(string classname)
-            : base(classname, Consts.COMP_TYPE, SupportErrorOut: Consts.SupportErrorOut, SupportConnection: Consts.SupportConnection, SupportExternalMetadata: Consts.SupportExternalMetadata, IsSorceInsideBlackBox: Consts.IsAsyncTransform
-            , DisplayNameBase: Consts.DISPLAY_NAME_BASE, Description: Consts.DESCRIPTION, ToolboxDisplayName: Consts.DISPLAY_NAME_TOOLBOX)
+            : base(classname, Consts.COMP_TYPE, Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform
+            , Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.DISPLAY_NAME_TOOLBOX)
         {
 
         }

@@ -307,7 +307,7 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
                 // still writes the header.
                 try
                 {
-                    existingFileSize = new FileInfo(FilePath).Length;
+                    existingFileSize = new System.IO.FileInfo(FilePath).Length;
                 }
                 catch { }
 

@@ -1,4 +1,4 @@
-using TelriTor.Data.SsisHelper;
+using TelriTor.PowerPack.Common;
 
 namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
 {
@@ -13,6 +13,10 @@ namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
         /// </summary>
         public const string CONNECTIONTYPE = "ZS-DYNAMICS-CRM";
         public const string DISPLAY_NAME_BASE = "DynamicsCrm"; // e.g. Google Feed Source
+        /// <summary>
+        /// The contact text after the display name in the registration.
+        /// </summary>
+        public const string AssemblyContactInfo = GlobalConsts.CONTACT_INFO_P1;
         public const string CONTACT_INFO = "DynamicsCrm; TelriTor LLC (c) All Rights Reserved; SSIS PowerPack; http://www.telritor.example/support";
         public const string ICO_FILE = "TelriTor.PowerPack.Resources.Connection.Generic.ico"; // e.g. TelriTor.SqlServerHelper.Resources.GoogleFeedSource.ico
         public const string DESCRIPTION = "Connection manager for Microsoft Dynamics CRM / 365, Dataverse, PowerApps, CDS";

@@ -4,7 +4,7 @@ namespace TelriTor.PowerPack
     /// Names and messages the Amazon S3 Storage Task shows (task name, log entry, validation
     /// labels), written from the task; names and descriptions are the task's own Consts.
     /// </summary>
-    public static class Strings
+    public static partial class Strings
     {
         public const string AmazonStorageTask = Task.AmazonStorageTask.Consts.DISPLAY_NAME_BASE;
         public const string AmazonStorageTask_TaskInfo = Task.AmazonStorageTask.Consts.DESCRIPTION;

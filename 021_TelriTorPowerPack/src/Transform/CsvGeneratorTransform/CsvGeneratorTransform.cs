@@ -62,6 +62,23 @@ namespace TelriTor.PowerPack.Transform.CsvGeneratorTransform
 
         public string PROP_RUNTIMECONNECTION => Consts.PROP_RUNTIMECONNECTION;
 
+        // The CSV settings' names and defaults, as 013's copy of this class names them. Its row
+        // delimiter "<CRLF>" is no keyword CsvGenArgs.ParseDelimeter knows, so CR LF stands itself.
+        public const string PROP_ROWDELIMITER = "RowDelimiter";
+        public const string PROP_ROWDELIMITER_DESC = "Row Delimiter";
+        public const string PROP_ROWDELIMITER_DEFAULT = "\r\n";
+        public const string PROP_COLUMNDELIMITER = "ColumnDelimiter";
+        public const string PROP_COLUMNDELIMITER_DESC = "Column Delimiter";
+        public const string PROP_COLUMNDELIMITER_DEFAULT = ",";
+        public const string PROP_FIRST_ROW_HAS_COLUMNNAMES = "FirstRowHasColumnNames";
+        public const string PROP_QUOTES_AROUND_VALUE = "QuotesAroundValue";
+        public const string PROP_ALWAYS_QUOTE = "AlwaysQuoteRegardlessDataType";
+        public const string PROP_SPLIT_FILES = "SplitFiles";
+        public const string PROP_SPLIT_MODE = "SplitMode";
+        public const string PROP_MAX_ROW_PER_FILE = "MaxRowsPerFile";
+        public const string PROP_MAX_SIZE_PER_FILE = "MaxSizePerFile";
+        public const string PROP_MAX_SIZE_PER_FILE_DEFAULT = "10 MB";
+
         /// <summary>
         /// The base properties are created first, then the CSV delimiter, header and quoting
         /// settings.

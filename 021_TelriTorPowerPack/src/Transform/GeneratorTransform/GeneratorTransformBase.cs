@@ -10,7 +10,6 @@ using TelriTor.Common;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
 using TelriTor.Common.Data.MapFile;
-using TelriTor.Common.Helper;
 using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Adapter;
 using TelriTor.PowerPack.Adapter.JsonFileDestination;
@@ -100,6 +99,7 @@ namespace TelriTor.PowerPack.Transform.GeneratorTransform
         public string PROP_DOCUMENT_HEADER => "Document Header";
         public string PROP_DOCUMENT_HEADER_DESC => "Start of the document content(For example: '<Root>', '{GEN:INPUT:2}')";
         public string PROP_DOCUMENT_HEADER_DEFAULT => "";
+        public string PROP_DOCUMENT_HEADER_COL_INDEX => GeneratorTransformConsts.PROP_DOCUMENT_HEADER_COL_NAME;
 
         #endregion
 
@@ -108,6 +108,7 @@ namespace TelriTor.PowerPack.Transform.GeneratorTransform
         public string PROP_DOCUMENT_FOOTER => "Document Footer";
         public string PROP_DOCUMENT_FOOTER_DESC => "End of the document content(For example: '</Root>', '{GEN:INPUT:3}')";
         public string PROP_DOCUMENT_FOOTER_DEFAULT => "";
+        public string PROP_DOCUMENT_FOOTER_COL_INDEX => GeneratorTransformConsts.PROP_DOCUMENT_FOOTER_COL_NAME;
 
         #endregion
 
@@ -302,7 +303,7 @@ namespace TelriTor.PowerPack.Transform.GeneratorTransform
         {
             try
             {
-                DoProvideComponentProperties(
+                ProvideComponentPropertiesInternal(
                     bdr.DISPLAY_NAME_BASE
                     , bdr.DESCRIPTION
                     , bdr.CONTACT_INFO
@@ -1380,7 +1381,7 @@ namespace TelriTor.PowerPack.Transform.GeneratorTransform
                         var val = row[outCol.Name];
                         // Binary pass-through columns are written as DT_STR, matching the text
                         // type that AddOutputColumns gave them.
-                        if (outCol.DataTypeBase == DataType.DT_BYTES || outCol.DataTypeBase == DataType.DT_IMAGE)
+                        if (outCol.DataTypeBase.ToDtsType() == DataType.DT_BYTES || outCol.DataTypeBase.ToDtsType() == DataType.DT_IMAGE)
                         {
                             SsisHelper.SetBufferValue(
                                 _buffer, outCol.BufferColumnIndex, val, DataType.DT_STR, null, null, null, false, false, false);

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using TelriTor.Common.Data;
 using TelriTor.Common.Data.MapFile;
-using TelriTor.PowerPack.Runtime;
 
 namespace TelriTor.PowerPack.Transform.GeneratorTransform
 {
@@ -127,5 +126,11 @@ namespace TelriTor.PowerPack.Transform.GeneratorTransform
         string PROP_DOCUMENT_FOOTER { get; }
         string PROP_DOCUMENT_FOOTER_DESC { get; }
         string PROP_DOCUMENT_FOOTER_DEFAULT { get; }
+
+        /// <summary>
+        /// Names of the input properties that keep the header and footer column names.
+        /// </summary>
+        string PROP_DOCUMENT_HEADER_COL_INDEX { get; }
+        string PROP_DOCUMENT_FOOTER_COL_INDEX { get; }
     }
 }

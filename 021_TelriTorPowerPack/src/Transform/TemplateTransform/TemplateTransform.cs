@@ -9,9 +9,7 @@ using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.Providers.JsonApiProvider;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Design;
 
 namespace TelriTor.PowerPack.Transform.TemplateTransform
 {
@@ -39,7 +37,7 @@ namespace TelriTor.PowerPack.Transform.TemplateTransform
             try
             {
                 //Set component info, inputs, outputs, properties and error output
-                base.InitComponentProperties(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs, Generic_CreateOutputs, CreateProperties, CreateErrorOutput);
+                base.ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs, Generic_CreateOutputs, CreateProperties, CreateErrorOutput);
             }
             catch (Exception ex)
             {

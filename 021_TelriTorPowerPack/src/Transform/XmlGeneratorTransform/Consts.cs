@@ -1,9 +1,6 @@
 using Microsoft.SqlServer.Dts.Pipeline;
 using TelriTor.Common.Data;
 using TelriTor.Common.Data.MapFile;
-using TelriTor.PowerPack.Common.TransformHelper;
-using TelriTor.PowerPack.Design;
-using TelriTor.PowerPack.Common.PropertySupport;
 using TelriTor.PowerPack.Transform.GeneratorTransform;
 
 

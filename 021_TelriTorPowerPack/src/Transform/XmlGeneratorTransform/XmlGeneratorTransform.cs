@@ -8,8 +8,6 @@ using TelriTor.Common;
 using TelriTor.Common.Data;
 using TelriTor.Common.Data.MapFile;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.PropertySupport;
-using TelriTor.PowerPack.Design;
 using TelriTor.PowerPack.Transform.GeneratorTransform;
 
 

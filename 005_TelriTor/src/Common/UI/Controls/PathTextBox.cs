@@ -59,6 +59,15 @@ namespace TelriTor.Common.UI.Controls
         public bool SupportPlaceHolders { get; set; }
 
         /// <summary>
+        /// The browse button runs the given action (none: the button is disabled).
+        /// </summary>
+        public void SetBrowseAction(Action action)
+        {
+            _browseAction = action;
+            _btnBrowse.Enabled = action != null;
+        }
+
+        /// <summary>
         /// The browse button opens a file dialog starting at the current text (see BrowseFileName);
         /// several picked files come back joined by ";".
         /// </summary>

@@ -20,7 +20,7 @@ namespace TelriTor.PowerPack.Common
         public TaskUIBase() : base() { }
 
         protected void InitializeInternal(TaskHost th, IServiceProvider serviceProvider,
-            Connections connections, Variables variables, string className, bool isFree = false)
+            Connections connections = null, Variables variables = null, string className = null, bool isFree = false)
         {
             // Metadata is always null here, so no design-time component is instantiated and the
             // task host is not re-resolved.

@@ -51,6 +51,18 @@ namespace TelriTor.Common.UI.Controls.ImageComboBox
             return Items.Add(item);
         }
 
+        /// <summary>
+        /// Adds an entry shown with the image of ImageList under imageKey (none for an unknown
+        /// or empty key).
+        /// </summary>
+        public int AddItem(object item, string imageKey)
+        {
+            var entry = new ImageComboBoxItem(item);
+            if (ImageList != null && !string.IsNullOrEmpty(imageKey))
+                entry.ImageIndex = ImageList.Images.IndexOfKey(imageKey);
+            return Items.Add(entry);
+        }
+
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             e.DrawBackground();

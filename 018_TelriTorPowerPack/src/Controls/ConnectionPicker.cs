@@ -1,0 +1,75 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.SqlServer.Dts.Runtime;
+using Microsoft.SqlServer.Dts.Runtime.Design;
+using TelriTor.Common;
+
+namespace TelriTor.PowerPack.Controls
+{
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
+    /// <summary>
+    /// Written from its callers: a drop-down of the package's connection managers of the given
+    /// types (comma separated; a connection matches when its CreationName is one of them or
+    /// starts with one and a colon, as "ADO.NET:..."; no types lists all). AddCreateNew is kept
+    /// but not acted on: the designer's create-new entry needs a connection service that creates
+    /// connections, which the host has not.
+    /// </summary>
+    public class ConnectionPicker : UserControl
+    {
+        readonly ComboBox cboConnection = new ComboBox { Name = "cboConnection", DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(0, 2) };
+        Connections _connections;
+
+        public ConnectionPicker()
+        {
+            cboConnection.Width = Width;
+            cboConnection.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            cboConnection.SelectedIndexChanged += (s, e) => SelectedIndexChanged?.Invoke(this, e);
+            Controls.Add(cboConnection);
+        }
+
+        public event EventHandler SelectedIndexChanged;
+
+        public bool AddCreateNew { get; set; }
+
+        public string ConnectionTypes { get; set; }
+
+        public int DropDownWidth { get { return cboConnection.DropDownWidth; } set { cboConnection.DropDownWidth = value; } }
+
+        /// <summary>
+        /// Lists the connections of the given types and selects the one whose ID or name is
+        /// selectedConnection.
+        /// </summary>
+        public void LoadConnections(string connectionTypes, IDtsConnectionService connectionService, Connections connections, string selectedConnection, bool addCreateNew = false)
+        {
+            ConnectionTypes = connectionTypes;
+            AddCreateNew = addCreateNew;
+            _connections = connections ?? connectionService?.GetConnections();
+            var types = (connectionTypes ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Trim()).ToList();
+            cboConnection.Items.Clear();
+            if (_connections != null)
+                foreach (ConnectionManager cm in _connections)
+                    if (types.Count == 0 || types.Any(t => string.Equals(cm.CreationName, t, StringComparison.OrdinalIgnoreCase)
+                                                        || (cm.CreationName ?? "").StartsWith(t + ":", StringComparison.OrdinalIgnoreCase)))
+                        cboConnection.Items.Add(new ListItem(cm.Name, cm.ID));
+            cboConnection.SelectedItem = cboConnection.Items.Cast<ListItem>().FirstOrDefault(li =>
+                string.Equals((string)li.Value, selectedConnection, StringComparison.OrdinalIgnoreCase) || li.Text == selectedConnection);
+        }
+
+        public bool IsSelectionValid => SelectedConnectionManager != null;
+
+        public string SelectedConnectionId => (cboConnection.SelectedItem as ListItem)?.Value as string ?? "";
+
+        public string SelectedConnectionName => (cboConnection.SelectedItem as ListItem)?.Text ?? "";
+
+        public ConnectionManager SelectedConnectionManager
+        {
+            get
+            {
+                string id = SelectedConnectionId;
+                return id.Length > 0 && _connections != null && _connections.Contains(id) ? _connections[id] : null;
+            }
+        }
+    }
+}
