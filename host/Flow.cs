@@ -27,61 +27,15 @@ namespace TelriTor.Host
             var doc = new XmlDocument();
             doc.Load(flowPath);
             var root = doc.DocumentElement;
-            var events = new FlowEvents();
-
-            var connections = new Connections();
-            foreach (XmlElement c in root.SelectNodes("Connections/Connection"))
-                connections.Add(new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), ConnectionString = c.GetAttribute("ConnectionString") });
-
+            var connections = Program.ReadConnections(root);
             var variables = new Variables();
-            foreach (XmlElement v in root.SelectNodes("Variables/Variable"))
-            {
-                var name = v.GetAttribute("Name");
-                int sep = name.IndexOf("::", StringComparison.Ordinal);
-                var typeCode = (TypeCode)Enum.Parse(typeof(TypeCode), v.HasAttribute("Type") ? v.GetAttribute("Type") : "String");
-                variables.Add(sep < 0 ? name : name.Substring(sep + 2), false, sep < 0 ? "User" : name.Substring(0, sep), Convert.ChangeType(v.GetAttribute("Value"), typeCode, CultureInfo.InvariantCulture));
-            }
-
-            // Design time: what the designer does as the package is built.
-            var components = new List<PipelineComponent>();
-            var byName = new Dictionary<string, PipelineComponent>();
-            foreach (XmlElement c in root.SelectNodes("Component"))
-            {
-                var type = typeof(PowerPack.Common.PipelineComponentBase).Assembly.GetType(c.GetAttribute("ComponentClassID"), true);
-                var component = (PipelineComponent)Activator.CreateInstance(type);
-                component.ComponentMetaData = new DtsComponentMetaData { Name = c.GetAttribute("Name"), ComponentClassID = type.FullName, Events = events };
-                component.ProvideComponentProperties();
-                component.ComponentMetaData.Name = c.GetAttribute("Name");
-                foreach (XmlElement p in c.SelectNodes("Property"))
-                    SetProperty(component.ComponentMetaData.CustomPropertyCollection[p.GetAttribute("Name")], p.InnerText);
-                foreach (XmlElement rc in c.SelectNodes("RuntimeConnection"))
-                    component.ComponentMetaData.RuntimeConnectionCollection[rc.GetAttribute("Name")].ConnectionManager = connections[rc.GetAttribute("ConnectionManager")];
-                components.Add(component);
-                byName.Add(component.ComponentMetaData.Name, component);
-            }
+            Program.ReadVariables(root, variables);
 
             var paths = new List<Tuple<IDTSOutput100, PipelineComponent>>();
-            foreach (XmlElement p in root.SelectNodes("Path"))
-            {
-                var from = byName[p.GetAttribute("From")];
-                var to = byName[p.GetAttribute("To")];
-                var output = from.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().First(o => !o.IsErrorOut);
-                var input = (DtsInput)to.ComponentMetaData.InputCollection[0];
-                input.AttachTo(output);
-                to.OnInputPathAttached(input.ID);
-                paths.Add(Tuple.Create(output, to));
-            }
-
+            var components = Design(root, connections, paths);
             foreach (var component in components)
             {
-                component.ReinitializeMetaData();
-                foreach (IDTSInput100 input in component.ComponentMetaData.InputCollection)
-                    if (input.IsAttached && input.InputColumnCollection.Count == 0)
-                    {
-                        var vInput = input.GetVirtualInput();
-                        foreach (IDTSVirtualInputColumn100 vc in vInput.VirtualInputColumnCollection)
-                            component.SetUsageType(input.ID, vInput, vc.LineageID, DTSUsageType.UT_READONLY);
-                    }
+                Reinitialize(component);
                 var status = component.Validate();
                 Console.WriteLine(component.ComponentMetaData.Name + ": Validate " + status);
                 if (status != DTSValidationStatus.VS_ISVALID) return 1;
@@ -139,6 +93,58 @@ namespace TelriTor.Host
             }
             Console.WriteLine("Execute: Success");
             return 0;
+        }
+
+        /// <summary>
+        /// Design time, what the designer does as the package is built: creates the components of the
+        /// flow file with their custom properties and runtime connections, and attaches the paths.
+        /// </summary>
+        internal static List<PipelineComponent> Design(XmlElement root, Connections connections, List<Tuple<IDTSOutput100, PipelineComponent>> paths)
+        {
+            var events = new FlowEvents();
+            var components = new List<PipelineComponent>();
+            var byName = new Dictionary<string, PipelineComponent>();
+            foreach (XmlElement c in root.SelectNodes("Component"))
+            {
+                var type = Program.FindType(c.GetAttribute("ComponentClassID")) ?? throw new TypeLoadException("No part holds " + c.GetAttribute("ComponentClassID"));
+                var component = (PipelineComponent)Activator.CreateInstance(type);
+                component.ComponentMetaData = new DtsComponentMetaData { Name = c.GetAttribute("Name"), ComponentClassID = type.FullName, Events = events };
+                component.ProvideComponentProperties();
+                component.ComponentMetaData.Name = c.GetAttribute("Name");
+                foreach (XmlElement p in c.SelectNodes("Property"))
+                    SetProperty(component.ComponentMetaData.CustomPropertyCollection[p.GetAttribute("Name")], p.InnerText);
+                foreach (XmlElement rc in c.SelectNodes("RuntimeConnection"))
+                    component.ComponentMetaData.RuntimeConnectionCollection[rc.GetAttribute("Name")].ConnectionManager = connections[rc.GetAttribute("ConnectionManager")];
+                components.Add(component);
+                byName.Add(component.ComponentMetaData.Name, component);
+            }
+
+            foreach (XmlElement p in root.SelectNodes("Path"))
+            {
+                var from = byName[p.GetAttribute("From")];
+                var to = byName[p.GetAttribute("To")];
+                var output = from.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().First(o => !o.IsErrorOut);
+                var input = (DtsInput)to.ComponentMetaData.InputCollection[0];
+                input.AttachTo(output);
+                to.OnInputPathAttached(input.ID);
+                paths.Add(Tuple.Create(output, to));
+            }
+            return components;
+        }
+
+        /// <summary>
+        /// ReinitializeMetaData; an attached input that selects no column then reads every upstream one.
+        /// </summary>
+        internal static void Reinitialize(PipelineComponent component)
+        {
+            component.ReinitializeMetaData();
+            foreach (IDTSInput100 input in component.ComponentMetaData.InputCollection)
+                if (input.IsAttached && input.InputColumnCollection.Count == 0)
+                {
+                    var vInput = input.GetVirtualInput();
+                    foreach (IDTSVirtualInputColumn100 vc in vInput.VirtualInputColumnCollection)
+                        component.SetUsageType(input.ID, vInput, vc.LineageID, DTSUsageType.UT_READONLY);
+                }
         }
 
         /// <summary>

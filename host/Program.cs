@@ -3,7 +3,8 @@
 //                                     LoadFromXML, hand it the file's connections and variables,
 //                                     then InitializeTask, Validate and Execute.
 //   flow <flow.xml>                   run a data flow of sources and destinations (see Flow.cs).
-//   edit <TaskClass> [settings.xml]   open the task's editor as the designer does (see Edit.cs).
+//   edit <Class> <file> [name]        open the editor of a task, a data-flow component (flow file) or
+//                                     a connection manager as the designer does (see Edit.cs).
 // Settings file: <Host><Connections><Connection Name= ID= CreationName= ConnectionString= /></Connections>
 // (CreationName: FILE, or the ConnectionType of a connection manager class, e.g. ZS-HTTP)
 // <Variables><Variable Name="User::X" Type="Int32" Value="0" /></Variables><Task>(the task's own XML)</Task></Host>
@@ -19,8 +20,8 @@ namespace TelriTor.Host
         {
             if (args.Length == 2 && args[0] == "flow")
                 return Flow.Run(args[1]);
-            if ((args.Length == 2 || args.Length == 3) && args[0] == "edit")
-                return Edit.Run(args[1], args.Length == 3 ? args[2] : null);
+            if (args.Length >= 2 && args.Length <= 4 && args[0] == "edit")
+                return Edit.Run(args[1], args.Length >= 3 ? args[2] : null, args.Length == 4 ? args[3] : null);
             if (args.Length >= 1 && (args[0] == "flow" || args[0] == "edit"))
             {
                 Console.WriteLine(args[0] + ": not yet");
@@ -28,7 +29,7 @@ namespace TelriTor.Host
             }
             if (args.Length != 3 || args[0] != "task")
             {
-                Console.WriteLine("usage: task <TaskClass> <settings.xml> | flow <flow.xml> | edit <Class> [settings.xml]");
+                Console.WriteLine("usage: task <TaskClass> <settings.xml> | flow <flow.xml> | edit <Class> <file> [name]");
                 return 2;
             }
             return RunTask(args[1], args[2]);
@@ -47,25 +48,10 @@ namespace TelriTor.Host
             if (taskNode != null)
                 ((IDTSComponentPersist)task).LoadFromXML(taskNode, events);
 
-            var connections = new Connections();
-            foreach (XmlElement c in root.SelectNodes("Connections/Connection"))
-            {
-                var cm = new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), InnerObject = CreateConnectionManager(c.GetAttribute("CreationName")) };
-                cm.ConnectionString = c.GetAttribute("ConnectionString");
-                if (c.HasAttribute("ID")) cm.ID = c.GetAttribute("ID");
-                connections.Add(cm);
-            }
-
+            var connections = ReadConnections(root);
             var variables = new Variables();
             variables.Add("TaskName", true, "System", type.Name);
-            foreach (XmlElement v in root.SelectNodes("Variables/Variable"))
-            {
-                var name = v.GetAttribute("Name");
-                int sep = name.IndexOf("::", StringComparison.Ordinal);
-                var typeCode = (TypeCode)Enum.Parse(typeof(TypeCode), v.HasAttribute("Type") ? v.GetAttribute("Type") : "String");
-                object value = typeCode == TypeCode.Object ? null : Convert.ChangeType(v.GetAttribute("Value"), typeCode, System.Globalization.CultureInfo.InvariantCulture);
-                variables.Add(sep < 0 ? name : name.Substring(sep + 2), false, sep < 0 ? "User" : name.Substring(0, sep), value);
-            }
+            ReadVariables(root, variables);
             var dispenser = new VariableDispenser(variables);
 
             Console.WriteLine("Task: " + type.FullName);
@@ -91,6 +77,47 @@ namespace TelriTor.Host
                 if (!v.SystemVariable)
                     Console.WriteLine("  " + v.QualifiedName + " (" + v.DataType + ") = " + v.Value);
             return result == DTSExecResult.Success ? 0 : 1;
+        }
+
+        /// <summary>
+        /// The settings file's connections: a connection manager class's object for its creation name.
+        /// </summary>
+        internal static Connections ReadConnections(XmlElement root)
+        {
+            var connections = new Connections();
+            foreach (XmlElement c in root.SelectNodes("Connections/Connection"))
+            {
+                var cm = new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), InnerObject = CreateConnectionManager(c.GetAttribute("CreationName")) };
+                cm.ConnectionString = c.GetAttribute("ConnectionString");
+                if (c.HasAttribute("ID")) cm.ID = c.GetAttribute("ID");
+                connections.Add(cm);
+            }
+            return connections;
+        }
+
+        /// <summary>
+        /// Adds the settings file's variables (Name "Namespace::Name", Type a TypeCode, Value).
+        /// </summary>
+        internal static void ReadVariables(XmlElement root, Variables variables)
+        {
+            foreach (XmlElement v in root.SelectNodes("Variables/Variable"))
+            {
+                var name = v.GetAttribute("Name");
+                int sep = name.IndexOf("::", StringComparison.Ordinal);
+                var typeCode = (TypeCode)Enum.Parse(typeof(TypeCode), v.HasAttribute("Type") ? v.GetAttribute("Type") : "String");
+                object value = typeCode == TypeCode.Object ? null : Convert.ChangeType(v.GetAttribute("Value"), typeCode, System.Globalization.CultureInfo.InvariantCulture);
+                variables.Add(sep < 0 ? name : name.Substring(sep + 2), false, sep < 0 ? "User" : name.Substring(0, sep), value);
+            }
+        }
+
+        /// <summary>
+        /// A class by its assembly-qualified name, as SSIS loads it; the tasks, components, connection
+        /// managers and editors of this build stand in one assembly, where the bare name is looked up.
+        /// Null when no part holds it.
+        /// </summary>
+        internal static Type FindType(string name)
+        {
+            return Type.GetType(name, false) ?? typeof(PowerPack.Common.DtsBaseTask).Assembly.GetType(name.Split(',')[0].Trim(), false);
         }
 
         /// <summary>
