@@ -115,6 +115,33 @@ namespace TelriTor.PostgreSql
             }
         }
 
+        /// <summary>
+        /// A bag of the older driver, without encoding, keep-alive and Greenplum options; this build
+        /// has the one driver (Npgsql), so never.
+        /// </summary>
+        public bool IsLegacy => false;
+
+        bool _useEmail, _useCredentialPassword;
+        string _credentialPassword;
+
+        /// <summary>
+        /// The Greenplum options of the PostgreSQL page (log on by email; an alternate credential
+        /// password); kept, no connection reads them.
+        /// </summary>
+        public void GetOptions(out bool useEmail, out string credentialPassword, out bool useCredentialPassword)
+        {
+            useEmail = _useEmail;
+            credentialPassword = _credentialPassword;
+            useCredentialPassword = _useCredentialPassword;
+        }
+
+        public void SetOptions(bool useEmail, string credentialPassword, bool useCredentialPassword)
+        {
+            _useEmail = useEmail;
+            _credentialPassword = credentialPassword;
+            _useCredentialPassword = useCredentialPassword;
+        }
+
         public object Clone()
         {
             var copy = (PgsqlConnectionBase)Activator.CreateInstance(GetType());

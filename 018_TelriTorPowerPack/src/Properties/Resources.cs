@@ -23,6 +23,12 @@ namespace TelriTor.PowerPack.Properties
         internal static Bitmap stop => Blank();
         internal static Bitmap warning_16x16 => Blank();
 
+        // The connection dialogs' description and help link; their resource text is in no file.
+        internal static string AmazonStorageConnectionManager_Logo1 => "";
+        internal static string AmazonStorageConnectionManager_Logo48 => "";
+        internal static string AzureStorageConnectionManager_Logo1 => "";
+        internal static string AzureStorageConnectionManager_Logo48 => "";
+
         // The variable picker's first entry, which opens the designer's new-variable dialog; its
         // resource text is in no file.
         internal static string CreateNEWVariableOption => "<New variable...>";

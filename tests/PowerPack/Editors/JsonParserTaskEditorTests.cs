@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Runtime;
-using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.Common;
 using TelriTor.Common.UI.Controls.DtsGrid;
 using TelriTor.Common.Xml;
@@ -76,7 +75,7 @@ namespace TelriTor.Tests.PowerPack.Editors
 
             ShowEditor(task, form =>
             {
-                Run(() => DialogDriver.Find<Button>(form, "btnExpressions").PerformClick(), dlg =>
+                EditorHost.Run(() => DialogDriver.Find<Button>(form, "btnExpressions").PerformClick(), dlg =>
                 {
                     GridItem root = DialogDriver.All<PropertyGrid>(dlg).Single().SelectedGridItem;
                     while (root.Parent != null)
@@ -116,57 +115,13 @@ namespace TelriTor.Tests.PowerPack.Editors
         /// </summary>
         static DialogResult ShowEditor(JsonParserTask task, Action<Form> onDialog)
         {
-            var host = new TaskHost { Name = "JSON Parser Task", InnerObject = task };
-            host.Variables.Add("OrderId", false, "User", 0);
-            host.Variables.Add("Total", false, "User", 0d);
-            var services = new Designer();
-            services.Connections.Add(new ConnectionManager("FILE") { Name = "OrdersFile", ID = "{ORDERS}", ConnectionString = "orders.json" });
-
-            var ui = new JsonParserTaskUI();
-            ui.Initialize(host, services);
-            using (var form = (Form)ui.GetView())
-            {
-                DialogResult result = DialogResult.None;
-                Run(() => result = form.ShowDialog(), dlg => onDialog(form));
-                return result;
-            }
-        }
-
-        /// <summary>
-        /// DialogDriver.Run; a failure while acting on the dialog closes it and is thrown once the
-        /// dialog is gone (instead of stopping the dialog's message loop).
-        /// </summary>
-        static void Run(Action show, Action<Form> onDialog)
-        {
-            Exception failure = null;
-            DialogDriver.Run(() => { show(); return 0; }, dlg =>
-            {
-                try
-                {
-                    onDialog(dlg);
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                    DialogDriver.Cancel(dlg);
-                }
-            });
-            if (failure != null)
-                throw new Exception("Acting on the dialog failed", failure);
+            var editor = new EditorHost(task);
+            editor.Host.Variables.Add("OrderId", false, "User", 0);
+            editor.Host.Variables.Add("Total", false, "User", 0d);
+            editor.Connections.Add(new ConnectionManager("FILE") { Name = "OrdersFile", ID = "{ORDERS}", ConnectionString = "orders.json" });
+            return editor.Show(onDialog);
         }
 
         static DataTable Mappings(Form form) => (DataTable)DialogDriver.Find<DtsCustomGrid>(form, "dgColumns").DataSource;
-
-        /// <summary>
-        /// The designer's services as the editor asks its site for them: the package's connections.
-        /// </summary>
-        class Designer : IServiceProvider, IDtsConnectionService
-        {
-            public readonly Connections Connections = new Connections();
-
-            public object GetService(Type serviceType) => serviceType == typeof(IDtsConnectionService) ? this : null;
-
-            public Connections GetConnections() => Connections;
-        }
     }
 }

@@ -298,6 +298,17 @@ namespace TelriTor.Common.UI
                 cmb.SelectedValue = selectedValue;
         }
 
+        /// <summary>
+        /// As above; selects the first item that match accepts (without match, the item whose value
+        /// equals selectedValue), else the item at defaultIndex (-1: none).
+        /// </summary>
+        public static void LoadComboFromListItem(ComboBox cmb, List<ListItem> items, object selectedValue, int defaultIndex, Func<ListItem, bool> match = null)
+        {
+            LoadComboFromListItem(cmb, items);
+            int i = items.FindIndex(x => match != null ? match(x) : Equals(x.Value, selectedValue));
+            cmb.SelectedIndex = i >= 0 ? i : defaultIndex;
+        }
+
         #endregion
 
         #region Images

@@ -117,7 +117,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager
                     // Selects the encoding item whose Value matches the stored name, ignoring
                     // case; for example "utf8" matches "UTF8".
                     UIHelper.LoadComboFromListItem(cboEncoding, TelriTor.Common.CommonUtil.GetEncodings(), propBag.Encoding, -1
-                        , x => x.Value.Equals(propBag.Encoding, StringComparison.OrdinalIgnoreCase));
+                        , x => x.Value.ToString().Equals(propBag.Encoding, StringComparison.OrdinalIgnoreCase));
                 }
 
                 // Keep-alive values are loaded and saved even for legacy bags, where their panel

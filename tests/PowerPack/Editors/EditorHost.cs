@@ -5,21 +5,21 @@ using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.Tests.UI;
 
-namespace TelriTor.Tests.PowerPack.Editors.TasksB
+namespace TelriTor.Tests.PowerPack.Editors
 {
     /// <summary>
-    /// Opens a task's editor as the designer does: the editor class its [DtsTask] UITypeName names,
-    /// a task host with the package's variables, the designer's connection service; then acts on
-    /// the dialog once it shows.
+    /// Opens a task's or a connection manager's editor as the designer does: the editor class its
+    /// [DtsTask] or [DtsConnection] UITypeName names, a task host with the package's variables, the
+    /// designer's connection service; then acts on the dialog once it shows.
     /// </summary>
     class EditorHost : IServiceProvider, IDtsConnectionService
     {
         public readonly Connections Connections = new Connections();
         public readonly TaskHost Host;
 
-        public EditorHost(Task task)
+        public EditorHost(Task task = null)
         {
-            Host = new TaskHost { Name = task.GetType().Name, InnerObject = task };
+            Host = new TaskHost { Name = task?.GetType().Name, InnerObject = task };
         }
 
         public object GetService(Type serviceType) => serviceType == typeof(IDtsConnectionService) ? this : null;
@@ -29,7 +29,7 @@ namespace TelriTor.Tests.PowerPack.Editors.TasksB
         public DialogResult Show(Action<Form> onDialog)
         {
             var attr = (DtsTaskAttribute)Attribute.GetCustomAttribute(Host.InnerObject.GetType(), typeof(DtsTaskAttribute), false);
-            var ui = (IDtsTaskUI)Activator.CreateInstance(Host.InnerObject.GetType().Assembly.GetType(attr.UITypeName.Split(',')[0].Trim(), true));
+            var ui = (IDtsTaskUI)Editor(Host.InnerObject, attr.UITypeName);
             ui.Initialize(Host, this);
             using (var form = (Form)ui.GetView())
             {
@@ -38,6 +38,23 @@ namespace TelriTor.Tests.PowerPack.Editors.TasksB
                 return result;
             }
         }
+
+        /// <summary>
+        /// A connection manager of the class with the connection string, as the package loads it;
+        /// Edit in its editor; true on OK.
+        /// </summary>
+        public bool EditConnection(ConnectionManager cm, Action<Form> onDialog)
+        {
+            var attr = (DtsConnectionAttribute)Attribute.GetCustomAttribute(cm.InnerObject.GetType(), typeof(DtsConnectionAttribute), false);
+            var ui = (IDtsConnectionManagerUI)Editor(cm.InnerObject, attr.UITypeName);
+            Connections.Add(cm);
+            ui.Initialize(cm, this);
+            bool ok = false;
+            Run(() => ok = ui.Edit(null, Connections, new ConnectionManagerUIArgs()), onDialog);
+            return ok;
+        }
+
+        static object Editor(object edited, string uiTypeName) => Activator.CreateInstance(edited.GetType().Assembly.GetType(uiTypeName.Split(',')[0].Trim(), true));
 
         /// <summary>
         /// DialogDriver.Run; a failure while acting on the dialog closes it and is thrown once the
@@ -64,6 +81,6 @@ namespace TelriTor.Tests.PowerPack.Editors.TasksB
 
         public static T Page<T>(Form form) where T : Control => DialogDriver.All<T>(form).Single();
 
-        public static void Ok(Form form) => DialogDriver.Find<Button>(form, "btnOK").PerformClick();
+        public static void Ok(Form form, bool ok = true) => DialogDriver.Find<Button>(form, ok ? "btnOK" : "btnCancel").PerformClick();
     }
 }
