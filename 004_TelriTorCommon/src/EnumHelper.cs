@@ -17,6 +17,9 @@ namespace TelriTor.Common
             var list = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<Enum, string>>();
             foreach (Enum v in Enum.GetValues(enumType))
             {
+                // A value under several names (an alias) is listed once.
+                if (list.Exists(x => x.Key.Equals(v)))
+                    continue;
                 var fi = enumType.GetField(v.ToString());
                 var desc = fi == null ? null : (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(fi, typeof(System.ComponentModel.DescriptionAttribute));
                 list.Add(new System.Collections.Generic.KeyValuePair<Enum, string>(v, desc == null ? v.ToString() : desc.Description));

@@ -85,10 +85,10 @@ namespace TelriTor.PowerPack.Controls
             LoadVariables(includeSysVar, datatypesToInclude, variableService, dtsContainer, variables, selectedVariableId, addCreateNew, typeof(string), true);
         }
 
-        public void LoadVariablesForStringAndObjTypes(bool includeSysVar, IDtsVariableService variableService, DtsContainer dtsContainer, Variables variables, string selectedVariableId, bool addCreateNew, Type defaultType)
+        public void LoadVariablesForStringAndObjTypes(bool includeSysVar, IDtsVariableService variableService, DtsContainer dtsContainer, Variables variables, string selectedVariableId, bool addCreateNew = true, Type defaultType = null)
         {
             List<string> datatypesToInclude = new List<string>() { "String", "Object" };
-            LoadVariables(includeSysVar, datatypesToInclude, variableService, dtsContainer, variables, selectedVariableId, addCreateNew, defaultType, true);
+            LoadVariables(includeSysVar, datatypesToInclude, variableService, dtsContainer, variables, selectedVariableId, addCreateNew, defaultType ?? typeof(string), true);
         }
 
         public void LoadVariablesForObjTypes(IDtsVariableService variableService, DtsContainer dtsContainer, Variables variables, string selectedVariableId, bool addCreateNew = true)

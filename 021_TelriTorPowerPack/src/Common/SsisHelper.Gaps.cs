@@ -127,6 +127,15 @@ namespace TelriTor.PowerPack.Common
             return ProcessVariableJson(txt, null, vars, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing);
         }
 
+        /// <summary>
+        /// The text with its value placeholders replaced by the variables' values, for a value
+        /// of targetType (the validation editor's expression: Boolean).
+        /// </summary>
+        public static string ReplaceVars(Variables vars, VariableDispenser varsDisp, string txt, Type targetType)
+        {
+            return ReplacePlaceHolders(txt, vars, null, false, null);
+        }
+
         public static string ReplacePlaceHolders(string txt, VariableDispenser varsDisp, Action<string> logWarning = null, bool replaceRecordSet = false, TableStyle style = null, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true, Action<string> fireDebugMessage = null)
         {
             return ProcessVariableJson(txt, varsDisp, null, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);

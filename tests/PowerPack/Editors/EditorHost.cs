@@ -79,6 +79,32 @@ namespace TelriTor.Tests.PowerPack.Editors
                 throw new Exception("Acting on the dialog failed", failure);
         }
 
+        /// <summary>
+        /// Sets the named control's value (a check box's Checked, a number box's Value, else its
+        /// Text); gives the value it showed.
+        /// </summary>
+        public static object Set(Form form, string name, object value)
+        {
+            Control c = form.Controls.Find(name, true).Single();
+            object shown;
+            if (c is CheckBox box)
+            {
+                shown = box.Checked;
+                box.Checked = (bool)value;
+            }
+            else if (c is NumericUpDown number)
+            {
+                shown = number.Value;
+                number.Value = Convert.ToDecimal(value);
+            }
+            else
+            {
+                shown = c.Text;
+                c.Text = (string)value;
+            }
+            return shown;
+        }
+
         public static T Page<T>(Form form) where T : Control => DialogDriver.All<T>(form).Single();
 
         public static void Ok(Form form, bool ok = true) => DialogDriver.Find<Button>(form, ok ? "btnOK" : "btnCancel").PerformClick();

@@ -58,7 +58,7 @@ namespace TelriTor.PowerPack.Task.DownloadFileTask
             }
             catch (Exception ex)
             {
-                AppLog.Exception(ex);
+                TelriTor.Common.UI.ErrorReporter.Err(ex, this);
             }
         }
 
@@ -109,7 +109,7 @@ namespace TelriTor.PowerPack.Task.DownloadFileTask
             {
                 // A failure is logged and false is returned, so some fields may already be written
                 // to the task.
-                AppLog.Exception(ex);
+                TelriTor.Common.UI.ErrorReporter.Err(ex, this);
             }
             return false;
         }
@@ -142,7 +142,7 @@ namespace TelriTor.PowerPack.Task.DownloadFileTask
             }
             catch (Exception ex)
             {
-                AppLog.Exception(ex);
+                TelriTor.Common.UI.ErrorReporter.Err(ex, this);
             }
             finally
             {
@@ -188,7 +188,7 @@ namespace TelriTor.PowerPack.Task.DownloadFileTask
                 VariableService, ConnectionService, Task, 
                 System.Windows.Forms.AutoCompleteSource.FileSystem,
                "File Path",false,false,
-                placeholders,false, FileOverwriteAction.None,
+                placeholders,false, default(FileOverwriteAction),
                 true);
         }
 

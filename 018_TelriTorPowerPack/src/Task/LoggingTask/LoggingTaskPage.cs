@@ -96,7 +96,7 @@ namespace TelriTor.PowerPack.Task.LoggingTask
             }
             catch (Exception ex)
             {
-                ex.ccHandle(this);
+                ex.ShowError(this);
             }
             return false;
         }
@@ -144,7 +144,7 @@ namespace TelriTor.PowerPack.Task.LoggingTask
             }
             catch (Exception ex)
             {
-                ex.ccHandle(this);
+                ex.ShowError(this);
             }
             finally
             {
@@ -165,10 +165,10 @@ namespace TelriTor.PowerPack.Task.LoggingTask
         private void cmbLogMode_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The three panels share the same location, so only the one for the current mode is
-            // shown. Other modes hide all three.
-            pnlInlineMsg.Visible = LogMode == LogMode.Message;
+            // shown: the log file path for File, the variable for Variable. The task has no
+            // disabled mode, so the no-log note stays hidden.
+            pnlInlineMsg.Visible = LogMode == LogMode.File;
             pnlVariable.Visible = LogMode == LogMode.Variable;
-            lblNoLog.Visible = LogMode == LogMode.Disabled;
 
             txtDateFormat.Enabled = chkDateTime.Checked;
         }

@@ -104,7 +104,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             }
             catch (Exception ex)
             {
-                Dts.ShowError(ex, this);
+                ex.ShowError(this);
             }
         }
 
@@ -117,7 +117,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             }
             catch (Exception ex)
             {
-                Dts.ShowError(ex, this);
+                ex.ShowError(this);
             }
         }
 
@@ -155,7 +155,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             }
             catch (Exception ex)
             {
-                Dts.ShowError(ex, this);
+                ex.ShowError(this);
             }
         }
 
@@ -171,7 +171,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             }
             catch (Exception ex)
             {
-                Dts.ShowError(ex, this);
+                ex.ShowError(this);
             }
         }
 
@@ -236,7 +236,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             }
             catch (Exception ex)
             {
-                Dts.ShowError(ex, this);
+                ex.ShowError(this);
             }
             return false;
         }
@@ -300,7 +300,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             }
             catch (Exception ex)
             {
-                Dts.ShowError(ex, this);
+                ex.ShowError(this);
             }
             finally
             {
@@ -372,7 +372,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
         /// </summary>
         private void LockOperator()
         {
-            cmboOperator.SelectedValue = MatchOperator.Equal;
+            cmboOperator.SelectedValue = MatchOperator.Eq;
             cmboOperator.Enabled = false;
         }
 
@@ -383,12 +383,12 @@ namespace TelriTor.PowerPack.Task.ValidationTask
         private void RefreshUI()
         {
             // The path selector is hidden only for a custom query.
-            ucSourcePath.Visible = this.SelectedAction != ValidationAction.CustomQuery;
-            bool panelFileVisible = SelectedAction == ValidationAction.SimpleQueryFile || SelectedAction == ValidationAction.SimpleQueryFolder;
+            ucSourcePath.Visible = this.SelectedAction != ValidationAction.CheckSsisExpression;
+            bool panelFileVisible = SelectedAction == ValidationAction.CheckFileProperty || SelectedAction == ValidationAction.CheckFolderProperty;
             panelCompareMode.Visible = panelFileVisible;
-            panelSQL.Visible = SelectedAction == ValidationAction.CustomQuery || SelectedAction == ValidationAction.SimpleQueryRecordCount;
+            panelSQL.Visible = SelectedAction == ValidationAction.CheckSsisExpression || SelectedAction == ValidationAction.CheckRegularExpression;
 
-            if (SelectedAction == ValidationAction.SimpleQueryRecordCount)
+            if (SelectedAction == ValidationAction.CheckRegularExpression)
             {
                 // For a record count query the SQL panel sits below the path selector, which in
                 // that case is used as a connection picker.
@@ -410,7 +410,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             {
                 // For a custom query the path selector is hidden, so its browse and recursive
                 // options are left unchanged.
-                if (SelectedAction != ValidationAction.CustomQuery)
+                if (SelectedAction != ValidationAction.CheckSsisExpression)
                 {
                     ucSourcePath.PathTextBoxControl.BrowseButton.Visible = true;
                     ucSourcePath.SupportRecursiveOption = true;
@@ -430,8 +430,8 @@ namespace TelriTor.PowerPack.Task.ValidationTask
 
                 // Both property combos sit at the same spot, so only the one that fits the action
                 // is shown.
-                cboFileProp.Visible = SelectedAction == ValidationAction.SimpleQueryFile;
-                cboFolderProp.Visible = SelectedAction == ValidationAction.SimpleQueryFolder;
+                cboFileProp.Visible = SelectedAction == ValidationAction.CheckFileProperty;
+                cboFolderProp.Visible = SelectedAction == ValidationAction.CheckFolderProperty;
             }
             cmboOperator.Enabled = true;
 
@@ -448,7 +448,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
         /// </summary>
         bool IsBoolCompare
         {
-            get { return (SelectedAction == ValidationAction.SimpleQueryRecordCount || SelectedAction == ValidationAction.CustomQueryFile || SelectedAction == ValidationAction.CustomQueryFolder || (SelectedAction == ValidationAction.SimpleQueryFile && FileProp == FileProperty.Exists) || (SelectedAction == ValidationAction.SimpleQueryFolder && FolderProp == FolderProperty.Exists)); }
+            get { return (SelectedAction == ValidationAction.CheckRegularExpression || SelectedAction == ValidationAction.CheckFileExists || SelectedAction == ValidationAction.CheckFolderExists || (SelectedAction == ValidationAction.CheckFileProperty && FileProp == FileProperty.Exists) || (SelectedAction == ValidationAction.CheckFolderProperty && FolderProp == FolderProperty.Exists)); }
         }
 
         /// <summary>
@@ -456,12 +456,12 @@ namespace TelriTor.PowerPack.Task.ValidationTask
         /// </summary>
         bool IsNumericCompare
         {
-            get { return ((SelectedAction == ValidationAction.SimpleQueryFile && (FileProp == FileProperty.SizeInBytes || FileProp == FileProperty.SizeInKB || FileProp == FileProperty.SizeInMB)) || (SelectedAction == ValidationAction.SimpleQueryFolder && (FolderProp == FolderProperty.SizeInBytes || FolderProp == FolderProperty.FileCount))); }
+            get { return ((SelectedAction == ValidationAction.CheckFileProperty && (FileProp == FileProperty.SizeInBytes || FileProp == FileProperty.SizeInKB || FileProp == FileProperty.SizeInMB)) || (SelectedAction == ValidationAction.CheckFolderProperty && (FolderProp == FolderProperty.SizeInBytes || FolderProp == FolderProperty.FileCount))); }
         }
 
         bool IsDateCompare
         {
-            get { return ((SelectedAction == ValidationAction.SimpleQueryFile && (FileProp == FileProperty.DateCreated || FileProp == FileProperty.DateModified)) || (SelectedAction == ValidationAction.SimpleQueryFolder && (FolderProp == FolderProperty.DateCreated || FolderProp == FolderProperty.DateModified))); }
+            get { return ((SelectedAction == ValidationAction.CheckFileProperty && (FileProp == FileProperty.DateCreated || FileProp == FileProperty.DateModified)) || (SelectedAction == ValidationAction.CheckFolderProperty && (FolderProp == FolderProperty.DateCreated || FolderProp == FolderProperty.DateModified))); }
         }
 
         public override string ToString()
@@ -483,7 +483,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             }
             catch (Exception ex)
             {
-                Dts.ShowError(ex, this);
+                ex.ShowError(this);
             }
         }
 
@@ -501,7 +501,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             }
             catch (Exception ex)
             {
-                Dts.ShowError(ex, this);
+                ex.ShowError(this);
             }
         }
 

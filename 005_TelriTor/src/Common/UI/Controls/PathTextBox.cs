@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -73,16 +74,72 @@ namespace TelriTor.Common.UI.Controls
         /// </summary>
         public void SetBrowseActionForFilePick(bool allowMultiSelect = false, string filter = "")
         {
-            _browseAction = () =>
-            {
-                var dlg = (BrowseFileName)BrowseDialogFactory.CreateBrowseDialog(BrowseDialogType.File);
-                dlg.AllowMultiSelect = allowMultiSelect;
-                dlg.Filter = filter;
-                BrowseFormReturnArg ret;
-                if (dlg.ShowDialog("Select File", new BrowseFormInputArg(Text) { Owner = FindForm() }, out ret) == DialogResult.OK)
-                    Text = ret.Value as string ?? "";
-            };
-            _btnBrowse.Enabled = true;
+            SetBrowseDialog(BrowseDialogType.File, "Select File", d => { ((BrowseFileName)d).AllowMultiSelect = allowMultiSelect; ((BrowseFileName)d).Filter = filter; });
         }
+
+        /// <summary>
+        /// The browse button opens a save-as file dialog starting at the current text.
+        /// </summary>
+        public void SetBrowseActionForFileSaveAs(string filter)
+        {
+            SetBrowseDialog(BrowseDialogType.SaveFile, "Save As", d => ((BrowseFileName)d).Filter = filter);
+        }
+
+        public void SetBrowseActionForFolderPick()
+        {
+            SetBrowseDialog(BrowseDialogType.Folder, "Select Folder");
+        }
+
+        /// <summary>
+        /// The browse button opens the text in the syntax editor dialog (for a long query or
+        /// expression).
+        /// </summary>
+        public void SetBrowseActionForSyntaxEdit()
+        {
+            SetBrowseDialog(BrowseDialogType.SyntaxEditor, "Edit");
+        }
+
+        /// <summary>
+        /// The browse button opens the dialog of the type (from BrowseDialogFactory) on the current
+        /// text; OK puts the dialog's value in the box.
+        /// </summary>
+        void SetBrowseDialog(BrowseDialogType type, string title, Action<IBrowserDialog> setup = null)
+        {
+            SetBrowseAction(() =>
+            {
+                var dlg = BrowseDialogFactory.CreateBrowseDialog(type);
+                setup?.Invoke(dlg);
+                BrowseFormReturnArg ret;
+                if (dlg.ShowDialog(title, new BrowseFormInputArg(Text) { Owner = FindForm() }, out ret) == DialogResult.OK)
+                    Text = ret.Value as string ?? "";
+            });
+        }
+
+        /// <summary>
+        /// The variable placeholders (for example &lt;#=User::X#&gt;) offered in the box's context
+        /// menu, which inserts them at the caret. readVariable reads a variable's value (the box
+        /// shows none).
+        /// </summary>
+        public void SetPlaceholders(Dictionary<string, string> placeholders, Func<string, object> readVariable = null)
+        {
+            var menu = new ContextMenuStrip();
+            var item = new ToolStripMenuItem();
+            menu.Items.Add(item);
+            new PlaceholderLoader().LoadPlaceholders(placeholders, item, _txt);
+            _txt.ContextMenuStrip = menu;
+            SupportPlaceHolders = true;
+        }
+
+        /// <summary>
+        /// The function that gives the value the box's text stands for (for example its
+        /// variables replaced), for the editor that parses it; null for the text itself.
+        /// </summary>
+        public void SetGetValueAction(Func<object, string> getValue)
+        {
+            GetValueAction = getValue;
+        }
+
+        [Browsable(false)]
+        public Func<object, string> GetValueAction { get; private set; }
     }
 }

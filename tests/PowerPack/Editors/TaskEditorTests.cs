@@ -1,0 +1,44 @@
+using System;
+using System.Windows.Forms;
+using TelriTor.PowerPack.Task.DownloadFileTask;
+using TelriTor.PowerPack.Task.LoggingTask;
+using TelriTor.PowerPack.Task.TimerTask;
+using TelriTor.PowerPack.Task.ValidationTask;
+using TelriTor.PowerPack.Task.XmlParserTask;
+using Xunit;
+
+namespace TelriTor.Tests.PowerPack.Editors
+{
+    [Collection("WinForms")]
+    public class TaskEditorTests
+    {
+        /// <summary>
+        /// The editor shows the task's setting in its control; a value changed there is in the task
+        /// after OK.
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(TimerTask), "TimerSeconds", 5, "numSeconds", 7, "7")]
+        [InlineData(typeof(LoggingTask), "DateTimeFormat", "yyyy", "txtDateFormat", "HH:mm", "HH:mm")]
+        [InlineData(typeof(ValidationTask), "CustomMessage", "Missing", "txtCustomMsg", "No file", "No file")]
+        [InlineData(typeof(DownloadFileTask), "OverwriteTarget", false, "cbCreateNewFile", true, "True")]
+        [InlineData(typeof(XmlParserTask), "TargetSettings", null, "txtPath", "/Orders/Order", "<Path>/Orders/Order</Path>")]
+        public void Editor_ShowsTheTasksSetting_AndOkSavesAChangedOne(Type taskType, string property, object initial, string control, object value, string saved)
+        {
+            var task = Activator.CreateInstance(taskType);
+            if (initial != null)
+                taskType.GetProperty(property).SetValue(task, initial);
+            object shown = null;
+
+            DialogResult result = new EditorHost((Microsoft.SqlServer.Dts.Runtime.Task)task).Show(form =>
+            {
+                shown = EditorHost.Set(form, control, value);
+                EditorHost.Ok(form);
+            });
+
+            Assert.Equal(DialogResult.OK, result);
+            if (initial != null)
+                Assert.Equal(Convert.ToString(initial), Convert.ToString(shown));
+            Assert.Contains(saved, Convert.ToString(taskType.GetProperty(property).GetValue(task)));
+        }
+    }
+}
