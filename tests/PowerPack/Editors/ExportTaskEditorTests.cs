@@ -10,7 +10,7 @@ using TelriTor.PowerPack.Task.XmlExportTask;
 using TelriTor.Tests.UI;
 using Xunit;
 
-namespace TelriTor.Tests.PowerPack.Editors.TasksB
+namespace TelriTor.Tests.PowerPack.Editors
 {
     [Collection("WinForms")]
     public class ExportTaskEditorTests
