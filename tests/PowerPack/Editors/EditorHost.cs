@@ -107,6 +107,15 @@ namespace TelriTor.Tests.PowerPack.Editors
 
         public static T Page<T>(Form form) where T : Control => DialogDriver.All<T>(form).Single();
 
-        public static void Ok(Form form, bool ok = true) => DialogDriver.Find<Button>(form, ok ? "btnOK" : "btnCancel").PerformClick();
+        /// <summary>
+        /// Presses OK (or Cancel); a dialog that stays open (its page refused the values) is
+        /// cancelled.
+        /// </summary>
+        public static void Ok(Form form, bool ok = true)
+        {
+            DialogDriver.Find<Button>(form, ok ? "btnOK" : "btnCancel").PerformClick();
+            if (form.Visible)
+                DialogDriver.Cancel(form);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using TelriTor.PowerPack.Task.CompressionTask;
 using TelriTor.PowerPack.Task.DownloadFileTask;
 using TelriTor.PowerPack.Task.LoggingTask;
 using TelriTor.PowerPack.Task.TimerTask;
@@ -21,10 +22,13 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData(typeof(LoggingTask), "DateTimeFormat", "yyyy", "txtDateFormat", "HH:mm", "HH:mm")]
         [InlineData(typeof(ValidationTask), "CustomMessage", "Missing", "txtCustomMsg", "No file", "No file")]
         [InlineData(typeof(DownloadFileTask), "OverwriteTarget", false, "cbCreateNewFile", true, "True")]
+        [InlineData(typeof(CompressionTask), "ParallelThreads", 2, "numericUpDown_threadCount", 4, "4", "SourcePathValue=/tmp/in;TargetPathValue=/tmp/out.zip")]
         [InlineData(typeof(XmlParserTask), "TargetSettings", null, "txtPath", "/Orders/Order", "<Path>/Orders/Order</Path>")]
-        public void Editor_ShowsTheTasksSetting_AndOkSavesAChangedOne(Type taskType, string property, object initial, string control, object value, string saved)
+        public void Editor_ShowsTheTasksSetting_AndOkSavesAChangedOne(Type taskType, string property, object initial, string control, object value, string saved, string required = "")
         {
             var task = Activator.CreateInstance(taskType);
+            foreach (string pair in required.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                taskType.GetProperty(pair.Split('=')[0]).SetValue(task, pair.Split('=')[1]);
             if (initial != null)
                 taskType.GetProperty(property).SetValue(task, initial);
             object shown = null;

@@ -159,7 +159,7 @@ namespace TelriTor.PowerPack.Task.CompressionTask
             }
             catch (Exception ex)
             {
-                ErrorHandler.ShowException(ex, this);
+                UIHelper.ShowException(ex, this);
             }
             return false;
         }
@@ -233,9 +233,12 @@ namespace TelriTor.PowerPack.Task.CompressionTask
             get { return (CompressionHeaderVerificationMode) cboLocalHeaderVerificationMode.SelectedValue; }
         }
 
+        /// <summary>
+        /// CompressionMethod names no value, so its combo is empty and the task's value is kept.
+        /// </summary>
         private CompressionMethod CompressionMethod
         {
-            get { return (CompressionMethod) cboCompressionMethod.SelectedValue; }
+            get { return (CompressionMethod) (cboCompressionMethod.SelectedValue ?? InnerTask.CompressionMethod); }
         }
 
         private CompressionEncryptionAlgorithm EncryptionAlgorithm
@@ -331,7 +334,7 @@ namespace TelriTor.PowerPack.Task.CompressionTask
             }
             catch (Exception ex)
             {
-                ErrorHandler.ShowException(ex, this);
+                UIHelper.ShowException(ex, this);
             }
             finally
             {
@@ -457,7 +460,7 @@ namespace TelriTor.PowerPack.Task.CompressionTask
             }
             catch (Exception ex)
             {
-                ErrorHandler.ShowException(ex, this);
+                UIHelper.ShowException(ex, this);
             }
         }
 

@@ -9,6 +9,15 @@ namespace TelriTor.PowerPack.Task.CompressionTask
         Compress,
         CompressIndividual,
         CompressIndividualWithFolders,
-        UnCompress
+        UnCompress,
+        /// <summary>
+        /// The editor's name for UnCompress.
+        /// </summary>
+        Decompress = UnCompress,
+        /// <summary>
+        /// The editor's action for a Tar archive, which the task writes per file (one Tar of all
+        /// files, Compress, it refuses).
+        /// </summary>
+        Archive = CompressIndividual
     }
 }

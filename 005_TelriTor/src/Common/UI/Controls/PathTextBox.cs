@@ -100,11 +100,14 @@ namespace TelriTor.Common.UI.Controls
         }
 
         /// <summary>
-        /// The browse button opens the dialog of the type (from BrowseDialogFactory) on the current
-        /// text; OK puts the dialog's value in the box.
+        /// The browse button opens the dialog of the type (from BrowseDialogFactory; a file or
+        /// folder, or a file to create, is picked with the file dialog) on the current text; OK puts
+        /// the dialog's value in the box.
         /// </summary>
-        void SetBrowseDialog(BrowseDialogType type, string title, Action<IBrowserDialog> setup = null)
+        public void SetBrowseDialog(BrowseDialogType type, string title = "Select", Action<IBrowserDialog> setup = null)
         {
+            if (type == BrowseDialogType.FileOrFolder || type == BrowseDialogType.FileCreate)
+                type = type == BrowseDialogType.FileCreate ? BrowseDialogType.SaveFile : BrowseDialogType.File;
             SetBrowseAction(() =>
             {
                 var dlg = BrowseDialogFactory.CreateBrowseDialog(type);
