@@ -1,4 +1,7 @@
+using System;
 using System.Windows.Forms;
+using Microsoft.SqlServer.Dts.Runtime;
+using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.Common.UI.Controls;
 using TelriTor.PowerPack.Controls;
 
@@ -31,6 +34,59 @@ namespace TelriTor.PowerPack.Common
         {
             foreach (PathSelection p in paths)
                 p.PathTextBoxControl.Text = "";
+        }
+
+        /// <summary>
+        /// The result variable panel shows for actions that read a value into a variable (numbered
+        /// above 1000); the picker lists the variables with the chosen one selected.
+        /// </summary>
+        public static void SetResultVariablePicker(Panel panel, VariablePicker picker, string selected, string actionName, int action,
+            IDtsVariableService variableService, TaskHost task, Variables variables)
+        {
+            panel.Visible = action > 1000;
+            if (panel.Visible)
+                picker.LoadVariables(false, null, variableService, task, variables, selected, true, typeof(object));
+        }
+
+        /// <summary>
+        /// The FTP page: the target box is hidden for a rename or a new folder (the source names
+        /// both).
+        /// </summary>
+        public static void SetRenameMode(bool isRename, bool isCreateFolder, PathSelection source, PathSelection target)
+        {
+            target.Visible = !(isRename || isCreateFolder);
+        }
+
+        /// <summary>
+        /// The FTP page's paths for an action (which side is local: FtpStorageHelper.ParseStorageAction):
+        /// the labels, the recursive and create-folder options, the target group, and the dialog
+        /// (with its input, for example the remote connection) each browse button opens.
+        /// </summary>
+        public static void SetBrowseOptions(PathSelection source, bool sourceIsLocal, PathSelection target, bool targetIsLocal,
+            bool isCreateFolder, bool isRename, string localLabel, string remoteLabel, bool sourceRecursive, bool showTarget,
+            Func<BrowseFormInputArg> sourceBrowse, Func<BrowseFormInputArg> targetBrowse, bool sourceCreateFolder, bool sourceShowRecursive,
+            bool targetCreateFolder, bool targetShowRecursive, Control targetGroup, bool recursive, BrowseDialogType sourceDialog, BrowseDialogType targetDialog)
+        {
+            source.DirectLabel = sourceIsLocal ? localLabel : remoteLabel;
+            target.DirectLabel = targetIsLocal ? localLabel : remoteLabel;
+            source.SupportRecursiveOption = sourceRecursive;
+            target.SupportCreateTargetFolder = targetCreateFolder;
+            targetGroup.Visible = showTarget;
+            source.PathTextBoxControl.SetBrowseDialog(sourceDialog, getInput: sourceBrowse);
+            target.PathTextBoxControl.SetBrowseDialog(targetDialog, getInput: targetBrowse);
+        }
+
+        /// <summary>
+        /// The FTP page: the remote side (not local) takes the main (FTP) connection, with its label.
+        /// </summary>
+        public static void SetCtrlValue(PathSelection source, PathSelection target, bool sourceIsLocal, bool targetIsLocal,
+            bool recursive, bool sourceCreateFolder, bool targetCreateFolder, object cloudTerms, bool isRename, bool isCreateFolder, bool isGetInfo,
+            string sourceConnectionLabel, string targetConnectionLabel, bool f1, bool isListDirectory)
+        {
+            source.SupportMainConnection = !sourceIsLocal;
+            target.SupportMainConnection = !targetIsLocal;
+            source.MainConnectionLabel = sourceConnectionLabel;
+            target.MainConnectionLabel = targetConnectionLabel;
         }
 
         /// <summary>

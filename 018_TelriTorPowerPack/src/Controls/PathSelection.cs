@@ -128,6 +128,12 @@ namespace TelriTor.PowerPack.Controls
         /// </summary>
         public string SelectedMainConnectionId => _mainConnectionId;
 
+        /// <summary>
+        /// The connection manager of the main connection; null when none is chosen.
+        /// </summary>
+        public Microsoft.SqlServer.Dts.Runtime.ConnectionManager SelectedMainConnectionManager =>
+            string.IsNullOrEmpty(_mainConnectionId) || _connections == null || !_connections.Contains(_mainConnectionId) ? null : _connections[_mainConnectionId];
+
         public bool SelectedRecursive => chkRecursive.Checked;
 
         public bool SelectedCreateTargetFolder => chkCreateTargetFolder.Checked;

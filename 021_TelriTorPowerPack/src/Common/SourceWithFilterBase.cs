@@ -20,6 +20,12 @@ namespace TelriTor.PowerPack.Common
         /// <summary>
         /// Description for where clause expression parameter
         /// </summary>
+        /// <summary>
+        /// Written from its callers (the transfer task pages, which append RTF to it): the filter
+        /// tab's help, an open RTF document.
+        /// </summary>
+        public const string DefaultFileFilterHelp = @"{\rtf1 {\b Include/Exclude:} a wildcard (e.g. *.csv) or, with regular expressions on, a pattern; a filter starting with - excludes.";
+
         public const string PROP_WHERE_DESC = "Where clause expression to filter items. (e.g. Size>100 and Extension IN ('.txt','.csv') )";
         /// <summary>
         /// Description for sort order parameter

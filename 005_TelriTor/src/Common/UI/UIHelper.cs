@@ -156,6 +156,26 @@ namespace TelriTor.Common.UI
             return ok;
         }
 
+        /// <summary>
+        /// The text under the title (the form the task pages call).
+        /// </summary>
+        public static DialogResult ShowTextReadOnly(string title, string text, bool wordWrap, IWin32Window owner)
+        {
+            return ShowTextReadOnly(text, "", title, wordWrap, owner);
+        }
+
+        /// <summary>
+        /// Describes the ADO.NET table an action writes into its result variable: its columns and
+        /// their types.
+        /// </summary>
+        public static void DescribeGetAsAdoTableOperation(System.Data.DataTable table, IWin32Window owner = null)
+        {
+            var text = new System.Text.StringBuilder("The result variable (Object) gets an ADO.NET DataTable with these columns:" + Environment.NewLine + Environment.NewLine);
+            foreach (System.Data.DataColumn c in table.Columns)
+                text.AppendLine(c.ColumnName + " (" + c.DataType.Name + ")");
+            ShowTextReadOnly("Get as ADO.NET Table", text.ToString(), false, owner);
+        }
+
         public static DialogResult ShowTextReadOnly(string text, string label, string title, bool wordWrap, IWin32Window owner)
         {
             var txt = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = wordWrap, Text = text ?? "" };

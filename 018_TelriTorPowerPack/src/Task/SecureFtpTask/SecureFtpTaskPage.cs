@@ -163,7 +163,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
             }
             catch (Exception ex)
             {
-                ErrorHelper.ShowError(ex, this);
+                UIHelper.ShowException(ex, this);
             }
 
             return false;
@@ -280,7 +280,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
             }
             catch (Exception ex)
             {
-                ErrorHelper.ShowError(ex, this);
+                UIHelper.ShowException(ex, this);
             }
             finally
             {
@@ -344,7 +344,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 
             bool isRename = action == FtpStorageAction.Rename;
             bool isCreateFolder = action == FtpStorageAction.CreateFolder;
-            TransferTaskUIHelper.SetRenameMode(isRename, isCreateFolder, pathSelectionSource, pathSelectionTarget);
+            TaskUIHelper.SetRenameMode(isRename, isCreateFolder, pathSelectionSource, pathSelectionTarget);
 
             // The Filter tab appears only for actions that work on sets of files or folders.
             SetTabPageVisiblity(isRecursiveSupportedForPath(action));
@@ -384,7 +384,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
             if (String.IsNullOrEmpty(resultVariable))
                 resultVariable = task.ResultVariable;
 
-            TransferTaskUIHelper.LoadResultVariable(pnlResultVariable, variablePicker, resultVariable, action.ToString(), (int)action, VariableService, Task, Variables);
+            TaskUIHelper.SetResultVariablePicker(pnlResultVariable, variablePicker, resultVariable, action.ToString(), (int)action, VariableService, Task, Variables);
 
             FtpStorageHelper.ParseStorageAction(action, out loadMainConnS, out loadMainConnT, out loadRecursive, out srcShowCreateTargetFolder, out srcShowRecursive, out srcShowOverwrite, out tgtShowCreateTargetFolder, out tgtShowRecursive, out tgtShowOverwrite);
 
@@ -402,7 +402,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 
             // Source browsing uses sourceBrowse/targetBrowse delegates, so the FTP connection is
             // acquired only when a browse dialog is actually opened.
-            TransferTaskUIHelper.SetBrowseOptions(pathSelectionSource, loadMainConnS, pathSelectionTarget, loadMainConnT, isCreateFolder, isRename,
+            TaskUIHelper.SetBrowseOptions(pathSelectionSource, loadMainConnS, pathSelectionTarget, loadMainConnT, isCreateFolder, isRename,
                 "Local Path", "Remote Path", sourceRecursive, showTarget, sourceBrowse, targetBrowse,
                 srcShowCreateTargetFolder, srcShowRecursive, tgtShowCreateTargetFolder, tgtShowRecursive,
                 grpTarget, loadRecursive, sourceDialogType, targetDialogType);
@@ -528,13 +528,13 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 
             try
             {
-                TransferTaskUIHelper.ResetPathSelection(pathSelectionSource, pathSelectionTarget);
+                TaskUIHelper.DeepResetParams(pathSelectionSource, pathSelectionTarget);
 
                 RefreshActionUI();
             }
             catch (Exception ex)
             {
-                ErrorHelper.ShowError(ex, this);
+                UIHelper.ShowException(ex, this);
             }
 
         }
@@ -566,7 +566,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
             bool isCreateFolder = action == FtpStorageAction.CreateFolder;
             bool isGetInfo = action == FtpStorageAction.GetFileInfo || action == FtpStorageAction.GetFolderInfo;
 
-            TransferTaskUIHelper.SetCtrlValue(pathSelectionSource, pathSelectionTarget, loadMainConnS, loadMainConnT, loadRecursive,
+            TaskUIHelper.SetCtrlValue(pathSelectionSource, pathSelectionTarget, loadMainConnS, loadMainConnT, loadRecursive,
                 srcShowCreateTargetFolder, tgtShowCreateTargetFolder, m_cloudTerms, isRename, isCreateFolder, isGetInfo,
                 "Source storage connection", "Target storage connection", false, isListDirectory);
         }

@@ -30,7 +30,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
         public void Initialize(TaskHost taskHost, IServiceProvider serviceProvider)
         {
             // Null connections and variables here; only InitializeDebug passes them in explicitly.
-            InitializeInternal(taskHost, serviceProvider, null, null, SecureFtpTaskInfo.TskName);
+            InitializeInternal(taskHost, serviceProvider, null, null, Consts.DISPLAY_NAME_BASE);
         }
         #endregion
 
@@ -51,7 +51,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
             // do this.
             BaseForm.ShowLoading();
             // The dialog is 150 pixels wider and taller than the base default size.
-            return InitForm(this, getPages, SecureFtpTaskInfo.TskName, "Ftp Client", "1.0", SecureFtpTaskInfo.TskIcon, isRunAsDebug, DefaultWidth + 150, DefaultHeight + 150);
+            return InitForm(this, getPages, Consts.DISPLAY_NAME_BASE, "Ftp Client", "1.0", Consts.ICO_FILE, isRunAsDebug, DefaultWidth + 150, DefaultHeight + 150);
         }
         /// <summary>
         /// This method is used for running task via unit test
@@ -64,7 +64,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
         {
             // The debug path supplies connections and variables directly, since no designer
             // provides them.
-            InitializeInternal(host, serviceProvider, connections, variables, SecureFtpTaskInfo.TskName);
+            InitializeInternal(host, serviceProvider, connections, variables, Consts.DISPLAY_NAME_BASE);
             return getTaskUI(true);
         }
 

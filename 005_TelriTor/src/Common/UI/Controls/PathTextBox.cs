@@ -102,9 +102,10 @@ namespace TelriTor.Common.UI.Controls
         /// <summary>
         /// The browse button opens the dialog of the type (from BrowseDialogFactory; a file or
         /// folder, or a file to create, is picked with the file dialog) on the current text; OK puts
-        /// the dialog's value in the box.
+        /// the dialog's value in the box. getInput gives the dialog's input (for example a remote
+        /// path with its connection).
         /// </summary>
-        public void SetBrowseDialog(BrowseDialogType type, string title = "Select", Action<IBrowserDialog> setup = null)
+        public void SetBrowseDialog(BrowseDialogType type, string title = "Select", Action<IBrowserDialog> setup = null, Func<BrowseFormInputArg> getInput = null)
         {
             if (type == BrowseDialogType.FileOrFolder || type == BrowseDialogType.FileCreate)
                 type = type == BrowseDialogType.FileCreate ? BrowseDialogType.SaveFile : BrowseDialogType.File;
@@ -112,8 +113,10 @@ namespace TelriTor.Common.UI.Controls
             {
                 var dlg = BrowseDialogFactory.CreateBrowseDialog(type);
                 setup?.Invoke(dlg);
+                BrowseFormInputArg input = getInput?.Invoke() ?? new BrowseFormInputArg(Text);
+                input.Owner = FindForm();
                 BrowseFormReturnArg ret;
-                if (dlg.ShowDialog(title, new BrowseFormInputArg(Text) { Owner = FindForm() }, out ret) == DialogResult.OK)
+                if (dlg.ShowDialog(title, input, out ret) == DialogResult.OK)
                     Text = ret.Value as string ?? "";
             });
         }
