@@ -90,6 +90,56 @@ namespace TelriTor.PowerPack.Common
         }
 
         /// <summary>
+        /// Every access mode is offered again before a page lays out a new action.
+        /// </summary>
+        public static void SetVariableVisibilityAtDesignTime(params PathSelection[] paths)
+        {
+            HidePathAccessTextboxes(false, false, paths);
+        }
+
+        /// <summary>
+        /// The file page: a text action's source is the text itself, edited on several lines.
+        /// </summary>
+        public static void SetControlGroup(bool isCopyOrMove, bool isTextAction, PathSelection source, PathSelection target)
+        {
+            source.IsMultiLineValueEdit = isTextAction;
+        }
+
+        /// <summary>
+        /// The file page's labels (the flags as FileOperationTask.ParseStorageAction gives them): a
+        /// text action's source is its content, an action without target shows no target; the given
+        /// labels where there are any.
+        /// </summary>
+        public static void SetPathLabels(PathSelection source, PathSelection target, bool sourceIsFile, bool targetIsFile, bool hasTarget,
+            bool sourceRecursive, bool targetRecursive, object cloudTerms, bool isMask, bool isTextAction, bool isCreateAction,
+            string sourceLabel, string targetLabel, bool f1, bool isExistsCheck)
+        {
+            if (!string.IsNullOrEmpty(sourceLabel)) source.DirectLabel = sourceLabel;
+            if (!string.IsNullOrEmpty(targetLabel)) target.DirectLabel = targetLabel;
+            if (isTextAction) source.DirectLabel = "Content";
+            target.Visible = hasTarget;
+        }
+
+        /// <summary>
+        /// The file page's paths for an action (the flags as FileOperationTask.ParseStorageAction
+        /// gives them): the recursive and overwrite options of each side, and the dialog each browse
+        /// button opens (a folder where the side is no file).
+        /// </summary>
+        public static void SetPathControls(PathSelection source, bool sourceIsFile, PathSelection target, bool targetIsFile, bool isTextAction,
+            bool isMask, object f1, string label, bool sourceFromVariable, bool targetFromVariable, object f2, object f3,
+            bool sourceRecursive, bool sourceOverwrite, bool targetRecursive, bool targetOverwrite, TabControl tabs, bool hasTarget,
+            BrowseDialogType sourceDialog, BrowseDialogType targetDialog)
+        {
+            source.SupportRecursiveOption = sourceRecursive;
+            source.SupportOverwriteOption = sourceOverwrite;
+            target.SupportRecursiveOption = targetRecursive;
+            target.SupportOverwriteOption = targetOverwrite;
+            target.Visible = hasTarget;
+            source.PathTextBoxControl.SetBrowseDialog(sourceIsFile ? sourceDialog : BrowseDialogType.Folder);
+            target.PathTextBoxControl.SetBrowseDialog(targetIsFile ? targetDialog : BrowseDialogType.Folder);
+        }
+
+        /// <summary>
         /// The compression page's paths for an action: whether each takes a connection, and the
         /// dialog its browse button opens. The other flags (labels, options, the extract case and
         /// the target tab) the page sets itself.

@@ -29,6 +29,19 @@ namespace TelriTor.PowerPack.Properties
         internal static string AzureStorageConnectionManager_Logo1 => "";
         internal static string AzureStorageConnectionManager_Logo48 => "";
 
+        // The File Operation Task editor's texts; their resource text is in no file.
+        internal static string CnmgSMSTask_TaskUI_Title => "";
+        internal static string FileOperationTaskUI_Title => "";
+        internal static string FileOperationTaskUI_Description => "";
+        internal static string FileOperationTaskUI_URL => "";
+        internal static string FileOperationTaskUI_SearchTerms => "";
+        internal static string FileOperationTaskSettingsPath => "";
+        internal static string FileOperation_SourcePath => "";
+        internal static string FileOperation_TargetPathWaterMark => "";
+        internal static string FileOperation_AutoSwitch_CloudTerms => "";
+        internal static string FileOperation_AutoSwitch_DB_Term => "";
+        internal static string FileOperation_AutoSwitch_DbTerms => "";
+
         // The variable picker's first entry, which opens the designer's new-variable dialog; its
         // resource text is in no file.
         internal static string CreateNEWVariableOption => "<New variable...>";

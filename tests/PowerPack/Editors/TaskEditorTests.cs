@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using TelriTor.PowerPack.Task.CompressionTask;
 using TelriTor.PowerPack.Task.DownloadFileTask;
+using TelriTor.PowerPack.Task.FileOperationTask;
 using TelriTor.PowerPack.Task.LoggingTask;
 using TelriTor.PowerPack.Task.SecureFtpTask;
 using TelriTor.PowerPack.Task.TimerTask;
@@ -25,6 +26,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData(typeof(DownloadFileTask), "OverwriteTarget", false, "cbCreateNewFile", true, "True")]
         [InlineData(typeof(CompressionTask), "ParallelThreads", 2, "numericUpDown_threadCount", 4, "4", "SourcePathValue=/tmp/in;TargetPathValue=/tmp/out.zip")]
         [InlineData(typeof(SecureFtpTask), "ContinueOnError", false, "chkContinueOnFailure", true, "True")]
+        [InlineData(typeof(FileOperationTask), "ContinueOnError", false, "chkOnError", true, "True")]
         [InlineData(typeof(XmlParserTask), "TargetSettings", null, "txtPath", "/Orders/Order", "<Path>/Orders/Order</Path>")]
         public void Editor_ShowsTheTasksSetting_AndOkSavesAChangedOne(Type taskType, string property, object initial, string control, object value, string saved, string required = "")
         {

@@ -305,6 +305,26 @@ namespace TelriTor.Common.UI
         }
 
         /// <summary>
+        /// As above, with only the values in only (all when null) and none of those in exclude;
+        /// when selected is none of them, the item at defaultIndex (-1: none) is selected. sort and
+        /// the last number are not acted on.
+        /// </summary>
+        public static void LoadComboFromEnum(ComboBox cmb, Type enumType, object selected, int defaultIndex, IList<object> only = null,
+            IList<object> exclude = null, bool sort = false, int number = 0)
+        {
+            LoadComboFromEnum(cmb, enumType, null);
+            var items = EnumHelper.ToList(enumType).FindAll(kv => (only == null || only.Contains(kv.Key)) && (exclude == null || !exclude.Contains(kv.Key)));
+            cmb.DataSource = items;
+            int i = items.FindIndex(kv => kv.Key.Equals(selected));
+            cmb.SelectedIndex = i >= 0 ? i : defaultIndex;
+        }
+
+        public static void LoadComboFromEnum<T>(ComboBox cmb, T selected, int defaultIndex)
+        {
+            LoadComboFromEnum(cmb, typeof(T), selected, defaultIndex);
+        }
+
+        /// <summary>
         /// Fills the combo with items (shows Text, SelectedValue is Value) and selects the item
         /// whose value equals selectedValue.
         /// </summary>

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using TelriTor.Common;
 using TelriTor.Common.UI;
+using TelriTor.Common.UI.Controls;
 using TelriTor.Common.IO;
 using TelriTor.IO;
 using TelriTor.PowerPack.Common;
@@ -119,7 +120,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
 
             catch (Exception ex)
             {
-                ex.Dialog(this);
+                ex.ShowError(this);
             }
             return false;
         }
@@ -138,7 +139,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             pathCtrl.PopulateData(mode, false, true, true, true, supportDefOverwrite, supportCreateMissingTargetFolder, supportExtraOption
             , Variables, Connections, false, direct_desc, pathVar, pathCon, pathVal, "", recursive, overwrite
             , createMissingFolder, typeof(string), VariableService, ConnectionService, Task, AutoCompleteSource.FileSystem, cloudComps, false
-            , false, placeholders, false, FileOverwriteAction.Replace, true);
+            , false, placeholders, false, default(FileOverwriteAction), true);
         }
 
 
@@ -211,7 +212,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
 
             catch (Exception ex)
             {
-                ex.Dialog(this);
+                ex.ShowError(this);
             }
             finally
             {
@@ -276,7 +277,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             InitActionControls(currentAction);
             chkOnError.Visible = true;
             bool isCopyOrMove = currentAction == FileOperationAction.CopyOrMoveFilesByFileMask;
-            bool isReadOrWriteText = (currentAction == FileOperationAction.ReadTextFile || currentAction == FileOperationAction.WriteTextFile);
+            bool isReadOrWriteText = (currentAction == FileOperationAction.WriteTextFile);
 
             TaskUIHelper.SetControlGroup(isCopyOrMove, isReadOrWriteText, srcPath, tgtPath);
             fsFilter.RefreshUI();
@@ -306,7 +307,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             // Exists-checks and create actions get their own label wording from SetPathLabels.
             bool isExistsCheck = action == FileOperationAction.CheckFileExists || action == FileOperationAction.CheckFolderExists;
             bool isCopyOrMoveByMask = action == FileOperationAction.CopyOrMoveFilesByFileMask;
-            bool isReadOrWriteText = action == FileOperationAction.ReadTextFile || action == FileOperationAction.WriteTextFile;
+            bool isReadOrWriteText = action == FileOperationAction.WriteTextFile;
             bool isCreateAction = action == FileOperationAction.CreateFolder || action == FileOperationAction.CreateEmptyFile;
 
             TaskUIHelper.SetPathLabels(srcPath, tgtPath, isCopyOrMove, isDeleteOrRename, isFileOnlyOp, isTargetFileOnlyOp, isMask
@@ -323,7 +324,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
         void InitActionControls(FileOperationAction action)
         {
             bool isCopyOrMoveByMask = action == FileOperationAction.CopyOrMoveFilesByFileMask;
-            bool isReadOrWriteText = action == FileOperationAction.ReadTextFile || action == FileOperationAction.WriteTextFile;
+            bool isReadOrWriteText = action == FileOperationAction.WriteTextFile;
             FileOperationTask t = InnerTask;
 
             bool srcVariableProvidesValue = VariableProvidesValue(action, srcPath);
@@ -393,7 +394,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             }
             catch (Exception ex)
             {
-                ex.Dialog(this);
+                ex.ShowError(this);
             }
         }
 

@@ -56,7 +56,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
         {
             // The hide call comes before InitForm builds the form. The form is sized 50 wider and
             // 120 taller than the default.
-            HideWindow("");
+            BaseForm.HideLoading();
             return InitForm(this, GetTabs, Resources.FileOperationTaskUI_Title, Resources.FileOperationTaskUI_Description, Resources.FileOperationTaskUI_URL, Resources.FileOperationTaskUI_SearchTerms, isDebugger, DefaultWidth + 50, DefaultHeight + 120);
         }
 

@@ -28,6 +28,17 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
         GetFileAsADOTable,
         GetFolderAsADOTable,
         GetFileAsADOTableLatest,
-        GetFileAsADOTableOldest
+        GetFileAsADOTableOldest,
+
+        // The editor's names for the actions above.
+        GetSourceFileList = GetFileAsADOTable,
+        GetSourceFolderList = GetFolderAsADOTable,
+        CopyOrMoveFilesByFileMask = CopyFile,
+        WriteTextFile = CreateNewFile,
+        CreateEmptyFile = CreateNewFile,
+        SearchAndReplaceInFile = ReplaceString,
+        ConvertFileEncoding = ChangeEncoding,
+        CheckFileExists = GetFileExists,
+        CheckFolderExists = GetFolderExists
     }
 }
