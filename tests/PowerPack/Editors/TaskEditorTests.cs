@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Forms;
+using Microsoft.SqlServer.Dts.Runtime;
+using TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask;
 using TelriTor.PowerPack.Task.CompressionTask;
 using TelriTor.PowerPack.Task.DownloadFileTask;
 using TelriTor.PowerPack.Task.FileOperationTask;
@@ -27,6 +29,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData(typeof(CompressionTask), "ParallelThreads", 2, "numericUpDown_threadCount", 4, "4", "SourcePathValue=/tmp/in;TargetPathValue=/tmp/out.zip")]
         [InlineData(typeof(SecureFtpTask), "ContinueOnError", false, "chkContinueOnFailure", true, "True")]
         [InlineData(typeof(FileOperationTask), "ContinueOnError", false, "chkOnError", true, "True")]
+        [InlineData(typeof(AmazonRedshiftExecuteSqlTask), "Timeout", 30, "numericTimeout", 60, "60", "Connection=Redshift;SqlStatementSource=select 1")]
         [InlineData(typeof(XmlParserTask), "TargetSettings", null, "txtPath", "/Orders/Order", "<Path>/Orders/Order</Path>")]
         public void Editor_ShowsTheTasksSetting_AndOkSavesAChangedOne(Type taskType, string property, object initial, string control, object value, string saved, string required = "")
         {
@@ -37,7 +40,9 @@ namespace TelriTor.Tests.PowerPack.Editors
                 taskType.GetProperty(property).SetValue(task, initial);
             object shown = null;
 
-            DialogResult result = new EditorHost((Microsoft.SqlServer.Dts.Runtime.Task)task).Show(form =>
+            var editor = new EditorHost((Microsoft.SqlServer.Dts.Runtime.Task)task);
+            editor.Connections.Add(new ConnectionManager("ZS-AWS-REDSHIFT") { Name = "Redshift" });
+            DialogResult result = editor.Show(form =>
             {
                 shown = EditorHost.Set(form, control, value);
                 EditorHost.Ok(form);

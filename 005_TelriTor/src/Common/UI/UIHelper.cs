@@ -165,6 +165,29 @@ namespace TelriTor.Common.UI
         }
 
         /// <summary>
+        /// Shows the rows getData gives for maxRows (a test result) in a grid.
+        /// </summary>
+        public static void ShowDataPreviewEdit(Func<int, System.Data.DataTable> getData, int maxRows, object f1, object f2, int width, int height, IWin32Window owner)
+        {
+            var grid = new DataGridView { DataSource = getData(maxRows), ReadOnly = true };
+            using (Form frm = CreateOkCancelForm("Preview", grid, new Size(Math.Max(width, 600), Math.Max(height, 400)), false))
+                frm.ShowDialog(owner);
+        }
+
+        /// <summary>
+        /// Edits (or, readOnly, shows) the text in the syntax editor dialog in the language; output
+        /// is the text on OK, else the text given.
+        /// </summary>
+        public static DialogResult ShowSyntaxEdit(string text, string title, string label, bool readOnly, out string output, Language language,
+            int width, int height, object f1, string f2, Func<string, object> readVariable, object f3, IWin32Window owner)
+        {
+            BrowseFormReturnArg ret;
+            DialogResult result = new BrowseSyntaxEdit(BrowseDialogType.SyntaxEditor).ShowDialog(title, new BrowseFormInputArg(text) { Tag1 = language, Owner = owner }, out ret);
+            output = result == DialogResult.OK ? ret.Value as string : text;
+            return result;
+        }
+
+        /// <summary>
         /// Describes the ADO.NET table an action writes into its result variable: its columns and
         /// their types.
         /// </summary>

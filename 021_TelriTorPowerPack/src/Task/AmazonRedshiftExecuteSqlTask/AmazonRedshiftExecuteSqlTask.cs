@@ -207,7 +207,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask
 			else
 				return result;
 		}
-		public string GetConnectionType() { return ".NST"; }
+		public string GetConnectionType() { return "ZS-AWS-REDSHIFT"; }
 
 	}
 }
