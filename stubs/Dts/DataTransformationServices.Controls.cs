@@ -178,4 +178,16 @@ namespace Microsoft.DataTransformationServices.Controls
             return d != null ? d.SelectedObject : o;
         }
     }
+
+    /// <summary>
+    /// The designer's list of code pages (number to name), from the code pages the system knows.
+    /// </summary>
+    public class CodePagesDictionary : System.Collections.Generic.Dictionary<int, string>
+    {
+        public CodePagesDictionary()
+        {
+            foreach (System.Text.EncodingInfo e in System.Text.Encoding.GetEncodings())
+                this[e.CodePage] = e.CodePage + " (" + e.DisplayName + ")";
+        }
+    }
 }

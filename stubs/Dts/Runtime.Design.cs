@@ -25,7 +25,7 @@ namespace Microsoft.SqlServer.Dts.Runtime.Design
         /// <summary>
         /// Shows the designer's new-variable dialog on the container; null when it is cancelled.
         /// </summary>
-        Variable PromptAndCreateVariable(IWin32Window parentWindow, DtsContainer container, string name, string nameSpace, Type dataType);
+        Variable PromptAndCreateVariable(IWin32Window parentWindow, DtsContainer container, string name = null, string nameSpace = null, Type dataType = null);
     }
 
     /// <summary>

@@ -18,6 +18,7 @@ using TelriTor.PowerPack.Attributes;
 
 namespace TelriTor.PowerPack.Converters
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     /// <summary>
     /// These empty subclasses only pick the branch that GetStuff follows, through type checks.
     /// </summary>

@@ -634,32 +634,27 @@ namespace TelriTor.PowerPack.Common
 
         public static string GetCharSetEditor()
         {
-            return "TelriTor.PowerPack.Common.Editors.Excel.CharacterSetProvider, PowerPackCommon, " +
-                   "Version=1.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a";
+            return typeof(Converters.VariableEditor.CharsetEditor).AssemblyQualifiedName;
         }
 
         public static string GetTableEditor()
         {
-            return "TelriTor.PowerPack.Common.Editors.Database.TableNameProvider, PowerPackCommon, " +
-                   "Version=1.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a";
+            return typeof(Converters.TableEditor).AssemblyQualifiedName;
         }
 
         public static string GetTableWriteEditor()
         {
-            return "TelriTor.PowerPack.Common.Editors.Database.TableNameProvider1, PowerPackCommon, " +
-                   "Version=1.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a";
+            return typeof(Converters.TableWriteEditor).AssemblyQualifiedName;
         }
 
         public static string GetQueueEditor()
         {
-            return "TelriTor.PowerPack.Common.Editors.Messaging.QueueNameProvider, PowerPackCommon, " +
-                   "Version=1.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a";
+            return typeof(Converters.QueueEditor).AssemblyQualifiedName;
         }
 
         public static string GetKeyColumnsEditor()
         {
-            return "TelriTor.PowerPack.Common.Editors.Database.TableKeyColumnEditor, PowerPackCommon, " +
-                   "Version=1.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a";
+            return typeof(Converters.KeyColumnsEditor).AssemblyQualifiedName;
         }
 
         public static string GetTextEditor()
