@@ -11,4 +11,12 @@ namespace TelriTor.Office.Excel
 		/// </summary>
 		Excel2013 = 4
 	}
+
+	public class ExcelConsts
+	{
+		/// <summary>
+		/// The runtime connection of the Excel components: the Excel connection manager's type.
+		/// </summary>
+		public const string Prop_EXCEL = "ZS-EXCEL";
+	}
 }

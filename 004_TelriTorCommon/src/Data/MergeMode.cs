@@ -20,11 +20,11 @@ namespace TelriTor.Common.Data
     }
     public enum SqlDataAccessMode
     {
-        Table, Query
+        Table, Query, SingleTable = Table // SqlDataConsts' default
     }
     public enum SqlDataWriteMode
     {
-        Insert,Reload,Update,Delete,UpdateOrInsert
+        Insert,Reload,Update,Delete,UpdateOrInsert, ClearAndInsert = Reload // the Excel components' mode
     }
     /// <summary>
     /// KeyAndColumns compares other columns as well as the key.

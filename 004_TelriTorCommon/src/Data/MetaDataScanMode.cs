@@ -20,5 +20,6 @@ namespace TelriTor.Common.Data
     , Default = Auto
     , ScanMaxRows = Auto // scan up to MaxRows rows (RestConnection's default)
     , Balanced = Auto // the NoSQL component editors' default
+    , AlwaysUseAllVirtualInputColumns = Auto // the Excel Source's default
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using TelriTor.Common.Data;
 
 namespace TelriTor.Common.Ssis
@@ -43,6 +44,15 @@ namespace TelriTor.Common.Ssis
         public static bool IsStringDataType(this SsisDataType dt)
         {
             return dt == SsisDataType.DT_WSTR || dt == SsisDataType.DT_STR || dt == SsisDataType.DT_NTEXT || dt == SsisDataType.DT_TEXT;
+        }
+
+        /// <summary>
+        /// For each column, whether an empty value stands for NULL: true for every column that
+        /// holds no text, where an empty string can't be a value.
+        /// </summary>
+        public static bool[] GetNullableColumns(List<IColumnInfo> columns)
+        {
+            return columns.Select(c => !c.DataTypeBase.IsStringDataType()).ToArray();
         }
 
         public static bool IsNumericDataType(this SsisDataType dt)

@@ -12,6 +12,11 @@ namespace TelriTor.PowerPack.Adapter
     public class ExcelComponentBase : SqlDataComponentBase
     {
         /// <summary>
+        /// The file version setting, which the Excel connection holds.
+        /// </summary>
+        protected const string PROP_FILE_VERSION = ExcelConnection.PROP_EXCEL_VERSION;
+
+        /// <summary>
         /// Passes true for both the second and third base flags and false for the fifth, so every
         /// derived component gets the same base settings. Only the component type, batch size and
         /// external metadata support vary.

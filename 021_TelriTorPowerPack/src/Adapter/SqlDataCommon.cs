@@ -556,7 +556,7 @@ namespace TelriTor.PowerPack.Adapter
 									val = null;
 							}
 
-							SsisHelper.SetValueForBuffer(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
+							SsisHelper.SetBufferValue(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
 
 							if (i == _outColInfos.Count - 1)
 							{
@@ -634,7 +634,7 @@ namespace TelriTor.PowerPack.Adapter
 				List<IColumnInfo> willUseCols =
 					SsisNoSQLHelper.PopulateOutputColumnsFromNoSQLRows(
 						ComponentType != ComponentType.DestinationAdapter || forceCreate, output, meta,
-						skipBlankScanForSchema: skipBlankScan);
+						skipBlankScan: skipBlankScan);
 				ReleaseConnections();
 			}
 		}
@@ -651,8 +651,7 @@ namespace TelriTor.PowerPack.Adapter
 					SqlRequest.IsMetaDataRequestForInput = true;
 					var colInfos = SqlConnectionStrict.GetMetaData(SqlRequest);
 					
-					SsisHelper.PopulateInputColumns(GetInput(), colInfos,
-						replaceMatchingDataType:false, replaceBlankLineage:true); 
+					SsisHelper.PopulateInputColumns(GetInput(), colInfos);
 					ReleaseConnections();
 				}
 				finally
@@ -757,6 +756,14 @@ namespace TelriTor.PowerPack.Adapter
 		public const string PROP_MAX_RETRY_ON_NULL_MSG = "MaxRetryOnNullMessageReceive";
 		public const string PROP_MAX_RETRY_ON_NULL_MSG_DESC = "Maximum retry count for NULL message receive before it stops calling read message from queue.";
 		public const int PROP_MAX_RETRY_ON_NULL_MSG_DEFAULT = 0;
+	}
+
+	/// <summary>
+	/// The log level above which a destination logs each saved batch.
+	/// </summary>
+	public static class LogLevelForDest
+	{
+		public const LogDetailLevel LogPerEachBatch = LogDetailLevel.None;
 	}
 
 	public class SqlDataConsts

@@ -942,6 +942,14 @@ namespace TelriTor.PowerPack.Common
             return GetLicenseTypes(lc1, lc2, lc3, new List<LicenseType> { lc4 });
         }
 
+        /// <summary>
+        /// With withProducts, the PowerPack's product licences follow the three types.
+        /// </summary>
+        protected List<LicenseType> GetLicenseTypes(LicenseType lc1, LicenseType lc2, LicenseType lc3, bool withProducts)
+        {
+            return new List<LicenseType> { lc1, lc2, lc3 }.Concat(withProducts ? LicenseGroups.DefaultProducts : new List<LicenseType>()).ToList();
+        }
+
         public void LoadOutputCols()
         {
             LoadOutputCols(OutputColumnPropLoader);

@@ -66,10 +66,37 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             Invoke(source, typeof(JsonParserBase), "ResetData");
             Invoke(source, typeof(JsonParserBase), "LoadProps", false);
             source.LoadOutputCols();
+            return PrimeOutput(source, bm);
+        }
+
+        // PrimeOutput of a source into a buffer per output; gives the data output's buffer.
+        public static PipelineBuffer PrimeOutput(PipelineComponent source, DtsBufferManager bm)
+        {
             var outputs = source.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().ToList();
             var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
             source.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
             return buffers[0];
+        }
+
+        // What a component's PreExecute does after its licence check: its base class's PreExecute
+        // (the override's base call), then the component's own private steps.
+        public static void PreExecuteBehindCheck(PipelineComponent component, Type baseType, params string[] steps)
+        {
+            var basePreExecute = new System.Reflection.Emit.DynamicMethod("BasePreExecute", null, new[] { typeof(PipelineComponent) }, typeof(FlowHarness).Module, true);
+            var il = basePreExecute.GetILGenerator();
+            il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
+            il.Emit(System.Reflection.Emit.OpCodes.Call, baseType.GetMethod("PreExecute"));
+            il.Emit(System.Reflection.Emit.OpCodes.Ret);
+            ((Action<PipelineComponent>)basePreExecute.CreateDelegate(typeof(Action<PipelineComponent>)))(component);
+            foreach (var step in steps)
+                Invoke(component, component.GetType(), step);
+        }
+
+        // A connection of the package whose CreationName is a connection manager's type, made as
+        // the host makes it.
+        public static ConnectionManager Connection(string creationName, object connectionManager, string connectionString)
+        {
+            return new ConnectionManager(creationName) { Name = creationName, InnerObject = connectionManager, ConnectionString = connectionString };
         }
 
         // TrashDestination.PreExecute after CheckLicenseDts with "Save Data To File" on: loads the

@@ -78,6 +78,8 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [Theory]
         [InlineData(typeof(JsonSource))]
         [InlineData(typeof(TrashDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.ExcelSource.ExcelSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.ExcelDestination.ExcelDestination))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

@@ -22,13 +22,13 @@ namespace TelriTor.PowerPack.Adapter.ExcelDestination
         /// Passes 500 and the default sheet name to the Excel base class. The source passes 2000
         /// and a query instead.
         /// </summary>
-        public ExcelDestination() : base(Consts.DISPLAY_NAME_BASE, Consts.COMP_TYPE, 500, Consts.PROP_SHEETNAME_DEFAULT, Consts.SupportExternalMetadata)
+        public ExcelDestination() : base(Consts.DISPLAY_NAME_BASE, Consts.COMP_TYPE, 500, Consts.PROP_BATCHSIZE_DESC, Consts.SupportExternalMetadata)
         {
         }
 
         public override void ProvideComponentProperties()
         {
-            base.ProvideComponentProperties(Consts.HELP_URL, Consts.CLASSNAME, Consts.CONTACT_INFO, CreateInputs, CreateOutputs, CreateDefaultPropertiesSub, ProvideComponentPropertiesSub);
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs, CreateOutputs, CreateDefaultPropertiesSub, ProvideComponentPropertiesSub);
         }
 
         /// <summary>

@@ -24,13 +24,13 @@ namespace TelriTor.PowerPack.Adapter.ExcelSource
         /// Passes 2000, the default query and the external-metadata flag to the Excel base class.
         /// That class decides what the 2000 means.
         /// </summary>
-        public ExcelSource() : base(Consts.DISPLAY_NAME_BASE, Consts.COMP_TYPE, 2000, Consts.PROP_QUERY_DEFAULT, Consts.SupportExternalMetadata)
+        public ExcelSource() : base(Consts.DISPLAY_NAME_BASE, Consts.COMP_TYPE, 2000, Consts.PROP_BATCHSIZE_DESC, Consts.SupportExternalMetadata)
         {
         }
 
         public override void ProvideComponentProperties()
         {
-            base.ProvideComponentProperties(Consts.HELP_URL, Consts.CLASSNAME, Consts.CONTACT_INFO, CreateInputs, CreateOutputs, CreateDefaultPropertiesSub, ProvideComponentPropertiesSub);
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs, CreateOutputs, CreateDefaultPropertiesSub, ProvideComponentPropertiesSub);
         }
 
         /// <summary>
