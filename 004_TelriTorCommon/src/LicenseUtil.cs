@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace TelriTor.Common
 {
     /// <summary>
@@ -12,6 +14,25 @@ namespace TelriTor.Common
         {
             System.Exception ex = license.GetLicenseException(license.LicenseStatus);
             return ex != null ? ex.Message : license.LicenseStatus.ToString();
+        }
+
+        /// <summary>
+        /// Whether the component may use the paid features its settings use: true when it uses
+        /// none, else whether the licence check passes for the given types.
+        /// </summary>
+        public static bool CheckLicenseForPaidFeature(object owner, ISupportFeeminum component, LicenseType lc1, LicenseType lc2, LicenseType lc3, LicenseType lc4, bool freeTaskOrComp)
+        {
+            if (component.GetUsedPaidFeatures().Count == 0)
+                return true;
+            try
+            {
+                TelriTor.PowerPack.Licensing.LicenseState.Check(new List<LicenseType> { lc1, lc2, lc3, lc4 }, LicenseType.None, freeTaskOrComp, false);
+                return true;
+            }
+            catch (LicenseException)
+            {
+                return false;
+            }
         }
     }
 }

@@ -21,5 +21,6 @@ namespace TelriTor.Common.Data
     , ScanMaxRows = Auto // scan up to MaxRows rows (RestConnection's default)
     , Balanced = Auto // the NoSQL component editors' default
     , AlwaysUseAllVirtualInputColumns = Auto // the Excel Source's default
+    , SmartScan = Auto // the HTML Table Source's guess from cell text
     }
 }

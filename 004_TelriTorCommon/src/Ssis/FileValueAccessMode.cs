@@ -26,6 +26,7 @@ namespace TelriTor.Common.Ssis
 
         // Other names the parts give the same modes.
         FilePath = DirectPath,
+        ReadWriteToFileOrVariable = DirectPath,
         DirectClipboard = DirectValue
     }
 

@@ -263,6 +263,25 @@ namespace TelriTor.Common.Ssis
         }
 
         /// <summary>
+        /// As above, but a text value is read as well (DataHelper.GuessDataType: whole numbers give
+        /// DT_I4 or DT_I8, other numbers DT_R8, dates DT_DBTIMESTAMP; a number kept as text, e.g.
+        /// with leading zeros, stays text). TreatAsUnicodeString keeps every value text.
+        /// </summary>
+        public static void GuessSsisDataType(object value, out SsisDataType type, out int length, out int precision, out int scale, out int codePage, MetaDataScanMode mode)
+        {
+            GuessSsisDataType(value, out type, out length, out precision, out scale, out codePage);
+            if (!(value is string) || mode == MetaDataScanMode.TreatAsUnicodeString)
+                return;
+            Type clrType = DataHelper.GuessDataType(value, DateParseHandling.DateTime, true);
+            if (clrType == typeof(string))
+                return;
+            type = Array.Find(GuessOrder, dt => dt.ToDotnetType() == clrType);
+            length = 0;
+            precision = GetDefaultPrecision(type);
+            scale = GetDefaultScale(type, precision);
+        }
+
+        /// <summary>
         /// Widens col so that a value of newType (with the given length, precision and scale) fits
         /// it, and returns true when col changed. A column that had no data yet (its name is not
         /// in colHasData) takes the new type as it is. The same type keeps the larger length,

@@ -132,6 +132,16 @@ namespace TelriTor.Common
         }
 
         /// <summary>
+        /// The text with its HTML character references decoded; with nbspAsSpace a non-breaking
+        /// space (&amp;nbsp;) becomes a plain space.
+        /// </summary>
+        public static string HtmlDecode(string text, bool nbspAsSpace)
+        {
+            string decoded = WebUtility.HtmlDecode(text);
+            return nbspAsSpace && decoded != null ? decoded.Replace('\u00A0', ' ') : decoded;
+        }
+
+        /// <summary>
         /// True for an absolute http, https or ftp address.
         /// </summary>
         public static bool IsUri(string path)

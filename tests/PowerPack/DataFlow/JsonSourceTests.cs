@@ -80,6 +80,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TrashDestination))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.ExcelSource.ExcelSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.ExcelDestination.ExcelDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.HtmlTableSource.HtmlTableSource))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Microsoft.SqlServer.Dts.Runtime;
+using TelriTor.Tests.Common;
 using Xunit;
 using static TelriTor.Tests.PowerPack.Tasks.TaskHarness;
 
@@ -13,41 +11,26 @@ namespace TelriTor.Tests.PowerPack.Tasks
     public class DownloadFileTaskTests : IDisposable
     {
         const string Report = "id,total\n1001,99.25\n";
-        readonly HttpListener _server = new HttpListener();
+        readonly LocalHttpServer _server = new LocalHttpServer(Answer);
         readonly string _url;
 
-        // A small HTTP server on 127.0.0.1: /files/* gives the report; /strict/* answers
-        // 400 Bad Request to a request without a User-Agent; anything else is 404.
         public DownloadFileTaskTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            _url = "http://127.0.0.1:" + port + "/";
-            _server.Prefixes.Add(_url);
-            _server.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            _url = _server.Url;
         }
 
-        void Serve()
+        // /files/* gives the report; /strict/* answers 400 Bad Request to a request without a
+        // User-Agent; anything else is 404.
+        static Tuple<int, string> Answer(HttpListenerRequest request)
         {
-            while (_server.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = _server.GetContext(); } catch { return; }
-                string path = ctx.Request.Url.AbsolutePath;
-                bool ok = path.StartsWith("/files/") || (path.StartsWith("/strict/") && !string.IsNullOrEmpty(ctx.Request.UserAgent));
-                ctx.Response.StatusCode = ok ? 200 : path.StartsWith("/strict/") ? 400 : 404;
-                byte[] body = Encoding.UTF8.GetBytes(ok ? Report : "no");
-                ctx.Response.OutputStream.Write(body, 0, body.Length);
-                ctx.Response.Close();
-            }
+            string path = request.Url.AbsolutePath;
+            bool ok = path.StartsWith("/files/") || (path.StartsWith("/strict/") && !string.IsNullOrEmpty(request.UserAgent));
+            return Tuple.Create(ok ? 200 : path.StartsWith("/strict/") ? 400 : 404, ok ? Report : "no");
         }
 
         public void Dispose()
         {
-            _server.Close();
+            _server.Dispose();
         }
 
         static TelriTor.PowerPack.Common.DtsBaseTask NewTask(string urlMode, string url, string target, string overwrite)

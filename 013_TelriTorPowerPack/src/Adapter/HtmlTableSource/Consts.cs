@@ -1,7 +1,6 @@
 using TelriTor.PowerPack.Common;
 using System.ComponentModel;
 using System;
-using TelriTor.PowerPack.Common.UI;
 
 namespace TelriTor.PowerPack.Adapter.HtmlTableSource
 {

@@ -25,6 +25,9 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
         private const string ROW_NUMBER_ADDED_COLUMN = "_rowNumber";
         private const string GROUP_NAME_ADDED_COLUMN = "_groupName";
         private const string FILE_PATH_ADDED_COLUMN = "_filePath";
+        // Suffixes of the columns that hold a cell's links and images.
+        public const string EXT_LINKS_COL_SUFFIX = "_Links";
+        public const string EXT_IMAGES_COL_SUFFIX = "_Images";
 
         public static HtmlNodeCollection ExtractHtmlNodes(string urlOrHtml, string xpath,bool direct)
         {
@@ -94,7 +97,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                     fileList = FileHelper.GetFileList(new FileSpecs(url))?.ToList();
                 }
                 else
-                    html = readAllText(url, encoding);
+                    html = WebUtil.IsUri(url) ? GetHtmlString(url, encodingCharset()) : readAllText(url, encoding);
             }
             else
                 html = GetHtmlString(url, encodingCharset());
@@ -226,7 +229,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                 skipStartFrom = settings.SkipRowsIncludingHeader;
 
             HtmlNode table = null;
-            if (settings.TableExtractType == TableExtractType.ByExpression)
+            if (settings.TableExtractType == TableExtractType.ByNumber)
             {
                 var tables = doc.DocumentNode.SelectNodes("//table");
                 // TableNumber is 1-based. With 3 tables and TableNumber 2, tables[1] is used. A
@@ -480,7 +483,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                 tableXpath = string.Format("//table[@class='{0}']", settings.TableCssClass);
             else if (settings.TableExtractType == TableExtractType.ByXPath || settings.TableExtractType == TableExtractType.ByXPathCustom)
                 tableXpath = settings.TableXPath;
-            else if (settings.TableExtractType == TableExtractType.ByExpression)
+            else if (settings.TableExtractType == TableExtractType.ByNumber)
                 tableXpath = string.Format("//table[position()={0}]", settings.TableNumber);
 
             return tableXpath;
@@ -631,10 +634,10 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                         if (col.Name == GROUP_NAME_ADDED_COLUMN) continue;
 
                         if (settings.ExtractLinks)
-                            newCols.Add(new ColumnInfoBaseGeneric(col.Name + HtmlTableColumn.LINKS_COLUMN, SsisDataType.String, 1000));
+                            newCols.Add(new ColumnInfoBaseGeneric(col.Name + EXT_LINKS_COL_SUFFIX, SsisDataType.String, 1000));
 
                         if (settings.ExtractImages)
-                            newCols.Add(new ColumnInfoBaseGeneric(col.Name + HtmlTableColumn.IMAGES_COLUMN, SsisDataType.String, 1000));
+                            newCols.Add(new ColumnInfoBaseGeneric(col.Name + EXT_IMAGES_COL_SUFFIX, SsisDataType.String, 1000));
                     }
 
                     if (newCols.Count>0) colInfoList.AddRange(newCols);
@@ -770,10 +773,10 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                         if (col.Name == GROUP_NAME_ADDED_COLUMN) continue;
 
                         if (settings.ExtractLinks)
-                            newCols.Add(new ColumnInfoBaseGeneric(col.Name + HtmlTableColumn.LINKS_COLUMN, SsisDataType.String, 1000));
+                            newCols.Add(new ColumnInfoBaseGeneric(col.Name + EXT_LINKS_COL_SUFFIX, SsisDataType.String, 1000));
 
                         if (settings.ExtractImages)
-                            newCols.Add(new ColumnInfoBaseGeneric(col.Name + HtmlTableColumn.IMAGES_COLUMN, SsisDataType.String, 1000));
+                            newCols.Add(new ColumnInfoBaseGeneric(col.Name + EXT_IMAGES_COL_SUFFIX, SsisDataType.String, 1000));
                     }
 
                     if (newCols.Count > 0) colInfoList.AddRange(newCols);
@@ -840,7 +843,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                 outputTable.Columns.Clear();
                 foreach (IColumnInfo col in columnInfoList)
                 {
-                    outputTable.Columns.Add(col.Name, ADONetDataTypeHelper.GetType(col.DataType));
+                    outputTable.Columns.Add(col.Name, col.DataTypeBase.ToDotnetType());
                 }
 
                 tmpRow = outputTable.NewRow();
@@ -852,7 +855,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                     value = DBNull.Value;
 
                 // Override long strings to first 8000 char
-                if (dataColumn.DataType == SsisDataType.String && value is string && ((string)value).Length >= 8000)
+                if (dataColumn.DataTypeBase == SsisDataType.String && value is string && ((string)value).Length >= 8000)
                     value = ((string)value).Substring(0, 7999);
 
                 tmpRow[dataColumn.Name]=value;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Microsoft.SqlServer.Dts.Pipeline;
-using Microsoft.SqlServer.Dts.Pipeline.Design;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
@@ -10,7 +9,6 @@ using TelriTor.Common;
 using TelriTor.Common.Data;
 using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.SSH1;
 
 
 namespace TelriTor.PowerPack.Adapter.HtmlTableSource
@@ -91,8 +89,8 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
 
         public override void ProvideComponentProperties()
         {
-            ProvideComponentPropertiesEx(Consts.PROP_RUNTIMECONNECTION, Consts.PROP_RUNTIMECONNECTION_DESC,
-                "",
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION,
+                Consts.CONTACT_INFO,
                 new Action(CreateInputs), new Action(CreateOutputs), new Action(UpgradeVer1),
                 null);
         }
@@ -242,10 +240,8 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
 
             foreach (IColumnInfo col in cols)
             {
-                DataType dtype = DataType.DT_WSTR;
-                // Maps the fetched type by enum name; if the name has no DataType match, TryParse
-                // leaves dtype at its default value, not DT_WSTR.
-                bool success =  Enum.TryParse( col.DataTypeBase.ToString(),false, out dtype);
+                // Maps the fetched type by value (its name may be an alias such as String).
+                DataType dtype = SsisHelper.ToDtsType(col.DataTypeBase);
                 outFormattedCols.Add(new ColumnInfoBase(col.Name, dtype, col.Length,col.Precision, col.Scale, col.CodePage));
             }
 
@@ -373,7 +369,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
 
             try
             {
-                SsisHelper.TrySetBufferValue(Buffer, c.BufferColumnIndex, value, c.DataType);
+                SsisHelper.SetBufferValue(Buffer, c.BufferColumnIndex, value, c.DataType);
             }
             catch (Exception ex) //Handle possible conversion error for numeric support
             {
@@ -389,7 +385,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                            {
                                if (value.ToString().ToUpperInvariant() == "INF")
                                {
-                                   SsisHelper.TrySetBufferValue(Buffer, c.BufferColumnIndex, null, c.DataType);
+                                   SsisHelper.SetBufferValue(Buffer, c.BufferColumnIndex, null, c.DataType);
                                }
                                else
                                    throw;
