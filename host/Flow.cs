@@ -31,7 +31,7 @@ namespace TelriTor.Host
 
             var connections = new Connections();
             foreach (XmlElement c in root.SelectNodes("Connections/Connection"))
-                connections.Add(new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), ConnectionString = c.GetAttribute("ConnectionString") });
+                connections.Add(new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), InnerObject = Program.CreateConnectionManager(c.GetAttribute("CreationName")), ConnectionString = c.GetAttribute("ConnectionString") });
 
             var variables = new Variables();
             foreach (XmlElement v in root.SelectNodes("Variables/Variable"))

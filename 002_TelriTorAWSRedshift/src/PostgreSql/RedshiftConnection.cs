@@ -1,21 +1,23 @@
 // PostgreSQL-protocol connections (Redshift speaks it), written from their callers (the transfer
-// manager and the PowerPack connection managers): the settings of an Npgsql connection string,
-// the bag's own settings (RetainSameConnection, client certificate) beside them, and an open
-// Npgsql connection out.
+// manager, the PowerPack connection managers and the SQL data-flow components): the settings of an
+// Npgsql connection string, the bag's own settings (RetainSameConnection, client certificate)
+// beside them, an open Npgsql connection out, and rows read, described and inserted through it.
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Npgsql;
 using TelriTor.Common;
 using TelriTor.Common.Connectivity;
+using TelriTor.Common.Data;
 using TelriTor.Common.Web;
 
 namespace TelriTor.PostgreSql
 {
-    public class PgsqlConnectionBase : ConnectionPropBag, ISupportConnect, ISupportRetainConnection, IClientCertificateSupport, ICloneable
+    public class PgsqlConnectionBase : ConnectionPropBag, ISqlDataConnection, IClientCertificateSupport, ICloneable
     {
         private readonly NpgsqlConnectionStringBuilder _settings = new NpgsqlConnectionStringBuilder();
-        private NpgsqlConnection _client;
+        private IDbConnection _client;
 
         public PgsqlConnectionBase() : base(null, null)
         {
@@ -73,6 +75,11 @@ namespace TelriTor.PostgreSql
         public IDbConnection Client { get { return _client; } }
 
         /// <summary>
+        /// The open connection the data members use: the last one Connect opened, or one handed in.
+        /// </summary>
+        public IDbConnection Inner { get { return _client; } set { _client = value; } }
+
+        /// <summary>
         /// Opens a new connection each call; the last one opened is closed by Disconnect.
         /// </summary>
         public object Connect()
@@ -88,6 +95,149 @@ namespace TelriTor.PostgreSql
             conn.Open();
             _client = conn;
             return conn;
+        }
+
+        private IDbConnection Open()
+        {
+            if (_client == null) Connect();
+            return _client;
+        }
+
+        /// <summary>
+        /// The engine whose column types GetMetaData reads.
+        /// </summary>
+        protected virtual DbEngineType Engine { get { return DbEngineType.PostgreSql; } }
+
+        /// <summary>
+        /// The rows of the request's query or table, column name to value (NULL as null), up to
+        /// MaxRows.
+        /// </summary>
+        public IEnumerable<SqlDataRow> GetRows(SqlDataRequest request)
+        {
+            using (var cmd = request.GetCommand(Open(), CommandTimeout))
+            using (var r = cmd.ExecuteReader())
+            {
+                while (!request.IsMaxRowReached() && r.Read())
+                {
+                    var row = new SqlDataRow();
+                    for (int i = 0; i < r.FieldCount; i++)
+                        row.Add(r.GetName(i), r.IsDBNull(i) ? null : r.GetValue(i));
+                    request.IncrementProcessedRows();
+                    yield return row;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The columns of the request's query or table with their SSIS types.
+        /// </summary>
+        public List<IColumnInfo> GetMetaData(SqlDataRequest request)
+        {
+            var opt = new ScriptOptions { NewTblName = "t", Connection = Open(), SrcTblName = request.IsQuery ? "(" + request.Query + ") q" : request.TableName, AlwaysAllowNull = true, Engine = Engine, Logger = Logger };
+            DataHelper.BuildCreateTableScriptGeneric(opt);
+            return opt.Columns.Cast<IColumnInfo>().ToList();
+        }
+
+        public IColumnInfo GetColumnInfo(string name, string dbType, int len, int prec, int scale)
+        {
+            return new DbColumnInfo { Name = name, DbTypeName = dbType, Length = len, Precision = prec, Scale = scale };
+        }
+
+        public DataTable GetDataTable(SqlDataRequest request)
+        {
+            using (var cmd = request.GetCommand(Open(), CommandTimeout))
+            using (var r = cmd.ExecuteReader())
+                return DataHelper.ConvertDataReaderToDataTable(r, request.MaxRows);
+        }
+
+        public SqlDataRequest GetServerSideRequstIfPossible(SqlDataRequest request, string whereClause, string orderByClause)
+        {
+            return null;
+        }
+
+        public string GetDefaultQuery(string table)
+        {
+            return "SELECT * FROM " + table;
+        }
+
+        public void ExecuteNonQuery(string sql)
+        {
+            DataHelper.ExecuteSql(Open(), sql, CommandTimeout);
+        }
+
+        /// <summary>
+        /// Begins the transaction that SaveRecords writes in and TransactionEnd commits.
+        /// </summary>
+        public object TransactionStart(SqlDataRequest request)
+        {
+            return Open().BeginTransaction();
+        }
+
+        public void TransactionEnd(object request)
+        {
+            var trn = request as IDbTransaction;
+            if (trn != null && trn.Connection != null)
+                trn.Commit();
+        }
+
+        /// <summary>
+        /// Inserts the records into the request's table, one parameterised INSERT each. In the
+        /// request's transaction a failed batch is rolled back to its savepoint and the error thrown,
+        /// so the batches before it stay.
+        /// </summary>
+        public IEnumerable<ISaveResult> SaveRecords(RecordsDataRequest request, bool firstRequest)
+        {
+            var sqlRequest = request as SqlDataRequest;
+            var trn = sqlRequest == null ? null : sqlRequest.Transaction as NpgsqlTransaction;
+            var cols = request.Columns;
+            string sql = "INSERT INTO " + request.TableName + " (" + string.Join(",", cols.Select(c => DataHelper.QuoteAround(c.GetExternalOrDefaultColumnName()))) + ") VALUES (" + string.Join(",", cols.Select((c, i) => "@p" + i)) + ")";
+            if (trn != null) trn.Save("batch");
+            try
+            {
+                using (var cmd = new NpgsqlCommand(sql, (NpgsqlConnection)Open(), trn) { CommandTimeout = CommandTimeout })
+                {
+                    for (int i = 0; i < cols.Count; i++)
+                        cmd.Parameters.Add(new NpgsqlParameter("p" + i, DBNull.Value));
+                    foreach (var rec in request.Records)
+                    {
+                        for (int i = 0; i < cols.Count; i++)
+                            cmd.Parameters[i].Value = rec.Values[i] ?? DBNull.Value;
+                        cmd.ExecuteNonQuery();
+                    }
+                }
+                if (trn != null) trn.Release("batch");
+            }
+            catch
+            {
+                if (trn != null) trn.Rollback("batch");
+                throw;
+            }
+            return new List<ISaveResult>();
+        }
+
+        public List<string> GetTables()
+        {
+            return DataHelper.GetTables(Open());
+        }
+
+        public List<string> GetViews()
+        {
+            return DataHelper.GetViews(Open());
+        }
+
+        public List<string> GetTablesAndViews()
+        {
+            return DataHelper.GetTablesAndViews(Open());
+        }
+
+        public List<string> GetTableFields(string requestTableName)
+        {
+            return GetMetaData(new SqlDataRequest { TableName = requestTableName }).Select(c => c.Name).ToList();
+        }
+
+        public List<string> GetKeyFields(string requestTableName)
+        {
+            return GetMetaData(new SqlDataRequest { TableName = requestTableName }).Cast<DbColumnInfo>().Where(c => c.IsKey).Select(c => c.Name).ToList();
         }
 
         public void Disconnect()
@@ -127,11 +277,20 @@ namespace TelriTor.PostgreSql
     public class PostgreSqlConnection : PgsqlConnectionBase
     {
     }
+
+    public class PostgreSqlDataRequest : SqlDataRequest
+    {
+    }
 }
 
 namespace TelriTor.AWS.Redshift
 {
     public class RedshiftConnection : TelriTor.PostgreSql.PgsqlConnectionBase
+    {
+        protected override DbEngineType Engine { get { return DbEngineType.Redshift; } }
+    }
+
+    public class RedshiftDataRequest : SqlDataRequest
     {
     }
 }

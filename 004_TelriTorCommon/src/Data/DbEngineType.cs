@@ -22,6 +22,7 @@ namespace TelriTor.Common.Data
         MsSql_Ado = SqlServer,
         MsSql_OleDb = OleDB,
         MsSql_Odbc = ODBC,
-        Unknown = Generic
+        Unknown = Generic,
+        SQLServer = SqlServer
     }
 }

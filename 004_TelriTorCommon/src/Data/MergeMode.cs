@@ -16,15 +16,21 @@ namespace TelriTor.Common.Data
         [Description("Bulk Update => based on matching records on target")]
         Update,
         [Description("Bulk Insert => all records inserted into target")]
-        Insert
+        Insert,
+        UpsertInsert = Upsert,
+        UpsertMerge = Sync,
+        UpsertDelete = Delete
     }
     public enum SqlDataAccessMode
     {
-        Table, Query
+        Table, Query,
+        SingleTable = Table
     }
     public enum SqlDataWriteMode
     {
-        Insert,Reload,Update,Delete,UpdateOrInsert
+        Insert,Reload,Update,Delete,UpdateOrInsert,
+        InsertOnly = Insert,
+        UpsertMerge = UpdateOrInsert
     }
     /// <summary>
     /// KeyAndColumns compares other columns as well as the key.
@@ -34,6 +40,7 @@ namespace TelriTor.Common.Data
         [Description("Compare Key (Default)")]
         Key,
         [Description("Compare Key + Other Column(s)")]
-        KeyAndColumns
+        KeyAndColumns,
+        XXH64 = KeyAndColumns
     }
 }

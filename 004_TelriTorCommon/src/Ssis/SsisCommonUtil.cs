@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using TelriTor.Common.Data;
 
 namespace TelriTor.Common.Ssis
@@ -43,6 +44,14 @@ namespace TelriTor.Common.Ssis
         public static bool IsStringDataType(this SsisDataType dt)
         {
             return dt == SsisDataType.DT_WSTR || dt == SsisDataType.DT_STR || dt == SsisDataType.DT_NTEXT || dt == SsisDataType.DT_TEXT;
+        }
+
+        /// <summary>
+        /// Per column, whether an empty value means NULL: every column that is not of a string type.
+        /// </summary>
+        public static bool[] GetNullableColumns(List<IColumnInfo> columns)
+        {
+            return columns.Select(c => !c.DataTypeBase.IsStringDataType()).ToArray();
         }
 
         public static bool IsNumericDataType(this SsisDataType dt)

@@ -12,6 +12,12 @@ namespace A
     internal static class d
     {
         /// <summary>
+        /// The licence list a component accepts beside its own types (UpsertComponentBase): the
+        /// SSIS PowerPack's product licences, as Lic.O.PA.
+        /// </summary>
+        internal static readonly List<LicenseType> aat = TelriTor.PowerPack.Common.Lic.O.PA;
+
+        /// <summary>
         /// Echoes a task message on the console.
         /// </summary>
         internal static void aba(string msg)

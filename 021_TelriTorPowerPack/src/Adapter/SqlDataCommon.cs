@@ -556,7 +556,7 @@ namespace TelriTor.PowerPack.Adapter
 									val = null;
 							}
 
-							SsisHelper.SetValueForBuffer(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
+							SsisHelper.SetSsisValueEx(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
 
 							if (i == _outColInfos.Count - 1)
 							{
@@ -634,7 +634,7 @@ namespace TelriTor.PowerPack.Adapter
 				List<IColumnInfo> willUseCols =
 					SsisNoSQLHelper.PopulateOutputColumnsFromNoSQLRows(
 						ComponentType != ComponentType.DestinationAdapter || forceCreate, output, meta,
-						skipBlankScanForSchema: skipBlankScan);
+						skipBlankScan: skipBlankScan);
 				ReleaseConnections();
 			}
 		}
@@ -652,7 +652,7 @@ namespace TelriTor.PowerPack.Adapter
 					var colInfos = SqlConnectionStrict.GetMetaData(SqlRequest);
 					
 					SsisHelper.PopulateInputColumns(GetInput(), colInfos,
-						replaceMatchingDataType:false, replaceBlankLineage:true); 
+						false, true); 
 					ReleaseConnections();
 				}
 				finally

@@ -433,9 +433,14 @@ namespace TelriTor.PowerPack.Common
 
         public static DbEngineType GetDBEngineType(string type)
         {
-            // The exact strings "OLEDB" and "ODBC" are matched case-sensitively. Other strings are
-            // passed on to the ADO.NET check, and anything else gives Unknown.
-            if (type == "OLEDB")
+            // The exact strings "OLEDB", "ODBC" and the PostgreSQL and Redshift connection types are
+            // matched case-sensitively. Other strings are passed on to the ADO.NET check, and
+            // anything else gives Unknown.
+            if (type == ConnectionManager.PostgreSqlConnectionManager.Consts.CONNECTIONTYPE)
+                return DbEngineType.PostgreSql;
+            else if (type == ConnectionManager.AmazonRedshiftConnectionManager.Consts.CONNECTIONTYPE)
+                return DbEngineType.Redshift;
+            else if (type == "OLEDB")
                 return DbEngineType.MsSql_OleDb;
             else if (type == "ODBC")
                 return DbEngineType.MsSql_Odbc;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
@@ -77,7 +79,7 @@ namespace TelriTor.PowerPack.Common
         /// </summary>
         public static void SetSsisValueEx(this PipelineBuffer buffer, int bufferColIndex, object value, DataType dataType)
         {
-            SetBufferValue(buffer, bufferColIndex, value, dataType);
+            SetBufferValue(buffer, bufferColIndex, value, dataType, dtConvertInfo: null);
         }
 
         /// <summary>
@@ -86,6 +88,25 @@ namespace TelriTor.PowerPack.Common
         public static object GetBufferValue(DataType dataType, int bufferColIndex, PipelineBuffer buffer, bool base64encode)
         {
             return GetRowValue(dataType, bufferColIndex, buffer, base64encode);
+        }
+
+        /// <summary>
+        /// The external columns of the first input as DbColumnInfo with their custom properties; with
+        /// mappedOnly only those an input column is mapped to, in the input's order.
+        /// </summary>
+        public static List<IColumnInfo> GetInputExternalColumns(IDTSComponentMetaData100 meta, bool mappedOnly)
+        {
+            var input = meta.InputCollection[0];
+            var extCols = input.ExternalMetadataColumnCollection.Cast<IDTSExternalMetadataColumn100>();
+            if (mappedOnly)
+                extCols = input.InputColumnCollection.Cast<IDTSInputColumn100>().Where(c => c.ExternalMetadataColumnID > 0)
+                    .Select(c => input.ExternalMetadataColumnCollection.GetObjectByID(c.ExternalMetadataColumnID));
+            return extCols.Select(e =>
+            {
+                var col = new DbColumnInfo(e.Name, ToDtsTypeGen(e.DataType), e.Length, e.Precision, e.Scale, e.CodePage);
+                LoadCustomProps(col, e.CustomPropertyCollection);
+                return (IColumnInfo)col;
+            }).ToList();
         }
 
         public static object GetValueFromBuffer(DataType dataType, int bufferColIndex, PipelineBuffer buffer, bool base64encode = false)

@@ -94,7 +94,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             return rows;
         }
 
-        static void Invoke(object target, Type type, string method, params object[] args)
+        internal static void Invoke(object target, Type type, string method, params object[] args)
         {
             var m = type.GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).First(x => x.Name == method && x.GetParameters().Length == args.Length);
             try
@@ -112,6 +112,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
     {
         public readonly List<string> Errors = new List<string>();
         public readonly List<string> Warnings = new List<string>();
+        public readonly List<string> Infos = new List<string>();
 
         public void FireError(int errorCode, string subComponent, string description, string helpFile, int helpContext, out bool cancel)
         {
@@ -126,6 +127,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
 
         public void FireInformation(int informationCode, string subComponent, string description, string helpFile, int helpContext, ref bool fireAgain)
         {
+            Infos.Add(description);
         }
     }
 }

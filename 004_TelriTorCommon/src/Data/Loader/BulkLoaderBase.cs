@@ -59,7 +59,9 @@ namespace TelriTor.Common.Data.Loader
             }
             else
             {
-                string sql = DataHelper.BuildCreateTableScriptGeneric(sOpt, true);
+                // No primary-key lookup: GetPrimaryKeyColumns queries SQL Server's catalog, and the
+                // engines that come here are PostgreSQL and Redshift.
+                string sql = DataHelper.BuildCreateTableScriptGeneric(sOpt);
             }
 
 
@@ -80,7 +82,7 @@ namespace TelriTor.Common.Data.Loader
             if (Arg.DbEngineType == DbEngineType.MsSqlServer)
                 tempSql = DataHelper.BuildCreateTableScriptMsSqlUsingSelectInto(sOpt, true, Arg.Columns == null, Arg.Columns);
             else
-                tempSql = DataHelper.BuildCreateTableScriptGeneric(sOpt, true);
+                tempSql = DataHelper.BuildCreateTableScriptGeneric(sOpt);
 
             if (Arg.Columns == null)
                 Arg.SetColumns(sOpt.Columns);
@@ -206,11 +208,12 @@ namespace TelriTor.Common.Data.Loader
 
         /// <summary>
         /// Dropping the staging table and clearing the completed flag lets JobEnd merge the next
-        /// batch.
+        /// batch; the next Write creates the staging table again.
         /// </summary>
         public void StartNewBatch()
         {
             DropTempTableProcFuncIfNeeded();
+            _tempTableCreated = false;
             isJobCompleted = false;
         }
 
@@ -1048,6 +1051,7 @@ UPDATE {0} SET IsDeleted = 1 WHERE NOT EXISTS (SELECT 1 FROM {1} src WHERE {2});
 
             EnsureBulkCopyManagerInit(true);
             InitColumnMappingsIfNeeded(list);
+            CreateIndexAndTempTableIfNeeded(true);
             try
             {
                 sqlBulk.WriteToServer(this._reader);

@@ -57,6 +57,11 @@ namespace TelriTor.PowerPack.Adapter.AmazonRedshiftDestination
             {
                 CheckLicenseDts(false, GetLicenseTypes(LicenseType.AWS_RED, LicenseType.AWS_RED_DST));
             }
+            PreExecuteAfterCheck();
+        }
+
+        private void PreExecuteAfterCheck()
+        {
             base.PreExecute();
             LoadPropertiesAndCacheAll();
         }

@@ -4,11 +4,8 @@ using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
-using TelriTor.Common.DB;
-using TelriTor.Common.Module.Compression;
 using TelriTor.Common.Util;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.License;
 using System.ComponentModel;
 
 namespace TelriTor.PowerPack.Adapter.AmazonRedshiftSource
@@ -27,16 +24,16 @@ namespace TelriTor.PowerPack.Adapter.AmazonRedshiftSource
     public class AmazonRedshiftSource : PostgreSqlSourceBase
     {
         /// <summary>
-        /// Reading is done by PostgreSqlSourceBase. This class passes its names, help link, icon
+        /// Reading is done by PostgreSqlSourceBase. This class passes its names, runtime connection
         /// and flags, a value of 2000 where the destination passes its default batch size, an empty
         /// string and false. Nothing else is overridden, so behavior changes belong in the base
         /// class.
         /// </summary>
         public AmazonRedshiftSource() : base(Consts.DISPLAY_NAME_BASE, 
-                                             Consts.PROP_SHORTNAME, 
-                                             Consts.HELP_URL,
                                              Consts.CONTACT_INFO, 
-                                             Consts.ICO_FILE, 
+                                             Consts.DESCRIPTION,
+                                             Consts.PROP_RUNTIMECONNECTION, 
+                                             Consts.PROP_RUNTIMECONNECTION_DESC, 
                                              Consts.CLASSNAME,
                                              ComponentType.SourceAdapter, 
                                              Consts.SupportErrorOut,

@@ -60,7 +60,11 @@ namespace TelriTor.PowerPack.Adapter.AmazonRedshiftSource
             {
                 CheckLicenseDts(false,GetLicenseTypes(LicenseType.AWS_RED,LicenseType.AWS_RED_SRC));
             }
-            
+            PreExecuteAfterCheck();
+        }
+
+        private void PreExecuteAfterCheck()
+        {
             base.PreExecute();
             // The request has to be rebuilt at execution time, because the values cached during
             // design-time validation may be out of date.

@@ -281,7 +281,7 @@ namespace TelriTor.PowerPack.Adapter.UpsertDestination
 
         public override void ProvideComponentProperties()
         {
-            DefineComponentMetaData(_displayName, _description, _contactInfo, CreateInputs, CheckOutputTask, CreateDefaultInterface, CreateInterface_Latest);
+            ProvideComponentPropertiesInternal(_displayName, _description, _contactInfo, CreateInputs, CheckOutputTask, CreateDefaultInterface, CreateInterface_Latest);
         }
 
         private void CreateInterfaceV100(Action fnsCreateInputs)
@@ -556,7 +556,11 @@ namespace TelriTor.PowerPack.Adapter.UpsertDestination
         public override void PreExecute()
         {
             CheckLicenseDts(false, GetLicenseTypes(TelriTor.Common.LicenseType.None, TelriTor.Common.LicenseType.All, TelriTor.Common.LicenseType.None, A.d.aat), TelriTor.Common.LicenseType.None, false);
+            PreExecuteAfterCheck();
+        }
 
+        private void PreExecuteAfterCheck()
+        {
             base.PreExecute();
 
             LoadProperties();
@@ -657,7 +661,7 @@ namespace TelriTor.PowerPack.Adapter.UpsertDestination
 
                     foreach (ColumnInfoBase col in FirstInputColInfos)
                     {
-                        object val = SsisHelper.FromBuffer(col.DataType, col.BufferColumnIndex, Buffer, false);
+                        object val = SsisHelper.GetValueFromBuffer(col.DataType, col.BufferColumnIndex, Buffer, false);
                         _record.Values.Add(val);
                     }
 
@@ -890,7 +894,7 @@ namespace TelriTor.PowerPack.Adapter.UpsertDestination
                                     // A direct buffer assignment can fail on a type mismatch, so
                                     // the value is written again with a conversion to the input
                                     // column's pipeline type.
-                                    SsisHelper.SSISBufferAddItem(buff, buffIdx, mVal, SsisHelper.ToDtsType(FirstInputColInfos[i].DataTypeBase), null, null, null, false, false, false);
+                                    SsisHelper.SetBufferValue(buff, buffIdx, mVal, SsisHelper.ToDtsType(FirstInputColInfos[i].DataTypeBase), null, null, null, false, false, false);
                                 }
                             }
                             catch (Exception ex)

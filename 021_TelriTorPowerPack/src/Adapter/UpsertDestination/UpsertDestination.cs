@@ -1,6 +1,5 @@
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using TelriTor.Common.Data;
-using TelriTor.Common.DataFlow;
 using TelriTor.PowerPack.Common;
 using Microsoft.SqlServer.Dts.Pipeline;
 
