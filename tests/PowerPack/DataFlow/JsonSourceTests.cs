@@ -78,6 +78,15 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [Theory]
         [InlineData(typeof(JsonSource))]
         [InlineData(typeof(TrashDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonCsvSource.AmazonCsvSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonJsonSource.AmazonJsonSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonXmlSource.AmazonXmlSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureCsvSource.AzureCsvSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureJsonSource.AzureJsonSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureXmlSource.AzureXmlSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvSource.SecureFtpCsvSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpJsonSource.SecureFtpJsonSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpXmlSource.SecureFtpXmlSource))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

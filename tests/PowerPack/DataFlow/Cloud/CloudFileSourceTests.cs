@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
@@ -9,7 +10,10 @@ using TelriTor.Common;
 using TelriTor.Common.Cloud;
 using TelriTor.Common.Connectivity;
 using TelriTor.IO.Ftp;
+using TelriTor.PowerPack.Adapter.AmazonCsvSource;
+using TelriTor.PowerPack.Adapter.AzureCsvSource;
 using TelriTor.PowerPack.Adapter.JsonSource;
+using TelriTor.PowerPack.Adapter.SecureFtpCsvSource;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager;
@@ -20,7 +24,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
 {
     /// <summary>
     /// The CSV, JSON and XML file sources of Azure Blob (Azurite), Amazon S3 (s3rver) and SFTP
-    /// (sshd), each reading a file it finds through its storage connection manager.
+    /// (sshd), each reading files it finds through its storage connection manager.
     /// </summary>
     public class CloudFileSourceTests
     {
@@ -33,38 +37,40 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
         const string Xml = "<rows><row><Id>1</Id><Name>Ada</Name></row><row><Id>2</Id><Name>Alan</Name></row></rows>";
 
         /// <summary>
-        /// A connection manager of the service with a new folder (container, bucket or remote
-        /// directory) holding the file; gives the file's path as the source names it.
+        /// A new folder (container, bucket or remote directory) of the service, its connection
+        /// manager, and the storage connection and helper that put files into it.
         /// </summary>
-        public static string PutFile(string service, string file, string content, out ConnectionManager cm)
+        public static string NewFolder(string service, out ConnectionManager cm, out ICloudStorageConnection conn, out ICloudStorageHelper helper)
         {
             string folder = "h31" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            ICloudStorageConnection conn;
-            ICloudStorageHelper helper;
             if (service == "Azure")
             {
                 cm = Connection(new AzureStorageConnectionManager(), AzureConnStr);
                 conn = new AzureStorageConnection { ConnectionString = AzureConnStr };
                 helper = new AzureStorageHelper();
-                helper.CreateBucket(conn, new FileSpecs(folder), false);
             }
             else if (service == "Amazon")
             {
                 cm = Connection(new AmazonStorageConnectionManager(), S3ConnStr);
                 conn = new AmazonStorageConnection { ConnectionString = S3ConnStr };
                 helper = new AmazonStorageHelper();
-                helper.CreateBucket(conn, new FileSpecs(folder), false);
             }
             else
             {
                 cm = Connection(new SecureFtpConnectionManager(), SftpConnStr);
                 conn = new FtpStorageConnection { ConnectionString = SftpConnStr };
                 helper = new FtpStorageHelper();
-                folder = "/home/telritorsftp/" + folder;
+                return "/home/telritorsftp/" + folder + "/";
             }
-            if (content != null)
-                helper.CreateNewFile(conn, new FileSpecs(folder + "/" + file), content);
-            return folder + "/" + file;
+            helper.CreateBucket(conn, new FileSpecs(folder), false);
+            return folder + "/";
+        }
+
+        static string PutFile(string service, string file, string content, out ConnectionManager cm)
+        {
+            string folder = NewFolder(service, out cm, out var conn, out var helper);
+            helper.CreateNewFile(conn, new FileSpecs(folder + file), content);
+            return folder + file;
         }
 
         public static ConnectionManager Connection(DtsBaseConnection manager, string connStr)
@@ -72,6 +78,21 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
             var cm = new ConnectionManager(manager.GetType().Name) { Name = "Storage", InnerObject = manager };
             cm.ConnectionString = connStr;
             return cm;
+        }
+
+        static JsonParserBase Source(FlowHarness flow, Type sourceType, ConnectionManager cm, params object[] props)
+        {
+            var source = (JsonParserBase)typeof(FlowHarness).GetMethod("Add").MakeGenericMethod(sourceType).Invoke(flow, new object[] { "Source", props });
+            source.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = cm;
+            source.ReinitializeMetaData();
+            return source;
+        }
+
+        static IEnumerable<string> Rows(FlowHarness flow, JsonParserBase source)
+        {
+            var buffer = flow.Prime(source);
+            var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], buffer, (DtsBufferManager)source.BufferManager);
+            return rows.Select(r => string.Join(" ", r.Values));
         }
 
         [Theory]
@@ -88,15 +109,58 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
         {
             string path = PutFile(service, file, content, out var cm);
             var flow = new FlowHarness();
-            var source = (JsonParserBase)typeof(FlowHarness).GetMethod("Add").MakeGenericMethod(sourceType).Invoke(flow, new object[] { "Source", filter == "" ? new object[] { "DirectPath", path } : new object[] { "DirectPath", path, "Filter", filter } });
-            source.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = cm;
-            source.ReinitializeMetaData();
+            var source = Source(flow, sourceType, cm, filter == "" ? new object[] { "DirectPath", path } : new object[] { "DirectPath", path, "Filter", filter });
 
-            var buffer = flow.Prime(source);
+            Assert.Equal(new[] { "Id", "Name", "File Name" }, source.ComponentMetaData.OutputCollection[0].OutputColumnCollection.Cast<IDTSOutputColumn100>().Select(c => c.Name));
+            Assert.Equal(new[] { "1 Ada " + file, "2 Alan " + file }, Rows(flow, source));
+        }
 
-            var output = source.ComponentMetaData.OutputCollection[0];
-            var rows = FlowHarness.Rows(output, buffer, (DtsBufferManager)source.BufferManager);
-            Assert.Equal(new[] { "1 Ada " + file, "2 Alan " + file }, rows.Select(r => r["Id"] + " " + r["Name"] + " " + r["File Name"]));
+        [Theory]
+        [InlineData("Azure", typeof(AzureCsvSource))]
+        [InlineData("Amazon", typeof(AmazonCsvSource))]
+        [InlineData("SecureFtp", typeof(SecureFtpCsvSource))]
+        public void APattern_ReadsEveryMatchingFileOfTheFolder(string service, Type sourceType)
+        {
+            string folder = NewFolder(service, out var cm, out var conn, out var helper);
+            helper.CreateNewFile(conn, new FileSpecs(folder + "a.csv"), Csv);
+            helper.CreateNewFile(conn, new FileSpecs(folder + "b.csv"), "Id,Name\n3,Grace\n");
+            helper.CreateNewFile(conn, new FileSpecs(folder + "c.txt"), "Id,Name\n4,Linus\n");
+            var flow = new FlowHarness();
+            var source = Source(flow, sourceType, cm, "DirectPath", folder + "*.csv");
+
+            Assert.Equal(new[] { "1 Ada a.csv", "2 Alan a.csv", "3 Grace b.csv" }, Rows(flow, source).OrderBy(r => r));
+        }
+
+        [Fact]
+        public void WithoutAHeaderRow_ColumnsAreNumberedAndTheFirstLineIsARow()
+        {
+            string path = PutFile("Azure", "data.csv", Csv, out var cm);
+            var flow = new FlowHarness();
+            var source = Source(flow, typeof(AzureCsvSource), cm, "DirectPath", path, "HasColumnHeaderRow", false);
+
+            Assert.Equal(new[] { "Column1", "Column2", "File Name" }, source.ComponentMetaData.OutputCollection[0].OutputColumnCollection.Cast<IDTSOutputColumn100>().Select(c => c.Name));
+            Assert.Equal(new[] { "Id Name data.csv", "1 Ada data.csv", "2 Alan data.csv" }, Rows(flow, source));
+        }
+
+        // The file goes missing after the columns were read from it; the read reports it as the
+        // storage does.
+        [Theory]
+        [InlineData("Azure", typeof(AzureCsvSource), "gone.csv", "The specified blob does not exist")]
+        [InlineData("Azure", typeof(AzureCsvSource), "nocontainer1/data.csv", "The specified container does not exist")]
+        [InlineData("Amazon", typeof(AmazonCsvSource), "gone.csv", "The specified key does not exist")]
+        [InlineData("Amazon", typeof(AmazonCsvSource), "nobucket1/data.csv", "The specified bucket does not exist")]
+        [InlineData("SecureFtp", typeof(SecureFtpCsvSource), "gone.csv", "Remote file not found")]
+        [InlineData("SecureFtp", typeof(SecureFtpCsvSource), "/home/telritorsftp/nofolder1/data.csv", "Remote file not found")]
+        public void AMissingFileOrFolder_IsReportedAsTheStorageReportsIt(string service, Type sourceType, string missing, string message)
+        {
+            string path = PutFile(service, "data.csv", Csv, out var cm);
+            var flow = new FlowHarness();
+            var source = Source(flow, sourceType, cm, "DirectPath", path);
+            string folder = path.Substring(0, path.LastIndexOf('/') + 1);
+            source.ComponentMetaData.CustomPropertyCollection["DirectPath"].Value = missing.Contains("/") ? missing : folder + missing;
+
+            var ex = Assert.ThrowsAny<Exception>(() => Rows(flow, source).ToList());
+            Assert.Contains(message, ex.Message);
         }
     }
 }
