@@ -43,6 +43,9 @@ namespace TelriTor.Common.Data
     public enum SplitMode
     {
         ByRowCount,
-        BySize
+        BySize,
+        // The names the CSV file destinations use.
+        NumberOfRows = ByRowCount,
+        FileSize = BySize
     }
 }

@@ -30,7 +30,7 @@ namespace TelriTor.PowerPack.Adapter
         {
             try
             {
-                base.RegisterComponentProperties(m_DisplayNameBase, m_Desc, m_Contact, new Action(this.CreateInputs), new Action(this.CreateOutputs), new Action(this.CreateProperties), new Action(this.CreateConnection));
+                base.ProvideComponentPropertiesInternal(m_DisplayNameBase, m_Desc, m_Contact, new Action(this.CreateInputs), new Action(this.CreateOutputs), new Action(this.CreateProperties), new Action(this.CreateConnection));
             }
             catch (Exception ex)
             {
@@ -777,7 +777,7 @@ namespace TelriTor.PowerPack.Adapter
             if (csvWriter == null)//No rows?
                 return;
             
-            if (LogLevel >= Microsoft.SqlServer.Dts.Runtime.Wrapper.DTSLogLevel.Diagnostic)
+            if (LogLevel >= LogDetailLevel.Debug)
                 FireInfo("CloseWriterStarted"); 
 
             // Closing the writer also finalizes the compressed or uploaded stream for the current
@@ -786,7 +786,7 @@ namespace TelriTor.PowerPack.Adapter
             csvWriter.Dispose();
             csvWriter = null;
 
-            if (LogLevel >= Microsoft.SqlServer.Dts.Runtime.Wrapper.DTSLogLevel.Diagnostic)
+            if (LogLevel >= LogDetailLevel.Debug)
                 FireInfo("CloseWriterCompleted"); 
 
             if (!SupportsMultiPartUploadWhenUncompressed)
@@ -872,7 +872,7 @@ namespace TelriTor.PowerPack.Adapter
             {
                 this.csvWriter.Flush();
 
-                if (LogLevel >= Microsoft.SqlServer.Dts.Runtime.Wrapper.DTSLogLevel.Diagnostic)
+                if (LogLevel >= LogDetailLevel.Debug)
                     FireInfo("RecordCount:" + this._rowIdx.ToString() + " CSVWriteFlush");
             }
 

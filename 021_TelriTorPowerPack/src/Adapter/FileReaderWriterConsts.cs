@@ -22,6 +22,11 @@ namespace TelriTor.PowerPack.Adapter
         /// </summary>
         public const int CUR_VERSION = 4;
 
+        // Contact, help and icon of the CSV File Destination (CsvDestination hands them to its base).
+        public const string ContactInfo = "CSV File Destination" + GlobalConsts.CONTACT_INFO_P1;
+        public const string HelpUrl = GlobalConsts.BASE_HELP_URL + "CsvDestination";
+        public const string IconResource = GlobalConsts.ADAPTER_ICO_PREFIX + "CsvDestination.ico";
+
         public const string PROP_RUNTIMECONNECTION = "RuntimeConnection";
         public const string PROP_RUNTIMECONNECTION_DESC = "Select Runtime Connection Type [FILE or FLATFILE] for this component";
 

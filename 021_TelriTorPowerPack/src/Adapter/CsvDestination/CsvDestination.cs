@@ -8,7 +8,6 @@ using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
 using TelriTor.PowerPack.Adapter.CsvDestination;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.PkgGen;
 
 namespace TelriTor.PowerPack.Adapter.CsvDestination
 {
