@@ -31,7 +31,12 @@ namespace TelriTor.Host
 
             var connections = new Connections();
             foreach (XmlElement c in root.SelectNodes("Connections/Connection"))
-                connections.Add(new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), ConnectionString = c.GetAttribute("ConnectionString") });
+            {
+                // As for a task: the connection manager class its creation name stands for.
+                var cm = new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), InnerObject = Program.CreateConnectionManager(c.GetAttribute("CreationName")) };
+                cm.ConnectionString = c.GetAttribute("ConnectionString");
+                connections.Add(cm);
+            }
 
             var variables = new Variables();
             foreach (XmlElement v in root.SelectNodes("Variables/Variable"))

@@ -209,7 +209,8 @@ namespace TelriTor.Azure.Storage
                 case "contenttype": return p.ContentType;
                 case "lastmodifiedtime": return p.LastModified == null ? (object)null : p.LastModified.Value.UtcDateTime;
                 case "creationtime": return p.Created == null ? (object)null : p.Created.Value.UtcDateTime;
-                case "size": return p.Length;
+                case "size":
+                case "binarysize": return p.Length;
                 case "contentmd5": return p.ContentMD5;
                 case "lease": return p.LeaseStatus.ToString();
             }

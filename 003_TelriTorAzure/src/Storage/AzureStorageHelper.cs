@@ -401,9 +401,19 @@ namespace TelriTor.Azure.Storage
             return blob == null ? null : blob.Blob.OpenRead();
         }
 
+        /// <summary>
+        /// A stream into a block blob; with the specs' Append, onto the end of an append blob (as
+        /// CreateNewFile appends), made when missing.
+        /// </summary>
         public Stream GetWriteStream(ICloudStorageConnection conn, FileSpecs fileSpecs)
         {
-            return GetContainer(conn, fileSpecs).GetBlockBlobReference(fileSpecs.FullPathWithoutRoot()).OpenWrite();
+            var container = GetContainer(conn, fileSpecs);
+            if (fileSpecs.Append)
+            {
+                var blob = container.GetAppendBlobReference(fileSpecs.FullPathWithoutRoot());
+                return blob.OpenWrite(!blob.Exists());
+            }
+            return container.GetBlockBlobReference(fileSpecs.FullPathWithoutRoot()).OpenWrite();
         }
         #endregion
 

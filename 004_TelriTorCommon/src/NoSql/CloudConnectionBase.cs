@@ -137,10 +137,12 @@ namespace TelriTor.Common.Connectivity
         }
 
         /// <summary>
-        /// Stream to a stored file, through this connection's storage helper.
+        /// Stream to a stored file, through this connection's storage helper; an in-memory spec (a
+        /// part of a multi-part upload, which the writer sends itself) gets a memory stream.
         /// </summary>
         public virtual Stream GetStreamForWrite(FileSpecs specs)
         {
+            if (specs.InMemory) return new MemoryStream();
             var conn = (ICloudStorageConnection)this;
             return conn.CreateHelper().GetWriteStream(conn, specs);
         }

@@ -87,6 +87,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvSource.SecureFtpCsvSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpJsonSource.SecureFtpJsonSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpXmlSource.SecureFtpXmlSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonCsvDestination.AmazonCsvDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureCsvDestination.AzureCsvDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvDestination.SecureFtpCsvDestination))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using Microsoft.SqlServer.Dts.Design;
 using Microsoft.SqlServer.Dts.Pipeline;
-using Microsoft.SqlServer.Dts.Pipeline.ComponentMetaDataExtensions;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime.Design;
@@ -12,10 +11,7 @@ using TelriTor.AWS.Storage;
 using TelriTor.Common;
 using TelriTor.Common.Cloud;
 using TelriTor.Common.Connectivity;
-using TelriTor.Common.Connectivity.CloudStorage;
 using TelriTor.Common.Data;
-using TelriTor.Common.Formatters;
-using TelriTor.Common.Logging;
 
 namespace TelriTor.PowerPack.Adapter.AmazonCsvDestination
 {
@@ -45,7 +41,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonCsvDestination
         /// Initializes a new instance of the <see cref="AmazonCsvDestination"/> class.
         /// </summary>
         public AmazonCsvDestination() : base(@"ZS_AmazonCsvDestination", Consts.COMP_TYPE,
-            FileReaderWriterConsts.SupportErrorOut, FileReaderWriterConsts.SupportConnection, FileReaderWriterConsts.SupportExternalMetadata, FileReaderWriterConsts.IsAsyncTransform, TaskHelp.AmazonS3FileDestination, TaskHelp.AmazonStorageConn, TaskHelp.AmazonS3FileProps)
+            FileReaderWriterConsts.SupportErrorOut, FileReaderWriterConsts.SupportConnection, FileReaderWriterConsts.SupportExternalMetadata, FileReaderWriterConsts.IsAsyncTransform, Consts.DESCRIPTION, Consts.CONTACT_INFO, Consts.DISPLAY_NAME_BASE)
         {
         }
 

@@ -5,7 +5,6 @@ using System.IO;
 using Microsoft.SqlServer.Dts.Pipeline;
 using TelriTor.Common;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.FtpExt;
 
 namespace TelriTor.PowerPack.Adapter.SecureFtpCsvDestination
 {
@@ -36,8 +35,8 @@ namespace TelriTor.PowerPack.Adapter.SecureFtpCsvDestination
     public class SecureFtpCsvDestination : CloudStorageCsvFileDestinationBase, ISupportAppend
     {
         public SecureFtpCsvDestination()
-            : base(Consts.CLASSNAME, Consts.COMP_TYPE, SupportErrorOut: Consts.SupportErrorOut, SupportConnection: Consts.SupportConnection, SupportExternalMetadata: Consts.SupportExternalMetadata, IsSorceInsideBlackBox: Consts.IsAsyncTransform
-             , DisplayNameBase: Consts.DISPLAY_NAME_BASE, Description: Consts.DESCRIPTION, ToolboxDisplayName: Consts.DISPLAY_NAME_TOOLBOX)
+            : base(Consts.CLASSNAME, Consts.COMP_TYPE, supportErrorOutput: Consts.SupportErrorOut, supportConnection: Consts.SupportConnection, supportExternalMetadata: Consts.SupportExternalMetadata, isAsyncTransform: Consts.IsAsyncTransform
+             , displayNameBase: Consts.DISPLAY_NAME_BASE, desc: Consts.DESCRIPTION, contact: Consts.DISPLAY_NAME_TOOLBOX)
         {
         }
 
