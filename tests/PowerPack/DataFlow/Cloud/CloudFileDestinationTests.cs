@@ -17,7 +17,7 @@ using Xunit;
 namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
 {
     /// <summary>
-    /// The CSV file destinations of Azure Blob, Amazon S3 and SFTP: rows of a JSON Source written
+    /// The CSV file destinations of Azure Blob, Amazon S3 and SFTP/FTP: rows of a JSON Source written
     /// through the storage connection manager, then read back as the stored file.
     /// </summary>
     public class CloudFileDestinationTests
@@ -86,6 +86,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
         [InlineData("Azure", typeof(AzureCsvDestination))]
         [InlineData("Amazon", typeof(AmazonCsvDestination))]
         [InlineData("SecureFtp", typeof(SecureFtpCsvDestination))]
+        [InlineData("Ftp", typeof(SecureFtpCsvDestination))]
         public void RowsWritten_AreTheStoredFile(string service, Type destinationType)
         {
             NewFolder(service);

@@ -24,13 +24,14 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
 {
     /// <summary>
     /// The CSV, JSON and XML file sources of Azure Blob (Azurite), Amazon S3 (s3rver) and SFTP
-    /// (sshd), each reading files it finds through its storage connection manager.
+    /// (sshd) or FTP (vsftpd), each reading files it finds through its storage connection manager.
     /// </summary>
     public class CloudFileSourceTests
     {
         public const string AzureConnStr = "AccountName=devstoreaccount1;AccountKey=Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==;BlobEndPoint=http://127.0.0.1:10000/devstoreaccount1;QueueEndPoint=http://127.0.0.1:10001/devstoreaccount1;TableEndPoint=http://127.0.0.1:10002/devstoreaccount1;DefaultEndpointsProtocol=http";
         public const string S3ConnStr = "ServiceType=S3;AccessKey=S3RVER;SecretKey=S3RVER;ServiceUrl=http://127.0.0.1:4568;ForcePathStyle=True";
         public const string SftpConnStr = "Server=127.0.0.1;Port=2222;User=telritorsftp;Password=TelriTor-Sftp1";
+        public const string FtpConnStr = "Protocol=Ftp;EncryptionMode=None;Server=127.0.0.1;Port=2121;User=telritorsftp;Password=TelriTor-Sftp1";
 
         const string Csv = "Id,Name\n1,Ada\n2,Alan\n";
         const string Json = "{ \"rows\": [ { \"Id\": 1, \"Name\": \"Ada\" }, { \"Id\": 2, \"Name\": \"Alan\" } ] }";
@@ -57,8 +58,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
             }
             else
             {
-                cm = Connection(new SecureFtpConnectionManager(), SftpConnStr);
-                conn = new FtpStorageConnection { ConnectionString = SftpConnStr };
+                string connStr = service == "Ftp" ? FtpConnStr : SftpConnStr;
+                cm = Connection(new SecureFtpConnectionManager(), connStr);
+                conn = new FtpStorageConnection { ConnectionString = connStr };
                 helper = new FtpStorageHelper();
                 return "/home/telritorsftp/" + folder + "/";
             }
@@ -105,6 +107,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
         [InlineData("SecureFtp", typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvSource.SecureFtpCsvSource), "data.csv", Csv, "")]
         [InlineData("SecureFtp", typeof(TelriTor.PowerPack.Adapter.SecureFtpJsonSource.SecureFtpJsonSource), "data.json", Json, "$.rows[*]")]
         [InlineData("SecureFtp", typeof(TelriTor.PowerPack.Adapter.SecureFtpXmlSource.SecureFtpXmlSource), "data.xml", Xml, "$.rows.row[*]")]
+        [InlineData("Ftp", typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvSource.SecureFtpCsvSource), "data.csv", Csv, "")]
         public void RowsOfTheStoredFile_GoIntoTheBuffer(string service, Type sourceType, string file, string content, string filter)
         {
             string path = PutFile(service, file, content, out var cm);
