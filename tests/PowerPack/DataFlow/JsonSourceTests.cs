@@ -78,6 +78,18 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [Theory]
         [InlineData(typeof(JsonSource))]
         [InlineData(typeof(TrashDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonCsvSource.AmazonCsvSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonJsonSource.AmazonJsonSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonXmlSource.AmazonXmlSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureCsvSource.AzureCsvSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureJsonSource.AzureJsonSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureXmlSource.AzureXmlSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvSource.SecureFtpCsvSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpJsonSource.SecureFtpJsonSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpXmlSource.SecureFtpXmlSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonCsvDestination.AmazonCsvDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureCsvDestination.AzureCsvDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvDestination.SecureFtpCsvDestination))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();
