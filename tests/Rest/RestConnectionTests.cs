@@ -100,6 +100,12 @@ namespace TelriTor.Tests.Rest
       <OutputColumns><Column Name='id' DataType='DT_I8' /><Column Name='owner.login' DataType='DT_WSTR' Length='50' /></OutputColumns>
     </EndPoint>
     <EndPoint Name='scan_items' Url='categories/[$category$]/items' Filter='$.items[*]' />
+    <EndPoint Name='numbered_items' Url='categories/[$category$]/items?size=2' Filter='$.items[*]'>
+      <Params>
+        <Param Name='PagingMode' Value='ByPageParameter' Type='Property' />
+        <Param Name='PagingByUrlAttributeName' Value='page' Type='Property' />
+      </Params>
+    </EndPoint>
     <EndPoint Name='create_item' Method='POST' Url='items?category=[$category$]' ContentType='ApplicationJson' Filter='$' UseRawCache='False' CacheClearFor='*' />
     <EndPoint Name='cached_items' Url='categories/cached/items' UseRawCache='True' />
     <EndPoint Name='fail' Url='fail' />
@@ -131,6 +137,20 @@ namespace TelriTor.Tests.Rest
                 Assert.Equal(2, rows[0].Count);
                 string basic = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes("ann:pw"));
                 Assert.Equal(new[] { "GET /api/categories/books/items?size=2|" + basic + "|", "GET /api/categories/books/items?size=2&page=2|" + basic + "|" }, api.Seen.ToArray());
+            }
+        }
+
+        [Theory]
+        [InlineData("ByPageParameter")]
+        [InlineData("UrlFindPage")]
+        public void PageNumberPagingReadsUntilAnEmptyPage(string mode)
+        {
+            using (var api = new ItemsApi())
+            {
+                var rows = Connect(api, "category=pens;PagingMode=" + mode).GetRows(new ApiDataRequest { TableName = "numbered_items" }).ToList();
+
+                Assert.Equal(new object[] { 1L, 2L, 3L, 4L }, rows.Select(r => r["id"]).ToArray());
+                Assert.Equal(3, api.Seen.Count);
             }
         }
 

@@ -1692,7 +1692,7 @@ namespace TelriTor.Json
                         fullUrl = WebUtil.AppendRawQueryToUrl(fullUrl, $"{_pagingInfo.PagingNextLinkQueryString}={_pagingInfo.PagingNextLinkToken}");
                 }
             }
-            else if (PagingMode == RestApiPagingMode.ByPageParameter)
+            else if (PagingMode == RestApiPagingMode.ByPageParameter || PagingMode == RestApiPagingMode.PageNumber || PagingMode == RestApiPagingMode.Offset || PagingMode == RestApiPagingMode.UrlFindPage)
             {
                 _pagingInfo.IncrementPageCounter();
                 fullUrl = WebUtil.SetUrlParameter(OriginalUrl, PagingByUrlAttributeName, PagingByUrlCurrentPage.ToString());

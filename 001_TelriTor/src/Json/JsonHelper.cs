@@ -4175,6 +4175,9 @@ namespace TelriTor.Json
                     UpdateNextUrlForAttributeMode(docInput, filterInfo);
                     break;
                 case RestApiPagingMode.QueryString:
+                case RestApiPagingMode.PageNumber:
+                case RestApiPagingMode.Offset:
+                case RestApiPagingMode.UrlFindPage:
                     UpdateNextUrlForQueryStringMode(docInput, filterInfo);
                     break;
                 case RestApiPagingMode.CustomSearch:
