@@ -165,6 +165,18 @@ namespace TelriTor.Tests.Azure
         }
 
         [Fact]
+        public void Queue_PopTakesTheMessageThenGivesNullOnAnEmptyQueue()
+        {
+            var h = new AzureQueueHelper(Conn());
+            var req = h.CreateQueueDataRequest(NewName("q"));
+            h.CreateQueue(req, true);
+            h.PushMessage(req, new QueueMessageInfo { Body = "m1" });
+
+            Assert.Equal("m1", h.PopMessage(req).Body);
+            Assert.Null(h.PopMessage(req));
+        }
+
+        [Fact]
         public void Queue_ReloadClearsOnceThenKeepsEveryRecord()
         {
             var c = Conn(); var h = new AzureQueueHelper(c);

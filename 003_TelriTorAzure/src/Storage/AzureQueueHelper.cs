@@ -222,8 +222,7 @@ namespace TelriTor.Azure.Storage
         /// <returns>Message</returns>
         public QueueMessageInfo PopMessage(QueueDataRequest request)
         {
-            // GetMessage returns null on an empty queue, and the conversion then dereferences it.
-            return GetQueue(request).GetMessage().ToQueueMessageInfo();
+            return GetQueue(request).GetMessage()?.ToQueueMessageInfo();
         }
 
         /// <summary>
