@@ -8,6 +8,7 @@ using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.PowerPack.Adapter.TrashDestination;
+using TelriTor.PowerPack.Common;
 
 namespace TelriTor.Tests.PowerPack.DataFlow
 {
@@ -70,6 +71,23 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
             source.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
             return buffers[0];
+        }
+
+        // A parser transform's PreExecute after CheckLicense, PrimeOutput, then ProcessInput of the
+        // upstream buffer; gives the transform's output buffer.
+        public PipelineBuffer Transform(JsonParserBase transform, PipelineBuffer input)
+        {
+            var bm = (DtsBufferManager)transform.BufferManager;
+            Invoke(transform, typeof(JsonParserBase), "ResetData");
+            Invoke(transform, typeof(JsonParserBase), "LoadProps", false);
+            Invoke(transform, typeof(PipelineComponentBase), "LoadInputCols", null, false);
+            transform.LoadOutputCols();
+            var output = transform.ComponentMetaData.OutputCollection[0];
+            var buffer = bm.CreateBuffer(output.Buffer);
+            transform.PrimeOutput(1, new[] { output.ID }, new[] { buffer });
+            input.CurrentRow = -1;
+            transform.ProcessInput(transform.ComponentMetaData.InputCollection[0].ID, input);
+            return buffer;
         }
 
         // TrashDestination.PreExecute after CheckLicenseDts with "Save Data To File" on: loads the
