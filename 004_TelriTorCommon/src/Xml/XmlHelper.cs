@@ -104,8 +104,9 @@ namespace TelriTor.Common.Xml
         }
 
         /// <summary>
-        /// Adds an xsi-namespace sys:type="xs:string" attribute to every element whose name is a
-        /// key in extraAttr. The attribute values in the dictionary are not used.
+        /// Adds Json.NET's json:Array="true" attribute to every element whose name is a key in
+        /// extraAttr, so that the JSON conversion makes it an array. The attribute values in the
+        /// dictionary are not used.
         /// </summary>
         public static void AttachAdditionalAttr(XmlNodeList childNodes, Dictionary<string, XmlAttribute> extraAttr, XmlDocument doc)
         {
@@ -116,9 +117,9 @@ namespace TelriTor.Common.Xml
                 {
                     if (extraAttr.ContainsKey(xmlNode.Name))
                     {
-                        var att = doc.CreateAttribute("sys", "type",
-                            "http://www.w3.org/2001/XMLSchema-instance");
-                        att.Value = "xs:string";
+                        var att = doc.CreateAttribute("json", "Array",
+                            "http://james.newtonking.com/projects/json");
+                        att.Value = "true";
                         var added = xmlNode.Attributes.Append(att);
                     }
                 }

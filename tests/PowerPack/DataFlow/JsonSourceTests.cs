@@ -6,6 +6,7 @@ using TelriTor.Common;
 using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.PowerPack.Adapter.TrashDestination;
+using TelriTor.PowerPack.Adapter.XmlSource;
 using Xunit;
 
 namespace TelriTor.Tests.PowerPack.DataFlow
@@ -58,6 +59,19 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], buffer, (DtsBufferManager)source.BufferManager);
             Assert.Equal(orderIds, rows.Select(r => Convert.ToInt64(r["OrderID"])).ToArray());
             Assert.True(buffer.EndOfRowset);
+        }
+
+        [Fact]
+        public void XmlSource_ElementsToTreatAsArray_GiveASingleElementItsRow()
+        {
+            var flow = new FlowHarness();
+            var source = flow.Add<XmlSource>("Source", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "<Orders><Order><Id>7</Id><Note>one</Note></Order></Orders>",
+                "Filter", "$.Orders.Order[*]", "ElementsToTreatAsArray", "Order");
+            source.ReinitializeMetaData();
+
+            var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], flow.Prime(source), (DtsBufferManager)source.BufferManager);
+
+            Assert.Equal(new[] { "7|one" }, rows.Select(r => r["Id"] + "|" + r["Note"]).ToArray());
         }
 
         [Theory]
