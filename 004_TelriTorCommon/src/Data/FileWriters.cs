@@ -156,7 +156,8 @@ namespace TelriTor.Common.Data
                 var sb = new StringBuilder("{");
                 for (int i = 0; i < values.Length; i++)
                 {
-                    if (i > 0) sb.Append(',');
+                    if (_arg.DoNotOutputNullProperty && (rawvalues[i] == null || rawvalues[i] is DBNull)) continue;
+                    if (sb.Length > 1) sb.Append(',');
                     sb.Append('"').Append(DataExportHelper.GetJsonEscapedString(columns[i])).Append("\":").Append(values[i]);
                 }
                 doc = sb.Append('}').ToString();
@@ -344,7 +345,7 @@ namespace TelriTor.Common.Data
                 sb.Append('<').Append(row);
                 for (int i = 0; i < values.Length; i++)
                 {
-                    if (values[i] == null && _arg.DoNotOutputNullProperty) continue;
+                    if (_arg.DoNotOutputNullProperty && (rawvalues[i] == null || rawvalues[i] is DBNull)) continue;
                     sb.Append(' ').Append(XmlConvert.EncodeLocalName(columns[i])).Append("=\"").Append(Encode(values[i], true)).Append('"');
                 }
                 sb.Append("/>");
@@ -354,7 +355,7 @@ namespace TelriTor.Common.Data
                 if (!isSingleTableOrViewMode) sb.Append('<').Append(row).Append('>');
                 for (int i = 0; i < values.Length; i++)
                 {
-                    if (values[i] == null && _arg.DoNotOutputNullProperty) continue;
+                    if (_arg.DoNotOutputNullProperty && (rawvalues[i] == null || rawvalues[i] is DBNull)) continue;
                     string col = Prefixed(XmlConvert.EncodeLocalName(columns[i]));
                     sb.Append('<').Append(col).Append('>').Append(Encode(values[i], false)).Append("</").Append(col).Append('>');
                 }

@@ -72,6 +72,17 @@ namespace TelriTor.Tests.PowerPack.Export
                 + "<Person><id>2</id><name>Alan, T</name><born>1912-06-23 00:00:00</born></Person></People>", File.ReadAllText(file));
         }
 
+        [Theory]
+        [InlineData(typeof(JsonExportTask), "[{\"id\":1}]")]
+        [InlineData(typeof(XmlExportTask), "<root><row><id>1</id></row></root>")]
+        public void DoNotOutputNullProperty_LeavesTheNullColumnOut(Type type, string expected)
+        {
+            string file = Path.Combine(_dir, "null.txt");
+            Run(Load(type, t => { Source(t, "select 1 as id, null::text as note", file); ((ExportTaskMapFileBase)t).DoNotOutputNullProperty = true; }));
+
+            Assert.EndsWith(expected, File.ReadAllText(file));
+        }
+
         [Fact]
         public void ExcelExport_WritesSheet()
         {
