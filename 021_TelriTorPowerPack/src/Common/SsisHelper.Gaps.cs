@@ -121,20 +121,27 @@ namespace TelriTor.PowerPack.Common
         /// <summary>
         /// Replaces the value placeholders (&lt;#=User::Name#&gt;) in the text with the values of the
         /// variables; with replaceRecordSet a recordset variable becomes an HTML table in the style.
+        /// Then the {{User::Name}} placeholders, as the parser tasks fill them (an unknown name
+        /// stays and is reported).
         /// </summary>
         public static string ReplacePlaceHolders(string txt, Variables vars, Action<string> logWarning, bool replaceRecordSet, TableStyle style, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true)
         {
-            return ProcessVariableJson(txt, null, vars, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing);
+            return ReplaceCurlyPlaceHolders(ProcessVariableJson(txt, null, vars, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing), null, vars, null, logWarning, dateTimeConvArg);
         }
 
         public static string ReplacePlaceHolders(string txt, VariableDispenser varsDisp, Action<string> logWarning = null, bool replaceRecordSet = false, TableStyle style = null, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true, Action<string> fireDebugMessage = null)
         {
-            return ProcessVariableJson(txt, varsDisp, null, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);
+            return ReplaceCurlyPlaceHolders(ProcessVariableJson(txt, varsDisp, null, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage), varsDisp, null, null, logWarning, dateTimeConvArg);
         }
 
         public static string ReplacePlaceHolders(string txt, IDTSVariableDispenser100 varsDisp, Action<string> logWarning = null, bool replaceRecordSet = false, TableStyle style = null, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true, Action<string> fireDebugMessage = null)
         {
-            return ProcessVariableJson(txt, null, null, varsDisp, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);
+            return ReplaceCurlyPlaceHolders(ProcessVariableJson(txt, null, null, varsDisp, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage), null, null, varsDisp, logWarning, dateTimeConvArg);
+        }
+
+        static string ReplaceCurlyPlaceHolders(string txt, VariableDispenser varsDisp, Variables vars, IDTSVariableDispenser100 varsIDTSDisp, Action<string> logWarning, DateTimeConversionArg dateTimeConvArg)
+        {
+            return StringHelper.ReplacePlaceHolders(v => GetVariableValueAndHandleException(varsDisp, vars, varsIDTSDisp, v), logWarning, txt, dateTimeConvArg, replaceDirect: false, throwOnError: false);
         }
 
         /// <summary>

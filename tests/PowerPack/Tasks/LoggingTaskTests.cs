@@ -44,6 +44,18 @@ namespace TelriTor.Tests.PowerPack.Tasks
             Assert.Equal(errors, events.Errors.FindAll(m => m == "Rows=5").Count);
         }
 
+        [Fact]
+        public void Message_FillsBothPlaceholderForms()
+        {
+            var task = Load("TelriTor.PowerPack.Task.LoggingTask.LoggingTask", TaskXml("LoggingTask",
+                "Message", "Rows={{User::Rows}} of <#=User::Rows#>", "MessageType", "Information", "LogMode", "Variable", "LogVariableName", "User::Log", "LogDateTime", "False"));
+            var vars = NewVariables("Rows", 5, "Log", "");
+
+            RunBehindCheck(task, "LogMessage", null, vars, new Events());
+
+            Assert.Equal("I:Rows=5 of 5", vars["User::Log"].Value);
+        }
+
         [Theory]
         [InlineData("True", "before;I:Rows=5")]
         [InlineData("False", "I:Rows=5")]
