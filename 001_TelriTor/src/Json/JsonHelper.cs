@@ -2027,6 +2027,7 @@ namespace TelriTor.Json
         private static void AddJsonStringToList(JsonFilterInfo filterInfo, List<string> list, JToken token, int maxScan = 0)
         {
             var jDoc = token as JObject;
+            var parentProps = GetParentPropsOfToken(filterInfo, token);
 
             if (filterInfo.EnablePivot && jDoc != null)
             {
@@ -2034,14 +2035,39 @@ namespace TelriTor.Json
 
                 foreach (var doc in PivotJObject(jDoc, filterInfo))
                 {
-                    list.Add(GetTokenAsJson(doc, filterInfo));
+                    list.Add(GetTokenAsJson(AddParentProps(doc, parentProps), filterInfo));
                     if (maxScan > 0 && list.Count >= maxScan) return;
                 }
             }
             else
             {
-                list.Add(GetTokenAsJson(token, filterInfo));
+                list.Add(GetTokenAsJson(AddParentProps(token, parentProps), filterInfo));
             }
+        }
+
+        /// <summary>
+        /// The parent columns gathered for the token (per token with a nested array filter), which
+        /// the run-time reader (JsonProcessor.SetParentColumnsIfNeeded) writes beside its columns.
+        /// </summary>
+        private static Dictionary<string, JToken> GetParentPropsOfToken(JsonFilterInfo filterInfo, JToken token)
+        {
+            Dictionary<string, JToken> props = filterInfo.ParentProps;
+            if (!filterInfo.IncludeParentColumns || string.IsNullOrEmpty(filterInfo.GetFilter())
+                || (filterInfo.HasNestedArrayFilter && (filterInfo.ParentPropsByToken == null || !filterInfo.GetParentPropsForTokenTryGet(token, out props))))
+                return null;
+            return props;
+        }
+
+        // A new object of the parent columns first, then the token's own properties.
+        private static JToken AddParentProps(JToken token, Dictionary<string, JToken> parentProps)
+        {
+            if (parentProps == null || parentProps.Count == 0 || !(token is JObject)) return token;
+            var doc = new JObject();
+            foreach (var p in parentProps)
+                doc[p.Key] = p.Value is JProperty ? ((JProperty)p.Value).Value : p.Value;
+            foreach (var p in ((JObject)token).Properties())
+                doc[p.Name] = p.Value;
+            return doc;
         }
 
         //we use lambda because we cant use C# 7.0

@@ -33,8 +33,8 @@ namespace TelriTor.Tests.PowerPack.DataFlow
 
                 var output = source.ComponentMetaData.OutputCollection[0];
                 var cols = output.OutputColumnCollection.Cast<IDTSOutputColumn100>().Select(c => c.Name).ToArray();
-                Assert.Equal(new[] { "OrderID", "Customer.Name", "Total", "File Name" }, cols);
-                Assert.Equal(new[] { "OrderID,Customer.Name,Total,File Name", "1001,\"Ada Byron\",120.5,\"" + Path.GetFileName(json) + "\"", "1002,\"Alan Kay\",99.25,\"" + Path.GetFileName(json) + "\"" },
+                Assert.Equal(new[] { ".Store", "OrderID", "Customer.Name", "Total", "File Name" }, cols);
+                Assert.Equal(new[] { ".Store,OrderID,Customer.Name,Total,File Name", "\"North\",1001,\"Ada Byron\",120.5,\"" + Path.GetFileName(json) + "\"", "\"North\",1002,\"Alan Kay\",99.25,\"" + Path.GetFileName(json) + "\"" },
                     File.ReadAllLines(csv));
             }
             finally
@@ -59,6 +59,21 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], buffer, (DtsBufferManager)source.BufferManager);
             Assert.Equal(orderIds, rows.Select(r => Convert.ToInt64(r["OrderID"])).ToArray());
             Assert.True(buffer.EndOfRowset);
+        }
+
+        // IncludeParentColumns is on by default: the parents' non-array values (named with the
+        // ParentColumnPrefix ".") come out beside each item of a nested filter.
+        [Fact]
+        public void NestedFilter_GivesTheParentColumnsOfEachItem()
+        {
+            var flow = new FlowHarness();
+            var source = flow.Add<JsonSource>("Source", "AccessMode", FileValueAccessMode.DirectValue, "Filter", "$.Orders[*].Lines[*]",
+                "DirectValue", "{ \"Store\": \"North\", \"Orders\": [ { \"OrderID\": 1001, \"Lines\": [ { \"Sku\": \"A\" }, { \"Sku\": \"B\" } ] }, { \"OrderID\": 1002, \"Lines\": [ { \"Sku\": \"C\" } ] } ] }");
+            source.ReinitializeMetaData();
+
+            var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], flow.Prime(source), (DtsBufferManager)source.BufferManager);
+
+            Assert.Equal(new[] { "North|1001|A", "North|1001|B", "North|1002|C" }, rows.Select(r => r[".Store"] + "|" + r[".Orders.OrderID"] + "|" + r["Sku"]).ToArray());
         }
 
         [Fact]
