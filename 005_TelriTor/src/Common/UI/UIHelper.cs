@@ -109,7 +109,7 @@ namespace TelriTor.Common.UI
                 MaximizeBox = false,
                 ClientSize = size
             };
-            var bottom = new Panel { Dock = DockStyle.Bottom, Height = 36 };
+            var bottom = new Panel { Dock = DockStyle.Bottom, Height = 36, Width = size.Width };
             var btnOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Top | AnchorStyles.Right, Size = new Size(75, 23) };
             var btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Top | AnchorStyles.Right, Size = new Size(75, 23), Visible = showCancel };
             btnCancel.Location = new Point(size.Width - 85, 7);
