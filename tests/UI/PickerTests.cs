@@ -78,6 +78,27 @@ namespace TelriTor.Tests.UI
             Assert.Equal(expected, editor.SyntaxBoxText);
         }
 
+        // The dataset form's SQL editor lists the variables as the helpers give them (<#=...#>)
+        // under its menu label, and inserts them in the {{...}} notation of its SQL.
+        [Fact]
+        public void DatasetSqlEditor_InsertsPlaceholdersInItsOwnNotation()
+        {
+            using (var form = new TelriTor.Common.UI.Controls.MappingDesigner.AddDatasetForm())
+            {
+                form.LoadInfo(null, null, new TelriTor.Common.Data.MapFile.MapInfo(TelriTor.Common.Data.FileFormat.Json), null, new Dictionary<string, string> { { "<#=User::Id#>", "" } });
+                DialogDriver.Find<RadioButton>(form, "radioCustomSql").Checked = true;
+                var editor = DialogDriver.All<SyntaxEditor>(form).Single();
+                editor.SyntaxBoxText = "id = ";
+                DialogDriver.All<TextBox>(editor).Single().Select(5, 0);
+                var menu = (ToolStripMenuItem)DialogDriver.All<MenuStrip>(editor).Single().Items[0];
+
+                Item(menu, "<#=User::Id#>").PerformClick();
+
+                Assert.Equal("« Insert Variable »", menu.Text);
+                Assert.Equal("id = {{User::Id}}", editor.SyntaxBoxText);
+            }
+        }
+
         [Fact]
         public void LazyCombo_FetchesOnFirstDropDownOnly()
         {

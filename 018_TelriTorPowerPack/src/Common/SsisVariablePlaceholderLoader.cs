@@ -12,7 +12,7 @@ namespace TelriTor.PowerPack.Common
         {
             // Each variable is inserted wrapped in the "$Package::" prefix and ".Value" suffix, so
             // the text gets placeholders in that form.
-            LoadPlaceholders(SsisHelper.GetVariablePlaceholders(variables), mnuItemSelectLabel, txt,"$Package::", ".Value");   
+            LoadPlaceholders(SsisHelper.GetVariablePlaceholders(variables), mnuItemSelectLabel, txt, textBefore: "$Package::", textAfter: ".Value");   
         }
     }
 }

@@ -673,7 +673,7 @@ namespace TelriTor.PowerPack.GoogleData
 
                 // The body editor takes package variables straight from Variables using the
                 // "User::" prefix, unlike the text boxes, which share Placeholders.
-                txtBody.LoadPlaceholders(SsisHelper.GetVariablePlaceholders(Variables,true,null,null), "PackageVariables", null, "User::", SsisHelper.ReadVariableFunction(Variables), null);
+                txtBody.LoadPlaceholders(SsisHelper.GetVariablePlaceholders(Variables,true,null,null), readVariable: SsisHelper.ReadVariableFunction(Variables), label: "PackageVariables", imageName: "User::");
                 txtDimensions.SetPlaceholders(Placeholders, ReadVariable);
                 txtMetrics.SetPlaceholders(Placeholders, ReadVariable);
                 txtFilters.SetPlaceholders(Placeholders, ReadVariable);

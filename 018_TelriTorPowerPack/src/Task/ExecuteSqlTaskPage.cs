@@ -508,7 +508,7 @@ namespace TelriTor.PowerPack.Task
                     variablePicker2.LoadVariablesForStringAndObjTypes(false, VariableService, (DtsContainer)this.UIInst.TaskHost, Variables, rtTask.ResultsetVariable, true, typeof(object));
                 }
 
-                txtSql.LoadPlaceholders(SsisHelper.GetVariablePlaceholders(Variables, true), "Variables", null, "Variable", SsisHelper.ReadVariableFunction(Variables));
+                txtSql.LoadPlaceholders(SsisHelper.GetVariablePlaceholders(Variables, true), readVariable: SsisHelper.ReadVariableFunction(Variables), label: "Variables", imageName: "Variable");
 
 
                 if (rtTask.GetSqlStatementSourceTypeGeneric() == SqlStatementSourceTypeGeneric.Direct)

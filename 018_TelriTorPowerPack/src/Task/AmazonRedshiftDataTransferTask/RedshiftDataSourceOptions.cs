@@ -175,7 +175,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask
                 cbxtgtTable.InitLazyCombo(e => { _ui.SetError(e); }, Tgt_ActionCachedLoader, CreateNewItemName, null, null);
                 cbxtgtTable.AlwaysWaitForLoad = true;
 
-                srcSqlEditor.LoadPlaceholders(SsisHelper.GetVariablePlaceholders(_ui.Variables, true, null, null), "User Variables", null, "", SsisHelper.ReadVariableFunction(_ui.Variables), null);
+                srcSqlEditor.LoadPlaceholders(SsisHelper.GetVariablePlaceholders(_ui.Variables, true, null, null), readVariable: SsisHelper.ReadVariableFunction(_ui.Variables), label: "User Variables", imageName: "");
                 srcSqlEditor.SetSyntaxForSQL();
                 txtStageDir.ValueTextBox.WaterMarkText = "Staging Path";
                 srcSqlEditor.Text=args.SourceQuery;

@@ -116,7 +116,7 @@ namespace TelriTor.PowerPack.Task.LoggingTask
                 // Placeholders are set up before the text is assigned, so the loaded values are
                 // shown with their placeholder support already in place.
                 txtLogFilePath.SetPlaceholders(Placeholders, ReadVariable);
-                txtCommand.LoadPlaceholders(Placeholders, "Placeholders", null, "Variables", SsisHelper.ReadVariableFunction(Variables), null);
+                txtCommand.LoadPlaceholders(Placeholders, readVariable: SsisHelper.ReadVariableFunction(Variables), label: "Placeholders", imageName: "Variables");
 
                 UIHelper.LoadComboFromEnum(cmbLogMode, typeof(LogMode), task.LogMode);
                 UIHelper.LoadComboFromEnum(cmbMsgType, typeof(LogMessageType), task.MessageType);

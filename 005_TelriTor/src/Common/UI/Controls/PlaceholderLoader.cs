@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using TelriTor.Common.Text;
 
@@ -19,6 +20,8 @@ namespace TelriTor.Common.UI.Controls
         /// </summary>
         static bool _shownInfo;
 
+        string _textBefore, _textAfter;
+
         public PlaceholderLoader()
         {
         }
@@ -29,12 +32,15 @@ namespace TelriTor.Common.UI.Controls
             Control txt,
             string label = "« Insert Variable »",
             string imageName = "variable",
-            Dictionary<string, string> placeholdersCols = null, string colImageName = "column"
+            Dictionary<string, string> placeholdersCols = null, string colImageName = "column",
+            string textBefore = null, string textAfter = null
             )
         {
             try
             {
                 _valueControl = txt;
+                _textBefore = textBefore;
+                _textAfter = textAfter;
 
                 // Cleared first so a repeated call rebuilds the menu instead of appending a second
                 // copy.
@@ -84,9 +90,9 @@ namespace TelriTor.Common.UI.Controls
                     foreach (KeyValuePair<string, string> v in placeholders)
                     {
                         // Here the value names the icon, and a null or empty value falls back to
-                        // "variable". The key is the inserted text.
+                        // "variable". The key is the menu text (see onPlaceholderClick for what goes in).
                         var img = UIHelper.Get16X16Image(String.IsNullOrEmpty(v.Value) ? "variable" : v.Value);
-                        mnuItemParent.DropDownItems.Add(v.Key, img, onMenuClick);
+                        mnuItemParent.DropDownItems.Add(v.Key, img, onPlaceholderClick);
                     }
                 }
 
@@ -264,6 +270,18 @@ namespace TelriTor.Common.UI.Controls
             {
                 throw;
             }
+        }
+
+        /// <summary>
+        /// A placeholder goes in as listed or, when the caller gave the text to put before and
+        /// after it, as its name (without the &lt;#= #&gt; or {{ }} it is listed in) between them.
+        /// </summary>
+        void onPlaceholderClick(object sender, EventArgs e)
+        {
+            var txt = sender.ToString();
+            if (_textBefore != null || _textAfter != null)
+                txt = _textBefore + Regex.Replace(txt, @"^(<#=|\{\{)(.*)(#>|\}\})$", "$2") + _textAfter;
+            SetTextOnClick(txt);
         }
 
         void onMenuClick(object sender, EventArgs e)

@@ -104,14 +104,16 @@ namespace TelriTor.Common.UI.Controls
 
         /// <summary>
         /// Fills the "Insert Variable" menu (see PlaceholderLoader.LoadPlaceholders) and shows it.
-        /// A click inserts the placeholder at the caret.
+        /// A click inserts the placeholder at the caret, in the caller's notation when it gives
+        /// the text to put before and after the name (e.g. "{{" and "}}").
         /// </summary>
-        public void LoadPlaceholders(Dictionary<string, string> placeholders, string label = "« Insert Variable »",
-            Dictionary<string, string> placeholdersCols = null, string imageName = "variable",
-            Func<string, object> readVariable = null, Func<string, object> raiseError = null)
+        public void LoadPlaceholders(Dictionary<string, string> placeholders, string textBefore = null,
+            Dictionary<string, string> placeholdersCols = null, string textAfter = null,
+            Func<string, object> readVariable = null, Func<string, object> raiseError = null,
+            string label = "« Insert Variable »", string imageName = "variable")
         {
             _loader.LoadPlaceholders(placeholders, _mnuItemPlaceholders, this, string.IsNullOrEmpty(label) ? "« Insert Variable »" : label,
-                imageName, placeholdersCols);
+                imageName, placeholdersCols, textBefore: textBefore, textAfter: textAfter);
             ShowPlaceholders = true;
         }
 

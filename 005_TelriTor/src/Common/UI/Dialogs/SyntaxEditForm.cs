@@ -47,7 +47,7 @@ namespace TelriTor.Common.UI.Dialogs
         /// </summary>
         public void LoadPlaceHolders(Dictionary<string, string> placeholders, Func<string, object> raiseError, Dictionary<string, string> placeholdersCols)
         {
-            _editor.LoadPlaceholders(placeholders, null, placeholdersCols, "variable", null, raiseError);
+            _editor.LoadPlaceholders(placeholders, null, placeholdersCols, null, null, raiseError);
         }
     }
 }
