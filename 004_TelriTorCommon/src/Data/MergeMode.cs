@@ -16,15 +16,22 @@ namespace TelriTor.Common.Data
         [Description("Bulk Update => based on matching records on target")]
         Update,
         [Description("Bulk Insert => all records inserted into target")]
-        Insert
+        Insert,
+        UpsertInsert = Upsert,
+        UpsertMerge = Sync,
+        UpsertDelete = Delete
     }
     public enum SqlDataAccessMode
     {
-        Table, Query, SingleTable = Table // SqlDataConsts' default
+        Table, Query,
+        SingleTable = Table
     }
     public enum SqlDataWriteMode
     {
-        Insert,Reload,Update,Delete,UpdateOrInsert, ClearAndInsert = Reload // the Excel components' mode
+        Insert,Reload,Update,Delete,UpdateOrInsert,
+        InsertOnly = Insert,
+        UpsertMerge = UpdateOrInsert,
+        ClearAndInsert = Reload // the Excel components' mode
     }
     /// <summary>
     /// KeyAndColumns compares other columns as well as the key.
@@ -34,6 +41,7 @@ namespace TelriTor.Common.Data
         [Description("Compare Key (Default)")]
         Key,
         [Description("Compare Key + Other Column(s)")]
-        KeyAndColumns
+        KeyAndColumns,
+        XXH64 = KeyAndColumns
     }
 }

@@ -47,8 +47,7 @@ namespace TelriTor.Common.Ssis
         }
 
         /// <summary>
-        /// For each column, whether an empty value stands for NULL: true for every column that
-        /// holds no text, where an empty string can't be a value.
+        /// Per column, whether an empty value means NULL: every column that is not of a string type.
         /// </summary>
         public static bool[] GetNullableColumns(List<IColumnInfo> columns)
         {

@@ -556,7 +556,7 @@ namespace TelriTor.PowerPack.Adapter
 									val = null;
 							}
 
-							SsisHelper.SetBufferValue(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
+							SsisHelper.SetSsisValueEx(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
 
 							if (i == _outColInfos.Count - 1)
 							{
@@ -651,7 +651,8 @@ namespace TelriTor.PowerPack.Adapter
 					SqlRequest.IsMetaDataRequestForInput = true;
 					var colInfos = SqlConnectionStrict.GetMetaData(SqlRequest);
 					
-					SsisHelper.PopulateInputColumns(GetInput(), colInfos);
+					SsisHelper.PopulateInputColumns(GetInput(), colInfos,
+						false, true); 
 					ReleaseConnections();
 				}
 				finally
@@ -756,14 +757,6 @@ namespace TelriTor.PowerPack.Adapter
 		public const string PROP_MAX_RETRY_ON_NULL_MSG = "MaxRetryOnNullMessageReceive";
 		public const string PROP_MAX_RETRY_ON_NULL_MSG_DESC = "Maximum retry count for NULL message receive before it stops calling read message from queue.";
 		public const int PROP_MAX_RETRY_ON_NULL_MSG_DEFAULT = 0;
-	}
-
-	/// <summary>
-	/// The log level above which a destination logs each saved batch.
-	/// </summary>
-	public static class LogLevelForDest
-	{
-		public const LogDetailLevel LogPerEachBatch = LogDetailLevel.None;
 	}
 
 	public class SqlDataConsts

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
@@ -77,7 +79,7 @@ namespace TelriTor.PowerPack.Common
         /// </summary>
         public static void SetSsisValueEx(this PipelineBuffer buffer, int bufferColIndex, object value, DataType dataType)
         {
-            SetBufferValue(buffer, bufferColIndex, value, dataType);
+            SetBufferValue(buffer, bufferColIndex, value, dataType, dtConvertInfo: null);
         }
 
         /// <summary>
@@ -86,6 +88,25 @@ namespace TelriTor.PowerPack.Common
         public static object GetBufferValue(DataType dataType, int bufferColIndex, PipelineBuffer buffer, bool base64encode)
         {
             return GetRowValue(dataType, bufferColIndex, buffer, base64encode);
+        }
+
+        /// <summary>
+        /// The external columns of the first input as DbColumnInfo with their custom properties; with
+        /// mappedOnly only those an input column is mapped to, in the input's order.
+        /// </summary>
+        public static List<IColumnInfo> GetInputExternalColumns(IDTSComponentMetaData100 meta, bool mappedOnly)
+        {
+            var input = meta.InputCollection[0];
+            var extCols = input.ExternalMetadataColumnCollection.Cast<IDTSExternalMetadataColumn100>();
+            if (mappedOnly)
+                extCols = input.InputColumnCollection.Cast<IDTSInputColumn100>().Where(c => c.ExternalMetadataColumnID > 0)
+                    .Select(c => input.ExternalMetadataColumnCollection.GetObjectByID(c.ExternalMetadataColumnID));
+            return extCols.Select(e =>
+            {
+                var col = new DbColumnInfo(e.Name, ToDtsTypeGen(e.DataType), e.Length, e.Precision, e.Scale, e.CodePage);
+                LoadCustomProps(col, e.CustomPropertyCollection);
+                return (IColumnInfo)col;
+            }).ToList();
         }
 
         public static object GetValueFromBuffer(DataType dataType, int bufferColIndex, PipelineBuffer buffer, bool base64encode = false)
@@ -121,20 +142,27 @@ namespace TelriTor.PowerPack.Common
         /// <summary>
         /// Replaces the value placeholders (&lt;#=User::Name#&gt;) in the text with the values of the
         /// variables; with replaceRecordSet a recordset variable becomes an HTML table in the style.
+        /// Then the {{User::Name}} placeholders, as the parser tasks fill them (an unknown name
+        /// stays and is reported).
         /// </summary>
         public static string ReplacePlaceHolders(string txt, Variables vars, Action<string> logWarning, bool replaceRecordSet, TableStyle style, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true)
         {
-            return ProcessVariableJson(txt, null, vars, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing);
+            return ReplaceCurlyPlaceHolders(ProcessVariableJson(txt, null, vars, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing), null, vars, null, logWarning, dateTimeConvArg);
         }
 
         public static string ReplacePlaceHolders(string txt, VariableDispenser varsDisp, Action<string> logWarning = null, bool replaceRecordSet = false, TableStyle style = null, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true, Action<string> fireDebugMessage = null)
         {
-            return ProcessVariableJson(txt, varsDisp, null, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);
+            return ReplaceCurlyPlaceHolders(ProcessVariableJson(txt, varsDisp, null, null, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage), varsDisp, null, null, logWarning, dateTimeConvArg);
         }
 
         public static string ReplacePlaceHolders(string txt, IDTSVariableDispenser100 varsDisp, Action<string> logWarning = null, bool replaceRecordSet = false, TableStyle style = null, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true, Action<string> fireDebugMessage = null)
         {
-            return ProcessVariableJson(txt, null, null, varsDisp, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);
+            return ReplaceCurlyPlaceHolders(ProcessVariableJson(txt, null, null, varsDisp, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage), null, null, varsDisp, logWarning, dateTimeConvArg);
+        }
+
+        static string ReplaceCurlyPlaceHolders(string txt, VariableDispenser varsDisp, Variables vars, IDTSVariableDispenser100 varsIDTSDisp, Action<string> logWarning, DateTimeConversionArg dateTimeConvArg)
+        {
+            return StringHelper.ReplacePlaceHolders(v => GetVariableValueAndHandleException(varsDisp, vars, varsIDTSDisp, v), logWarning, txt, dateTimeConvArg, replaceDirect: false, throwOnError: false);
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.PowerPack.Adapter.TrashDestination;
+using TelriTor.PowerPack.Common;
 
 namespace TelriTor.Tests.PowerPack.DataFlow
 {
@@ -99,6 +100,23 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             return new ConnectionManager(creationName) { Name = creationName, InnerObject = connectionManager, ConnectionString = connectionString };
         }
 
+        // A parser transform's PreExecute after CheckLicense, PrimeOutput, then ProcessInput of the
+        // upstream buffer; gives the transform's output buffer.
+        public PipelineBuffer Transform(JsonParserBase transform, PipelineBuffer input)
+        {
+            var bm = (DtsBufferManager)transform.BufferManager;
+            Invoke(transform, typeof(JsonParserBase), "ResetData");
+            Invoke(transform, typeof(JsonParserBase), "LoadProps", false);
+            Invoke(transform, typeof(PipelineComponentBase), "LoadInputCols", null, false);
+            transform.LoadOutputCols();
+            var output = transform.ComponentMetaData.OutputCollection[0];
+            var buffer = bm.CreateBuffer(output.Buffer);
+            transform.PrimeOutput(1, new[] { output.ID }, new[] { buffer });
+            input.CurrentRow = -1;
+            transform.ProcessInput(transform.ComponentMetaData.InputCollection[0].ID, input);
+            return buffer;
+        }
+
         // TrashDestination.PreExecute after CheckLicenseDts with "Save Data To File" on: loads the
         // input columns and settings and opens the file new; then ProcessInput of the buffer.
         public void Consume(TrashDestination trash, PipelineBuffer buffer, string file)
@@ -121,7 +139,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             return rows;
         }
 
-        static void Invoke(object target, Type type, string method, params object[] args)
+        internal static void Invoke(object target, Type type, string method, params object[] args)
         {
             var m = type.GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).First(x => x.Name == method && x.GetParameters().Length == args.Length);
             try
@@ -139,6 +157,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
     {
         public readonly List<string> Errors = new List<string>();
         public readonly List<string> Warnings = new List<string>();
+        public readonly List<string> Infos = new List<string>();
 
         public void FireError(int errorCode, string subComponent, string description, string helpFile, int helpContext, out bool cancel)
         {
@@ -153,6 +172,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
 
         public void FireInformation(int informationCode, string subComponent, string description, string helpFile, int helpContext, ref bool fireAgain)
         {
+            Infos.Add(description);
         }
     }
 }

@@ -6,6 +6,7 @@ using TelriTor.Common;
 using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.PowerPack.Adapter.TrashDestination;
+using TelriTor.PowerPack.Adapter.XmlSource;
 using Xunit;
 
 namespace TelriTor.Tests.PowerPack.DataFlow
@@ -32,8 +33,8 @@ namespace TelriTor.Tests.PowerPack.DataFlow
 
                 var output = source.ComponentMetaData.OutputCollection[0];
                 var cols = output.OutputColumnCollection.Cast<IDTSOutputColumn100>().Select(c => c.Name).ToArray();
-                Assert.Equal(new[] { "OrderID", "Customer.Name", "Total", "File Name" }, cols);
-                Assert.Equal(new[] { "OrderID,Customer.Name,Total,File Name", "1001,\"Ada Byron\",120.5,\"" + Path.GetFileName(json) + "\"", "1002,\"Alan Kay\",99.25,\"" + Path.GetFileName(json) + "\"" },
+                Assert.Equal(new[] { ".Store", "OrderID", "Customer.Name", "Total", "File Name" }, cols);
+                Assert.Equal(new[] { ".Store,OrderID,Customer.Name,Total,File Name", "\"North\",1001,\"Ada Byron\",120.5,\"" + Path.GetFileName(json) + "\"", "\"North\",1002,\"Alan Kay\",99.25,\"" + Path.GetFileName(json) + "\"" },
                     File.ReadAllLines(csv));
             }
             finally
@@ -60,6 +61,34 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             Assert.True(buffer.EndOfRowset);
         }
 
+        // IncludeParentColumns is on by default: the parents' non-array values (named with the
+        // ParentColumnPrefix ".") come out beside each item of a nested filter.
+        [Fact]
+        public void NestedFilter_GivesTheParentColumnsOfEachItem()
+        {
+            var flow = new FlowHarness();
+            var source = flow.Add<JsonSource>("Source", "AccessMode", FileValueAccessMode.DirectValue, "Filter", "$.Orders[*].Lines[*]",
+                "DirectValue", "{ \"Store\": \"North\", \"Orders\": [ { \"OrderID\": 1001, \"Lines\": [ { \"Sku\": \"A\" }, { \"Sku\": \"B\" } ] }, { \"OrderID\": 1002, \"Lines\": [ { \"Sku\": \"C\" } ] } ] }");
+            source.ReinitializeMetaData();
+
+            var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], flow.Prime(source), (DtsBufferManager)source.BufferManager);
+
+            Assert.Equal(new[] { "North|1001|A", "North|1001|B", "North|1002|C" }, rows.Select(r => r[".Store"] + "|" + r[".Orders.OrderID"] + "|" + r["Sku"]).ToArray());
+        }
+
+        [Fact]
+        public void XmlSource_ElementsToTreatAsArray_GiveASingleElementItsRow()
+        {
+            var flow = new FlowHarness();
+            var source = flow.Add<XmlSource>("Source", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "<Orders><Order><Id>7</Id><Note>one</Note></Order></Orders>",
+                "Filter", "$.Orders.Order[*]", "ElementsToTreatAsArray", "Order");
+            source.ReinitializeMetaData();
+
+            var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], flow.Prime(source), (DtsBufferManager)source.BufferManager);
+
+            Assert.Equal(new[] { "7|one" }, rows.Select(r => r["Id"] + "|" + r["Note"]).ToArray());
+        }
+
         [Theory]
         [InlineData(true, DTSValidationStatus.VS_ISVALID)]
         [InlineData(false, DTSValidationStatus.VS_ISBROKEN)]
@@ -81,6 +110,18 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TelriTor.PowerPack.Adapter.ExcelSource.ExcelSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.ExcelDestination.ExcelDestination))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.HtmlTableSource.HtmlTableSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonCsvSource.AmazonCsvSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonJsonSource.AmazonJsonSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonXmlSource.AmazonXmlSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureCsvSource.AzureCsvSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureJsonSource.AzureJsonSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureXmlSource.AzureXmlSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvSource.SecureFtpCsvSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpJsonSource.SecureFtpJsonSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpXmlSource.SecureFtpXmlSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonCsvDestination.AmazonCsvDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureCsvDestination.AzureCsvDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvDestination.SecureFtpCsvDestination))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();
