@@ -1,9 +1,11 @@
-// Host example, `flow <flow.xml>`: does what SSIS does for a data flow of sources and destinations.
-// It creates each component class by name with its metadata, calls ProvideComponentProperties, sets
-// the custom properties of the file, attaches the paths (output -> input), calls
-// ReinitializeMetaData (a destination's input then reads every upstream column) and Validate; then
-// AcquireConnections, PreExecute, PrimeOutput of each source into its buffers, ProcessInput of the
-// destinations with the same buffers, PostExecute and Cleanup, and prints the rows of each path.
+// Host example, `flow <flow.xml>`: does what SSIS does for a data flow of sources, transforms and
+// destinations. It creates each component class by name with its metadata, calls
+// ProvideComponentProperties, sets the custom properties of the file, attaches the paths (output ->
+// input), calls ReinitializeMetaData (a downstream input then reads every upstream column) and
+// Validate; then AcquireConnections, PreExecute, and in the file's order for each component:
+// PrimeOutput into a new buffer per asynchronous output, ProcessInput with the buffer of each
+// attached input's upstream output (a synchronous output adds its columns to that buffer and hands
+// it on); then PostExecute and Cleanup, and prints the rows of each output.
 // Flow file: <Flow><Connections/><Variables/> (as in the task settings file)
 //   <Component Name="Src" ComponentClassID="Namespace.Class"><Property Name="Prop">value</Property>
 //     <RuntimeConnection Name="Connection" ConnectionManager="(connection name)" /></Component>
@@ -60,7 +62,6 @@ namespace TelriTor.Host
                 byName.Add(component.ComponentMetaData.Name, component);
             }
 
-            var paths = new List<Tuple<IDTSOutput100, PipelineComponent>>();
             foreach (XmlElement p in root.SelectNodes("Path"))
             {
                 var from = byName[p.GetAttribute("From")];
@@ -69,7 +70,6 @@ namespace TelriTor.Host
                 var input = (DtsInput)to.ComponentMetaData.InputCollection[0];
                 input.AttachTo(output);
                 to.OnInputPathAttached(input.ID);
-                paths.Add(Tuple.Create(output, to));
             }
 
             foreach (var component in components)
@@ -103,21 +103,26 @@ namespace TelriTor.Host
                     component.PreExecute();
 
                 stage = "Execute";
+                var buffers = new Dictionary<IDTSOutput100, PipelineBuffer>();
                 foreach (var component in components)
                 {
-                    var outputs = component.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().Where(o => o.SynchronousInputID == 0).ToList();
-                    if (component.ComponentMetaData.InputCollection.Count > 0 || outputs.Count == 0) continue;
-                    var buffers = outputs.Select(o => bufferManager.CreateBuffer(o.Buffer)).ToArray();
-                    component.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
-                    for (int i = 0; i < outputs.Count; i++)
+                    var all = component.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().ToList();
+                    var outputs = all.Where(o => o.SynchronousInputID == 0).ToList();
+                    foreach (var o in outputs)
+                        buffers[o] = bufferManager.CreateBuffer(o.Buffer);
+                    if (outputs.Count > 0)
+                        component.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), outputs.Select(o => buffers[o]).ToArray());
+                    foreach (DtsInput input in component.ComponentMetaData.InputCollection)
                     {
-                        PrintRows(component.ComponentMetaData.Name, outputs[i], buffers[i], bufferManager);
-                        foreach (var path in paths.Where(p => p.Item1 == outputs[i]))
-                        {
-                            buffers[i].CurrentRow = -1;
-                            path.Item2.ProcessInput(path.Item2.ComponentMetaData.InputCollection[0].ID, buffers[i]);
-                        }
+                        if (!input.IsAttached) continue;
+                        var buffer = buffers[input.Upstream];
+                        buffer.CurrentRow = -1;
+                        component.ProcessInput(input.ID, buffer);
+                        foreach (var o in all.Where(o => o.SynchronousInputID == input.ID))
+                            buffers[o] = buffer;
                     }
+                    foreach (var o in all.Where(o => buffers.ContainsKey(o) && !(o.IsErrorOut && o.SynchronousInputID > 0)))
+                        PrintRows(component.ComponentMetaData.Name, o, buffers[o], bufferManager);
                 }
 
                 stage = "PostExecute";

@@ -123,6 +123,7 @@ namespace TelriTor.Common.Data
 
         public override void WriteHeader(string[] columns)
         {
+            _rows = 0; // a cached writer starts each document anew
             WriteDocumentHeader();
             if (IsWrapped) WriteText("[");
 

@@ -134,7 +134,11 @@ namespace TelriTor.PowerPack.Common
 
         public static string ReplacePlaceHolders(string txt, IDTSVariableDispenser100 varsDisp, Action<string> logWarning = null, bool replaceRecordSet = false, TableStyle style = null, DateTimeConversionArg dateTimeConvArg = null, bool allowPostProcessing = true, Action<string> fireDebugMessage = null)
         {
-            return ProcessVariableJson(txt, null, null, varsDisp, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);
+            txt = ProcessVariableJson(txt, null, null, varsDisp, logWarning, replaceRecordSet, style, dateTimeConvArg, allowPostProcessing, fireDebugMessage);
+            // Then the {{Namespace::Name[,format]}} placeholders that component settings use (a
+            // template, a file path); a name that is no variable stays as it is.
+            if (txt == null || varsDisp == null || !txt.Contains("{{")) return txt;
+            return StringHelper.ReplacePlaceHolders(name => GetVariableValueAndHandleException(null, null, varsDisp, name), fireDebugMessage, txt, dateTimeConvArg, replaceDirect: false, canReplace: varsDisp.Contains);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
@@ -20,6 +21,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
     {
         public readonly Events Events = new Events();
         public readonly Variables Variables = new Variables();
+        public readonly Connections Connections = new Connections();
         readonly List<PipelineComponent> _components = new List<PipelineComponent>();
 
         public T Add<T>(string name, params object[] propNameValues) where T : PipelineComponent, new()
@@ -85,6 +87,31 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             trash.PostExecute();
         }
 
+        // What the host does for a component downstream of a source (host/Flow.cs): AcquireConnections,
+        // the part of its PreExecute behind the licence check (behindCheck), PrimeOutput of a buffer
+        // per asynchronous output, ProcessInput of the upstream buffer, PostExecute. Gives the first
+        // output's buffer (the input's one for a synchronous output), null without outputs.
+        public PipelineBuffer Run(PipelineComponent c, PipelineBuffer input, Action behindCheck)
+        {
+            var bm = (DtsBufferManager)c.BufferManager;
+            c.AcquireConnections(null);
+            behindCheck();
+            var outputs = c.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().Where(o => o.SynchronousInputID == 0).ToList();
+            var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
+            if (outputs.Count > 0)
+                c.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
+            input.CurrentRow = -1;
+            c.ProcessInput(c.ComponentMetaData.InputCollection[0].ID, input);
+            c.PostExecute();
+            return buffers.Length > 0 ? buffers[0] : c.ComponentMetaData.OutputCollection.Count > 0 ? input : null;
+        }
+
+        // The text of one column of each row of the output (a text blob decoded).
+        public List<string> Texts(IDTSOutput100 output, PipelineBuffer buffer, string column)
+        {
+            return Rows(output, buffer, (DtsBufferManager)_components[0].BufferManager).Select(r => r[column] is BlobColumn b ? System.Text.Encoding.Unicode.GetString(b.GetBlobData(0, (int)b.Length)) : Convert.ToString(r[column])).ToList();
+        }
+
         public static List<Dictionary<string, object>> Rows(IDTSOutput100 output, PipelineBuffer buffer, DtsBufferManager bm)
         {
             var rows = new List<Dictionary<string, object>>();
@@ -94,7 +121,19 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             return rows;
         }
 
-        static void Invoke(object target, Type type, string method, params object[] args)
+        // The method as the type declares it, not its override, called on the target: a component's
+        // PreExecute that runs behind the licence check its override makes first.
+        public static Action BaseCall(object target, Type type, string method)
+        {
+            var dm = new DynamicMethod(method, null, new[] { type }, typeof(FlowHarness).Module, true);
+            var il = dm.GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Call, type.GetMethod(method, Type.EmptyTypes));
+            il.Emit(OpCodes.Ret);
+            return (Action)dm.CreateDelegate(typeof(Action), target);
+        }
+
+        public static void Invoke(object target, Type type, string method, params object[] args)
         {
             var m = type.GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).First(x => x.Name == method && x.GetParameters().Length == args.Length);
             try

@@ -21,6 +21,6 @@ namespace TelriTor.PowerPack.Transform.GeneratorTransform
 
         public const string STR_DOCUMENT_HEADER_CAPTION = "Document Header";
         public const string STR_DOCUMENT_FOOTER_CAPTION = "Document Footer";
-        public const string STR_ERROR_FileConnectionNotSelected = "No file connection is selected: select a FILE or FLATFILE connection for the target file.";
+        public const string STR_ERROR_FileConnectionNotSelected = "No file connection is selected: select a FLATFILE connection for the target file.";
     }
 }

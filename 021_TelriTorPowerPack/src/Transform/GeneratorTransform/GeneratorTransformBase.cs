@@ -977,6 +977,14 @@ namespace TelriTor.PowerPack.Transform.GeneratorTransform
                 }
             }
 
+            PrepareExecute();
+        }
+
+        /// <summary>
+        /// What PreExecute does after the licence check: loads the columns and the settings.
+        /// </summary>
+        void PrepareExecute()
+        {
             base.PreExecute();
             LoadInputCols(null, false);
             if (!IsFileWriter)
@@ -1483,6 +1491,9 @@ namespace TelriTor.PowerPack.Transform.GeneratorTransform
             CsvGenArgs.SetHeaderFooterArg(arg, DocumentHeader, DocumentFooter,
                 (OutputMode == GenOutputMode.SingleFileArrayFormat || OutputMode == GenOutputMode.SingleFileFormat),
                 UseColumnForHeaderFooter, OutputDocHeader, OutputDocFooter, HeaderColumnName, FooterColumnName);
+            // The writers write the document header and footer only when this is on; where they
+            // belong to each row instead, SetHeaderFooterArg has emptied them.
+            arg.UseDocLevelHeaderFooter = true;
             arg.MapInfo = MapInfo;
             arg.IndentOutput = IndentOutput;
             arg.DatetimeFormat = DateTimeFormat;

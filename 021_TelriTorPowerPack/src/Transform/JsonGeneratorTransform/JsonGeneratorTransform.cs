@@ -113,6 +113,8 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
         public CsvGenArgs GetCsvGenArgs(bool multiContentMode)
         {
             var arg = GetCsvGenArgsCommon(FileFormat.JSON);
+            // One document per content ({..}{..}) or all rows in one array ([{..},{..}]).
+            arg.JsonOutputFormat = multiContentMode ? JsonOutputFormat.Multicontent : JsonOutputFormat.Default;
             SetFileWriterArgs(multiContentMode, arg);
             return arg;
         }

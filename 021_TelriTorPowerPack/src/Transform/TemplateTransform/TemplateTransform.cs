@@ -141,7 +141,15 @@ namespace TelriTor.PowerPack.Transform.TemplateTransform
             base.PreExecute(); //DONT remove this code
 
             CheckLicenseDts();
+            PrepareExecute();
+        }
 
+        /// <summary>
+        /// What PreExecute does after the licence check: loads the columns, the template and its
+        /// column placeholders.
+        /// </summary>
+        void PrepareExecute()
+        {
             // Column lookups are loaded before properties, because the placeholder list and buffer
             // index below rely on them.
             LoadInputOutputColumns(false);
