@@ -85,12 +85,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         // (the override's base call), then the component's own private steps.
         public static void PreExecuteBehindCheck(PipelineComponent component, Type baseType, params string[] steps)
         {
-            var basePreExecute = new System.Reflection.Emit.DynamicMethod("BasePreExecute", null, new[] { typeof(PipelineComponent) }, typeof(FlowHarness).Module, true);
-            var il = basePreExecute.GetILGenerator();
-            il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
-            il.Emit(System.Reflection.Emit.OpCodes.Call, baseType.GetMethod("PreExecute"));
-            il.Emit(System.Reflection.Emit.OpCodes.Ret);
-            ((Action<PipelineComponent>)basePreExecute.CreateDelegate(typeof(Action<PipelineComponent>)))(component);
+            BaseCall(component, baseType, "PreExecute")();
             foreach (var step in steps)
                 Invoke(component, component.GetType(), step);
         }
