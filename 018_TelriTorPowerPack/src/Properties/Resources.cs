@@ -28,6 +28,8 @@ namespace TelriTor.PowerPack.Properties
         internal static string AmazonStorageConnectionManager_Logo48 => "";
         internal static string AzureStorageConnectionManager_Logo1 => "";
         internal static string AzureStorageConnectionManager_Logo48 => "";
+        internal static string ExcelConnectionManager_Logo1 => "";
+        internal static string ExcelConnectionManager_Logo48 => "";
 
         // The variable picker's first entry, which opens the designer's new-variable dialog; its
         // resource text is in no file.

@@ -47,8 +47,8 @@ namespace TelriTor.PowerPack.ConnectionManager.ExcelConnectionManager
 		public bool New(IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
 		{
 			// With an internal creation request, this name is used and no dialog is shown.
-			if (TryCreateAsInternalConnection(connections, "Excel (PowerPack)", connectionUIArg)) return true;
-			return CreateNormal(parentWindow,p=>InitForm(p));
+			if (MyInitForm(connections, "Excel (PowerPack)", connectionUIArg)) return true;
+			return MyInitForm(parentWindow,p=>InitForm(p));
 		}
 
 		public void Delete(IWin32Window parentWindow)
@@ -58,7 +58,7 @@ namespace TelriTor.PowerPack.ConnectionManager.ExcelConnectionManager
 		public bool Edit(IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
 		{
 			// Editing opens the same form as creating, with the same extra width and height.
-			return CreateNormal(parentWindow, p=>InitForm(p));
+			return MyInitForm(parentWindow, p=>InitForm(p));
 		}
 		#endregion
 	}
