@@ -16,6 +16,15 @@ namespace TelriTor.Common
     }
 
     /// <summary>
+    /// The product's own licences that its components accept beside their own types (written from
+    /// the callers that name them).
+    /// </summary>
+    public static class ProductInfo
+    {
+        public static readonly List<LicenseType> LicenseOptions = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
+    }
+
+    /// <summary>
     /// The licence types of a feature beside a task's own types (written from the callers that
     /// name them): the SSIS PowerPack's product licences.
     /// </summary>

@@ -176,6 +176,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
         int Precision { get; }
         int Scale { get; }
         int CodePage { get; }
+        string Description { get; }
     }
 
     public interface IDTSVirtualInputColumnCollection100 : IDTSCollection100<IDTSVirtualInputColumn100>
@@ -739,6 +740,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
             Precision = column.Precision;
             Scale = column.Scale;
             CodePage = column.CodePage;
+            Description = column.Description;
             UpstreamComponentName = upstreamComponent;
             UsageType = usageType;
         }
@@ -754,6 +756,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
         public int Precision { get; }
         public int Scale { get; }
         public int CodePage { get; }
+        public string Description { get; }
     }
 
     public class DtsRuntimeConnectionCollection : DtsCollection<IDTSRuntimeConnection100>, IDTSRuntimeConnectionCollection100

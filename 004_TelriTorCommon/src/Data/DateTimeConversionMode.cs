@@ -14,6 +14,8 @@ namespace TelriTor.Common.Data
         [Description("Output As UTC Time")]
         LocalToUtc,
         [Description("Output As ISO format")]
-        FormatISO
+        FormatISO,
+        // Other name for the mode of values read while metadata is built: left as they are.
+        ConvertForMeta = None
     }
 }

@@ -20,5 +20,6 @@ namespace TelriTor.Common.Data
     , Default = Auto
     , ScanMaxRows = Auto // scan up to MaxRows rows (RestConnection's default)
     , Balanced = Auto // the NoSQL component editors' default
+    , SkipAllRecords = Auto // the NoSQL components' default
     }
 }

@@ -37,6 +37,7 @@ namespace TelriTor.Common.NoSql
         AmazonDynamoDB = 1,
         AzureTableStorage = 2,
         MongoDB = 3,
-        Json = 4
+        Json = 4,
+        Dynamics = 5
     }
 }

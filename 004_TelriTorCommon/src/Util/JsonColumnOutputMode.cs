@@ -22,6 +22,9 @@ namespace TelriTor.Common.Util
         // Other names the parts give the same modes.
         ValueOnly = Columns,
         TextAndNumbers = Columns,
-        EntireDocAsText = RawDocuments
+        EntireDocAsText = RawDocuments,
+        SeparateColumnPerProp = Columns,
+        SeparateColumnPerOutputMode = ColumnsWithCleanJson,
+        RawJosnOut = RawDocuments
     }
 }

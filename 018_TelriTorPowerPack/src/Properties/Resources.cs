@@ -26,5 +26,10 @@ namespace TelriTor.PowerPack.Properties
         // The variable picker's first entry, which opens the designer's new-variable dialog; its
         // resource text is in no file.
         internal static string CreateNEWVariableOption => "<New variable...>";
+
+        // Source and messages of a connection manager's validation errors (in no file).
+        internal const string PACKAGE_NAME = "Connection Manager";
+        internal const string CONN_INVALIDMSG = "Please provide valid value for property Host";
+        internal const string CONN_CONNECTFAILED = "Validation failed on MongoDB Connection manager for reason:";
     }
 }

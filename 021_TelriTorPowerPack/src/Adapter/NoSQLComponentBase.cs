@@ -126,9 +126,9 @@ namespace TelriTor.PowerPack.Adapter
             get { return _tableName; }
             set
             {
-                if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.Transform)
+                if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter)
                 {
-                    // A rename is only flagged on a transform, and only when both the old and new
+                    // A rename is only flagged on a destination, and only when both the old and new
                     // names are non-empty and differ. Setting the name for the first time or
                     // clearing it does not count.
                     if (!string.IsNullOrEmpty(_tableName) && !string.IsNullOrEmpty(value))
@@ -224,28 +224,28 @@ namespace TelriTor.PowerPack.Adapter
 
         private void CreateOutputModeProperty(TelriTor.Common.Util.JsonColumnOutputMode e = TelriTor.Common.Util.JsonColumnOutputMode.SeparateColumnPerProp)
         {
-            CreatePropertySafe(Consts.OutputMode, ResComponentMetaData.OutputModePropName, e, "", true).TypeConverter = typeof(TelriTor.Common.Util.JsonColumnOutputMode).AssemblyQualifiedName;
+            CreatePropertySafe(JsonSource.Consts.PROP_OUTPUT_MODE, ResComponentMetaData.OutputModePropName, e, "", true).TypeConverter = typeof(TelriTor.Common.Util.JsonColumnOutputMode).AssemblyQualifiedName;
         }
 
         private void CreateIndentProperty()
         {
-            IDTSCustomProperty100 prop = CreatePropertySafe(Consts.Indent, ResComponentMetaData.IndentPropName, false, "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(JsonSource.Consts.PROP_INDENT_OUTPUT, ResComponentMetaData.IndentPropName, false, "", true);
         }
 
         private void CreateDateParseProperties(TelriTor.Common.DateParseHandling e = TelriTor.Common.DateParseHandling.DateTime)
         {
-            IDTSCustomProperty100 prop1 = CreatePropertySafe(Consts.DateFormatString, ResComponentMetaData.DateFormatStringPropName, "", "", true);
-            CreatePropertySafe(Consts.DateParseHandling, ResComponentMetaData.DateParseHandlingPropName, e, "", true).TypeConverter = typeof(TelriTor.Common.DateParseHandling).AssemblyQualifiedName;
+            IDTSCustomProperty100 prop1 = CreatePropertySafe(JsonSource.Consts.PROP_DATEFORMATSTRING, ResComponentMetaData.DateFormatStringPropName, "", "", true);
+            CreatePropertySafe(JsonSource.Consts.PROP_DATEPARSEHANDLING, ResComponentMetaData.DateParseHandlingPropName, e, "", true).TypeConverter = typeof(TelriTor.Common.DateParseHandling).AssemblyQualifiedName;
         }
 
         private void CreateFloatParseHandlingProperty(TelriTor.Common.FloatParseHandling e = TelriTor.Common.FloatParseHandling.Double)
         {
-            CreatePropertySafe(Consts.FloatParseHandling, ResComponentMetaData.FloatParseHandlingPropName, e, "", true).TypeConverter = typeof(TelriTor.Common.FloatParseHandling).AssemblyQualifiedName;
+            CreatePropertySafe(JsonSource.Consts.PROP_FLOATPARSEHANDLING, ResComponentMetaData.FloatParseHandlingPropName, e, "", true).TypeConverter = typeof(TelriTor.Common.FloatParseHandling).AssemblyQualifiedName;
         }
 
         protected void GenerateOutputColumns()
         {
-            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.Transform)
+            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter)
                 return;
             
             if (IsValidConnectionAssigned())
@@ -310,21 +310,21 @@ namespace TelriTor.PowerPack.Adapter
 
         private void CreateRequestDelayProperty()
         {
-            IDTSCustomProperty100 prop = CreatePropertySafe(Consts.RequestDelayMS, "", 0, "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(NoSQLConsts.PROP_REQUEST_DELAY, "", 0, "", true);
         }
 
         public void CreateMultiThreadsProp()
         {
-            CreatePropertySafe(Consts.MaxParallelThreads, "", 4, "", true);
+            CreatePropertySafe(NoSQLConsts.PROP_PARALLEL_THREADS, "", 4, "", true);
         }
         public int GetParallelThreads()
         {
-            return GetProperty(Consts.MaxParallelThreads, 4);
+            return GetProperty(NoSQLConsts.PROP_PARALLEL_THREADS, 4);
         }
 
         private void CreateAccessModeProperty()
         {
-            CreatePropertySafe(Consts.AccessMode, ResComponentMetaData.OdbcDestAccessMode, DataAccessMode.Table, "", true).TypeConverter = typeof(DataAccessMode).AssemblyQualifiedName;
+            CreatePropertySafe(NoSQLConsts.PROP_ACCESS_MODE, ResComponentMetaData.OdbcDestAccessMode, DataAccessMode.Table, "", true).TypeConverter = typeof(DataAccessMode).AssemblyQualifiedName;
         }
 
         private void CreateColumnsForLookupProperty()
@@ -339,7 +339,7 @@ namespace TelriTor.PowerPack.Adapter
                         desc = LoadOptionsSupport.JoinCriteriaDescription;
                     }
                 }
-                var prop = CreatePropertySafe(Consts.ColumnsForLookup, desc, "", "", true);
+                var prop = CreatePropertySafe(NoSQLConsts.PROP_JOIN_COLUMNS, desc, "", "", true);
             }
         }
 
@@ -353,7 +353,7 @@ namespace TelriTor.PowerPack.Adapter
 
         private void CreateQueryProperty()
         {
-            CreatePropertySafe(Consts.Query, ResComponentMetaData.QueryPropertyDesc, "", "", true).UITypeEditor = SsisHelper.GetTextEditor();
+            CreatePropertySafe(NoSQLConsts.PROP_QUERY, ResComponentMetaData.QueryPropertyDesc, "", "", true).UITypeEditor = SsisHelper.GetTextEditor();
         }
 
         public override DTSValidationStatus Validate()
@@ -521,9 +521,9 @@ namespace TelriTor.PowerPack.Adapter
                 }
             }
 
-            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.Transform)
+            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter)
             {
-                // A transform with no external columns, or with a renamed table, asks the designer
+                // A destination with no external columns, or with a renamed table, asks the designer
                 // to call ReinitializeMetaData.
                 if (base.ComponentMetaData.InputCollection[0].ExternalMetadataColumnCollection.Count == 0 || _tableNameChanged)
                     return DTSValidationStatus.VS_NEEDSNEWMETADATA;
@@ -625,12 +625,12 @@ namespace TelriTor.PowerPack.Adapter
 
         private void CreateBatchSizeProperty()
         {
-            CreatePropertySafe(Consts.BatchSize, "Commit Rows after batch is processed", 500, "", true);
+            CreatePropertySafe(NoSQLConsts.PROP_BATCHSIZE, "Commit Rows after batch is processed", 500, "", true);
         }
 
         private void CreateDestinationOperationProperty()
         {
-            CreatePropertySafe(Consts.DestinationOperation, ResComponentMetaData.DestinationOperation, DestinationOperation.Insert, "", true).TypeConverter = typeof(TelriTor.PowerPack.Common.DestinationOperation).AssemblyQualifiedName;
+            CreatePropertySafe(NoSQLConsts.PROP_DEST_OPERATION, ResComponentMetaData.DestinationOperation, DestinationOperation.Insert, "", true).TypeConverter = typeof(TelriTor.PowerPack.Common.DestinationOperation).AssemblyQualifiedName;
         }
 
         private void CreateLoadOptionsProperty()
@@ -638,12 +638,12 @@ namespace TelriTor.PowerPack.Adapter
             if (!SupportsLoadOptions)
                 return;
 
-            var prop = CreatePropertySafe(Consts.LoadOptions, LoadOptionsSupport.LoadOptionsDescription, LoadOptionsSupport.DefaultLoadOptions, "", true);
+            var prop = CreatePropertySafe(NoSQLConsts.PROP_LOAD_OPTIONS, LoadOptionsSupport.LoadOptionsDescription, LoadOptionsSupport.DefaultLoadOptions, "", true);
         }
 
         private void CreateTableNameProperty()
         {
-            CreatePropertySafe(Consts.TableName, ResComponentMetaData.TableName, "", "", true).TypeConverter = TelriTor.PowerPack.Common.SsisHelper.GetTableEditor();
+            CreatePropertySafe(NoSQLConsts.PROP_TABLE_NAME, ResComponentMetaData.TableName, "", "", true).TypeConverter = TelriTor.PowerPack.Common.SsisHelper.GetTableEditor();
         }
 
         protected virtual void LoadProperties()
@@ -652,12 +652,12 @@ namespace TelriTor.PowerPack.Adapter
 
             if (_supportsJsonConvert)
             {
-                OutputMode = this.GetProperty<TelriTor.Common.Util.JsonColumnOutputMode>(Consts.OutputMode, TelriTor.Common.Util.JsonColumnOutputMode.SeparateColumnPerProp);
-                Indent = GetProperty(Consts.Indent, false);
+                OutputMode = this.GetProperty<TelriTor.Common.Util.JsonColumnOutputMode>(JsonSource.Consts.PROP_OUTPUT_MODE, TelriTor.Common.Util.JsonColumnOutputMode.SeparateColumnPerProp);
+                Indent = GetProperty(JsonSource.Consts.PROP_INDENT_OUTPUT, false);
                 // EnableJsonPath is only ever set inside this block, so the JSON source and
                 // converter exist whenever it is true.
-                EnableJsonPath = GetProperty(Consts.EnableJsonPath, false);
-                DateFormatString = this.GetProperty<string>(Consts.DateFormatString, "");
+                EnableJsonPath = GetProperty(JsonSource.Consts.PROP_ENABLE_JSONPATH, false);
+                DateFormatString = this.GetProperty<string>(JsonSource.Consts.PROP_DATEFORMATSTRING, "");
                 // In this output mode JSON path support is always off, whatever its own property
                 // says.
                 if (OutputMode == TelriTor.Common.Util.JsonColumnOutputMode.SeparateColumnPerOutputMode)
@@ -665,22 +665,22 @@ namespace TelriTor.PowerPack.Adapter
             }
             // This writes the field directly, so loading saved properties never raises the rename
             // flag.
-            _tableName = this.GetProperty<string>(Consts.TableName, "");
-            BatchSize = GetProperty(Consts.BatchSize, 500);
-            ColumnsForLookup = this.GetProperty<string>(Consts.ColumnsForLookup, "");
-            AccessMode = (DataAccessMode)GetProperty(Consts.AccessMode, 0);
+            _tableName = this.GetProperty<string>(NoSQLConsts.PROP_TABLE_NAME, "");
+            BatchSize = GetProperty(NoSQLConsts.PROP_BATCHSIZE, 500);
+            ColumnsForLookup = this.GetProperty<string>(NoSQLConsts.PROP_JOIN_COLUMNS, "");
+            AccessMode = (DataAccessMode)GetProperty(NoSQLConsts.PROP_ACCESS_MODE, 0);
 
             if (this is ISupportRequestDelay)
-                RequestDelay = GetProperty(Consts.RequestDelayMS, 0);
+                RequestDelay = GetProperty(NoSQLConsts.PROP_REQUEST_DELAY, 0);
 
             if (this is ISupportCustomLookupQuery)
-                EnableCustomLookupQuery = GetProperty(Consts.EnableCustomLookupQuery, false);
+                EnableCustomLookupQuery = GetProperty(NoSQLConsts.PROP_ENABLE_CUSTOM_LOOKUP_QUERY, false);
 
             if (this is ISupportDestinationOperation)
-                DestOperation = (DestinationOperation)GetProperty(Consts.DestinationOperation, 0);
+                DestOperation = (DestinationOperation)GetProperty(NoSQLConsts.PROP_DEST_OPERATION, 0);
 
             // Variable placeholders in the query are resolved here in metadata conversion mode.
-            _query = this.GetProperty<string>(Consts.Query, "");
+            _query = this.GetProperty<string>(NoSQLConsts.PROP_QUERY, "");
             //Logging setting comes from PipelineComponentBase class
 
             _query = ReplaceVariablePlaceholders(_query, new TelriTor.Common.Data.DateTimeConversionArg() { Mode = TelriTor.Common.Data.DateTimeConversionMode.ConvertForMeta }, true);
@@ -690,7 +690,7 @@ namespace TelriTor.PowerPack.Adapter
             DocumentPortMapped = IsDocumentPortMapped();
             if (SupportsLoadOptions)
             {
-                LoadOptions = GetProperty(Consts.LoadOptions, LoadOptionsSupport.DefaultLoadOptions, true);
+                LoadOptions = GetProperty(NoSQLConsts.PROP_LOAD_OPTIONS, LoadOptionsSupport.DefaultLoadOptions, true);
             }
         }
 
@@ -712,7 +712,7 @@ namespace TelriTor.PowerPack.Adapter
                 return false;
 
             //Check If Document port is actually mapped or not
-            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.Transform)
+            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter)
             {
                 LoadInputCols(new Action<IDTSInputColumn100, IColumnInfo>(OnInputColumnLoaded), false);
             }
@@ -860,7 +860,7 @@ namespace TelriTor.PowerPack.Adapter
 
                 foreach (IDTSVirtualInputColumn100 column in inp.GetVirtualInput().VirtualInputColumnCollection)
                 {
-                    if (column.Name == Consts.InputCol)
+                    if (column.Name == NoSQLConsts.COL_INPUT)
                         continue;
 
                     if (skipColNames2.ContainsKey(column.Name))
@@ -922,7 +922,7 @@ namespace TelriTor.PowerPack.Adapter
 
             // A transform's internal input column is never exposed as an output column.
             if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.Transform)
-                skipColNames.Add(Consts.InputCol);
+                skipColNames.Add(NoSQLConsts.COL_INPUT);
 
             var colInfos = SsisNoSQLHelper.PopulateOutputColumnsFromNoSQLContext(context, colName, isOutput, output, false, 100, skipColNames, 0, null, GetPredefinedColumns(), null, null);
         }
@@ -941,7 +941,7 @@ namespace TelriTor.PowerPack.Adapter
             HashSet<string> skipColNames = new HashSet<string>();
 
             if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.Transform)
-                skipColNames.Add(Consts.InputCol);
+                skipColNames.Add(NoSQLConsts.COL_INPUT);
 
             object cnt = null;
             TelriTor.Common.QuerySpecs specs = new TelriTor.Common.QuerySpecs(colName);
@@ -1025,7 +1025,7 @@ namespace TelriTor.PowerPack.Adapter
                 LoadOutputCols(new Action<IDTSOutputColumn100, ColumnInfoBase>(OnOutputColumnLoaded));
             }
 
-            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.Transform)
+            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter)
             {
                 LoadInputCols(new Action<IDTSInputColumn100, IColumnInfo>(OnInputColumnLoaded), false);
             }
@@ -1162,7 +1162,7 @@ namespace TelriTor.PowerPack.Adapter
                 {
                     foreach (var item in lookupMapping.Keys)
                     {
-                        if (!LookupColumns.Any(col => col.Name == item))
+                        if (!LookupColumns.Any(col => col.ColumnName == item))
                             LookupColumns.Add(new JoinColumn(item));
                     }
                 }
@@ -1173,7 +1173,7 @@ namespace TelriTor.PowerPack.Adapter
 
         private void TruncateTargetIfReload()
         {
-            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.Transform)
+            if (ComponentType == Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter)
             {
                 if (DestOperation == DestinationOperation.Reload)
                 {
@@ -1405,7 +1405,7 @@ namespace TelriTor.PowerPack.Adapter
                         {
                             // In raw mode the JSON source writes the rows itself and returns the
                             // new row index, so _rowIdx is replaced here rather than incremented.
-                            _rowIdx = _jsonSource.ProcessJsonRows(jsonValue, 0);
+                            _rowIdx = _jsonSource.ProvideDynamicSource(jsonValue, 0);
                         }
                         catch (System.Runtime.InteropServices.COMException compErr)
                         {

@@ -41,6 +41,10 @@ namespace TelriTor.PowerPack.Adapter
         /// </summary>
         public const string COL_RAW_DOCUMENT = "__DOCUMENT__";
         /// <summary>
+        /// A transform's own input column, never exposed as an output or external column.
+        /// </summary>
+        public const string COL_INPUT = "InputCol";
+        /// <summary>
         /// Fixed key column names of an Azure table entity. They must match exactly.
         /// </summary>
         public const string AzurePartionKeyName = "PartitionKey";

@@ -41,16 +41,17 @@ namespace TelriTor.PowerPack.Adapter
             }
         }
         /// <summary>
-        /// Only these exact spellings are accepted; matching is case-sensitive. Any other string
-        /// throws instead of falling back to a default.
+        /// The store's names and the class names of its components (which the components and
+        /// their editors pass) are accepted; matching is case-sensitive. Any other string throws
+        /// instead of falling back to a default.
         /// </summary>
         private INoSQLFactory GetInstance(string typeName)
         {
-            if (typeName == "dynamodb" || typeName == "AWSDynamoDB")
+            if (typeName == "dynamodb" || typeName == "AWSDynamoDB" || typeName.StartsWith("AmazonDynamoDB"))
                 return GetInstance(NoSQLType.AmazonDynamoDB);
-            if (typeName == "AzureTableStorage" || typeName == "azure table storage")
+            if (typeName == "AzureTableStorage" || typeName == "azure table storage" || typeName.StartsWith("AzureTableStorage"))
                 return GetInstance(NoSQLType.AzureTableStorage);
-            if (typeName == "Mongo" || typeName == "mongodb")
+            if (typeName == "Mongo" || typeName == "mongodb" || typeName.StartsWith("MongoDB"))
                 return GetInstance(NoSQLType.MongoDB);
             throw new System.Exception("Invalid Type: " + typeName);
         }
@@ -81,11 +82,11 @@ namespace TelriTor.PowerPack.Adapter
         /// </summary>
         public ParserType GetParserType(string typeName)
         {
-            if (typeName == "dynamodb" || typeName == "AWSDynamoDB")
+            if (typeName == "dynamodb" || typeName == "AWSDynamoDB" || typeName.StartsWith("AmazonDynamoDB"))
                 return ParserType.AmazonDynamoDBSQL;
-            if (typeName == "AzureTableStorage" || typeName == "azure table storage")
+            if (typeName == "AzureTableStorage" || typeName == "azure table storage" || typeName.StartsWith("AzureTableStorage"))
                 return ParserType.AzureTableStorageSQL;
-            if (typeName == "Mongo" || typeName == "mongodb")
+            if (typeName == "Mongo" || typeName == "mongodb" || typeName.StartsWith("MongoDB"))
                 return ParserType.MongoDBSQL;
 
             throw new System.Exception("Invalid Type: " + typeName);

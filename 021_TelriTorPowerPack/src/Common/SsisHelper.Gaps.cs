@@ -110,6 +110,14 @@ namespace TelriTor.PowerPack.Common
         }
 
         /// <summary>
+        /// The storage connection a NoSQL component's connection manager hands out.
+        /// </summary>
+        public static TelriTor.Common.Connectivity.ICloudStorageConnection GetConnectionFromRuntimeComponent(ConnectionManager connMgr)
+        {
+            return (TelriTor.Common.Connectivity.ICloudStorageConnection)connMgr.AcquireConnection(null);
+        }
+
+        /// <summary>
         /// Whether the output is attached in a package that runs under the debugger now; its
         /// columns must then be left as they are.
         /// </summary>

@@ -61,7 +61,7 @@ namespace TelriTor.PowerPack.Adapter.MongoDBDestination
 
         public override void ProvideComponentProperties()
         {
-            base.ProvideComponentProperties(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs, CreateOutputs,
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs, CreateOutputs,
                  OnInitDataSourceProperties, OnProvideComponentProperties);
 
         }

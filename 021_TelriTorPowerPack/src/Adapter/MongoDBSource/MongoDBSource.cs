@@ -69,7 +69,7 @@ namespace TelriTor.PowerPack.Adapter.MongoDBSource
 
         public override void ProvideComponentProperties()
         {
-            base.ProvideComponentProperties(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs, CreateOutputs, OnInitDataSourceProperties, OnProvideComponentProperties);
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs, CreateOutputs, OnInitDataSourceProperties, OnProvideComponentProperties);
 
         }
 
