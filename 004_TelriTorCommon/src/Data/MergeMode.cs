@@ -20,11 +20,16 @@ namespace TelriTor.Common.Data
     }
     public enum SqlDataAccessMode
     {
-        Table, Query
+        Table, Query,
+        SingleTable = Table // other name the parts give it
     }
     public enum SqlDataWriteMode
     {
-        Insert,Reload,Update,Delete,UpdateOrInsert
+        Insert,Reload,Update,Delete,UpdateOrInsert,
+        // Queue actions: delete every message, delete the queue itself.
+        ClearTableContent, DropTableIfExists,
+        // Other names the parts give the same modes.
+        Direct = Insert, InsertOnly = Insert, UpdateOnly = Update, DeleteOnly = Delete, UpsertDelayed = UpdateOrInsert
     }
     /// <summary>
     /// KeyAndColumns compares other columns as well as the key.

@@ -40,6 +40,17 @@ namespace TelriTor.Common.Ssis
             return mode == FileValueAccessMode.DirectPath || mode == FileValueAccessMode.PathFromVariable;
         }
 
+        /// <summary>
+        /// Per column: whether an empty value is written as NULL (each column not of a string type).
+        /// </summary>
+        public static bool[] GetNullableColumns(List<IColumnInfo> columns)
+        {
+            var nullable = new bool[columns.Count];
+            for (int i = 0; i < columns.Count; i++)
+                nullable[i] = !columns[i].DataTypeBase.IsStringDataType();
+            return nullable;
+        }
+
         public static bool IsStringDataType(this SsisDataType dt)
         {
             return dt == SsisDataType.DT_WSTR || dt == SsisDataType.DT_STR || dt == SsisDataType.DT_NTEXT || dt == SsisDataType.DT_TEXT;

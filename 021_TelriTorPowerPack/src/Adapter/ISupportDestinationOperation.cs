@@ -18,4 +18,8 @@ namespace TelriTor.PowerPack.Adapter
     public interface ISupportSingleMapForUpdate { }
     /// <summary>The component has a RequestDelay property: milliseconds to wait before each request.</summary>
     public interface ISupportRequestDelay { }
+    /// <summary>A queue component that reads or sends message attributes.</summary>
+    public interface ISupportQueueAttributes { }
+    /// <summary>The store saves a batch itself and answers per row (SqlDataComponentBase maps each result back).</summary>
+    public interface ISupportServerSideBatch { }
 }

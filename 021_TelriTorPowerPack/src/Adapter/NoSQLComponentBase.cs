@@ -275,7 +275,7 @@ namespace TelriTor.PowerPack.Adapter
             }
         }
 
-        protected virtual void CreateCustomProperties(Action customPropsCreator)
+        protected virtual void CreateCustomProperties(Action customPropsCreator = null)
         {
             // The caller's properties are created before the default ones.
             if (customPropsCreator != null)

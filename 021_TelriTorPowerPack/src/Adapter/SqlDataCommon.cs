@@ -156,6 +156,7 @@ namespace TelriTor.PowerPack.Adapter
 
 		private void CreateBatchSizeProp()
 		{
+			CreatePropertySafe(PROP_BATCHSIZE, PROP_BATCHSIZE_DESC, PROP_BATCHSIZE_DEFAULT, "", true);
 		}
 
 		private void CreateQueryProp()
@@ -556,7 +557,7 @@ namespace TelriTor.PowerPack.Adapter
 									val = null;
 							}
 
-							SsisHelper.SetValueForBuffer(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
+							SsisHelper.SetBufferValue(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
 
 							if (i == _outColInfos.Count - 1)
 							{
@@ -634,7 +635,7 @@ namespace TelriTor.PowerPack.Adapter
 				List<IColumnInfo> willUseCols =
 					SsisNoSQLHelper.PopulateOutputColumnsFromNoSQLRows(
 						ComponentType != ComponentType.DestinationAdapter || forceCreate, output, meta,
-						skipBlankScanForSchema: skipBlankScan);
+						skipBlankScan: skipBlankScan);
 				ReleaseConnections();
 			}
 		}
@@ -651,8 +652,7 @@ namespace TelriTor.PowerPack.Adapter
 					SqlRequest.IsMetaDataRequestForInput = true;
 					var colInfos = SqlConnectionStrict.GetMetaData(SqlRequest);
 					
-					SsisHelper.PopulateInputColumns(GetInput(), colInfos,
-						replaceMatchingDataType:false, replaceBlankLineage:true); 
+					SsisHelper.PopulateInputColumns(GetInput(), colInfos);
 					ReleaseConnections();
 				}
 				finally
@@ -792,5 +792,14 @@ namespace TelriTor.PowerPack.Adapter
 
 		public const string PROP_EXCLUDE_FROM_ROW_COMPARE = "ExcludeFromRowCompare";
 		public const string PROP_EXCLUDE_FROM_ROW_COMPARE_DESC = "Exclude column from row compare operations (When Upsert mode is RowCompare and you like to exclude certain columns from the comparison)";
+	}
+
+	/// <summary>
+	/// Log levels of a destination's messages (written from its caller): above this level each
+	/// saved batch is logged.
+	/// </summary>
+	internal static class LogLevelForDest
+	{
+		public const TelriTor.Common.LogDetailLevel LogPerEachBatch = TelriTor.Common.LogDetailLevel.Normal;
 	}
 }

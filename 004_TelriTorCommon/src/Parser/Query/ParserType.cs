@@ -21,6 +21,9 @@ namespace TelriTor.Common.Parser.Query
 
         OdbcSQL =5,
 
-        Soql = 6
+        Soql = 6,
+
+        // Other name of the SQL parser, for reading the table name of a query.
+        StageQuery = SQL
     }
 }

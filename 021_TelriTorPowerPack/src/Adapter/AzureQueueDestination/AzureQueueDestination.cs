@@ -11,7 +11,6 @@ using TelriTor.Common.Data;
 using TelriTor.Common.Data.Queue;
 using TelriTor.PowerPack.Adapter.AzureQueueDestination;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.PkgGen;
 
 namespace TelriTor.PowerPack.Adapter.AzureQueueDestination
 {
@@ -34,7 +33,7 @@ namespace TelriTor.PowerPack.Adapter.AzureQueueDestination
 
         public override void ProvideComponentProperties()
         {
-            SetupComponentProperties(
+            ProvideComponentPropertiesInternal(
                    Consts.DISPLAY_NAME_TOOLBOX
                    , Consts.DESCRIPTION
                    , Consts.CONTACT_INFO
@@ -70,7 +69,7 @@ namespace TelriTor.PowerPack.Adapter.AzureQueueDestination
 
         private void CreateOperationProperty()
         {
-            CreatePropertySafe(PROP_OPERATION, AzureQueueDataWriteMode.Insert, "");
+            CreatePropertySafe(PROP_OPERATION, "", AzureQueueDataWriteMode.Insert);
         }
 
         private void CreateRuntimeConnections()

@@ -10,7 +10,6 @@ using TelriTor.Common;
 using TelriTor.Common.Data.Queue;
 using TelriTor.PowerPack.Adapter.AzureQueueSource;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.PkgGen;
 
 namespace TelriTor.PowerPack.Adapter.AzureQueueSource
 {
@@ -29,7 +28,7 @@ namespace TelriTor.PowerPack.Adapter.AzureQueueSource
 
         public override void ProvideComponentProperties()
         {
-            SetupComponentProperties(
+            ProvideComponentPropertiesInternal(
                Consts.DISPLAY_NAME_TOOLBOX
                , Consts.DESCRIPTION
                , Consts.CONTACT_INFO

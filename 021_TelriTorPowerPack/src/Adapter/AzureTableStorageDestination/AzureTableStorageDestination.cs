@@ -10,7 +10,6 @@ using TelriTor.Common.Data;
 using TelriTor.Common.NoSql;
 using TelriTor.Common.Parser.Query;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.PkgGen;
 
 namespace TelriTor.PowerPack.Adapter.AzureTableStorageDestination
 {
@@ -66,7 +65,7 @@ namespace TelriTor.PowerPack.Adapter.AzureTableStorageDestination
 
         public override void ProvideComponentProperties()
         {
-            SetupComponentProperties(
+            ProvideComponentPropertiesInternal(
                    Consts.DISPLAY_NAME_TOOLBOX
                    , Consts.DESCRIPTION
                    , Consts.CONTACT_INFO
@@ -113,7 +112,7 @@ namespace TelriTor.PowerPack.Adapter.AzureTableStorageDestination
         /// The port name is the same as the input buffer output name, so renaming one renames the
         /// other.
         /// </summary>
-        public string PortName => InBufOutName;
+        public string PortName => NoSQLConsts.COL_RAW_DOCUMENT;
 
         public string PortDescription => "This port will hold custom value mapped from selected column";
 

@@ -7,7 +7,6 @@ using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
 using TelriTor.Common.NoSql;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.PkgGen;
 
 namespace TelriTor.PowerPack.Adapter.AzureTableStorageSource
 {
@@ -36,7 +35,7 @@ namespace TelriTor.PowerPack.Adapter.AzureTableStorageSource
         {
             // Each lambda is handed to the base, which decides when inputs, outputs, properties
             // and connections are created.
-            SetupComponentProperties(
+            ProvideComponentPropertiesInternal(
                Consts.DISPLAY_NAME_TOOLBOX
                , Consts.DESCRIPTION
                , Consts.CONTACT_INFO

@@ -22,6 +22,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         readonly MongoWireServer _server = new MongoWireServer();
         readonly ConnectionManager _cm;
         readonly IMongoDatabase _db;
+        const string People = "[ { \"name\": \"ann\", \"age\": 35 }, { \"name\": \"bob\", \"age\": 25 } ]";
 
         public MongoDBComponentTests()
         {
@@ -67,10 +68,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         {
             _db.CreateCollection("copy");
             var flow = new NoSqlFlow();
-            var source = flow.Add<MongoDBSource>(_cm, "TableName", "people");
             var dest = flow.Add<MongoDBDestination>(_cm, "TableName", "copy");
 
-            flow.Write(source, dest);
+            flow.Write(dest, People);
 
             Assert.Equal(new[] { "ann 35", "bob 25" }, _server.GetDocuments("shop", "copy").Select(d => d["name"] + " " + d["age"]));
         }
@@ -80,10 +80,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         {
             _db.GetCollection<BsonDocument>("target").InsertOne(new BsonDocument { { "name", "ann" }, { "age", 1 } });
             var flow = new NoSqlFlow();
-            var source = flow.Add<MongoDBSource>(_cm, "TableName", "people");
             var dest = flow.Add<MongoDBDestination>(_cm, "TableName", "target", "Operation", DestinationOperation.UpdateOrInsert, "ColumnsForLookup", "name");
 
-            flow.Write(source, dest);
+            flow.Write(dest, People);
 
             Assert.Equal(new[] { "ann 35", "bob 25" }, _server.GetDocuments("shop", "target").Select(d => d["name"] + " " + d["age"]).OrderBy(s => s));
         }
@@ -95,9 +94,8 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         {
             _db.CreateCollection("copy");
             var flow = new NoSqlFlow();
-            var source = flow.Add<MongoDBSource>(_cm, "TableName", "people");
             var dest = flow.Add<MongoDBDestination>(_cm, "TableName", "copy", "Operation", op, "ColumnsForLookup", lookup);
-            flow.ConnectAndMap(source, dest);
+            flow.Upstream(dest, People);
 
             var status = dest.Validate();
 

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
+using TelriTor.Common.Ssis;
+using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.PowerPack.Common;
 
 namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
@@ -16,6 +19,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
     /// </summary>
     class NoSqlFlow : FlowHarness
     {
+        // Azurite's development account, blob/queue/table on 127.0.0.1:10000-10002.
+        public const string AzureConnStr = "AccountName=devstoreaccount1;AccountKey=Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==;BlobEndPoint=http://127.0.0.1:10000/devstoreaccount1;QueueEndPoint=http://127.0.0.1:10001/devstoreaccount1;TableEndPoint=http://127.0.0.1:10002/devstoreaccount1;DefaultEndpointsProtocol=http";
+
         public static ConnectionManager Connection(DtsBaseConnection manager, string connStr)
         {
             var cm = new ConnectionManager(manager.GetType().Name) { Name = "Conn", InnerObject = manager };
@@ -30,23 +36,35 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
             return c;
         }
 
-        // PreExecute of the NoSQL base (what follows the component's licence check).
+        // The component's PreExecute after its licence check: its base's PreExecute, then (queue
+        // components) its own InitComponentForRuntime.
         static void PreExecute(PipelineComponent c)
         {
             c.AcquireConnections(null);
-            Call(c, "ResetData");
-            Call(c, "LoadPropsAndInitContext");
+            var basePreExecute = c.GetType().BaseType.GetMethod("PreExecute", Type.EmptyTypes);
+            var dm = new DynamicMethod("BasePreExecute", null, new[] { typeof(object) }, typeof(NoSqlFlow).Module, true);
+            var il = dm.GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Call, basePreExecute);
+            il.Emit(OpCodes.Ret);
+            ((Action<object>)dm.CreateDelegate(typeof(Action<object>)))(c);
+            var init = c.GetType().GetMethod("InitComponentForRuntime", BindingFlags.NonPublic | BindingFlags.Instance);
+            try { init?.Invoke(c, null); } catch (TargetInvocationException ex) { throw ex.InnerException; }
         }
 
         public List<Dictionary<string, object>> Read(PipelineComponent source)
         {
             source.ReinitializeMetaData();
             var bm = Start();
-            PreExecute(source);
             var outputs = source.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().ToList();
-            var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
-            source.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
-            return Rows(outputs[0], buffers[0], bm);
+            var buffers = PrimeOutput(source, bm);
+            // DT_NTEXT values as their text.
+            var rows = Rows(outputs[0], buffers[0], bm);
+            foreach (var row in rows)
+                foreach (var col in row.Keys.ToList())
+                    if (row[col] is BlobColumn blob)
+                        row[col] = System.Text.Encoding.Unicode.GetString(blob.GetBlobData(0, (int)blob.Length));
+            return rows;
         }
 
         // The path, then the designer's mapping: each input column to the external column of its name.
@@ -60,31 +78,42 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
                         col.ExternalMetadataColumnID = ext.ID;
         }
 
-        // The source's rows through the destination's ProcessInput.
-        public void Write(PipelineComponent source, PipelineComponent destination)
+        // A JSON Source of the rows of a JSON array attached and mapped to the destination's input.
+        public JsonSource Upstream(PipelineComponent destination, string jsonRows)
         {
+            var source = Add<JsonSource>("Rows", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ \"rows\": " + jsonRows + " }", "Filter", "$.rows[*]");
             ConnectAndMap(source, destination);
-            var bm = Start();
+            return source;
+        }
+
+        PipelineBuffer[] PrimeOutput(PipelineComponent source, DtsBufferManager bm)
+        {
             PreExecute(source);
-            PreExecute(destination);
             var outputs = source.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().ToList();
             var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
             source.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
-            buffers[0].CurrentRow = -1;
-            destination.ProcessInput(destination.ComponentMetaData.InputCollection[0].ID, buffers[0]);
-            destination.PostExecute();
+            return buffers;
         }
 
-        static void Call(object target, string method)
+        // The rows of a JSON array through the destination's ProcessInput.
+        public void Write(PipelineComponent destination, string jsonRows)
         {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var m = t.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                if (m == null) continue;
-                try { m.Invoke(target, null); } catch (TargetInvocationException ex) { throw ex.InnerException; }
-                return;
-            }
-            throw new MissingMethodException(method);
+            Process(destination, Prime(Upstream(destination, jsonRows)));
+        }
+
+        // The rows the source reads through the destination's ProcessInput.
+        public void Write(PipelineComponent destination, PipelineComponent source)
+        {
+            ConnectAndMap(source, destination);
+            Process(destination, PrimeOutput(source, Start())[0]);
+        }
+
+        void Process(PipelineComponent destination, PipelineBuffer buffer)
+        {
+            PreExecute(destination);
+            buffer.CurrentRow = -1;
+            destination.ProcessInput(destination.ComponentMetaData.InputCollection[0].ID, buffer);
+            destination.PostExecute();
         }
     }
 }
