@@ -29,7 +29,7 @@ namespace TelriTor.AWS.Storage
         S3Compatible
     }
 
-    public class AmazonStorageConnection : CloudConnectionBase, ICloudStorageConnection, IStreamConnection, ICloneable
+    public partial class AmazonStorageConnection : CloudConnectionBase, ICloudStorageConnection, IStreamConnection, ICloneable
     {
         public AmazonStorageConnection() : base(null, null)
         {
@@ -111,11 +111,7 @@ namespace TelriTor.AWS.Storage
         /// </summary>
         public object ConnectNoEncryption()
         {
-            AWSCredentials creds = CredentialType == AmazonCredentialType.TemporaryToken
-                ? (AWSCredentials)new SessionAWSCredentials(AccessKey, SecretKey, SessionToken)
-                : CredentialType == AmazonCredentialType.InstanceProfile
-                ? (AWSCredentials)new InstanceProfileAWSCredentials()
-                : new BasicAWSCredentials(AccessKey, SecretKey);
+            AWSCredentials creds = GetCredentials();
 
             var config = new AmazonS3Config { ForcePathStyle = ForcePathStyle, UseHttp = UseHttp, UseDualstackEndpoint = UseDualStackEndPoint, UseAccelerateEndpoint = UseAcceleratedEndPoint };
             if (MaxRetryOnError > 0) config.MaxErrorRetry = MaxRetryOnError;
@@ -137,6 +133,18 @@ namespace TelriTor.AWS.Storage
 
             Client = new AmazonS3Client(creds, config);
             return Client;
+        }
+
+        /// <summary>
+        /// The credentials of the connection's credential type.
+        /// </summary>
+        public AWSCredentials GetCredentials()
+        {
+            return CredentialType == AmazonCredentialType.TemporaryToken
+                ? (AWSCredentials)new SessionAWSCredentials(AccessKey, SecretKey, SessionToken)
+                : CredentialType == AmazonCredentialType.InstanceProfile
+                ? (AWSCredentials)new InstanceProfileAWSCredentials()
+                : new BasicAWSCredentials(AccessKey, SecretKey);
         }
 
         public void Disconnect()

@@ -14,7 +14,6 @@ using TelriTor.PowerPack.Common;
 using TelriTor.Common.Data.Queue;
 using TelriTor.AWS.Storage;
 using TelriTor.AWS.SQS;
-using TelriTor.AWS.Object;
 
 namespace TelriTor.PowerPack.Adapter.AmazonQueueSource
 {
