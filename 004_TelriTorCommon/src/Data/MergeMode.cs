@@ -16,12 +16,15 @@ namespace TelriTor.Common.Data
         [Description("Bulk Update => based on matching records on target")]
         Update,
         [Description("Bulk Insert => all records inserted into target")]
-        Insert
+        Insert,
+        UpsertInsert = Upsert,
+        UpsertMerge = Sync,
+        UpsertDelete = Delete
     }
     public enum SqlDataAccessMode
     {
         Table, Query,
-        SingleTable = Table // other name the parts give it
+        SingleTable = Table
     }
     public enum SqlDataWriteMode
     {
@@ -29,7 +32,8 @@ namespace TelriTor.Common.Data
         // Queue actions: delete every message, delete the queue itself.
         ClearTableContent, DropTableIfExists,
         // Other names the parts give the same modes.
-        Direct = Insert, InsertOnly = Insert, UpdateOnly = Update, DeleteOnly = Delete, UpsertDelayed = UpdateOrInsert
+        Direct = Insert, InsertOnly = Insert, UpdateOnly = Update, DeleteOnly = Delete, UpsertDelayed = UpdateOrInsert,
+        UpsertMerge = UpdateOrInsert
     }
     /// <summary>
     /// KeyAndColumns compares other columns as well as the key.
@@ -39,6 +43,7 @@ namespace TelriTor.Common.Data
         [Description("Compare Key (Default)")]
         Key,
         [Description("Compare Key + Other Column(s)")]
-        KeyAndColumns
+        KeyAndColumns,
+        XXH64 = KeyAndColumns
     }
 }

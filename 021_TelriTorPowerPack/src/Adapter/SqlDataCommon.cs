@@ -557,7 +557,7 @@ namespace TelriTor.PowerPack.Adapter
 									val = null;
 							}
 
-							SsisHelper.SetBufferValue(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
+							SsisHelper.SetSsisValueEx(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType);
 
 							if (i == _outColInfos.Count - 1)
 							{
@@ -652,7 +652,8 @@ namespace TelriTor.PowerPack.Adapter
 					SqlRequest.IsMetaDataRequestForInput = true;
 					var colInfos = SqlConnectionStrict.GetMetaData(SqlRequest);
 					
-					SsisHelper.PopulateInputColumns(GetInput(), colInfos);
+					SsisHelper.PopulateInputColumns(GetInput(), colInfos,
+						false, true); 
 					ReleaseConnections();
 				}
 				finally
@@ -792,14 +793,5 @@ namespace TelriTor.PowerPack.Adapter
 
 		public const string PROP_EXCLUDE_FROM_ROW_COMPARE = "ExcludeFromRowCompare";
 		public const string PROP_EXCLUDE_FROM_ROW_COMPARE_DESC = "Exclude column from row compare operations (When Upsert mode is RowCompare and you like to exclude certain columns from the comparison)";
-	}
-
-	/// <summary>
-	/// Log levels of a destination's messages (written from its caller): above this level each
-	/// saved batch is logged.
-	/// </summary>
-	internal static class LogLevelForDest
-	{
-		public const TelriTor.Common.LogDetailLevel LogPerEachBatch = TelriTor.Common.LogDetailLevel.Normal;
 	}
 }

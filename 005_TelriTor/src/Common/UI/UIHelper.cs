@@ -109,7 +109,7 @@ namespace TelriTor.Common.UI
                 MaximizeBox = false,
                 ClientSize = size
             };
-            var bottom = new Panel { Dock = DockStyle.Bottom, Height = 36 };
+            var bottom = new Panel { Dock = DockStyle.Bottom, Height = 36, Width = size.Width };
             var btnOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Top | AnchorStyles.Right, Size = new Size(75, 23) };
             var btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Top | AnchorStyles.Right, Size = new Size(75, 23), Visible = showCancel };
             btnCancel.Location = new Point(size.Width - 85, 7);
@@ -296,6 +296,17 @@ namespace TelriTor.Common.UI
             cmb.DataSource = items;
             if (selectedValue != null)
                 cmb.SelectedValue = selectedValue;
+        }
+
+        /// <summary>
+        /// As above; selects the first item that match accepts (without match, the item whose value
+        /// equals selectedValue), else the item at defaultIndex (-1: none).
+        /// </summary>
+        public static void LoadComboFromListItem(ComboBox cmb, List<ListItem> items, object selectedValue, int defaultIndex, Func<ListItem, bool> match = null)
+        {
+            LoadComboFromListItem(cmb, items);
+            int i = items.FindIndex(x => match != null ? match(x) : Equals(x.Value, selectedValue));
+            cmb.SelectedIndex = i >= 0 ? i : defaultIndex;
         }
 
         #endregion

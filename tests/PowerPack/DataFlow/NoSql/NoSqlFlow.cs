@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
@@ -41,15 +40,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         static void PreExecute(PipelineComponent c)
         {
             c.AcquireConnections(null);
-            var basePreExecute = c.GetType().BaseType.GetMethod("PreExecute", Type.EmptyTypes);
-            var dm = new DynamicMethod("BasePreExecute", null, new[] { typeof(object) }, typeof(NoSqlFlow).Module, true);
-            var il = dm.GetILGenerator();
-            il.Emit(OpCodes.Ldarg_0);
-            il.Emit(OpCodes.Call, basePreExecute);
-            il.Emit(OpCodes.Ret);
-            ((Action<object>)dm.CreateDelegate(typeof(Action<object>)))(c);
-            var init = c.GetType().GetMethod("InitComponentForRuntime", BindingFlags.NonPublic | BindingFlags.Instance);
-            try { init?.Invoke(c, null); } catch (TargetInvocationException ex) { throw ex.InnerException; }
+            BaseCall(c, c.GetType().BaseType, "PreExecute")();
+            if (c.GetType().GetMethod("InitComponentForRuntime", BindingFlags.NonPublic | BindingFlags.Instance) != null)
+                Invoke(c, c.GetType(), "InitComponentForRuntime");
         }
 
         public List<Dictionary<string, object>> Read(PipelineComponent source)
