@@ -6,46 +6,40 @@ using TelriTor.Common.Parser.Query;
 namespace TelriTor.AWS.Storage
 {
     /// <summary>
-    /// The NoSQL factory for Amazon DynamoDB. The DynamoDB engine (its helper, entities, columns
-    /// and context) is in no part, so every object it would create is refused; only the query
-    /// parser type is known.
+    /// The NoSQL factory for Amazon DynamoDB: its helper, context, items and attributes
+    /// (002/src/DynamoDB), on the connection's AWS account or local endpoint.
     /// </summary>
     public class AmazonNoSQLFactory : INoSQLFactory
     {
-        static NotSupportedException NoEngine()
-        {
-            return new NotSupportedException("Amazon DynamoDB is not supported: its NoSQL engine is not part of this build.");
-        }
-
         [Obsolete("Use other override instead")]
         public INoSQLColumn CreateNoSQLColumn(string typeName, string colName, object dataType, object value, NoSqlColumnOptions options)
         {
-            throw NoEngine();
+            return CreateNoSQLColumn(NoSQLType.AmazonDynamoDB, colName, dataType, value, options);
         }
 
         public INoSQLColumn CreateNoSQLColumn(NoSQLType typeName, string colName, object dataType, object value, NoSqlColumnOptions options)
         {
-            throw NoEngine();
+            return new AmazonDynamoDBColumn(colName, value);
         }
 
         public INoSQLEntity CreateNoSQLEntity(NoSQLType typeName)
         {
-            throw NoEngine();
+            return new AmazonDynamoDBEntity();
         }
 
         public INoSQLContext CreateNoSQLContext(string typeName, INoSQLHelper helper)
         {
-            throw NoEngine();
+            return new AmazonDynamoDBContext((AmazonDynamoDBHelper)helper);
         }
 
         public INoSQLHelper CreateNoSQLHelper(string typeName, ICloudStorageConnection connection)
         {
-            throw NoEngine();
+            return new AmazonDynamoDBHelper((AmazonStorageConnection)connection, this);
         }
 
         public string GetNoSQLEntityQueryHelp(string typeName)
         {
-            throw NoEngine();
+            return "https://telritor.example/links/?id=ssis_powerpack_help&src=amazondynamodbsource_query";
         }
 
         public ParserType GetParserType(string typeName)

@@ -47,11 +47,11 @@ namespace TelriTor.PowerPack.Adapter
         /// </summary>
         private INoSQLFactory GetInstance(string typeName)
         {
-            if (typeName == "dynamodb" || typeName == "AWSDynamoDB" || typeName.StartsWith("AmazonDynamoDB"))
+            if (typeName == "dynamodb" || typeName == "AWSDynamoDB" || typeName.Contains("AmazonDynamoDB"))
                 return GetInstance(NoSQLType.AmazonDynamoDB);
-            if (typeName == "AzureTableStorage" || typeName == "azure table storage" || typeName.StartsWith("AzureTableStorage"))
+            if (typeName == "AzureTableStorage" || typeName == "azure table storage" || typeName.Contains("AzureTableStorage"))
                 return GetInstance(NoSQLType.AzureTableStorage);
-            if (typeName == "Mongo" || typeName == "mongodb" || typeName.StartsWith("MongoDB"))
+            if (typeName == "Mongo" || typeName == "mongodb" || typeName.Contains("MongoDB"))
                 return GetInstance(NoSQLType.MongoDB);
             throw new System.Exception("Invalid Type: " + typeName);
         }
@@ -82,11 +82,11 @@ namespace TelriTor.PowerPack.Adapter
         /// </summary>
         public ParserType GetParserType(string typeName)
         {
-            if (typeName == "dynamodb" || typeName == "AWSDynamoDB" || typeName.StartsWith("AmazonDynamoDB"))
+            if (typeName == "dynamodb" || typeName == "AWSDynamoDB" || typeName.Contains("AmazonDynamoDB"))
                 return ParserType.AmazonDynamoDBSQL;
-            if (typeName == "AzureTableStorage" || typeName == "azure table storage" || typeName.StartsWith("AzureTableStorage"))
+            if (typeName == "AzureTableStorage" || typeName == "azure table storage" || typeName.Contains("AzureTableStorage"))
                 return ParserType.AzureTableStorageSQL;
-            if (typeName == "Mongo" || typeName == "mongodb" || typeName.StartsWith("MongoDB"))
+            if (typeName == "Mongo" || typeName == "mongodb" || typeName.Contains("MongoDB"))
                 return ParserType.MongoDBSQL;
 
             throw new System.Exception("Invalid Type: " + typeName);

@@ -134,6 +134,8 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureQueueDestination.AzureQueueDestination))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonQueueSource.AmazonQueueSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonQueueDestination.AmazonQueueDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonDynamoDBSource.AmazonDynamoDBSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination.AmazonDynamoDBDestination))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

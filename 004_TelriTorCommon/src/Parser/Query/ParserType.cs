@@ -23,7 +23,8 @@ namespace TelriTor.Common.Parser.Query
 
         Soql = 6,
 
-        // Other name of the SQL parser, for reading the table name of a query.
-        StageQuery = SQL
+        // Other names of the SQL parser, for reading the table name of a query.
+        StageQuery = SQL,
+        DefaultSqlParser = SQL
     }
 }

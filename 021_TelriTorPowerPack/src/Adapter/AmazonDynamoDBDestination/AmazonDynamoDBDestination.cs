@@ -6,14 +6,9 @@ using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using COMTypes = System.Runtime.InteropServices.ComTypes;
-using Microsoft.SqlServer.Dts.Pipeline.ComponentMetaDataExtensions;
 using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.Formatters;
-using TelriTor.Common.Logging;
-using TelriTor.Common.Managers;
 using TelriTor.Common.NoSql;
-using TelriTor.Common.NoSql.AmazonDynamoDB;
 using TelriTor.Common.Parser.Query;
 
 namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
@@ -73,7 +68,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
         {
             // The sequence matches the source: inputs, outputs, custom properties created with
             // null, then the runtime connection.
-            Initialize(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION,
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO,
                      CreateInputs, CreateOutputs, () => CreateCustomProperties(null), CreateRuntimeConnectionType);
         }
 
@@ -112,7 +107,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
         {
             // The port name comes from the shared raw-document column, so renaming it there
             // changes it here as well.
-            get { return MappingManager.COL_NOSQL_RAW_DOCUMENT.ActualColumnName; }
+            get { return NoSQLConsts.COL_RAW_DOCUMENT; }
         }
 
         /// <summary>

@@ -7,11 +7,8 @@ using Microsoft.SqlServer.Dts.Runtime.Design;
 using COMTypes = System.Runtime.InteropServices.ComTypes;
 using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.Formatters;
-using TelriTor.Common.Logging;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.NoSql;
-using TelriTor.Common.NoSql.AmazonDynamoDB;
 
 namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBSource
 {
@@ -48,7 +45,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBSource
         {
             // Inputs, outputs, custom properties and the runtime connection are created through
             // the callbacks given here; custom properties are built with a null argument.
-            Initialize(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION,
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO,
                      CreateInputs, CreateOutputs, () => CreateCustomProperties(null), CreateRuntimeConnectionType);
         }
 
