@@ -29,7 +29,10 @@ namespace TelriTor.Common.Data
     public enum SqlDataWriteMode
     {
         Insert,Reload,Update,Delete,UpdateOrInsert,
-        InsertOnly = Insert,
+        // Queue actions: delete every message, delete the queue itself.
+        ClearTableContent, DropTableIfExists,
+        // Other names the parts give the same modes.
+        Direct = Insert, InsertOnly = Insert, UpdateOnly = Update, DeleteOnly = Delete, UpsertDelayed = UpdateOrInsert,
         UpsertMerge = UpdateOrInsert,
         ClearAndInsert = Reload // the Excel components' mode
     }

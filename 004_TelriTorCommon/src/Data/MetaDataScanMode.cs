@@ -22,5 +22,6 @@ namespace TelriTor.Common.Data
     , Balanced = Auto // the NoSQL component editors' default
     , AlwaysUseAllVirtualInputColumns = Auto // the Excel Source's default
     , SmartScan = Auto // the HTML Table Source's guess from cell text
+    , SkipAllRecords = Auto // the NoSQL components' default
     }
 }

@@ -26,6 +26,7 @@ namespace TelriTor.PowerPack.Adapter
     {
         public const string AccessMode = SqlDataConsts.PROP_ACCESSMODE;
         public const string BatchSize = SqlDataConsts.PROP_BATCHSIZE;
+        public const string Operation = SqlDataConsts.PROP_OPERATION;
     }
 
     /// <summary>

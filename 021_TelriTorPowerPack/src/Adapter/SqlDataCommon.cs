@@ -156,6 +156,7 @@ namespace TelriTor.PowerPack.Adapter
 
 		private void CreateBatchSizeProp()
 		{
+			CreatePropertySafe(PROP_BATCHSIZE, PROP_BATCHSIZE_DESC, PROP_BATCHSIZE_DEFAULT, "", true);
 		}
 
 		private void CreateQueryProp()

@@ -129,6 +129,16 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TelriTor.PowerPack.Transform.JsonGeneratorTransform.JsonGeneratorTransform))]
         [InlineData(typeof(TelriTor.PowerPack.Transform.XmlGeneratorTransform.XmlGeneratorTransform))]
         [InlineData(typeof(TelriTor.PowerPack.Transform.TemplateTransform.TemplateTransform))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.MongoDBSource.MongoDBSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.MongoDBDestination.MongoDBDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureTableStorageSource.AzureTableStorageSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureTableStorageDestination.AzureTableStorageDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureQueueSource.AzureQueueSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureQueueDestination.AzureQueueDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonQueueSource.AmazonQueueSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonQueueDestination.AmazonQueueDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonDynamoDBSource.AmazonDynamoDBSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination.AmazonDynamoDBDestination))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();
