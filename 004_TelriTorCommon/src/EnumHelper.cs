@@ -15,14 +15,14 @@ namespace TelriTor.Common
         public static System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<Enum, string>> ToList(Type enumType)
         {
             var list = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<Enum, string>>();
-            foreach (Enum v in Enum.GetValues(enumType))
+            foreach (var fi in enumType.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
             {
-                // A value under several names (an alias) is listed once.
+                // A value under several names (an alias) is listed once, under its first name.
+                var v = (Enum)fi.GetValue(null);
                 if (list.Exists(x => x.Key.Equals(v)))
                     continue;
-                var fi = enumType.GetField(v.ToString());
-                var desc = fi == null ? null : (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(fi, typeof(System.ComponentModel.DescriptionAttribute));
-                list.Add(new System.Collections.Generic.KeyValuePair<Enum, string>(v, desc == null ? v.ToString() : desc.Description));
+                var desc = (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(fi, typeof(System.ComponentModel.DescriptionAttribute));
+                list.Add(new System.Collections.Generic.KeyValuePair<Enum, string>(v, desc == null ? fi.Name : desc.Description));
             }
             return list;
         }

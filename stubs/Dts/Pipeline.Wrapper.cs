@@ -184,6 +184,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
 
     public interface IDTSVirtualInput100
     {
+        string Name { get; }
         IDTSVirtualInputColumnCollection100 VirtualInputColumnCollection { get; }
         int SetUsageType(int lineageID, DTSUsageType usageType);
     }
@@ -678,6 +679,8 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
         {
             _input = input;
         }
+
+        public string Name => _input.Name;
 
         public IDTSVirtualInputColumnCollection100 VirtualInputColumnCollection
         {

@@ -92,5 +92,29 @@ namespace TelriTor.Common.Data
             _rnd.NextBytes(bytes);
             return bytes;
         }
+
+        /// <summary>
+        /// A sample value of the .NET type (a column's): text of the given length (see Generate),
+        /// whole numbers below 10^precision (at most 10^9), other numbers rounded to scale digits,
+        /// dates of the last 10000 days, else a GUID, a bool or bytes; DBNull now and then with
+        /// allowNull.
+        /// </summary>
+        public object RandomByDataType(Type type, int length, bool allowNull, int precision, int scale)
+        {
+            if (allowNull && _rnd.Next(10) == 0)
+                return DBNull.Value;
+            int max = (int)Math.Pow(10, Math.Min(Math.Max(precision, 1), 9));
+            if (type == typeof(bool)) return _rnd.Next(2) == 1;
+            if (type == typeof(DateTime)) return RandomDate(DateTime.Now.AddDays(-10000), DateTime.Now);
+            if (type == typeof(Guid)) return Guid.NewGuid();
+            if (type == typeof(byte[])) return RandomBytes(length);
+            if (type == typeof(decimal) || type == typeof(double) || type == typeof(float))
+                return Convert.ChangeType(Math.Round(RandomDecimal(0, max), Math.Max(scale, 0)), type);
+            if (type == typeof(byte) || type == typeof(sbyte))
+                return Convert.ChangeType(_rnd.Next(100), type);
+            if (type == typeof(short) || type == typeof(ushort) || type == typeof(int) || type == typeof(uint) || type == typeof(long) || type == typeof(ulong))
+                return Convert.ChangeType(_rnd.Next(Math.Min(max, type == typeof(short) || type == typeof(ushort) ? short.MaxValue : int.MaxValue)), type);
+            return Generate(length);
+        }
     }
 }

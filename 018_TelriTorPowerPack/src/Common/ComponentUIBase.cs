@@ -36,20 +36,23 @@ namespace TelriTor.PowerPack.Common
         protected void InitializeInternal(
             IDTSComponentMetaData100 meta,
             IServiceProvider serviceProvider,
-            Connections connections,
-            Variables variables,
-            string className, bool isFree = false)
+            Connections connections = null,
+            Variables variables = null,
+            string className = null, bool isFree = false)
         {
             InitializeUI(null, meta, serviceProvider, connections, variables,
                          className, isFree);
         }
         /// <summary>
         /// Returns true only for OK. Reactivating the parent is best effort, so a failure there
-        /// does not change the result.
+        /// does not change the result. The variables and connections the designer hands Edit
+        /// replace those of Initialize.
         /// </summary>
-        internal bool MyInitForm(IWin32Window parentWindow, Variables variables, Connections connections, Func<bool, Form> get_frm)
+        internal bool Edit(IWin32Window parentWindow, Variables variables, Connections connections, Func<bool, Form> get_frm)
         {
             ParentAppWindow = parentWindow;
+            if (variables != null) Variables = variables;
+            if (connections != null) Connections = connections;
             // get_frm is called with false, so testmode is off here.
             Form dlg = get_frm(false);
             BaseForm frm = dlg as BaseForm;
@@ -88,6 +91,16 @@ namespace TelriTor.PowerPack.Common
 
             return frm;
         }
+        /// <summary>
+        /// The form of this editor; the editors pass the format's short name too, which the form
+        /// does not show.
+        /// </summary>
+        protected Form InitForm(Func<List<IDTSPage>> getPages, string title, string shortName, string iconfile, string description,
+                string helplink, bool testmode, int width, int height)
+        {
+            return InitForm(this, getPages, title, iconfile, description, helplink, testmode, width, height);
+        }
+
         protected ConnectionManager GetConnectionManager(string connName)
         {
             ConnectionManager conn;

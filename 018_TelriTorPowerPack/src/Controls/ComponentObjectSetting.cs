@@ -18,6 +18,7 @@ namespace TelriTor.PowerPack.Controls
 
         readonly IDTSComponentMetaData100 _metadata;
         readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        readonly HashSet<string> _edited = new HashSet<string>();
         readonly PropertyDescriptorCollection _properties;
 
         public ComponentObjectSetting(IDTSComponentMetaData100 metadata)
@@ -40,14 +41,15 @@ namespace TelriTor.PowerPack.Controls
         }
 
         /// <summary>
-        /// Writes the edited name, description and custom property values to the component.
+        /// Writes the name, the description and the custom property values edited in the grid to
+        /// the component (the others may have been saved by another page since).
         /// </summary>
         public void Save()
         {
             _metadata.Name = (string)_values["Name"];
             _metadata.Description = (string)_values["Description"];
             foreach (IDTSCustomProperty100 p in _metadata.CustomPropertyCollection.Cast<IDTSCustomProperty100>().ToList())
-                if (_values.ContainsKey(p.Name))
+                if (_edited.Contains(p.Name))
                     p.Value = _values[p.Name];
         }
 
@@ -67,7 +69,11 @@ namespace TelriTor.PowerPack.Controls
             public override void ResetValue(object component) { }
             public override bool ShouldSerializeValue(object component) => false;
             public override object GetValue(object component) => ((ComponentObjectSetting)component)._values[Name];
-            public override void SetValue(object component, object value) => ((ComponentObjectSetting)component)._values[Name] = value;
+            public override void SetValue(object component, object value)
+            {
+                ((ComponentObjectSetting)component)._values[Name] = value;
+                ((ComponentObjectSetting)component)._edited.Add(Name);
+            }
         }
 
         public PropertyDescriptorCollection GetProperties() => _properties;

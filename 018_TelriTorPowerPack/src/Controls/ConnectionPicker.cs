@@ -9,6 +9,18 @@ using TelriTor.Common;
 namespace TelriTor.PowerPack.Controls
 {
     using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
+
+    /// <summary>
+    /// Connection types for ConnectionPicker.LoadConnections.
+    /// </summary>
+    public static class ConnectionTypes
+    {
+        /// <summary>
+        /// No type given: every connection is listed.
+        /// </summary>
+        public const string All = "";
+    }
+
     /// <summary>
     /// Written from its callers: a drop-down of the package's connection managers of the given
     /// types (comma separated; a connection matches when its CreationName is one of them or
@@ -39,9 +51,11 @@ namespace TelriTor.PowerPack.Controls
 
         /// <summary>
         /// Lists the connections of the given types and selects the one whose ID or name is
-        /// selectedConnection.
+        /// selectedConnection. What the editors pass after addCreateNew (a flag and texts, always
+        /// true and empty) is not acted on.
         /// </summary>
-        public void LoadConnections(string connectionTypes, IDtsConnectionService connectionService, Connections connections, string selectedConnection, bool addCreateNew = false)
+        public void LoadConnections(string connectionTypes, IDtsConnectionService connectionService, Connections connections, string selectedConnection, bool addCreateNew = false,
+            bool otherOption = false, params string[] texts)
         {
             ConnectionTypes = connectionTypes;
             AddCreateNew = addCreateNew;

@@ -32,5 +32,20 @@ namespace TelriTor.PowerPack.Properties
         // The variable picker's first entry, which opens the designer's new-variable dialog; its
         // resource text is in no file.
         internal static string CreateNEWVariableOption => "<New variable...>";
+
+        // The generator page's texts (help, messages, the column name prefixes it strips); their
+        // resource text is in no file: each gives its key.
+        internal static string ClientConnectionIDLinkClicked => nameof(ClientConnectionIDLinkClicked);
+        internal static string CsvMapFileGeneratorMinPrefix => nameof(CsvMapFileGeneratorMinPrefix);
+        internal static string GenericToXMLControlMajPrefixLinkClicked => nameof(GenericToXMLControlMajPrefixLinkClicked);
+        internal static string JsonGeneratorCSharpMsg => nameof(JsonGeneratorCSharpMsg);
+        internal static string JsonGeneratorLinkMsg => nameof(JsonGeneratorLinkMsg);
+        internal static string JsonGeneratorOptionHelpMsg => nameof(JsonGeneratorOptionHelpMsg);
+        internal static string JsonGeneratorOptionHelpTitle => nameof(JsonGeneratorOptionHelpTitle);
+        internal static string JsonGeneratorconnectionEnabledtrueMessage => nameof(JsonGeneratorconnectionEnabledtrueMessage);
+        internal static string JsonMapFileGeneratorMinPrefix => nameof(JsonMapFileGeneratorMinPrefix);
+        internal static string XmlMapFileGeneratorMajPrefix => nameof(XmlMapFileGeneratorMajPrefix);
+        internal static string XmlMapFileGeneratorMinPrefix => nameof(XmlMapFileGeneratorMinPrefix);
+        internal static string XmlTransformControlMinPrefix => nameof(XmlTransformControlMinPrefix);
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.SqlServer.Dts.Pipeline;
+using Microsoft.SqlServer.Dts.Pipeline.Design;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.Tests.UI;
@@ -8,8 +10,8 @@ using TelriTor.Tests.UI;
 namespace TelriTor.Tests.PowerPack.Editors
 {
     /// <summary>
-    /// Opens a task's or a connection manager's editor as the designer does: the editor class its
-    /// [DtsTask] or [DtsConnection] UITypeName names, a task host with the package's variables, the
+    /// Opens a task's, a component's or a connection manager's editor as the designer does: the
+    /// editor class its [DtsTask], [DtsPipelineComponent] or [DtsConnection] UITypeName names, a task host with the package's variables, the
     /// designer's connection service; then acts on the dialog once it shows.
     /// </summary>
     class EditorHost : IServiceProvider, IDtsConnectionService
@@ -51,6 +53,20 @@ namespace TelriTor.Tests.PowerPack.Editors
             ui.Initialize(cm, this);
             bool ok = false;
             Run(() => ok = ui.Edit(null, Connections, new ConnectionManagerUIArgs()), onDialog);
+            return ok;
+        }
+
+        /// <summary>
+        /// A data-flow component's editor as the designer opens it: Initialize with the
+        /// component's metadata, Edit with the package's variables and connections; true on OK.
+        /// </summary>
+        public bool EditComponent(PipelineComponent component, Variables variables, Action<Form> onDialog)
+        {
+            var attr = (DtsPipelineComponentAttribute)Attribute.GetCustomAttribute(component.GetType(), typeof(DtsPipelineComponentAttribute), false);
+            var ui = (IDtsComponentUI)Editor(component, attr.UITypeName);
+            ui.Initialize(component.ComponentMetaData, this);
+            bool ok = false;
+            Run(() => ok = ui.Edit(null, variables, Connections), onDialog);
             return ok;
         }
 

@@ -38,7 +38,8 @@ namespace TelriTor.Common.Data.MapFile
         Notset,
         Json,
         Xml,
-        Csv
+        Csv,
+        None = Notset
     }
 
     /// <summary>

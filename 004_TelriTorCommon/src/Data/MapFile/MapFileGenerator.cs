@@ -20,7 +20,7 @@ namespace TelriTor.Common.Data.MapFile
 
         /// <summary>
         /// The output order is datasets, then joins, then column maps, all directly under the root
-        /// "map" element.
+        /// "root" element.
         /// </summary>
         public string GetXML()
         {
@@ -28,7 +28,7 @@ namespace TelriTor.Common.Data.MapFile
             var map = _activeMap;
             var declareNode = tes.CreateXmlDeclaration("1.0", "UTF-8", null);
             XmlNode declareNode2 = tes.AppendChild(declareNode);
-            XmlElement rootNode = tes.CreateElement(C_NODE_MAP);
+            XmlElement rootNode = tes.CreateElement(C_NODE_ROOT);
             XmlNode parentNode = tes.AppendChild(rootNode);
             XmlHelper.AppendAttribute(rootNode, C_ATTR_MAP_VER, map.Version);
 
@@ -57,8 +57,8 @@ namespace TelriTor.Common.Data.MapFile
         }
 
         /// <summary>
-        /// Writes column maps recursively. Nested maps become child "map" elements of their parent
-        /// entry. Boolean flags are written only when true, so a missing attribute means false.
+        /// Writes column maps recursively: "Mapping" elements under the root, nested maps child
+        /// "Column" elements of their parent entry. Boolean flags are written only when true, so a missing attribute means false.
         /// </summary>
         private void AppendColumnMaps(MapInfo map, XmlElement rootNode, List<ColumnMapInfo> maps = null)
         {
@@ -68,7 +68,7 @@ namespace TelriTor.Common.Data.MapFile
 
             foreach (var colMapItem in maps)
             {
-                XmlElement oNode = XmlHelper.AppendElement(rootNode, C_NODE_MAP);
+                XmlElement oNode = XmlHelper.AppendElement(rootNode, rootNode.ParentNode is XmlDocument ? C_NODE_MAP : MapXmlConstant.Column_Tag);
                 if (!String.IsNullOrEmpty(colMapItem.SourceColumn))
                     XmlHelper.AppendAttribute(oNode, C_ATTR_NAME, colMapItem.SourceColumn);
                 if(!String.IsNullOrEmpty(colMapItem.OutputAs))
@@ -198,7 +198,7 @@ namespace TelriTor.Common.Data.MapFile
         {
             foreach (var dataset in map.Datasets)
             {
-                XmlElement dNode = XmlHelper.AppendElement(rootNode, C_ATTR_DATA);
+                XmlElement dNode = XmlHelper.AppendElement(rootNode, C_NODE_DATA);
                 dNode.InnerText = dataset.TableOrSqlCommand;
                 XmlHelper.AppendAttribute(dNode, C_ATTR_ID, dataset.Id);
                 if (dataset.IsMain)

@@ -23,7 +23,7 @@ namespace TelriTor.Common.Data.MapFile
         /// <summary>
         /// Attribute for a column map's output name in the map file.
         /// </summary>
-        public const string C_ATTR_ALIAS = "alias";
+        public const string C_ATTR_ALIAS = MapXmlConstant.Column_OutputAs;
 
         private readonly List<string> _errors = new List<string>();
         private readonly Dictionary<int, Dictionary<string, KeyColumnInfo>> _inputColumns = new Dictionary<int, Dictionary<string, KeyColumnInfo>>();
@@ -157,6 +157,19 @@ namespace TelriTor.Common.Data.MapFile
         }
 
         #endregion
+
+        /// <summary>
+        /// Before the map is saved: every bound column map takes the lineage ID of its source
+        /// column from the input columns of its dataset (its own, a parent's or the main one).
+        /// </summary>
+        public void UpdateAttribute()
+        {
+            var items = new List<MapItemBase>();
+            foreach (var cm in ColumnMaps)
+                AddSubTree(cm, items);
+            foreach (ColumnMapInfo cm in items)
+                cm.UpdateLineageInfo(cm.FindSourceDataset());
+        }
 
         #region Input columns
 

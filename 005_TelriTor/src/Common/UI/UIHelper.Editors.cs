@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using TelriTor.Common.Connectivity;
@@ -158,6 +159,44 @@ namespace TelriTor.Common.UI
                 ((Button)frm.CancelButton).Text = "No";
                 return frm.ShowDialog(owner) == DialogResult.Yes;
             }
+        }
+
+        /// <summary>
+        /// Offers the usual date/time formats in an editable combo.
+        /// </summary>
+        public static void LoadDateFormats(ComboBox cmb)
+        {
+            cmb.Items.Clear();
+            cmb.Items.AddRange(new object[] { "yyyy-MM-dd HH:mm:ss", "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-ddTHH:mm:ss.fff", "yyyy-MM-dd", "MM/dd/yyyy", "dd/MM/yyyy" });
+        }
+
+        /// <summary>
+        /// The system's default culture (""), the invariant culture (CsvGenArgs' "none") and the
+        /// specific cultures by name; selects the one named.
+        /// </summary>
+        public static void LoadCultures(ComboBox cmb, string selected)
+        {
+            var items = new System.Collections.Generic.List<ListItem> { new ListItem("<System default>", ""), new ListItem("Invariant culture", TelriTor.Common.Data.CsvGenArgs.CultureInvariantIdentifier) };
+            foreach (var c in System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.SpecificCultures).OrderBy(c => c.Name))
+                items.Add(new ListItem(c.Name + " - " + c.DisplayName, c.Name));
+            LoadComboFromListItem(cmb, items, selected ?? "", 0);
+        }
+
+        /// <summary>
+        /// CSV and XML output want a dot for decimals: when the chosen culture writes a comma, the
+        /// user is asked (once) whether to use the invariant culture instead (useInvariant).
+        /// </summary>
+        public static void ShowCultureInfoWarning(bool isCsv, bool isXml, ref bool warned, Func<string> getCulture, Action useInvariant)
+        {
+            string name = getCulture();
+            if (warned || !(isCsv || isXml) || string.IsNullOrEmpty(name))
+                return;
+            if (TelriTor.Common.Data.CsvGenArgs.ParseCulture(name).NumberFormat.NumberDecimalSeparator != ",")
+                return;
+            warned = true;
+            if (MessageBox.Show("The culture " + name + " writes a comma for decimals, which " + (isCsv ? "CSV uses between columns" : "XML does not read as a number")
+                    + ". Use the invariant culture instead?", "Culture", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                useInvariant();
         }
 
         /// <summary>

@@ -12,7 +12,6 @@ using TelriTor.Common.Data;
 using TelriTor.Common.Data.MapFile;
 using TelriTor.Common.UI;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Compo.WebClient;
 using TelriTor.PowerPack.Controls;
 using TelriTor.PowerPack.Transform.CsvGeneratorTransform;
 using TelriTor.PowerPack.Transform.GeneratorTransform;
@@ -23,6 +22,8 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
     public class JsonGeneratorTransformPage : BaseComponentPage, IDTSPersistSupport
     {
         #region Fields
+
+        public const string PageTitle = "JSON Generate Transform";
 
         private GeneratorTransformPropertyPageArg GenArg;
 
@@ -1177,10 +1178,10 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
             var vColunm = output.VirtualInputColumnCollection[0];
             return "INPUT" + TelriTor.Common.CommonUtil.Left(
                     vColunm.Name
-                    .Replace(TelriTor.ADONetDest.Resources.JsonMapFileGeneratorMinPrefix, "")
-                    .Replace(TelriTor.ADONetDest.Resources.XmlMapFileGeneratorMinPrefix, "")
-                    .Replace(TelriTor.ADONetDest.Resources.CsvMapFileGeneratorMinPrefix, "")
-                    .Replace(TelriTor.ADONetDest.Resources.XmlMapFileGeneratorMajPrefix, ""), 3) + input.ID.ToString();
+                    .Replace(Properties.Resources.JsonMapFileGeneratorMinPrefix, "")
+                    .Replace(Properties.Resources.XmlMapFileGeneratorMinPrefix, "")
+                    .Replace(Properties.Resources.CsvMapFileGeneratorMinPrefix, "")
+                    .Replace(Properties.Resources.XmlMapFileGeneratorMajPrefix, ""), 3) + input.ID.ToString();
 
         }
 
@@ -1215,7 +1216,7 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
             {
                 if (!clientConnectionPicker1.IsSelectionValid)
                 {
-                    UIInst.SetErrorAndFlag(TelriTor.ADONetDest.Resources.JsonGeneratorconnectionEnabledtrueMessage, out retVal);
+                    UIInst.SetErrorAndFlag(Properties.Resources.JsonGeneratorconnectionEnabledtrueMessage, out retVal);
                 }
             }            
 
@@ -1419,7 +1420,7 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
         {
             try
             {
-                var form = UIHelper.ShowTextReadOnly(TelriTor.ADONetDest.Resources.GenericToXMLControlMajPrefixLinkClicked, TelriTor.ADONetDest.Resources.XmlTransformControlMinPrefix, TelriTor.ADONetDest.Resources.ClientConnectionIDLinkClicked, false, this);
+                var form = UIHelper.ShowTextReadOnly(Properties.Resources.GenericToXMLControlMajPrefixLinkClicked, Properties.Resources.XmlTransformControlMinPrefix, Properties.Resources.ClientConnectionIDLinkClicked, false, this);
             }
             catch (Exception)
             {
@@ -1430,7 +1431,7 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
         {
             try
             {
-                var form = UIHelper.ShowTextReadOnly(TelriTor.ADONetDest.Resources.JsonGeneratorOptionHelpMsg, TelriTor.ADONetDest.Resources.JsonGeneratorOptionHelpTitle, TelriTor.ADONetDest.Resources.ClientConnectionIDLinkClicked, false, this);
+                var form = UIHelper.ShowTextReadOnly(Properties.Resources.JsonGeneratorOptionHelpMsg, Properties.Resources.JsonGeneratorOptionHelpTitle, Properties.Resources.ClientConnectionIDLinkClicked, false, this);
             }
             catch (Exception)
             {
@@ -1441,7 +1442,7 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
         {
             try
             {
-                var form = UIHelper.ShowTextReadOnly(TelriTor.ADONetDest.Resources.JsonGeneratorCSharpMsg, TelriTor.ADONetDest.Resources.JsonGeneratorLinkMsg, TelriTor.ADONetDest.Resources.ClientConnectionIDLinkClicked, false, this);
+                var form = UIHelper.ShowTextReadOnly(Properties.Resources.JsonGeneratorCSharpMsg, Properties.Resources.JsonGeneratorLinkMsg, Properties.Resources.ClientConnectionIDLinkClicked, false, this);
             }
             catch (Exception)
             {

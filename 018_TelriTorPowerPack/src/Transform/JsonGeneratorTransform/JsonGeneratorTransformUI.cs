@@ -9,7 +9,6 @@ using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
-using Microsoft.SqlServer.Dts.Pipeline.VSHelper;
 using Microsoft.SqlServer.Dts.Design;
 
 //2012 UI Initialization using SSIS interface

@@ -11,5 +11,8 @@ namespace TelriTor.PowerPack.Transform.CsvGeneratorTransform
         SingleFileFormat,
         [Description("Output One Csv Document per parent row")]
         MultiFileFormat,
+        // The names the generator editor's page uses.
+        EachRowToSingleFile = MultiFileFormat,
+        CommaSeparated = SingleFileFormat
     }
 }

@@ -16,7 +16,12 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
         [Description("Output One JSON per Parent Input Row")]
         MultiFileFormat,
         [Description("Single Dataset Array (Batching Allowed)")]
-        SingleDatasetArrayFormat
+        SingleDatasetArrayFormat,
+        // The names the generator editor's page uses.
+        LinesInSingleFile = MultiFileFormat,
+        ArrayInSingleFile = SingleFileArrayFormat,
+        CSharpTypes = SingleFileMultiContentFormat,
+        ObjInSingleFile = SingleDatasetArrayFormat
     }
 
 }

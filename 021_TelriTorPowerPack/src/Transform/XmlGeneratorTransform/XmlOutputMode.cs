@@ -14,7 +14,11 @@ namespace TelriTor.PowerPack.Transform.XmlGeneratorTransform
         [Description("Output One Xml Document for each parent record")]
         MultiFileFormat,
         [Description("Single Dataset Array (Batching Allowed)")]
-        SingleDatasetArrayFormat
+        SingleDatasetArrayFormat,
+        // The names the generator editor's page uses.
+        EachRowToSingleFile = MultiFileFormat,
+        SingleDocumentMultiLines = SingleFileFormat,
+        OneDatasetPerFileInXmlContent = SingleDatasetArrayFormat
     }
 
 }

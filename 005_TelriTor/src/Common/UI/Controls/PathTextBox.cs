@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using TelriTor.Common.UI.Dialogs;
 
@@ -69,6 +70,15 @@ namespace TelriTor.Common.UI.Controls
         }
 
         /// <summary>
+        /// The box has no browse button (a plain value box).
+        /// </summary>
+        public void HideBrowseAction()
+        {
+            SetBrowseAction(null);
+            _btnBrowse.Visible = false;
+        }
+
+        /// <summary>
         /// The browse button opens a file dialog starting at the current text (see BrowseFileName);
         /// several picked files come back joined by ";".
         /// </summary>
@@ -118,13 +128,15 @@ namespace TelriTor.Common.UI.Controls
         /// <summary>
         /// The variable placeholders (for example &lt;#=User::X#&gt;) offered in the box's context
         /// menu, which inserts them at the caret. readVariable reads a variable's value (the box
-        /// shows none).
+        /// shows none). More placeholders (for example of columns) follow the variables.
         /// </summary>
-        public void SetPlaceholders(Dictionary<string, string> placeholders, Func<string, object> readVariable = null)
+        public void SetPlaceholders(Dictionary<string, string> placeholders, Func<string, object> readVariable = null, Dictionary<string, string> morePlaceholders = null)
         {
             var menu = new ContextMenuStrip();
             var item = new ToolStripMenuItem();
             menu.Items.Add(item);
+            if (morePlaceholders != null)
+                placeholders = placeholders.Concat(morePlaceholders).ToDictionary(p => p.Key, p => p.Value);
             new PlaceholderLoader().LoadPlaceholders(placeholders, item, _txt);
             _txt.ContextMenuStrip = menu;
             SupportPlaceHolders = true;

@@ -97,14 +97,14 @@ namespace TelriTor.PowerPack.Common
         public Variables Variables
         {
             get { return _variables; }
-            private set { _variables = value; }
+            protected set { _variables = value; }
         }
 
         private Connections _connections;
         public Connections Connections
         {
             get { return _connections; }
-            private set { _connections = value; }
+            protected set { _connections = value; }
         }
 
         private IDtsVariableService _variableService;
