@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
+using TelriTor.Common.Data.MapFile;
 using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.PowerPack.Transform.CsvGeneratorTransform;
@@ -47,6 +49,25 @@ namespace TelriTor.Tests.PowerPack.Editors
             Assert.Equal(saved, gen.ComponentMetaData.CustomPropertyCollection[property].Value);
             Assert.Contains("InputId=\"" + gen.ComponentMetaData.InputCollection[0].ID, (string)gen.ComponentMetaData.CustomPropertyCollection["Layout"].Value);
             Assert.Equal(DTSValidationStatus.VS_ISVALID, gen.Validate());
+        }
+
+        // OK writes back the layout the page loaded, nested maps included, in the form the
+        // generator reads.
+        [Fact]
+        public void GeneratorEditor_KeepsTheLayoutItLoaded()
+        {
+            var gen = Downstream<JsonGeneratorTransform>();
+            var layout = gen.ComponentMetaData.CustomPropertyCollection["Layout"];
+            layout.Value = "<root Format='Json'><Dataset TableName='Orders' IsMain='True' ReadFromInput='True' InputId='" + gen.ComponentMetaData.InputCollection[0].ID
+                + "' /><Mapping InputTo='OrderID' OutputAs='id' /><Mapping OutputAs='amount'><Column InputTo='Total' OutputAs='total' /></Mapping></root>";
+
+            Assert.True(new EditorHost().EditComponent(gen, new Variables(), form => EditorHost.Ok(form)));
+
+            var map = new MapFileLoader().LoadMap((string)layout.Value, true);
+            Assert.Equal("Orders", map.MainDataset.Id);
+            Assert.Equal(new[] { "id", "amount" }, map.ColumnMaps.Select(m => m.OutputAs));
+            Assert.Equal("OrderID", map.ColumnMaps[0].SourceColumn);
+            Assert.Equal("Total", map.ColumnMaps[1].ColumnMaps.Single().SourceColumn);
         }
     }
 }
