@@ -31,7 +31,7 @@ namespace TelriTor.Host
 
             var connections = new Connections();
             foreach (XmlElement c in root.SelectNodes("Connections/Connection"))
-                connections.Add(new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), ConnectionString = c.GetAttribute("ConnectionString") });
+                connections.Add(new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), InnerObject = Program.CreateConnectionManager(c.GetAttribute("CreationName")), ConnectionString = c.GetAttribute("ConnectionString") });
 
             var variables = new Variables();
             foreach (XmlElement v in root.SelectNodes("Variables/Variable"))
@@ -74,7 +74,17 @@ namespace TelriTor.Host
 
             foreach (var component in components)
             {
-                component.ReinitializeMetaData();
+                try
+                {
+                    component.ReinitializeMetaData();
+                }
+                catch (Exception ex)
+                {
+                    // A component that reads its columns from its service connects here, and the
+                    // connection manager checks its licence first.
+                    Console.WriteLine(component.ComponentMetaData.Name + ": ReinitializeMetaData stopped: " + ex.GetType().Name + ": " + ex.Message);
+                    return 1;
+                }
                 foreach (IDTSInput100 input in component.ComponentMetaData.InputCollection)
                     if (input.IsAttached && input.InputColumnCollection.Count == 0)
                     {

@@ -97,7 +97,7 @@ namespace TelriTor.Host
         /// The connection manager class a creation name stands for, found as SSIS finds it by the
         /// ConnectionType of its [DtsConnection]; none for the host's own kinds (FILE).
         /// </summary>
-        static object CreateConnectionManager(string creationName)
+        internal static object CreateConnectionManager(string creationName)
         {
             foreach (var t in typeof(PowerPack.Common.DtsBaseTask).Assembly.GetTypes())
             {

@@ -184,6 +184,11 @@ namespace Microsoft.SqlServer.Dts.Pipeline
             _direct[_current] = outputID;
         }
 
+        /// <summary>
+        /// The output a row was directed to (DirectRow or an error row), -1 when none.
+        /// </summary>
+        public int DirectedTo(int row) => _direct[row];
+
         public void DirectErrorRow(int outputID, int errorCode, int errorColumn)
         {
             SetErrorInfo(outputID, errorCode, errorColumn);

@@ -230,7 +230,7 @@ namespace TelriTor.PowerPack.CrmData
 
         private void SetCrmDestMaxMultiThreadsProps()
         {
-            IDTSCustomProperty100 prop = CreatePropertySafe(CustPropName.CrmDest_MaxMultiThreads, CustPropDesc.CrmDest_MaxMultiThreads, GetDefaultThreads(), "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(CrmConsts.PROP_MAX_THREADS, CrmConsts.PROP_MAX_THREADS_DESC, GetDefaultThreads(), "", true);
         }
 
         protected virtual int GetDefaultThreads()
@@ -240,7 +240,7 @@ namespace TelriTor.PowerPack.CrmData
 
         private void SetCrmDestEnableMultiThreadsProps()
         {
-            IDTSCustomProperty100 prop = CreatePropertySafe(CustPropName.CrmDest_EnableMultiThreads, CustPropDesc.CrmDest_EnableMultiThreads, GetDefaultEnableMultiThreads(), "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(CrmConsts.PROP_ENABLE_PARALLEL, CrmConsts.PROP_ENABLE_PARALLEL_DESC, GetDefaultEnableMultiThreads(), "", true);
         }
 
         protected virtual bool GetDefaultEnableMultiThreads()
@@ -287,7 +287,7 @@ namespace TelriTor.PowerPack.CrmData
                 }
             }
 
-            if (this.CrmRequest.WriteMode == CrmDataWriteMode.ReportInsertsOnly)
+            if (this.CrmRequest.WriteMode == CrmDataWriteMode.Insert)
             {
                 if (outputs.Count == 0 ||
                     (outputs.Count > 1 || outputs[0].Name != OUTPUT_NEW))
@@ -296,7 +296,7 @@ namespace TelriTor.PowerPack.CrmData
                 }
             }
 
-            if (this.CrmRequest.WriteMode == CrmDataWriteMode.ReportDeletesOnly)
+            if (this.CrmRequest.WriteMode == CrmDataWriteMode.Delete)
             {
                 if (outputs.Count == 0 ||
                    (outputs.Count > 1 || outputs[0].Name != OUTPUT_DELETED))
@@ -305,7 +305,7 @@ namespace TelriTor.PowerPack.CrmData
                 }
             }
 
-            if (this.CrmRequest.WriteMode == CrmDataWriteMode.ReportUpdatesOnly)
+            if (this.CrmRequest.WriteMode == CrmDataWriteMode.Update)
             {
                 if (outputs.Count == 0 ||
                    (outputs.Count > 1 || outputs[0].Name != OUTPUT_UPDATED))
@@ -314,7 +314,7 @@ namespace TelriTor.PowerPack.CrmData
                 }
             }
 
-            if (this.CrmRequest.WriteMode == CrmDataWriteMode.ReportUpserts)
+            if (this.CrmRequest.WriteMode == CrmDataWriteMode.UpdateOrInsert)
             {
                 // Upsert mode needs exactly two outputs, new and updated. Only the count is
                 // checked, not the names.
@@ -331,7 +331,7 @@ namespace TelriTor.PowerPack.CrmData
 
         private void SetCrmDSourceCrmQueryProps()
         {
-            IDTSCustomProperty100 prop = CreatePropertySafe(CustPropName.CrmDSource_CrmQuery, CustPropDesc.CrmDSource_CrmQuery, "", "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(CrmConsts.PROP_QUERY, CrmConsts.PROP_QUERY_DESC, "", "", true);
             SsisHelper.SetPropEditor_MultiLineEdit(prop);
         }
 
@@ -341,7 +341,7 @@ namespace TelriTor.PowerPack.CrmData
         private void SetCrmSourceIncludeDeletedProps()
         {
 
-            IDTSCustomProperty100 prop = CreatePropertySafe(CustPropName.CrmDSource_IncludeDeleted, CustPropDesc.CrmDSource_IncludeDeleted, false, "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(CrmConsts.PROP_INCLUDE_DELETED, CrmConsts.PROP_INCLUDE_DELETED_DESC, false, "", true);
         }
 
 
@@ -350,12 +350,12 @@ namespace TelriTor.PowerPack.CrmData
         /// </summary>
         private void SetCrmDestSetToNullFieldsInInputNullProps()
         {
-            IDTSCustomProperty100 prop = CreatePropertySafe(CustPropName.CrmDest_FieldsToSetNullIfInputNull, CustPropDesc.CrmDest_FieldsToSetNullIfInputNull, "", "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(CrmConsts.PROP_FIELDS_TO_SET_NULL_IF_INPUT_IS_NULL, CrmConsts.PROP_FIELDS_TO_SET_NULL_IF_INPUT_IS_NULL_DESC, "", "", true);
         }
 
         private void SetCrmDestIgnoreFieldsInInputNullProps()
         {
-            IDTSCustomProperty100 prop = CreatePropertySafe(CustPropName.CrmDest_IgnoreFieldsInInputNull, CustPropDesc.CrmDest_IgnoreFieldsInInputNull, false, "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(CrmConsts.PROP_IGNORE_FIELDS_IF_NULL, CrmConsts.PROP_IGNORE_FIELDS_IF_NULL_DESC, false, "", true);
 
         }
 
@@ -382,12 +382,12 @@ namespace TelriTor.PowerPack.CrmData
             private void SetCrmDataSourceProps()
         {
 
-            string m_objectNameDesc = CustPropDesc.CrmDSource_SourceTableOrView;
+            string m_objectNameDesc = CrmConsts.PROP_TABLENAME_DESC_SRC;
             if (this.ComponentType == ComponentType.DestinationAdapter)
-                m_objectNameDesc = CustPropDesc.CrmDest_DestinationTable;
+                m_objectNameDesc = CrmConsts.PROP_TABLENAME_DESC_DEST;
 
 
-            IDTSCustomProperty100 prop = CreatePropertySafe(CustPropName.CrmDSource_SourceTableOrView, m_objectNameDesc, "", "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(CrmConsts.PROP_TABLENAME, m_objectNameDesc, "", "", true);
             prop.TypeConverter = SsisHelper.GetTableEditor();
 
         }
@@ -397,19 +397,19 @@ namespace TelriTor.PowerPack.CrmData
         /// </summary>
         private void SetCrmDataOptionalProps()
         {
-            IDTSCustomProperty100 prop = CreatePropertySafe(CustPropName.CrmDest_BatchSize, this.BatchSizeDesc, this.BatchSizeDefault, "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(CrmConsts.PROP_BATCHSIZE, this.BatchSizeDesc, this.BatchSizeDefault, "", true);
 
         }
 
 
         private void SetCrmDSourceCrmDateTimeModeProps()
         {
-            SsisHelper.SetPropEditor_EnumPicker(CreatePropertySafe(CustPropName.CrmDSource_InputDateTimeMode, CustPropDesc.CrmDSource_InputDateTimeMode, DateTimeConversionMode.CastAsString, "", true), typeof(DateTimeConversionMode));
+            SsisHelper.SetPropEditor_EnumPicker(CreatePropertySafe(CrmConsts.PROP_INPUT_DATE_CONVERSION_MODE, CrmConsts.PROP_INPUT_DATE_CONVERSION_MODE_DESC, DateTimeConversionMode.None, "", true), typeof(DateTimeConversionMode));
         }
 
         private void SetCrmDSourceSsisDateTimeModeProps()
         {
-            SsisHelper.SetPropEditor_EnumPicker(CreatePropertySafe(CustPropName.CrmDSource_OutputDateTimeMode, CustPropDesc.CrmDSource_OutputDateTimeMode, DateTimeConversionMode.ConvertDateTimeToISOString, "", true), typeof(DateTimeConversionMode));
+            SsisHelper.SetPropEditor_EnumPicker(CreatePropertySafe(CrmConsts.PROP_OUTPUT_DATE_CONVERSION_MODE, CrmConsts.PROP_OUTPUT_DATE_CONVERSION_MODE_DESC, DateTimeConversionMode.FormatISO, "", true), typeof(DateTimeConversionMode));
         }
 
         /// <summary>
@@ -418,8 +418,8 @@ namespace TelriTor.PowerPack.CrmData
         private void SetCrmDSourceMaxRowsProps()
         {
 
-            IDTSCustomProperty100 prop = CreatePropertySafe(CustPropName.CrmDSource_MaxRows,
-                CustPropDesc.CrmDSource_MaxRows, 0, "", true);
+            IDTSCustomProperty100 prop = CreatePropertySafe(CrmConsts.PROP_MAXROWS,
+                CrmConsts.PROP_MAXROWS_DESC, 0, "", true);
 
         }
 
@@ -679,18 +679,18 @@ namespace TelriTor.PowerPack.CrmData
         /// </summary>
         protected void LoadRequestInfoForSource()
         {
-            this.CrmRequest.TableName = GetProperty(CustPropName.CrmDSource_SourceTableOrView, "", true);
-            this.CrmRequest.BatchSize = GetProperty(CustPropName.CrmDest_BatchSize, BatchSizeDefault);
-            this.CrmRequest.MaxRows = GetProperty(CustPropName.CrmDSource_MaxRows, 0);
+            this.CrmRequest.TableName = GetProperty(CrmConsts.PROP_TABLENAME, "", true);
+            this.CrmRequest.BatchSize = GetProperty(CrmConsts.PROP_BATCHSIZE, BatchSizeDefault);
+            this.CrmRequest.MaxRows = GetProperty(CrmConsts.PROP_MAXROWS, 0);
             // Rows are allowed to fail without stopping the run only when the error output is
             // used.
             this.CrmRequest.ContinueOnError = IsErrorOutputUsed();
-            this.CrmRequest.IncludeDeleted = GetProperty(CustPropName.CrmDSource_IncludeDeleted, false);
-            this.CrmRequest.InputDateTimeConversionMode = GetProperty(CustPropName.CrmDSource_InputDateTimeMode, DateTimeConversionMode.CastAsString);
-            this.CrmRequest.OutputDateTimeConversionMode = GetProperty(CustPropName.CrmDSource_OutputDateTimeMode, DateTimeConversionMode.ConvertDateTimeToISOString);
+            this.CrmRequest.IncludeDeleted = GetProperty(CrmConsts.PROP_INCLUDE_DELETED, false);
+            this.CrmRequest.InputDateTimeConversionMode = GetProperty(CrmConsts.PROP_INPUT_DATE_CONVERSION_MODE, DateTimeConversionMode.None);
+            this.CrmRequest.OutputDateTimeConversionMode = GetProperty(CrmConsts.PROP_OUTPUT_DATE_CONVERSION_MODE, DateTimeConversionMode.FormatISO);
 
             // Placeholders in the query are filled in from package variables through ReadVariable.
-            this.CrmRequest.SetQueryWithPlaceholder(GetProperty(CustPropName.CrmDSource_CrmQuery, ""), ReadVariable);
+            this.CrmRequest.SetQueryWithPlaceholder(GetProperty(CrmConsts.PROP_QUERY, ""), ReadVariable);
 
             // With delayed conversion, dates are converted while being written to the output
             // buffer, using the output mode and this ISO format.
@@ -706,15 +706,15 @@ namespace TelriTor.PowerPack.CrmData
         /// </summary>
         protected void LoadRequestInfoForDestination()
         {
-            this.CrmRequest.TableName = GetProperty(CustPropName.CrmDSource_SourceTableOrView, "", true);
-            this.CrmRequest.BatchSize = GetProperty(CustPropName.CrmDest_BatchSize, BatchSizeDefault);
+            this.CrmRequest.TableName = GetProperty(CrmConsts.PROP_TABLENAME, "", true);
+            this.CrmRequest.BatchSize = GetProperty(CrmConsts.PROP_BATCHSIZE, BatchSizeDefault);
             this.CrmRequest.ContinueOnError = IsErrorOutputUsed();
 
-            this.CrmRequest.IgnoreFieldsIfInputNull = GetProperty(CustPropName.CrmDest_IgnoreFieldsInInputNull, false);
-            this.CrmRequest.FieldsToSetNullIfInputNull = GetProperty(CustPropName.CrmDest_FieldsToSetNullIfInputNull, "");
+            this.CrmRequest.IgnoreFieldsIfInputNull = GetProperty(CrmConsts.PROP_IGNORE_FIELDS_IF_NULL, false);
+            this.CrmRequest.FieldsToSetNullIfInputNull = GetProperty(CrmConsts.PROP_FIELDS_TO_SET_NULL_IF_INPUT_IS_NULL, "");
 
-            this.CrmRequest.EnableParallelThreads = GetProperty(CustPropName.CrmDest_EnableMultiThreads, false);
-            this.CrmRequest.MaxParallelThreads = GetProperty(CustPropName.CrmDest_MaxMultiThreads, 5);
+            this.CrmRequest.EnableParallelThreads = GetProperty(CrmConsts.PROP_ENABLE_PARALLEL, false);
+            this.CrmRequest.MaxParallelThreads = GetProperty(CrmConsts.PROP_MAX_THREADS, 5);
         }
 
 
@@ -778,7 +778,7 @@ namespace TelriTor.PowerPack.CrmData
                             // Values are read through the Buffer property, not the buffer
                             // parameter. PreCacheForPrimeInput is expected to have set Buffer to
                             // this same buffer.
-                            val = SsisHelper.GetBufferColumnValue(curSsisInputCol.DataType,
+                            val = SsisHelper.GetValueFromBuffer(curSsisInputCol.DataType,
                                 curSsisInputCol.BufferColumnIndex, Buffer);
 
 
@@ -820,7 +820,7 @@ namespace TelriTor.PowerPack.CrmData
                 {
                     // A row that cannot be read or sent is redirected or fails the component. The
                     // returned flag is not used, so the loop goes on with the next row.
-                    bool currentErrorIsFatal = RedirectErrorRowsIfNeeded(0, AllowInputColumnsMissing, isBulkCopyErr: true, err: err, endOfRowset: false);
+                    bool currentErrorIsFatal = RedirectErrorRowsIfNeeded(0, AllowInputColumnsMissing, redirectAll: true, ex: err, buffLastRowReached: false);
                 }
             }
 
@@ -845,7 +845,7 @@ namespace TelriTor.PowerPack.CrmData
                 {
                     try
                     {
-                        bool currentErrorIsFatal = RedirectErrorRowsIfNeeded(0, AllowInputColumnsMissing, isBulkCopyErr: true, err: errFinal, endOfRowset: true);
+                        bool currentErrorIsFatal = RedirectErrorRowsIfNeeded(0, AllowInputColumnsMissing, redirectAll: true, ex: errFinal, buffLastRowReached: true);
                     }
                     catch (Exception ex)
                     {
@@ -871,7 +871,7 @@ namespace TelriTor.PowerPack.CrmData
 
                 if (forceUpdate || _rowIdx % ReportProgressInterval == 0)
                 {
-                    FireInfo(() => "Row Process: " + _rowIdx);
+                    FireInfo(() => "Row Process: " + _rowIdx, false);
                 }
 
             }
@@ -879,7 +879,7 @@ namespace TelriTor.PowerPack.CrmData
             {
                 if (_rowIdx % 100000 == 0)
                 {
-                    FireInfo(() => "Row Process: " + _rowIdx);
+                    FireInfo(() => "Row Process: " + _rowIdx, false);
                 }
             }
 
@@ -945,13 +945,13 @@ namespace TelriTor.PowerPack.CrmData
 
                     if (curRes.Success)
                     {
-                        if (CrmRequest.WriteMode == CrmDataWriteMode.ReportInsertsOnly)
+                        if (CrmRequest.WriteMode == CrmDataWriteMode.Insert)
                             AddToNewRec(curRes);
-                        else if (CrmRequest.WriteMode == CrmDataWriteMode.ReportDeletesOnly)
+                        else if (CrmRequest.WriteMode == CrmDataWriteMode.Delete)
                             AddToDeleteRec(curRes);
-                        else if (CrmRequest.WriteMode == CrmDataWriteMode.ReportUpdatesOnly)
+                        else if (CrmRequest.WriteMode == CrmDataWriteMode.Update)
                             AddToUpdatedRec(curRes);
-                        else if (CrmRequest.WriteMode == CrmDataWriteMode.ReportUpserts)
+                        else if (CrmRequest.WriteMode == CrmDataWriteMode.UpdateOrInsert)
                             AddToUpsertRec(curRes);
                     }
                     else if (this.HasAsyncOutputs)
@@ -964,7 +964,7 @@ namespace TelriTor.PowerPack.CrmData
                     }
                     else
                     {
-                        int errorRedirectResult = this.HandleDestError(0, new Exception(curRes.Error), ref err_noRedirectNoFail, overrideCurrentRow: true);
+                        int errorRedirectResult = this.HandleDestError(0, new Exception(curRes.Error), ref err_noRedirectNoFail, sync: true);
                     }
 
                     if (!HasAsyncOutputs)
@@ -1148,7 +1148,7 @@ namespace TelriTor.PowerPack.CrmData
         /// <param name="buffers">The buffers.</param>
         public override void PrimeOutput(int outputs, int[] outputIDs, PipelineBuffer[] buffers)
         {
-            PreCacheForPrimeOutput(outputs, outputIDs, buffers);
+            PreCacheForPrimeOutput(outputs, outputIDs, buffers, ComponentMetaData);
 
             // For the destination, PrimeOutput only binds the asynchronous output buffers, and
             // ProcessInput fills them later. Reading from CRM happens only when the outputs are
@@ -1207,7 +1207,7 @@ namespace TelriTor.PowerPack.CrmData
 
                         val = row[curSsisOutputCol.ExternalColumnName];
 
-                        SsisHelper.SetBufferColumnValue(
+                        SsisHelper.SetBufferValue(
                             Buffer,
                             curSsisOutputCol.BufferColumnIndex,
                             val,
@@ -1344,7 +1344,7 @@ namespace TelriTor.PowerPack.CrmData
 
                 if (string.IsNullOrEmpty(CrmRequest.TableName))
                 {
-                    FireError(GetMsgText("SelectValidDestinationTable"));
+                    FireError("Select a valid destination table.");
                     return DTSValidationStatus.VS_ISBROKEN;
                 }
             }

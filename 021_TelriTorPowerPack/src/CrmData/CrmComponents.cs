@@ -16,7 +16,7 @@ namespace TelriTor.PowerPack.CrmData
     public class CrmDestinationBase : CrmComponentBase
     {
         protected CrmDestinationBase(string className, int batchSizeDefault, string batchSizeDesc, int idColLength) : base(className, ComponentType.Destination,
-            showAdvancedEditor: true, allowLogging: true, isSource: true, suportsErrorOuput: false, batchSizeDefault: batchSizeDefault, batchSizeDesc: batchSizeDesc, idColLength: idColLength)
+            supportErrorOutput: true, supportConnection: true, supportExternalMetadata: true, isAsyncTransform: false, batchSizeDefault: batchSizeDefault, batchSizeDesc: batchSizeDesc, idColLength: idColLength)
         {
         }
 
@@ -34,14 +34,14 @@ namespace TelriTor.PowerPack.CrmData
         /// Auto mode can both create and update rows, so it gets both the new row and the updated
         /// row outputs.
         /// </summary>
-        private bool IsCreateOutputForNew => !DoNotCreateOutputs && (CrmRequest.WriteMode == CrmDataWriteMode.CreateOnly || CrmRequest.WriteMode == CrmDataWriteMode.Auto);
-        private bool IsCreateOutputForUpdated => !DoNotCreateOutputs && (CrmRequest.WriteMode == CrmDataWriteMode.UpdateOnly || CrmRequest.WriteMode == CrmDataWriteMode.Auto);
+        private bool IsCreateOutputForNew => !DoNotCreateOutputs && (CrmRequest.WriteMode == CrmDataWriteMode.Insert || CrmRequest.WriteMode == CrmDataWriteMode.UpdateOrInsert);
+        private bool IsCreateOutputForUpdated => !DoNotCreateOutputs && (CrmRequest.WriteMode == CrmDataWriteMode.Update || CrmRequest.WriteMode == CrmDataWriteMode.UpdateOrInsert);
 
         /// <summary>
         /// Only DeleteOnly gets a deleted row output; Auto never deletes.
         /// </summary>
         private bool IsCreateOutputForDeleted =>
-            !DoNotCreateOutputs && (CrmRequest.WriteMode == CrmDataWriteMode.DeleteOnly);
+            !DoNotCreateOutputs && (CrmRequest.WriteMode == CrmDataWriteMode.Delete);
 
         /// <summary>
         /// An output that the current write mode does not need is removed by name, so changing the
@@ -141,8 +141,8 @@ namespace TelriTor.PowerPack.CrmData
     /// </summary>
     public class CrmSourceBase : CrmComponentBase
     {
-        protected CrmSourceBase(string className, int batchSizeDefault, string batchSizeDesc, int idColLength) : base(className, ComponentType.Source, showAdvancedEditor: true, allowLogging: true,
-            isSource: true, suportsErrorOuput: false, batchSizeDefault: batchSizeDefault, batchSizeDesc: batchSizeDesc, idColLength: idColLength)
+        protected CrmSourceBase(string className, int batchSizeDefault, string batchSizeDesc, int idColLength) : base(className, ComponentType.Source, supportErrorOutput: true, supportConnection: true,
+            supportExternalMetadata: true, isAsyncTransform: false, batchSizeDefault: batchSizeDefault, batchSizeDesc: batchSizeDesc, idColLength: idColLength)
         {
         }
 

@@ -91,4 +91,15 @@ namespace TelriTor.PowerPack.CrmData
         public const DateTimeConversionMode PROP_OUTPUT_DATE_CONVERSION_MODE_DEFAULT = DateTimeConversionMode.UtcToLocal;
         public const string PROP_UPSERT_KEY_FIELD = "UpsertKeyField";
     }
+
+    /// <summary>
+    /// Names of columns the CRM components keep for themselves.
+    /// </summary>
+    public static class CrmDataConsts
+    {
+        /// <summary>
+        /// The system primary key reference column, kept out of the result outputs.
+        /// </summary>
+        public const string COL_SYSPK_REF_ID = "SysPkRefId";
+    }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
@@ -83,6 +84,39 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             buffer.CurrentRow = -1;
             trash.ProcessInput(trash.ComponentMetaData.InputCollection[0].ID, buffer);
             trash.PostExecute();
+        }
+
+        // Hands the component the connection manager (its connection's InnerObject) on its first
+        // runtime connection, as the designer does when a connection is picked.
+        public static void UseConnection(PipelineComponent c, ConnectionManagerBase inner)
+        {
+            c.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = new ConnectionManager(c.ComponentMetaData.RuntimeConnectionCollection[0].Name) { Name = "Connection", InnerObject = inner };
+        }
+
+        // A component's PreExecute behind its licence check: AcquireConnections, the base class's
+        // PreExecute (called as the component's own base.PreExecute() calls it), then the private
+        // steps that follow it in the component's PreExecute.
+        public void PreExecuteBehindCheck(PipelineComponent c, Type baseType, params string[] steps)
+        {
+            c.AcquireConnections(null);
+            var pre = new DynamicMethod("BasePreExecute", null, new[] { typeof(object) }, typeof(FlowHarness).Module, true);
+            var il = pre.GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Castclass, baseType);
+            il.Emit(OpCodes.Call, baseType.GetMethod("PreExecute"));
+            il.Emit(OpCodes.Ret);
+            ((Action<object>)pre.CreateDelegate(typeof(Action<object>)))(c);
+            foreach (var step in steps)
+                Invoke(c, c.GetType(), step);
+        }
+
+        // PrimeOutput of a source into a new buffer per output; gives the buffers by output.
+        public static PipelineBuffer[] Prime(PipelineComponent source, DtsBufferManager bm)
+        {
+            var outputs = source.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().ToList();
+            var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
+            source.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
+            return buffers;
         }
 
         public static List<Dictionary<string, object>> Rows(IDTSOutput100 output, PipelineBuffer buffer, DtsBufferManager bm)

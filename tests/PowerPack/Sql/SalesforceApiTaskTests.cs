@@ -32,7 +32,7 @@ namespace TelriTor.Tests.PowerPack.Sql
         /// The connection manager's own AcquireConnection checks the licence first; this one hands
         /// out the connection as its code after the check does.
         /// </summary>
-        class BehindCheck : SalesforceConnectionManager
+        internal class BehindCheck : SalesforceConnectionManager
         {
             SalesforceConnection _con;
 

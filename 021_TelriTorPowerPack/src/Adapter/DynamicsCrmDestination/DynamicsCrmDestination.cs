@@ -276,7 +276,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
                 case DynamicsCrmDataWriteMode.Delete:
                     return CrmDataWriteMode.Delete;
                 case DynamicsCrmDataWriteMode.Upsert:
-                    return CrmDataWriteMode.Upsert;
+                    return CrmDataWriteMode.UpdateOrInsert;
 
                 default:
                     // Any enum value without a mapping fails fast instead of writing with the

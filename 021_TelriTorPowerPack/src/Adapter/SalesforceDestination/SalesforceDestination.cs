@@ -45,10 +45,10 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
             // The request must exist before base setup, since property creation may read it.
             CrmRequest = new SalesforceDataRequest();
 
-            ComponentBaseSetup(
-                Consts.CLASSNAME,
+            ProvideComponentPropertiesInternal(
                 Consts.DISPLAY_NAME_BASE,
                 Consts.DESCRIPTION,
+                Consts.CONTACT_INFO,
                 CreateInputs,
                 CreateOutputs,
                 () => CreateDefaultProperties(null),
@@ -60,7 +60,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
         {
             CheckLicenseDts(false,
                 GetLicenseTypes(LicenseType.Destination, LicenseType.Destination_PayPerConnector,
-                    LicenseType.Product, DocUrl.SilentMode));
+                    LicenseType.Product));
             base.PreExecute();
             LoadRequestSettings();
         }
@@ -118,7 +118,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
         /// </summary>
         void CreateProp_KeyFieldName()
         {
-            var p=CreatePropertySafe(CrmConsts.PROP_KEYFIELD, CrmConsts.PROP_KEYFIELD_DESC, "", "", true);
+            var p=CreatePropertySafe(CrmConsts.PROP_UPSERT_KEY_FIELD, Consts.PROP_UPSERT_KEY_FIELD_DESC, "", "", true);
             // The key field uses a column picker editor, so the value is a column name that
             // Validate later checks is mapped.
             p.TypeConverter = SsisHelper.GetKeyColumnsEditor();
@@ -130,7 +130,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
         /// </summary>
         void CreateProp_EnableBulkMode()
         {
-            var p=CreatePropertySafe(CrmConsts.PROP_ENABLEBULK, CrmConsts.PROP_ENABLEBULK_DESC, false, "", true);
+            var p=CreatePropertySafe(CrmConsts.PROP_ENABLE_BULKMODE, CrmConsts.PROP_ENABLE_BULKMODE_DESC, false, "", true);
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
         {
             // Default of 500000 rows per bulk job; LoadRequestSettings reads it with the same
             // default.
-            CreatePropertySafe(CrmConsts.PROP_MAXROWS_JOB, CrmConsts.PROP_MAXROWS_JOB_DESC, 500000, "", true);
+            CreatePropertySafe(Consts.PROP_MAX_ROWS_PER_JOB, Consts.PROP_MAX_ROWS_PER_JOB_DESC, 500000, "", true);
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
         /// </summary>
         void CreateProp_ConcurrencyMode()
         {    
-            var p= CreatePropertySafe(CrmConsts.PROP_CONCURRENCY, CrmConsts.PROP_CONCURRENCY_DESC, ConcurrencyMode.Parallel, "", true);    
+            var p= CreatePropertySafe(Consts.PROP_CONCURRENCY_MODE, Consts.PROP_CONCURRENCY_MODE_DESC, ConcurrencyMode.Parallel, "", true);    
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
         /// </summary>
         void CreateProp_BulkApiVersion()
         {
-            var p = CreatePropertySafe(CrmConsts.PROP_BULKAPIVERSION, CrmConsts.PROP_BULKAPIVERSION_DESC, BulkAPiVersion.V1, "", true);
+            var p = CreatePropertySafe(Consts.PROP_BULKAPI_VER, Consts.PROP_BULKAPI_VER_DESC, BulkAPiVersion.V1, "", true);
         }
 
 
@@ -165,7 +165,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
         /// </summary>
         private void CreateRuntimeConnections()
         {
-            CreateRuntimeConnections(true, Design.RuntimeConnectionName_ZS_SALESFORCE, Consts.PROP_RUNTIMECONNECTION_DESC);          
+            CreateRuntimeConnections(true, Consts.PROP_RUNTIMECONNECTION, Consts.PROP_RUNTIMECONNECTION_DESC);          
         }
 
         public override void PerformUpgrade(int pipelineVersion)
@@ -204,12 +204,12 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
             SfRequest.WriteModeNative = wmNative;
             SfRequest.AssignmentRuleId = this.GetProperty<string>("AssignmentRuleId", "");
             SfRequest.UseDefaultAssignmentRule = GetProperty("UseDefaultAssignmentRule", false);
-            CrmRequest.KeyFieldName = this.GetProperty<string>(CrmConsts.PROP_KEYFIELD, "");         
-            CrmRequest.EnableBulkMode = GetProperty(CrmConsts.PROP_ENABLEBULK, false);           
-            SfRequest.ConcurrencyMode = this.GetProperty<ConcurrencyMode>(CrmConsts.PROP_CONCURRENCY, ConcurrencyMode.Parallel);
-            CrmRequest.MaxRowsPerJob = GetProperty(CrmConsts.PROP_MAXROWS_JOB, 500000);
+            CrmRequest.KeyFieldName = this.GetProperty<string>(CrmConsts.PROP_UPSERT_KEY_FIELD, "");         
+            CrmRequest.EnableBulkMode = GetProperty(CrmConsts.PROP_ENABLE_BULKMODE, false);           
+            SfRequest.ConcurrencyMode = this.GetProperty<ConcurrencyMode>(Consts.PROP_CONCURRENCY_MODE, ConcurrencyMode.Parallel);
+            CrmRequest.MaxRowsPerJob = GetProperty(Consts.PROP_MAX_ROWS_PER_JOB, 500000);
             // Stored as an int so the version can be compared numerically below.
-            SfRequest.BulkApiVersion = (int)this.GetProperty< BulkAPiVersion >(CrmConsts.PROP_BULKAPIVERSION, BulkAPiVersion.V1);
+            SfRequest.BulkApiVersion = (int)this.GetProperty< BulkAPiVersion >(Consts.PROP_BULKAPI_VER, BulkAPiVersion.V1);
 
             // Bulk API versions above 1 turn on blank-type handling; version 1 leaves the current
             // setting unchanged.
@@ -237,7 +237,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
                 case SalesforceDataWriteMode.Update:
                     return CrmDataWriteMode.Update;
                 case SalesforceDataWriteMode.Upsert:
-                    return CrmDataWriteMode.Upsert;
+                    return CrmDataWriteMode.UpdateOrInsert;
                 case SalesforceDataWriteMode.Delete:
                     return CrmDataWriteMode.Delete;
                 default:
@@ -282,7 +282,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
                     //If Error Output not exists then only this code kicks in and re-creates columns
                     if (errOutput == null || errOutput.SynchronousInputID == 0 || ShouldUpdateOutputDueToCountMismatch())
                     {
-                        CreateCrmOutputs();
+                        CreateCrmOutputs(true, true);
                     }
 
                     #region Error Handling
@@ -327,7 +327,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
                     return vs;
             }
 
-            if (CrmRequest.WriteMode == CrmDataWriteMode.Upsert)
+            if (CrmRequest.WriteMode == CrmDataWriteMode.UpdateOrInsert)
             {
                 // An upsert needs an external key column; an empty KeyFieldName breaks validation.
                 if (string.IsNullOrEmpty(CrmRequest.KeyFieldName))
@@ -405,10 +405,10 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
         private bool ShouldSyncOutputDueToColumnMismatch()
         {
             IDTSInput100 input = GetInput();
-            IDTSOutput100 wsu = SsisHelper.GetOutputByName(ComponentMetaData, ComConsts.OUT_ASYNC_WITH_ACK);
+            IDTSOutput100 wsu = SsisHelper.GetOutputByName(ComponentMetaData, OUTPUT_NEW);
             // Output names are tried in order: async with ack, then async, then buffer.
-            if (wsu == null) wsu = SsisHelper.GetOutputByName(ComponentMetaData, ComConsts.OUT_ASYNC);
-            if (wsu == null) wsu = SsisHelper.GetOutputByName(ComponentMetaData, ComConsts.OUT_BUFFER);
+            if (wsu == null) wsu = SsisHelper.GetOutputByName(ComponentMetaData, OUTPUT_UPDATED);
+            if (wsu == null) wsu = SsisHelper.GetOutputByName(ComponentMetaData, OUTPUT_DELETED);
 
             if (wsu == null)
                 return false;

@@ -41,10 +41,10 @@ namespace TelriTor.PowerPack.Adapter.SalesforceSource
         {
             // Order of the callbacks matters to the base setup: inputs and outputs exist before
             // properties, and runtime connections come last.
-            ComponentBaseSetup(
-                Consts.CLASSNAME,
+            ProvideComponentPropertiesInternal(
                 Consts.DISPLAY_NAME_BASE,
                 Consts.DESCRIPTION,
+                Consts.CONTACT_INFO,
                 CreateInputs,
                 CreateOutputs,
                 () => CreateDefaultProperties(null),
@@ -55,7 +55,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceSource
         {
             // The license is checked before any base pre-execution work, so an unlicensed run
             // stops before connections or buffers are prepared.
-            CheckLicenseDts(false, GetLicenseTypes(LicenseType.Source, LicenseType.Source_PayPerConnector, LicenseType.Product, DocUrl.SilentMode));
+            CheckLicenseDts(false, GetLicenseTypes(LicenseType.Source, LicenseType.Source_PayPerConnector, LicenseType.Product));
             base.PreExecute();
 
             // Request settings are loaded after the base PreExecute so the common properties it
@@ -99,7 +99,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceSource
         {
             // Bulk mode is off by default; SetSourcePropertiesToRequest reads it back with the
             // same false default.
-            var p= CreatePropertySafe(CrmConsts.PROP_ENABLEBULK, CrmConsts.PROP_ENABLEBULK_DESC, false, "", true);
+            var p= CreatePropertySafe(CrmConsts.PROP_ENABLE_BULKMODE, CrmConsts.PROP_ENABLE_BULKMODE_DESC, false, "", true);
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceSource
         /// </summary>
         private void CreateRuntimeConnections()
         {
-            CreateRuntimeConnections(true, Design.RuntimeConnectionName_ZS_SALESFORCE, Consts.PROP_RUNTIMECONNECTION_DESC);
+            CreateRuntimeConnections(true, Consts.PROP_RUNTIMECONNECTION, Consts.PROP_RUNTIMECONNECTION_DESC);
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceSource
             // leak into this one.
             CrmRequest = new SalesforceDataRequest();
             SfRequest.AccessMode = this.GetProperty<SalesforceDataAccessMode>(CrmConsts.PROP_ACCESSMODE, Consts.PROP_ACCESSMODE_DEFAULT);
-            CrmRequest.EnableBulkMode = GetProperty(CrmConsts.PROP_ENABLEBULK, false);
+            CrmRequest.EnableBulkMode = GetProperty(CrmConsts.PROP_ENABLE_BULKMODE, false);
             LoadRequestInfoForSource();
         }
 
