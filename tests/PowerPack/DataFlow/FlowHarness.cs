@@ -35,7 +35,8 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             return c;
         }
 
-        // Attaches the path, refreshes the metadata and selects every upstream column.
+        // Attaches the path, refreshes the metadata, selects every upstream column and maps each to
+        // the external (destination) column of its name, as the designer's mapping page does.
         public void Connect(PipelineComponent source, PipelineComponent destination)
         {
             source.ReinitializeMetaData();
@@ -46,6 +47,10 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             var vInput = input.GetVirtualInput();
             foreach (IDTSVirtualInputColumn100 vc in vInput.VirtualInputColumnCollection)
                 destination.SetUsageType(input.ID, vInput, vc.LineageID, DTSUsageType.UT_READONLY);
+            foreach (IDTSInputColumn100 ic in input.InputColumnCollection)
+                foreach (IDTSExternalMetadataColumn100 ec in input.ExternalMetadataColumnCollection)
+                    if (ec.Name == ic.Name)
+                        ic.ExternalMetadataColumnID = ec.ID;
         }
 
         public DtsBufferManager Start()

@@ -78,6 +78,10 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [Theory]
         [InlineData(typeof(JsonSource))]
         [InlineData(typeof(TrashDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SalesforceSource.SalesforceSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.SalesforceDestination.SalesforceDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.DynamicsCrmSource.DynamicsCrmSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.DynamicsCrmDestination.DynamicsCrmDestination))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

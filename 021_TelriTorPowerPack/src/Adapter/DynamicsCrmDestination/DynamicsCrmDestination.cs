@@ -27,7 +27,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
         /// Extended columns carry custom properties because owner columns are recognised by
         /// properties stored on their external columns.
         /// </summary>
-        public DynamicsCrmDestination():base(C.SERVER_TYPE_NAME, 200, C.RUNTIME_CONN_NAME, 38)
+        public DynamicsCrmDestination():base(Consts.CLASSNAME, 200, Consts.PROP_RUNTIMECONNECTION, 38)
         {
             this.SupportCustomPropsForExtCols = true;
         }
@@ -39,7 +39,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
             // The request must exist before properties are initialised, since later steps cast
             // CrmRequest to DynamicsCrmDataRequest.
             CrmRequest = new DynamicsCrmDataRequest();
-            InitializeComponentProperties(C.DISPLAY_NAME_BASE, C.DESCRIPTION, C.CONTACT_INFO, CreateInputs, CreateOutputs, createCustomProps, createConnectionManager);
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs, CreateOutputs, createCustomProps, createConnectionManager);
         }
 
 
@@ -47,7 +47,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
         {
             // The licence is checked before the base setup and property loading, so an unlicensed
             // run stops before any rows are prepared.
-            CheckLicenseDts(false, GetLicenseTypes(LicenseType.Trial, LicenseType.Basic, LicenseType.None, PowerPackEdition.DynamicsCrmOrDataverse), LicenseType.None, false);
+            CheckLicenseDts(false, GetLicenseTypes(LicenseType.Trial, LicenseType.Basic, LicenseType.None), LicenseType.None, false);
             base.PreExecute();
             LoadComponentProperties();
         }
@@ -77,23 +77,23 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
 
         private void createUseDefaultLookupValProp()
         {
-            IDTSCustomProperty100 p = CreatePropertySafe(C.PROP_USE_DEFAULT_IF_LOOKUP_VAL, C.PROP_USE_DEFAULT_IF_LOOKUP_VAL_DESC, false, "", true);
+            IDTSCustomProperty100 p = CreatePropertySafe(Consts.PROP_USE_DEFAULT_IF_LOOKUP_FAILS, Consts.PROP_USE_DEFAULT_IF_LOOKUP_FAILS_DESC, false, "", true);
         }
 
         private void createAvoidDuplicatesForActType()
         {
-            IDTSCustomProperty100 p = CreatePropertySafe(C.PROP_DETECT_DUPS, C.PROP_DETECT_DUPS_DESC, false, "", true);
+            IDTSCustomProperty100 p = CreatePropertySafe(Consts.PROP_EnableDuplicateDetection, Consts.PROP_EnableDuplicateDetection_DESC, false, "", true);
         }
 
         private void createApplyToSolutionProp()
         {
-            IDTSCustomProperty100 p = CreatePropertySafe(C.PROP_POSTTOSOLUTION, C.PROP_PROP_POSTTOSOLUTION_DESC, "", "", true);
+            IDTSCustomProperty100 p = CreatePropertySafe(Consts.PROP_ApplyToSolution, Consts.PROP_ApplyToSolution_DESC, "", "", true);
         }
 
         private void createWriteModeProp()
         {
             // Insert is the default write mode when the property is absent.
-            IDTSCustomProperty100 pWriteMethod = CreatePropertySafe(C.WRITE_MODE, C.WRITE_MODE_DESC, DynamicsCrmDataWriteMode.Insert, "", true);
+            IDTSCustomProperty100 pWriteMethod = CreatePropertySafe(Consts.PROP_OPERATION, Consts.PROP_OPERATION_DESC, DynamicsCrmDataWriteMode.Insert, "", true);
 
             SsisHelper.SetPropEditor_EnumPicker(pWriteMethod,
                 typeof(DynamicsCrmDataWriteMode)); //Show Dropdown with this enum
@@ -109,13 +109,13 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
 
         private void createKeyFieldName()
         {
-            IDTSCustomProperty100 pKeyFieldName = CreatePropertySafe(C.KEYFIELD_NAME, C.KEYFIELD_NAME_DESC, "", "", true);
+            IDTSCustomProperty100 pKeyFieldName = CreatePropertySafe(Consts.PROP_UPSERT_KEY_FIELD, Consts.PROP_UPSERT_KEY_FIELD_DESC, "", "", true);
             pKeyFieldName.TypeConverter = SsisHelper.GetKeyColumnsEditor();
         }
 
         void createConnectionManager()
         {
-            CreateRuntimeConnections(true, C.CONN_HELP_LINK, "Dynamics CRM (Basic, Office365, On-Premises), PowerApps Dataverse");
+            CreateRuntimeConnections(true, Consts.PROP_RUNTIMECONNECTION, "Dynamics CRM (Basic, Office365, On-Premises), PowerApps Dataverse");
         }
 
         /// <summary>
@@ -150,16 +150,16 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
 
 
 
-            DynamicsCrmDataWriteMode writeMode = GetProperty(C.WRITE_MODE, DynamicsCrmDataWriteMode.Insert);
+            DynamicsCrmDataWriteMode writeMode = GetProperty(Consts.PROP_OPERATION, DynamicsCrmDataWriteMode.Insert);
 
             // The generic mode drives the shared write logic while the native value is kept for
             // CRM-specific handling; both come from one setting so they always agree.
             Req.WriteMode = ConvWriteMode(writeMode);
             Req.WriteModeNative = writeMode;
-            Req.KeyFieldName = GetProperty(C.KEYFIELD_NAME, "");
-            Req.UseDefaultIfLookupFails = GetProperty(C.PROP_USE_DEFAULT_IF_LOOKUP_VAL, false);
-            Req.EnableDuplicateDetection = GetProperty(C.PROP_DETECT_DUPS, false);
-            Req.ApplyToSolution = GetProperty(C.PROP_POSTTOSOLUTION, "");
+            Req.KeyFieldName = GetProperty(Consts.PROP_UPSERT_KEY_FIELD, "");
+            Req.UseDefaultIfLookupFails = GetProperty(Consts.PROP_USE_DEFAULT_IF_LOOKUP_FAILS, false);
+            Req.EnableDuplicateDetection = GetProperty(Consts.PROP_EnableDuplicateDetection, false);
+            Req.ApplyToSolution = GetProperty(Consts.PROP_ApplyToSolution, "");
             // Runs after the write mode and key field are set and before column indexes are
             // resolved, since the PK column name read below is expected to be filled by then.
             base.LoadRequestInfoForDestination();
@@ -198,9 +198,9 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
 
                 if (k.ExternalColumn != null)
                 {                    
-                    if (k.ExternalColumn.Properties.TryGetValue(C.SPECIALCOL_PROP_COL_DUMMY_COLTYPE, out p))
+                    if (k.ExternalColumn.Properties.TryGetValue(DynamicsCrmConnection.PropAttributeType, out p))
                     {
-                        if (k.ExternalColumn.Properties.TryGetValue(C.SPECIALCOL_PROP_COL_DATA, out p2))
+                        if (k.ExternalColumn.Properties.TryGetValue(DynamicsCrmConnection.PropLinkedEntity, out p2))
                         {
                             // A column counts as an owner column only when it carries both the
                             // dummy column type and the data property; columns lacking either are
@@ -212,8 +212,8 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
                                 // Only the first delimited item is the default entity type; for
                                 // example, with a comma delimiter "systemuser,team" gives
                                 // "systemuser". Text without the delimiter is used whole.
-                                if (!string.IsNullOrEmpty(r) && r.Contains(C.SPECIALCOL_DELIM))
-                                    qp = StringHelper.GetItemFromCsv(r, 0, C.SPECIALCOL_DELIM);
+                                if (!string.IsNullOrEmpty(r) && r.Contains(","))
+                                    qp = StringHelper.GetItemFromCsv(r, 0, ",");
                                 // Add throws if two input columns share an external name.
                                 ownerMap.Add(k.ExternalColumnName, new EntityRefColMapInfo {ErIdColumnIdx=i,ErIdColumnName=k.ExternalColumnName, ErDefaultType=qp});
                             }
@@ -275,7 +275,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
                     return CrmDataWriteMode.Update;
                 case DynamicsCrmDataWriteMode.Delete:
                     return CrmDataWriteMode.Delete;
-                case DynamicsCrmDataWriteMode.Upsert:
+                case DynamicsCrmDataWriteMode.UpdateOrInsert:
                     return CrmDataWriteMode.UpdateOrInsert;
 
                 default:

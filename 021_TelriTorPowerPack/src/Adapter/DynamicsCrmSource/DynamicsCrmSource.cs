@@ -31,7 +31,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmSource
 
         public override void ProvideComponentProperties()
         {
-            base.ProvideComponentProperties(Consts.HELP_URL, Consts.CLASSNAME, Consts.CONTACT_INFO, CreateInputs,
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs,
                 CreateOutputs, CreateAllDefaultProperties, CreateRuntimeConnections);
         }
 
@@ -42,8 +42,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmSource
         public override void PreExecute()
         {
             //Validate license
-            CheckLicenseDts(false, GetLicenseTypes(LicenseType.Standard_DynamicsCrm, LicenseType.Standard_DynamicsCrmSource, LicenseType.None,
-                true));
+            CheckLicenseDts(false, GetLicenseTypes(LicenseType.Standard_DynamicsCrm, LicenseType.Standard_DynamicsCrmSource, LicenseType.None));
             base.PreExecute();
 
             GetAllPropValues();
@@ -66,7 +65,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmSource
         {
             // Creates AccessMode with an enum picker editor, so only DynamicsCrmDataAccessMode
             // values can be chosen.
-            SsisHelper.SetPropEditor_EnumPicker(CreatePropertySafe(DynamicsCrmConsts.Prop_AccessMode,
+            SsisHelper.SetPropEditor_EnumPicker(CreatePropertySafe(Consts.PROP_ACCESSMODE,
                 Consts.PROP_ACCESSMODE_DESC, Consts.PROP_ACCESSMODE_DEFAULT), typeof(DynamicsCrmDataAccessMode));
         
         }
@@ -78,7 +77,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmSource
 
         void CreateRuntimeConnections()
         {
-            CreateRuntimeConnections(true, DynamicsCrmConsts.Prop_DynamicsCrm, Consts.PROP_RUNTIMECONNECTION_DESC);
+            CreateRuntimeConnections(true, Consts.PROP_RUNTIMECONNECTION, Consts.PROP_RUNTIMECONNECTION_DESC);
         }
 
         /// <summary>
@@ -115,7 +114,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmSource
         void LoadCrmRequestInfo()
         {
             CrmRequest = new DynamicsCrmDataRequest();
-            request.AccessMode = this.GetProperty<DynamicsCrmDataAccessMode>(DynamicsCrmConsts.Prop_AccessMode, DynamicsCrmDataAccessMode.TableMode);
+            request.AccessMode = this.GetProperty<DynamicsCrmDataAccessMode>(Consts.PROP_ACCESSMODE, DynamicsCrmDataAccessMode.Table);
             LoadRequestInfoForSource();
         }
         void CreateRuntimeOutput1(IDTSOutputColumn100 output, ColumnInfoBase ci1)

@@ -44,9 +44,9 @@ namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
         {
             get
             {
-                // A new bag starts with AuthType Automatic, so a manager never configured still
-                // has a defined auth mode.
-                if (ConnectionPropBag == null) ConnectionPropBag = new DynamicsCrmConnection() { AuthType = DynamicsCrmAuthType.Automatic };
+                // A new bag starts with AuthType OAuth, so a manager never configured still has a
+                // defined auth mode.
+                if (ConnectionPropBag == null) ConnectionPropBag = new DynamicsCrmConnection() { AuthType = DynamicsCrmAuthType.OAuth };
                 return (DynamicsCrmConnection)ConnectionPropBag;
             }
         }
@@ -98,12 +98,12 @@ namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
 
                     if (string.IsNullOrEmpty(InnerConnection.UserName))
                     {
-                        infoEvents.FireError(0, Consts.PKG_NAME, "UserName is required.", string.Empty, 0);
+                        infoEvents.FireError(0, Consts.CLASSNAME, "UserName is required.", string.Empty, 0);
                         return DTSExecResult.Failure;
                     }
                     if (string.IsNullOrEmpty(InnerConnection.Password))
                     {
-                        infoEvents.FireError(0, Consts.PKG_NAME, "Password is required.", string.Empty, 0);
+                        infoEvents.FireError(0, Consts.CLASSNAME, "Password is required.", string.Empty, 0);
                         return DTSExecResult.Failure;
                     }
                 }
@@ -116,13 +116,13 @@ namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
                 //OAuth specific checks
                 if (string.IsNullOrEmpty(InnerConnection.ClientId))
                 {
-                    infoEvents.FireError(0, Consts.PKG_NAME, "ClientId is required.", string.Empty, 0);
+                    infoEvents.FireError(0, Consts.CLASSNAME, "ClientId is required.", string.Empty, 0);
                     return DTSExecResult.Failure;
                 }
 
                 if (string.IsNullOrEmpty(InnerConnection.ClientSecret))
                 {
-                    infoEvents.FireError(0, Consts.PKG_NAME, "ClientSecret is required.", string.Empty, 0);
+                    infoEvents.FireError(0, Consts.CLASSNAME, "ClientSecret is required.", string.Empty, 0);
                     return DTSExecResult.Failure;
                 }
             }
@@ -138,7 +138,7 @@ namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
         {
             // License is checked on every acquire, before any connection is opened; the accepted
             // set combines the three Dynamics CRM license types with COMP_LICTYPE.
-            CheckLicenseDts(false, CombineLicenseTypes(LicenseType.SSISDynamicsCrmStandard, LicenseType.SSISDynamicsCrmProfessional, LicenseType.SSISDynamicsCrmEnterprise, COMP_LICTYPE), LicenseType.None, false);
+            CheckLicenseDts(false, MergeLicenseTypes(LicenseType.SSISDynamicsCrmStandard, LicenseType.SSISDynamicsCrmProfessional, LicenseType.SSISDynamicsCrmEnterprise, COMP_LICTYPE), LicenseType.None, false);
 
 
             return AcquireConnection<DynamicsCrmConnection, DynamicsCrmConnection>(txn, InnerConnection, ref _conn);
