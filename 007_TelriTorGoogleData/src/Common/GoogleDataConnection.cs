@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using TelriTor.Common;
 using TelriTor.Common.Web;
 using TelriTor.GoogleData.GoogleAnalytics;
@@ -25,6 +26,47 @@ namespace TelriTor.GoogleData.Common
         }
 
         public GoogleAnalyticsPropertyType PropertyType { get; set; }
+
+        public const string PROP_SERVICE_TYPE = "ServiceType";
+        public const string PROP_AUTH_TYPE = "AuthType";
+        public const string PROP_SERVICE_ACCOUNT_EMAIL = "ServiceAccountEmail";
+        public const string PROP_CERTIFICATE_ACCESS_MODE = "CertificateAccessMode";
+        public const string PROP_IGNORE_SSL_ERRORS = "IgnoreSSLCertificateErrors";
+
+        /// <summary>
+        /// The Google service the connection is for; a connection manager refuses None.
+        /// </summary>
+        public GoogleServiceType ServiceType { get; set; }
+
+        public GoogleAuthType AuthType { get; set; }
+
+        public string ServiceAccountEmail { get; set; }
+
+        /// <summary>
+        /// The service account's key: a P12/PFX file, or a credentials JSON file or text. It is
+        /// the client certificate path of the connection.
+        /// </summary>
+        public string CertificatePath
+        {
+            get { return ClientCertificateInfo == null ? null : ClientCertificateInfo.CertificatePath; }
+            set
+            {
+                if (ClientCertificateInfo == null) ClientCertificateInfo = new ClientCertificateInfo();
+                ClientCertificateInfo.CertificatePath = value;
+            }
+        }
+
+        public CertificateAccessMode CertificateAccessMode { get; set; }
+
+        /// <summary>
+        /// Accept any server certificate on the data calls.
+        /// </summary>
+        public bool IgnoreSSLCertificateErrors { get; set; }
+
+        /// <summary>
+        /// For APIs that ask for one (e.g. AdWords); kept by the connection manager as a secret.
+        /// </summary>
+        public string DeveloperToken { get; set; }
 
         public bool IsGa4 { get { return PropertyType == GoogleAnalyticsPropertyType.GA4; } }
 
@@ -66,6 +108,7 @@ namespace TelriTor.GoogleData.Common
         {
             HttpRequestInfo info = new HttpRequestInfo();
             info.HttpConnection = this;
+            info.IgnoreSSLCertificateErrors = IgnoreSSLCertificateErrors;
             info.RequestMethod = string.IsNullOrEmpty(body) ? "GET" : "POST";
             if (!string.IsNullOrEmpty(body))
             {
@@ -82,6 +125,11 @@ namespace TelriTor.GoogleData.Common
             AddPair(ref str, PROP_PROPERTY_TYPE, PropertyType);
             AddPair(ref str, PROP_DEFAULT_PROFILE_ID, DefaultProfileId);
             AddPair(ref str, PROP_SERVICE_URL, _serviceUrl);
+            AddPair(ref str, PROP_SERVICE_TYPE, ServiceType);
+            AddPair(ref str, PROP_AUTH_TYPE, AuthType);
+            AddPair(ref str, PROP_SERVICE_ACCOUNT_EMAIL, ServiceAccountEmail);
+            AddPair(ref str, PROP_CERTIFICATE_ACCESS_MODE, CertificateAccessMode);
+            AddPair(ref str, PROP_IGNORE_SSL_ERRORS, IgnoreSSLCertificateErrors);
             return str;
         }
 
@@ -92,6 +140,38 @@ namespace TelriTor.GoogleData.Common
             PropertyType = CommonUtil.GetSafeEnum(CommonUtil.GetConnParameter(lookup, PROP_PROPERTY_TYPE, PropertyType), PropertyType);
             DefaultProfileId = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(lookup, PROP_DEFAULT_PROFILE_ID, DefaultProfileId), "");
             ServiceUrl = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(lookup, PROP_SERVICE_URL, _serviceUrl), "");
+            ServiceType = CommonUtil.GetSafeEnum(CommonUtil.GetConnParameter(lookup, PROP_SERVICE_TYPE, ServiceType), ServiceType);
+            AuthType = CommonUtil.GetSafeEnum(CommonUtil.GetConnParameter(lookup, PROP_AUTH_TYPE, AuthType), AuthType);
+            ServiceAccountEmail = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(lookup, PROP_SERVICE_ACCOUNT_EMAIL, ServiceAccountEmail), "");
+            CertificateAccessMode = CommonUtil.GetSafeEnum(CommonUtil.GetConnParameter(lookup, PROP_CERTIFICATE_ACCESS_MODE, CertificateAccessMode), CertificateAccessMode);
+            IgnoreSSLCertificateErrors = CommonUtil.GetSafeBool(CommonUtil.GetConnParameter(lookup, PROP_IGNORE_SSL_ERRORS, IgnoreSSLCertificateErrors), false);
         }
+    }
+
+    /// <summary>
+    /// The Google service a Google data connection is for.
+    /// </summary>
+    public enum GoogleServiceType
+    {
+        None = 0,
+        [Description("Google Analytics")] GoogleAnalytics = 1
+    }
+
+    /// <summary>
+    /// How a Google data connection signs in: a user's refresh token, or a service account's key.
+    /// </summary>
+    public enum GoogleAuthType
+    {
+        [Description("User account (OAuth)")] OAuth = 0,
+        [Description("Service account")] ServiceAccount = 1
+    }
+
+    /// <summary>
+    /// The kind of key file a service account uses.
+    /// </summary>
+    public enum CertificateAccessMode
+    {
+        [Description("P12 / PFX certificate file")] P12Pfx = 0,
+        [Description("Credentials JSON file or text")] JsonFileOrText = 1
     }
 }

@@ -39,6 +39,16 @@ namespace TelriTor.GoogleData.GoogleAnalytics
         AdWordsKewordsPerformanceReport
     }
 
+    /// <summary>
+    /// The report's sampling level; the name is the API's samplingLevel value.
+    /// </summary>
+    public enum GoogleDataSamplingLevel
+    {
+        DEFAULT,
+        FASTER,
+        HIGHER_PRECISION
+    }
+
     public enum GaColumnType
     {
         DIMENSION,

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using TelriTor.Common;
-using TelriTor.GoogleData.Common;
+using TelriTor.GoogleData.GoogleAnalytics;
 
 namespace TelriTor.PowerPack.GoogleData
 {
@@ -38,10 +38,10 @@ namespace TelriTor.PowerPack.GoogleData
         public const String PROP_QUERY_TEMPLATE = "QueryTemplate";
         public const String PROP_QUERY_TEMPLATE_DESC = "Predefined settings for query. This is great way to start with predefined templates so you don't have learn about various settings.";
         /// <summary>
-        /// New components start from the SearchEngines template, so the initial dimensions and
-        /// metrics come from that template.
+        /// New components start from the search keyword template (search engine traffic by
+        /// keyword), so the initial dimensions and metrics come from that template.
         /// </summary>
-        public const GoogleDataQueryTemplate PROP_QUERY_TEMPLATE_DEFAULT = GoogleDataQueryTemplate.SearchEngines;
+        public const GoogleDataQueryTemplate PROP_QUERY_TEMPLATE_DEFAULT = GoogleDataQueryTemplate.WebKeywordAnalysisReport;
 
         public const String PROP_QUERY_URL = "QueryUrl";
         public const String PROP_QUERY_URL_DESC = "Direct URL for query. This is only applicable when QueryMode=DirectUrl. User pass all parameters in query string using full URL";
@@ -154,6 +154,6 @@ namespace TelriTor.PowerPack.GoogleData
         /// <summary>
         /// Default sampling matches the API's behaviour when no sampling level is supplied.
         /// </summary>
-        public const GoogleDataSamplingLevel PROP_SAMPLING_LEVEL_DEFAULT = GoogleDataSamplingLevel.Default;
+        public const GoogleDataSamplingLevel PROP_SAMPLING_LEVEL_DEFAULT = GoogleDataSamplingLevel.DEFAULT;
     }
 }

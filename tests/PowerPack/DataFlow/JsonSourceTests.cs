@@ -82,6 +82,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TelriTor.PowerPack.Adapter.SalesforceDestination.SalesforceDestination))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.DynamicsCrmSource.DynamicsCrmSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.DynamicsCrmDestination.DynamicsCrmDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.GoogleAnalyticsSource.GoogleAnalyticsSource))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

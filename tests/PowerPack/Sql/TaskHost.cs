@@ -56,7 +56,7 @@ namespace TelriTor.Tests.PowerPack.Sql
         }
     }
 
-    class Events : IDTSComponentEvents
+    class Events : IDTSComponentEvents, IDTSInfoEvents
     {
         public readonly List<string> Infos = new List<string>();
         public readonly List<string> Errors = new List<string>();

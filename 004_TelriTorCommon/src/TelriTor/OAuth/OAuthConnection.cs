@@ -337,8 +337,9 @@ namespace TelriTor.OAuth
             ExpiresInAttribute = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(loweredConnProperties, "expiresinattribute", ExpiresInAttribute), "");
             AccessTokenAttrName = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(loweredConnProperties, "accesstokenattrname", AccessTokenAttrName), "");
 
-            // The base class properties are loaded after this class's own keys.
-            base.LoadPropertiesFromConnectionString(sConnectionString, loweredConnProperties);
+            // The base class properties are loaded after this class's own keys (through a derived
+            // connection's override, when it has one).
+            LoadPropertiesFromConnectionString(sConnectionString, loweredConnProperties);
 
         }
 

@@ -35,7 +35,7 @@ namespace TelriTor.PowerPack.Adapter.GoogleAnalyticsSource
         {
             // Hands the base class the callbacks it uses to build inputs, outputs, custom
             // properties and runtime connections for a new component.
-            base.ProvideComponentProperties(Consts.HELP_URL, Consts.CLASSNAME, Consts.CONTACT_INFO, CreateInputs,
+            ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO, CreateInputs,
                 CreateOutputs, CreateDefaultProperties, CreateRuntimeConnections);
         }
 
@@ -46,8 +46,7 @@ namespace TelriTor.PowerPack.Adapter.GoogleAnalyticsSource
         public override void PreExecute()
         {
             //Validate license
-            CheckLicenseDts(false, GetLicenseTypes(LicenseType.Standard_GoogleData, LicenseType.Standard_GoogleAnalytics, LicenseType.None,
-                true));
+            CheckLicenseDts(false, GetLicenseTypes(LicenseType.Standard_GoogleData, LicenseType.Standard_GoogleAnalytics, LicenseType.None));
             base.PreExecute();
         }
 

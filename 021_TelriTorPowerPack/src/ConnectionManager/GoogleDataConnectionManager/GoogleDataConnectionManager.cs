@@ -76,14 +76,14 @@ namespace TelriTor.PowerPack.ConnectionManager.GoogleDataConnectionManager
 
             if (_conn.ServiceType == GoogleServiceType.None)
             {
-                infoEvents.FireError(0, Consts.PKG_NAME, "Select Service type first", string.Empty, 0);
+                infoEvents.FireError(0, Consts.CLASSNAME, "Select Service type first", string.Empty, 0);
                 return DTSExecResult.Failure;
             }
             if (_conn.AuthType == GoogleAuthType.OAuth)
             {
                 if (string.IsNullOrEmpty(_conn.RefreshToken))
                 {
-                    infoEvents.FireError(0, Consts.PKG_NAME, "Please click on Authorize to get Refresh Token.", string.Empty, 0);
+                    infoEvents.FireError(0, Consts.CLASSNAME, "Please click on Authorize to get Refresh Token.", string.Empty, 0);
                     return DTSExecResult.Failure;
                 }
 
@@ -93,7 +93,7 @@ namespace TelriTor.PowerPack.ConnectionManager.GoogleDataConnectionManager
             {
                 if (string.IsNullOrEmpty(_conn.ServiceAccountEmail))
                 {
-                    infoEvents.FireError(0, Consts.PKG_NAME, "ServiceAccountEmail is required.", string.Empty, 0);
+                    infoEvents.FireError(0, Consts.CLASSNAME, "ServiceAccountEmail is required.", string.Empty, 0);
                     return DTSExecResult.Failure;
                 }
 
@@ -103,7 +103,7 @@ namespace TelriTor.PowerPack.ConnectionManager.GoogleDataConnectionManager
                 {
                     if (string.IsNullOrEmpty(_conn.CertificatePath))
                     {
-                        infoEvents.FireError(0, Consts.PKG_NAME, "CertificatePath is required. ( You can login to API Console and download Certificate P12 file. Use file path to that certificate here )", string.Empty, 0);
+                        infoEvents.FireError(0, Consts.CLASSNAME, "CertificatePath is required. ( You can login to API Console and download Certificate P12 file. Use file path to that certificate here )", string.Empty, 0);
                         return DTSExecResult.Failure;
                     }
                 }
@@ -111,7 +111,7 @@ namespace TelriTor.PowerPack.ConnectionManager.GoogleDataConnectionManager
                 {
                     if (string.IsNullOrEmpty(_conn.CertificatePath))
                     {
-                        infoEvents.FireError(0, Consts.PKG_NAME, "CertificatePath is required. ( You can login to API Console and download Credentials JSON file. Use JSON text or file path ", string.Empty, 0);
+                        infoEvents.FireError(0, Consts.CLASSNAME, "CertificatePath is required. ( You can login to API Console and download Credentials JSON file. Use JSON text or file path ", string.Empty, 0);
                         return DTSExecResult.Failure;
                     }
                 }
