@@ -13,19 +13,22 @@ namespace TelriTor.Tests.GoogleData
     /// </summary>
     public class GoogleAnalyticsTests : IDisposable
     {
-        readonly GoogleAnalyticsServer _server = new GoogleAnalyticsServer("client-1", "refresh-1");
+        readonly GoogleAnalyticsServer _server = StartServer();
 
-        public GoogleAnalyticsTests()
+        // The stand-in started with view 101's sessions by date and country (client-1, refresh-1).
+        internal static GoogleAnalyticsServer StartServer()
         {
-            _server.Start();
-            _server.Columns["ga:date"] = "DIMENSION";
-            _server.Columns["ga:country"] = "DIMENSION";
-            _server.Columns["ga:sessions"] = "METRIC";
-            _server.AddProfile("11", "UA-11-1", "101", "Main view")
+            var server = new GoogleAnalyticsServer("client-1", "refresh-1");
+            server.Start();
+            server.Columns["ga:date"] = "DIMENSION";
+            server.Columns["ga:country"] = "DIMENSION";
+            server.Columns["ga:sessions"] = "METRIC";
+            server.AddProfile("11", "UA-11-1", "101", "Main view")
                 .AddRow("ga:date", "20240105", "ga:country", "Japan", "ga:sessions", "3")
                 .AddRow("ga:date", "20240106", "ga:country", "Japan", "ga:sessions", "4")
                 .AddRow("ga:date", "20240106", "ga:country", "Chile", "ga:sessions", "5")
                 .AddRow("ga:date", "20240301", "ga:country", "Chile", "ga:sessions", "100");
+            return server;
         }
 
         public void Dispose() => _server.Dispose();

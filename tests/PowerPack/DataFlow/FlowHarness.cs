@@ -7,8 +7,10 @@ using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
+using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.PowerPack.Adapter.TrashDestination;
+using TelriTor.PowerPack.Common;
 
 namespace TelriTor.Tests.PowerPack.DataFlow
 {
@@ -78,6 +80,23 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             return buffers[0];
         }
 
+        // A parser transform's PreExecute after CheckLicense, PrimeOutput, then ProcessInput of the
+        // upstream buffer; gives the transform's output buffer.
+        public PipelineBuffer Transform(JsonParserBase transform, PipelineBuffer input)
+        {
+            var bm = (DtsBufferManager)transform.BufferManager;
+            Invoke(transform, typeof(JsonParserBase), "ResetData");
+            Invoke(transform, typeof(JsonParserBase), "LoadProps", false);
+            Invoke(transform, typeof(PipelineComponentBase), "LoadInputCols", null, false);
+            transform.LoadOutputCols();
+            var output = transform.ComponentMetaData.OutputCollection[0];
+            var buffer = bm.CreateBuffer(output.Buffer);
+            transform.PrimeOutput(1, new[] { output.ID }, new[] { buffer });
+            input.CurrentRow = -1;
+            transform.ProcessInput(transform.ComponentMetaData.InputCollection[0].ID, input);
+            return buffer;
+        }
+
         // TrashDestination.PreExecute after CheckLicenseDts with "Save Data To File" on: loads the
         // input columns and settings and opens the file new; then ProcessInput of the buffer.
         public void Consume(TrashDestination trash, PipelineBuffer buffer, string file)
@@ -91,11 +110,13 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             trash.PostExecute();
         }
 
-        // Hands the component the connection manager (its connection's InnerObject) on its first
-        // runtime connection, as the designer does when a connection is picked.
-        public static void UseConnection(PipelineComponent c, ConnectionManagerBase inner)
+        // A component (named by its class) given the connection manager (its connection's
+        // InnerObject) on its first runtime connection, as the designer does when one is picked.
+        public T AddConnected<T>(ConnectionManagerBase connection, params object[] propNameValues) where T : PipelineComponent, new()
         {
-            c.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = new ConnectionManager(c.ComponentMetaData.RuntimeConnectionCollection[0].Name) { Name = "Connection", InnerObject = inner };
+            var c = Add<T>(typeof(T).Name, propNameValues);
+            c.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = new ConnectionManager(c.ComponentMetaData.RuntimeConnectionCollection[0].Name) { Name = "Connection", InnerObject = connection };
+            return c;
         }
 
         // A component's PreExecute behind its licence check: AcquireConnections, the base class's
@@ -104,6 +125,15 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         public void PreExecuteBehindCheck(PipelineComponent c, Type baseType, params string[] steps)
         {
             c.AcquireConnections(null);
+            BasePreExecute(c, baseType);
+            foreach (var step in steps)
+                Invoke(c, c.GetType(), step);
+        }
+
+        // The base class's PreExecute, called as the component's own PreExecute calls it after its
+        // licence check (not virtually).
+        public static void BasePreExecute(PipelineComponent c, Type baseType)
+        {
             var pre = new DynamicMethod("BasePreExecute", null, new[] { typeof(object) }, typeof(FlowHarness).Module, true);
             var il = pre.GetILGenerator();
             il.Emit(OpCodes.Ldarg_0);
@@ -111,8 +141,37 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             il.Emit(OpCodes.Call, baseType.GetMethod("PreExecute"));
             il.Emit(OpCodes.Ret);
             ((Action<object>)pre.CreateDelegate(typeof(Action<object>)))(c);
-            foreach (var step in steps)
-                Invoke(c, c.GetType(), step);
+        }
+
+        // A JSON Source giving the rows of the JSON array (single quotes stand for double ones),
+        // connected to the destination.
+        public JsonSource RowsInto(PipelineComponent destination, string jsonArray)
+        {
+            var source = Add<JsonSource>("Rows", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ \"R\": " + jsonArray.Replace('\'', '"') + " }", "Filter", "$.R[*]");
+            Connect(source, destination);
+            return source;
+        }
+
+        // A source behind its licence check: its columns (ReinitializeMetaData), PreExecute after the
+        // check, PrimeOutput; gives the rows of its output.
+        public List<Dictionary<string, object>> ReadBehindCheck(PipelineComponent source, Type baseType, params string[] steps)
+        {
+            source.ReinitializeMetaData();
+            var bm = Start();
+            PreExecuteBehindCheck(source, baseType, steps);
+            var buffers = Prime(source, bm);
+            return Rows(source.ComponentMetaData.OutputCollection[0], buffers[0], bm);
+        }
+
+        // The JSON Source's rows through the destination behind its licence check; gives the buffer
+        // of the rows (where each went).
+        public PipelineBuffer WriteBehindCheck(JsonSource rows, PipelineComponent destination, Type baseType, params string[] steps)
+        {
+            var buffer = Prime(rows);
+            PreExecuteBehindCheck(destination, baseType, steps);
+            buffer.CurrentRow = -1;
+            destination.ProcessInput(destination.ComponentMetaData.InputCollection[0].ID, buffer);
+            return buffer;
         }
 
         // PrimeOutput of a source into a new buffer per output; gives the buffers by output.
@@ -133,7 +192,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             return rows;
         }
 
-        static void Invoke(object target, Type type, string method, params object[] args)
+        internal static void Invoke(object target, Type type, string method, params object[] args)
         {
             var m = type.GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).First(x => x.Name == method && x.GetParameters().Length == args.Length);
             try
@@ -151,6 +210,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
     {
         public readonly List<string> Errors = new List<string>();
         public readonly List<string> Warnings = new List<string>();
+        public readonly List<string> Infos = new List<string>();
 
         public void FireError(int errorCode, string subComponent, string description, string helpFile, int helpContext, out bool cancel)
         {
@@ -165,6 +225,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
 
         public void FireInformation(int informationCode, string subComponent, string description, string helpFile, int helpContext, ref bool fireAgain)
         {
+            Infos.Add(description);
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Net;
 using System.Xml;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
-using TelriTor.Common.Ssis;
 using TelriTor.Crm.DynamicsCrm;
 using TelriTor.PowerPack.Adapter.DynamicsCrmDestination;
 using TelriTor.PowerPack.Adapter.DynamicsCrmSource;
@@ -58,9 +57,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
         {
             var cm = new BehindCheck { AuthType = DynamicsCrmAuthType.OAuth, ServiceUrl = _server.OrganizationServiceUrl, TokenUrl = _server.TokenUrl, ClientId = "app-id", ClientSecret = "app-secret" };
             cm.InnerConnection.ApiType = DynamicsCrmApiType.Soap2011;
-            var c = _flow.Add<T>(typeof(T).Name, props);
-            FlowHarness.UseConnection(c, cm);
-            return c;
+            return _flow.AddConnected<T>(cm, props);
         }
 
         [Theory]
@@ -71,13 +68,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
         {
             var source = Add<DynamicsCrmSource>("AccessMode", mode, "TableName", "account", "BatchSize", batchSize,
                 "Query", "<fetch><entity name=\"account\"><attribute name=\"name\" /><attribute name=\"numberofemployees\" /><filter><condition attribute=\"name\" operator=\"ne\" value=\"Fabrikam\" /></filter></entity></fetch>");
-            source.ReinitializeMetaData();
-            var bm = _flow.Start();
-            _flow.PreExecuteBehindCheck(source, typeof(CrmComponentBase), "GetAllPropValues");
 
-            var buffers = FlowHarness.Prime(source, bm);
+            var rows = _flow.ReadBehindCheck(source, typeof(CrmComponentBase), "GetAllPropValues");
 
-            var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], buffers[0], bm);
             Assert.Equal(expected, string.Join(",", rows.Select(r => r["name"] + ":" + r["numberofemployees"])));
         }
 
@@ -85,15 +78,10 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
 
         PipelineBuffer Write(DynamicsCrmDataWriteMode mode, string json, Action<DynamicsCrmDestination> design, params object[] props)
         {
-            var source = _flow.Add<JsonSource>("Rows", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ \"R\": " + json.Replace('\'', '"') + " }", "Filter", "$.R[*]");
             var dest = Add<DynamicsCrmDestination>(new object[] { "Operation", mode, "TableName", "account" }.Concat(props).ToArray());
-            _flow.Connect(source, dest);
+            var rows = _flow.RowsInto(dest, json);
             design?.Invoke(dest);
-            var buffer = _flow.Prime(source);
-            _flow.PreExecuteBehindCheck(dest, typeof(CrmComponentBase), "LoadComponentProperties");
-            buffer.CurrentRow = -1;
-            dest.ProcessInput(dest.ComponentMetaData.InputCollection[0].ID, buffer);
-            return buffer;
+            return _flow.WriteBehindCheck(rows, dest, typeof(CrmComponentBase), "LoadComponentProperties");
         }
 
         [Theory]

@@ -4,8 +4,6 @@ using System.Linq;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.Crm.Salesforce;
-using TelriTor.Common.Ssis;
-using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.PowerPack.Adapter.SalesforceDestination;
 using TelriTor.PowerPack.Adapter.SalesforceSource;
 using TelriTor.PowerPack.CrmData;
@@ -35,12 +33,8 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
 
         public void Dispose() => _server.Dispose();
 
-        T Add<T>(params object[] props) where T : CrmComponentBase, new()
-        {
-            var c = _flow.Add<T>(typeof(T).Name, props);
-            FlowHarness.UseConnection(c, new SalesforceApiTaskTests.BehindCheck { ServiceType = SalesforceServiceType.Other, ServiceUrl = _server.LoginUrl, AuthType = SalesforceAuthType.UserIdPassword, UserName = "ann@example.com", Password = "pwd", SecurityToken = "TOKEN" });
-            return c;
-        }
+        T Add<T>(params object[] props) where T : CrmComponentBase, new() =>
+            _flow.AddConnected<T>(new SalesforceApiTaskTests.BehindCheck { ServiceType = SalesforceServiceType.Other, ServiceUrl = _server.LoginUrl, AuthType = SalesforceAuthType.UserIdPassword, UserName = "ann@example.com", Password = "pwd", SecurityToken = "TOKEN" }, props);
 
         [Theory]
         [InlineData(SalesforceDataAccessMode.Query, 2000, "Acme:4,Initech:7")]
@@ -49,13 +43,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
         public void Source_ReadsTheQueryOrObjectIntoRows_PagingThroughQueryMore(SalesforceDataAccessMode mode, int batchSize, string expected)
         {
             var source = Add<SalesforceSource>("AccessMode", mode, "TableName", "Account", "Query", "SELECT Id, Name, NumberOfEmployees FROM Account WHERE Name != 'Globex'", "BatchSize", batchSize);
-            source.ReinitializeMetaData();
-            var bm = _flow.Start();
-            _flow.PreExecuteBehindCheck(source, typeof(CrmComponentBase), "LoadRequestSettings");
 
-            var buffers = FlowHarness.Prime(source, bm);
+            var rows = _flow.ReadBehindCheck(source, typeof(CrmComponentBase), "LoadRequestSettings");
 
-            var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], buffers[0], bm);
             Assert.Equal(expected, string.Join(",", rows.Select(r => r["Name"] + ":" + r["NumberOfEmployees"])));
         }
 
@@ -66,14 +56,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
         [InlineData(SalesforceDataWriteMode.Delete, "Id", "[{ 'Id': '001Acme' }]", "Globex:6,Initech:7")]
         public void Destination_WritesTheInputRowsWithItsOperation(SalesforceDataWriteMode mode, string keyField, string json, string expected)
         {
-            var source = _flow.Add<JsonSource>("Rows", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ 'R': " + json.Replace('\'', '"') + " }", "Filter", "$.R[*]");
             var dest = Add<SalesforceDestination>("Operation", mode, "TableName", "Account", "UpsertKeyField", keyField);
-            _flow.Connect(source, dest);
-            var buffer = _flow.Prime(source);
-            _flow.PreExecuteBehindCheck(dest, typeof(CrmComponentBase), "LoadRequestSettings");
 
-            buffer.CurrentRow = -1;
-            dest.ProcessInput(dest.ComponentMetaData.InputCollection[0].ID, buffer);
+            _flow.WriteBehindCheck(_flow.RowsInto(dest, json), dest, typeof(CrmComponentBase), "LoadRequestSettings");
 
             Assert.Empty(_flow.Events.Errors);
             Assert.Equal(expected, string.Join(",", _accounts.Records.Select(r => r["Name"] + ":" + (r.ContainsKey("NumberOfEmployees") ? r["NumberOfEmployees"] : ""))));
@@ -82,15 +67,11 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
         [Fact]
         public void Destination_SendsARecordTheServerRefusesToTheErrorOutput()
         {
-            var source = _flow.Add<JsonSource>("Rows", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ \"R\": [{ \"Id\": \"001Nope\", \"Name\": \"X\" }, { \"Id\": \"001Acme\", \"Name\": \"Acme 2\" }] }", "Filter", "$.R[*]");
             var dest = Add<SalesforceDestination>("Operation", SalesforceDataWriteMode.Update, "TableName", "Account");
-            _flow.Connect(source, dest);
+            var rows = _flow.RowsInto(dest, "[{ 'Id': '001Nope', 'Name': 'X' }, { 'Id': '001Acme', 'Name': 'Acme 2' }]");
             dest.ComponentMetaData.InputCollection[0].ErrorRowDisposition = DTSRowDisposition.RD_RedirectRow;
-            var buffer = _flow.Prime(source);
-            _flow.PreExecuteBehindCheck(dest, typeof(CrmComponentBase), "LoadRequestSettings");
 
-            buffer.CurrentRow = -1;
-            dest.ProcessInput(dest.ComponentMetaData.InputCollection[0].ID, buffer);
+            var buffer = _flow.WriteBehindCheck(rows, dest, typeof(CrmComponentBase), "LoadRequestSettings");
 
             var errorOutput = dest.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().Single(o => o.IsErrorOut);
             Assert.Equal(new[] { errorOutput.ID, -1 }, new[] { buffer.DirectedTo(0), buffer.DirectedTo(1) });
@@ -105,9 +86,8 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
         [InlineData(SalesforceDataWriteMode.Upsert, 200, "Code", "'Code' col is required with mode 'UpdateOrInsert' in 'External Key' property")]
         public void DestinationValidate_ChecksBatchSizeAndKeyColumns(SalesforceDataWriteMode mode, int batchSize, string keyField, string error)
         {
-            var source = _flow.Add<JsonSource>("Rows", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ \"R\": [{ \"Name\": \"X\" }] }", "Filter", "$.R[*]");
             var dest = Add<SalesforceDestination>("Operation", mode, "TableName", "Account", "BatchSize", batchSize, "UpsertKeyField", keyField);
-            _flow.Connect(source, dest);
+            _flow.RowsInto(dest, "[{ 'Name': 'X' }]");
 
             var status = dest.Validate();
 

@@ -21,32 +21,17 @@ namespace TelriTor.Tests.PowerPack.DataFlow.GoogleData
     /// </summary>
     public class GoogleAnalyticsSourceTests : IDisposable
     {
-        readonly GoogleAnalyticsServer _server = new GoogleAnalyticsServer("client-1", "refresh-1");
+        readonly GoogleAnalyticsServer _server = TelriTor.Tests.GoogleData.GoogleAnalyticsTests.StartServer();
         readonly FlowHarness _flow = new FlowHarness();
-
-        public GoogleAnalyticsSourceTests()
-        {
-            _server.Start();
-            _server.Columns["ga:date"] = "DIMENSION";
-            _server.Columns["ga:country"] = "DIMENSION";
-            _server.Columns["ga:sessions"] = "METRIC";
-            _server.AddProfile("11", "UA-11-1", "101", "Main view")
-                .AddRow("ga:date", "20240105", "ga:country", "Japan", "ga:sessions", "3")
-                .AddRow("ga:date", "20240106", "ga:country", "Japan", "ga:sessions", "4")
-                .AddRow("ga:date", "20240106", "ga:country", "Chile", "ga:sessions", "5")
-                .AddRow("ga:date", "20240301", "ga:country", "Chile", "ga:sessions", "100");
-        }
 
         public void Dispose() => _server.Dispose();
 
         GoogleAnalyticsSource Add(params object[] props)
         {
-            var source = _flow.Add<GoogleAnalyticsSource>("Source", new object[] { "ProfileId", "profiles=101", "DateRangeType", DateRangeType.None,
-                "ReportStartDate", "2024-01-01", "ReportEndDate", "2024-01-31", "Dimensions", "ga:country", "Metrics", "ga:sessions" }.Concat(props).ToArray());
             var settings = new GoogleDataConnection { PropertyType = GoogleAnalyticsPropertyType.UA_ALL, ServiceUrl = _server.ServiceUrl, UseCustomApp = true,
                 ClientId = "client-1", ClientSecret = "secret-1", TokenUrl = _server.TokenUrl, RefreshToken = "refresh-1" };
-            FlowHarness.UseConnection(source, new GoogleDataConnectionManager { ConnectionString = settings.ConnectionStringFull });
-            return source;
+            return _flow.AddConnected<GoogleAnalyticsSource>(new GoogleDataConnectionManager { ConnectionString = settings.ConnectionStringFull }, new object[] { "ProfileId", "profiles=101",
+                "DateRangeType", DateRangeType.None, "ReportStartDate", "2024-01-01", "ReportEndDate", "2024-01-31", "Dimensions", "ga:country", "Metrics", "ga:sessions" }.Concat(props).ToArray());
         }
 
         [Theory]
@@ -56,13 +41,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.GoogleData
         public void Source_ReadsTheReportsDimensionsAndMetricsIntoRows_PageByPageUpToMaxRows(int maxResults, int maxRows, string expected)
         {
             var source = Add("MaxResults", maxResults, "MaxRows", maxRows);
-            source.ReinitializeMetaData();
-            var bm = _flow.Start();
-            _flow.PreExecuteBehindCheck(source, typeof(GoogleDataComponentBase));
 
-            var buffers = FlowHarness.Prime(source, bm);
+            var rows = _flow.ReadBehindCheck(source, typeof(GoogleDataComponentBase));
 
-            var rows = FlowHarness.Rows(source.ComponentMetaData.OutputCollection[0], buffers[0], bm);
             Assert.Equal(expected, string.Join(",", rows.Select(r => r["country"] + ":" + r["sessions"])));
             Assert.Equal(DataType.DT_I8, source.ComponentMetaData.OutputCollection[0].OutputColumnCollection["sessions"].DataType);
         }
