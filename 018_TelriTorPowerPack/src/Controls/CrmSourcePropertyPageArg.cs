@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.SqlServer.Dts.Design;
 using Microsoft.SqlServer.Dts.Runtime;
-using TelriTor.Common.UI.Data;
-using TelriTor.Common.UI.EditorUI;
 using TelriTor.Crm;
-using TelriTor.Data;
 using TelriTor.Json;
 
 namespace TelriTor.PowerPack.Controls
