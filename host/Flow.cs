@@ -1,9 +1,11 @@
-// Host example, `flow <flow.xml>`: does what SSIS does for a data flow of sources and destinations.
-// It creates each component class by name with its metadata, calls ProvideComponentProperties, sets
-// the custom properties of the file, attaches the paths (output -> input), calls
-// ReinitializeMetaData (a destination's input then reads every upstream column) and Validate; then
-// AcquireConnections, PreExecute, PrimeOutput of each source into its buffers, ProcessInput of the
-// destinations with the same buffers, PostExecute and Cleanup, and prints the rows of each path.
+// Host example, `flow <flow.xml>`: does what SSIS does for a data flow of sources, transforms and
+// destinations. It creates each component class by name with its metadata, calls
+// ProvideComponentProperties, sets the custom properties of the file, attaches the paths (output ->
+// input), calls ReinitializeMetaData (a downstream input then reads every upstream column) and
+// Validate; then AcquireConnections, PreExecute, and in the file's order for each component:
+// PrimeOutput into a new buffer per asynchronous output, ProcessInput with the buffer of each
+// attached input's upstream output (a synchronous output adds its columns to that buffer and hands
+// it on); then PostExecute and Cleanup, and prints the rows of each output.
 // Flow file: <Flow><Connections/><Variables/> (as in the task settings file)
 //   <Component Name="Src" ComponentClassID="Namespace.Class"><Property Name="Prop">value</Property>
 //     <RuntimeConnection Name="Connection" ConnectionManager="(connection name)" /></Component>
@@ -27,61 +29,16 @@ namespace TelriTor.Host
             var doc = new XmlDocument();
             doc.Load(flowPath);
             var root = doc.DocumentElement;
-            var events = new FlowEvents();
-
-            var connections = new Connections();
-            foreach (XmlElement c in root.SelectNodes("Connections/Connection"))
-            {
-                // As for a task: the connection manager class its creation name stands for.
-                var cm = new ConnectionManager(c.GetAttribute("CreationName")) { Name = c.GetAttribute("Name"), InnerObject = Program.CreateConnectionManager(c.GetAttribute("CreationName")) };
-                cm.ConnectionString = c.GetAttribute("ConnectionString");
-                connections.Add(cm);
-            }
-
+            var connections = Program.ReadConnections(root);
             var variables = new Variables();
-            foreach (XmlElement v in root.SelectNodes("Variables/Variable"))
-            {
-                var name = v.GetAttribute("Name");
-                int sep = name.IndexOf("::", StringComparison.Ordinal);
-                var typeCode = (TypeCode)Enum.Parse(typeof(TypeCode), v.HasAttribute("Type") ? v.GetAttribute("Type") : "String");
-                variables.Add(sep < 0 ? name : name.Substring(sep + 2), false, sep < 0 ? "User" : name.Substring(0, sep), Convert.ChangeType(v.GetAttribute("Value"), typeCode, CultureInfo.InvariantCulture));
-            }
+            Program.ReadVariables(root, variables);
 
-            // Design time: what the designer does as the package is built.
-            var components = new List<PipelineComponent>();
-            var byName = new Dictionary<string, PipelineComponent>();
-            foreach (XmlElement c in root.SelectNodes("Component"))
-            {
-                var type = typeof(PowerPack.Common.PipelineComponentBase).Assembly.GetType(c.GetAttribute("ComponentClassID"), true);
-                var component = (PipelineComponent)Activator.CreateInstance(type);
-                component.ComponentMetaData = new DtsComponentMetaData { Name = c.GetAttribute("Name"), ComponentClassID = type.FullName, Events = events };
-                component.ProvideComponentProperties();
-                component.ComponentMetaData.Name = c.GetAttribute("Name");
-                foreach (XmlElement p in c.SelectNodes("Property"))
-                    SetProperty(component.ComponentMetaData.CustomPropertyCollection[p.GetAttribute("Name")], p.InnerText);
-                foreach (XmlElement rc in c.SelectNodes("RuntimeConnection"))
-                    component.ComponentMetaData.RuntimeConnectionCollection[rc.GetAttribute("Name")].ConnectionManager = connections[rc.GetAttribute("ConnectionManager")];
-                components.Add(component);
-                byName.Add(component.ComponentMetaData.Name, component);
-            }
-
-            var paths = new List<Tuple<IDTSOutput100, PipelineComponent>>();
-            foreach (XmlElement p in root.SelectNodes("Path"))
-            {
-                var from = byName[p.GetAttribute("From")];
-                var to = byName[p.GetAttribute("To")];
-                var output = from.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().First(o => !o.IsErrorOut);
-                var input = (DtsInput)to.ComponentMetaData.InputCollection[0];
-                input.AttachTo(output);
-                to.OnInputPathAttached(input.ID);
-                paths.Add(Tuple.Create(output, to));
-            }
-
+            var components = Design(root, connections);
             foreach (var component in components)
             {
                 try
                 {
-                    component.ReinitializeMetaData();
+                    Reinitialize(component);
                 }
                 catch (Exception ex)
                 {
@@ -90,13 +47,6 @@ namespace TelriTor.Host
                     Console.WriteLine(component.ComponentMetaData.Name + ": ReinitializeMetaData stopped: " + ex.GetType().Name + ": " + ex.Message);
                     return 1;
                 }
-                foreach (IDTSInput100 input in component.ComponentMetaData.InputCollection)
-                    if (input.IsAttached && input.InputColumnCollection.Count == 0)
-                    {
-                        var vInput = input.GetVirtualInput();
-                        foreach (IDTSVirtualInputColumn100 vc in vInput.VirtualInputColumnCollection)
-                            component.SetUsageType(input.ID, vInput, vc.LineageID, DTSUsageType.UT_READONLY);
-                    }
                 var status = component.Validate();
                 Console.WriteLine(component.ComponentMetaData.Name + ": Validate " + status);
                 if (status != DTSValidationStatus.VS_ISVALID) return 1;
@@ -118,21 +68,26 @@ namespace TelriTor.Host
                     component.PreExecute();
 
                 stage = "Execute";
+                var buffers = new Dictionary<IDTSOutput100, PipelineBuffer>();
                 foreach (var component in components)
                 {
-                    var outputs = component.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().Where(o => o.SynchronousInputID == 0).ToList();
-                    if (component.ComponentMetaData.InputCollection.Count > 0 || outputs.Count == 0) continue;
-                    var buffers = outputs.Select(o => bufferManager.CreateBuffer(o.Buffer)).ToArray();
-                    component.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
-                    for (int i = 0; i < outputs.Count; i++)
+                    var all = component.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().ToList();
+                    var outputs = all.Where(o => o.SynchronousInputID == 0).ToList();
+                    foreach (var o in outputs)
+                        buffers[o] = bufferManager.CreateBuffer(o.Buffer);
+                    if (outputs.Count > 0)
+                        component.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), outputs.Select(o => buffers[o]).ToArray());
+                    foreach (DtsInput input in component.ComponentMetaData.InputCollection)
                     {
-                        PrintRows(component.ComponentMetaData.Name, outputs[i], buffers[i], bufferManager);
-                        foreach (var path in paths.Where(p => p.Item1 == outputs[i]))
-                        {
-                            buffers[i].CurrentRow = -1;
-                            path.Item2.ProcessInput(path.Item2.ComponentMetaData.InputCollection[0].ID, buffers[i]);
-                        }
+                        if (!input.IsAttached) continue;
+                        var buffer = buffers[input.Upstream];
+                        buffer.CurrentRow = -1;
+                        component.ProcessInput(input.ID, buffer);
+                        foreach (var o in all.Where(o => o.SynchronousInputID == input.ID))
+                            buffers[o] = buffer;
                     }
+                    foreach (var o in all.Where(o => buffers.ContainsKey(o) && !(o.IsErrorOut && o.SynchronousInputID > 0)))
+                        PrintRows(component.ComponentMetaData.Name, o, buffers[o], bufferManager);
                 }
 
                 stage = "PostExecute";
@@ -154,6 +109,57 @@ namespace TelriTor.Host
             }
             Console.WriteLine("Execute: Success");
             return 0;
+        }
+
+        /// <summary>
+        /// Design time, what the designer does as the package is built: creates the components of the
+        /// flow file with their custom properties and runtime connections, and attaches the paths.
+        /// </summary>
+        internal static List<PipelineComponent> Design(XmlElement root, Connections connections)
+        {
+            var events = new FlowEvents();
+            var components = new List<PipelineComponent>();
+            var byName = new Dictionary<string, PipelineComponent>();
+            foreach (XmlElement c in root.SelectNodes("Component"))
+            {
+                var type = Program.FindType(c.GetAttribute("ComponentClassID")) ?? throw new TypeLoadException("No part holds " + c.GetAttribute("ComponentClassID"));
+                var component = (PipelineComponent)Activator.CreateInstance(type);
+                component.ComponentMetaData = new DtsComponentMetaData { Name = c.GetAttribute("Name"), ComponentClassID = type.FullName, Events = events };
+                component.ProvideComponentProperties();
+                component.ComponentMetaData.Name = c.GetAttribute("Name");
+                foreach (XmlElement p in c.SelectNodes("Property"))
+                    SetProperty(component.ComponentMetaData.CustomPropertyCollection[p.GetAttribute("Name")], p.InnerText);
+                foreach (XmlElement rc in c.SelectNodes("RuntimeConnection"))
+                    component.ComponentMetaData.RuntimeConnectionCollection[rc.GetAttribute("Name")].ConnectionManager = connections[rc.GetAttribute("ConnectionManager")];
+                components.Add(component);
+                byName.Add(component.ComponentMetaData.Name, component);
+            }
+
+            foreach (XmlElement p in root.SelectNodes("Path"))
+            {
+                var from = byName[p.GetAttribute("From")];
+                var to = byName[p.GetAttribute("To")];
+                var output = from.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().First(o => !o.IsErrorOut);
+                var input = (DtsInput)to.ComponentMetaData.InputCollection[0];
+                input.AttachTo(output);
+                to.OnInputPathAttached(input.ID);
+            }
+            return components;
+        }
+
+        /// <summary>
+        /// ReinitializeMetaData; an attached input that selects no column then reads every upstream one.
+        /// </summary>
+        internal static void Reinitialize(PipelineComponent component)
+        {
+            component.ReinitializeMetaData();
+            foreach (IDTSInput100 input in component.ComponentMetaData.InputCollection)
+                if (input.IsAttached && input.InputColumnCollection.Count == 0)
+                {
+                    var vInput = input.GetVirtualInput();
+                    foreach (IDTSVirtualInputColumn100 vc in vInput.VirtualInputColumnCollection)
+                        component.SetUsageType(input.ID, vInput, vc.LineageID, DTSUsageType.UT_READONLY);
+                }
         }
 
         /// <summary>

@@ -30,7 +30,8 @@ namespace TelriTor.Common.Data
     {
         Insert,Reload,Update,Delete,UpdateOrInsert,
         InsertOnly = Insert,
-        UpsertMerge = UpdateOrInsert
+        UpsertMerge = UpdateOrInsert,
+        ClearAndInsert = Reload // the Excel components' mode
     }
     /// <summary>
     /// KeyAndColumns compares other columns as well as the key.

@@ -23,6 +23,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow
     {
         public readonly Events Events = new Events();
         public readonly Variables Variables = new Variables();
+        public readonly Connections Connections = new Connections();
         readonly List<PipelineComponent> _components = new List<PipelineComponent>();
 
         public T Add<T>(string name, params object[] propNameValues) where T : PipelineComponent, new()
@@ -74,10 +75,73 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             Invoke(source, typeof(JsonParserBase), "ResetData");
             Invoke(source, typeof(JsonParserBase), "LoadProps", false);
             source.LoadOutputCols();
+            return PrimeOutput(source, bm);
+        }
+
+        // PrimeOutput of a source into a buffer per output; gives the data output's buffer.
+        public static PipelineBuffer PrimeOutput(PipelineComponent source, DtsBufferManager bm)
+        {
             var outputs = source.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().ToList();
             var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
             source.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
             return buffers[0];
+        }
+
+        // What a component's PreExecute does after its licence check: its base class's PreExecute
+        // (the override's base call), then the component's own private steps.
+        public static void PreExecuteBehindCheck(PipelineComponent component, Type baseType, params string[] steps)
+        {
+            BaseCall(component, baseType, "PreExecute")();
+            foreach (var step in steps)
+                Invoke(component, component.GetType(), step);
+        }
+
+        // A component (named by its class) given the connection manager (its connection's
+        // InnerObject) on its first runtime connection, as the designer does when one is picked.
+        public T AddConnected<T>(ConnectionManagerBase connection, params object[] propNameValues) where T : PipelineComponent, new()
+        {
+            var c = Add<T>(typeof(T).Name, propNameValues);
+            c.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = Connection(c.ComponentMetaData.RuntimeConnectionCollection[0].Name, connection, null);
+            return c;
+        }
+
+        // A JSON Source giving the rows of the JSON array (single quotes stand for double ones),
+        // connected to the destination.
+        public JsonSource RowsInto(PipelineComponent destination, string jsonArray)
+        {
+            var source = Add<JsonSource>("Rows", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ \"R\": " + jsonArray.Replace('\'', '"') + " }", "Filter", "$.R[*]");
+            Connect(source, destination);
+            return source;
+        }
+
+        // A source behind its licence check: its columns (ReinitializeMetaData), AcquireConnections
+        // and PreExecute after the check, PrimeOutput; gives the rows of its output.
+        public List<Dictionary<string, object>> ReadBehindCheck(PipelineComponent source, Type baseType, params string[] steps)
+        {
+            source.ReinitializeMetaData();
+            var bm = Start();
+            source.AcquireConnections(null);
+            PreExecuteBehindCheck(source, baseType, steps);
+            return Rows(source.ComponentMetaData.OutputCollection[0], PrimeOutput(source, bm), bm);
+        }
+
+        // The JSON Source's rows through the destination behind its licence check; gives the buffer
+        // of the rows (where each went).
+        public PipelineBuffer WriteBehindCheck(JsonSource rows, PipelineComponent destination, Type baseType, params string[] steps)
+        {
+            var buffer = Prime(rows);
+            destination.AcquireConnections(null);
+            PreExecuteBehindCheck(destination, baseType, steps);
+            buffer.CurrentRow = -1;
+            destination.ProcessInput(destination.ComponentMetaData.InputCollection[0].ID, buffer);
+            return buffer;
+        }
+
+        // A connection of the package whose CreationName is a connection manager's type, made as
+        // the host makes it.
+        public static ConnectionManager Connection(string creationName, object connectionManager, string connectionString)
+        {
+            return new ConnectionManager(creationName) { Name = creationName, InnerObject = connectionManager, ConnectionString = connectionString };
         }
 
         // A parser transform's PreExecute after CheckLicense, PrimeOutput, then ProcessInput of the
@@ -110,77 +174,29 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             trash.PostExecute();
         }
 
-        // A component (named by its class) given the connection manager (its connection's
-        // InnerObject) on its first runtime connection, as the designer does when one is picked.
-        public T AddConnected<T>(ConnectionManagerBase connection, params object[] propNameValues) where T : PipelineComponent, new()
+        // What the host does for a component downstream of a source (host/Flow.cs): AcquireConnections,
+        // the part of its PreExecute behind the licence check (behindCheck), PrimeOutput of a buffer
+        // per asynchronous output, ProcessInput of the upstream buffer, PostExecute. Gives the first
+        // output's buffer (the input's one for a synchronous output), null without outputs.
+        public PipelineBuffer Run(PipelineComponent c, PipelineBuffer input, Action behindCheck)
         {
-            var c = Add<T>(typeof(T).Name, propNameValues);
-            c.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = new ConnectionManager(c.ComponentMetaData.RuntimeConnectionCollection[0].Name) { Name = "Connection", InnerObject = connection };
-            return c;
-        }
-
-        // A component's PreExecute behind its licence check: AcquireConnections, the base class's
-        // PreExecute (called as the component's own base.PreExecute() calls it), then the private
-        // steps that follow it in the component's PreExecute.
-        public void PreExecuteBehindCheck(PipelineComponent c, Type baseType, params string[] steps)
-        {
+            var bm = (DtsBufferManager)c.BufferManager;
             c.AcquireConnections(null);
-            BasePreExecute(c, baseType);
-            foreach (var step in steps)
-                Invoke(c, c.GetType(), step);
-        }
-
-        // The base class's PreExecute, called as the component's own PreExecute calls it after its
-        // licence check (not virtually).
-        public static void BasePreExecute(PipelineComponent c, Type baseType)
-        {
-            var pre = new DynamicMethod("BasePreExecute", null, new[] { typeof(object) }, typeof(FlowHarness).Module, true);
-            var il = pre.GetILGenerator();
-            il.Emit(OpCodes.Ldarg_0);
-            il.Emit(OpCodes.Castclass, baseType);
-            il.Emit(OpCodes.Call, baseType.GetMethod("PreExecute"));
-            il.Emit(OpCodes.Ret);
-            ((Action<object>)pre.CreateDelegate(typeof(Action<object>)))(c);
-        }
-
-        // A JSON Source giving the rows of the JSON array (single quotes stand for double ones),
-        // connected to the destination.
-        public JsonSource RowsInto(PipelineComponent destination, string jsonArray)
-        {
-            var source = Add<JsonSource>("Rows", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ \"R\": " + jsonArray.Replace('\'', '"') + " }", "Filter", "$.R[*]");
-            Connect(source, destination);
-            return source;
-        }
-
-        // A source behind its licence check: its columns (ReinitializeMetaData), PreExecute after the
-        // check, PrimeOutput; gives the rows of its output.
-        public List<Dictionary<string, object>> ReadBehindCheck(PipelineComponent source, Type baseType, params string[] steps)
-        {
-            source.ReinitializeMetaData();
-            var bm = Start();
-            PreExecuteBehindCheck(source, baseType, steps);
-            var buffers = Prime(source, bm);
-            return Rows(source.ComponentMetaData.OutputCollection[0], buffers[0], bm);
-        }
-
-        // The JSON Source's rows through the destination behind its licence check; gives the buffer
-        // of the rows (where each went).
-        public PipelineBuffer WriteBehindCheck(JsonSource rows, PipelineComponent destination, Type baseType, params string[] steps)
-        {
-            var buffer = Prime(rows);
-            PreExecuteBehindCheck(destination, baseType, steps);
-            buffer.CurrentRow = -1;
-            destination.ProcessInput(destination.ComponentMetaData.InputCollection[0].ID, buffer);
-            return buffer;
-        }
-
-        // PrimeOutput of a source into a new buffer per output; gives the buffers by output.
-        public static PipelineBuffer[] Prime(PipelineComponent source, DtsBufferManager bm)
-        {
-            var outputs = source.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().ToList();
+            behindCheck();
+            var outputs = c.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().Where(o => o.SynchronousInputID == 0).ToList();
             var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
-            source.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
-            return buffers;
+            if (outputs.Count > 0)
+                c.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
+            input.CurrentRow = -1;
+            c.ProcessInput(c.ComponentMetaData.InputCollection[0].ID, input);
+            c.PostExecute();
+            return buffers.Length > 0 ? buffers[0] : c.ComponentMetaData.OutputCollection.Count > 0 ? input : null;
+        }
+
+        // The text of one column of each row of the output (a text blob decoded).
+        public List<string> Texts(IDTSOutput100 output, PipelineBuffer buffer, string column)
+        {
+            return Rows(output, buffer, (DtsBufferManager)_components[0].BufferManager).Select(r => r[column] is BlobColumn b ? System.Text.Encoding.Unicode.GetString(b.GetBlobData(0, (int)b.Length)) : Convert.ToString(r[column])).ToList();
         }
 
         public static List<Dictionary<string, object>> Rows(IDTSOutput100 output, PipelineBuffer buffer, DtsBufferManager bm)
@@ -190,6 +206,18 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             while (buffer.NextRow())
                 rows.Add(output.OutputColumnCollection.Cast<IDTSOutputColumn100>().ToDictionary(c => c.Name, c => buffer[bm.FindColumnByLineageID(output.Buffer, c.LineageID)]));
             return rows;
+        }
+
+        // The method as the type declares it, not its override, called on the target: a component's
+        // PreExecute that runs behind the licence check its override makes first.
+        public static Action BaseCall(object target, Type type, string method)
+        {
+            var dm = new DynamicMethod(method, null, new[] { type }, typeof(FlowHarness).Module, true);
+            var il = dm.GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Call, type.GetMethod(method, Type.EmptyTypes));
+            il.Emit(OpCodes.Ret);
+            return (Action)dm.CreateDelegate(typeof(Action), target);
         }
 
         internal static void Invoke(object target, Type type, string method, params object[] args)

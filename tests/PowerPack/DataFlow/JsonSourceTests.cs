@@ -112,6 +112,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TelriTor.PowerPack.Adapter.DynamicsCrmSource.DynamicsCrmSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.DynamicsCrmDestination.DynamicsCrmDestination))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.GoogleAnalyticsSource.GoogleAnalyticsSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.ExcelSource.ExcelSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.ExcelDestination.ExcelDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.HtmlTableSource.HtmlTableSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonCsvSource.AmazonCsvSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonJsonSource.AmazonJsonSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonXmlSource.AmazonXmlSource))]
@@ -124,6 +127,13 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonCsvDestination.AmazonCsvDestination))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AzureCsvDestination.AzureCsvDestination))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.SecureFtpCsvDestination.SecureFtpCsvDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.CsvDestination.CsvDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.JsonFileDestination.JsonFileDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.XmlFileDestination.XmlFileDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Transform.CsvGeneratorTransform.CsvGeneratorTransform))]
+        [InlineData(typeof(TelriTor.PowerPack.Transform.JsonGeneratorTransform.JsonGeneratorTransform))]
+        [InlineData(typeof(TelriTor.PowerPack.Transform.XmlGeneratorTransform.XmlGeneratorTransform))]
+        [InlineData(typeof(TelriTor.PowerPack.Transform.TemplateTransform.TemplateTransform))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

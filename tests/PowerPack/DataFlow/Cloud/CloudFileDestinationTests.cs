@@ -52,7 +52,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
             dest.AcquireConnections(null);
             try
             {
-                FlowHarness.BasePreExecute(dest, typeof(CloudStorageCsvFileDestinationBase));
+                FlowHarness.BaseCall(dest, typeof(CloudStorageCsvFileDestinationBase), "PreExecute")();
                 buffer.CurrentRow = -1;
                 dest.ProcessInput(dest.ComponentMetaData.InputCollection[0].ID, buffer);
                 dest.PostExecute();
