@@ -7,6 +7,7 @@ using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
+using TelriTor.Common.Ssis;
 using TelriTor.PowerPack.Adapter.JsonSource;
 using TelriTor.PowerPack.Adapter.TrashDestination;
 using TelriTor.PowerPack.Common;
@@ -37,7 +38,8 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             return c;
         }
 
-        // Attaches the path, refreshes the metadata and selects every upstream column.
+        // Attaches the path, refreshes the metadata, selects every upstream column and maps each to
+        // the external (destination) column of its name, as the designer's mapping page does.
         public void Connect(PipelineComponent source, PipelineComponent destination)
         {
             source.ReinitializeMetaData();
@@ -48,6 +50,10 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             var vInput = input.GetVirtualInput();
             foreach (IDTSVirtualInputColumn100 vc in vInput.VirtualInputColumnCollection)
                 destination.SetUsageType(input.ID, vInput, vc.LineageID, DTSUsageType.UT_READONLY);
+            foreach (IDTSInputColumn100 ic in input.InputColumnCollection)
+                foreach (IDTSExternalMetadataColumn100 ec in input.ExternalMetadataColumnCollection)
+                    if (ec.Name == ic.Name)
+                        ic.ExternalMetadataColumnID = ec.ID;
         }
 
         public DtsBufferManager Start()
@@ -88,6 +94,47 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             BaseCall(component, baseType, "PreExecute")();
             foreach (var step in steps)
                 Invoke(component, component.GetType(), step);
+        }
+
+        // A component (named by its class) given the connection manager (its connection's
+        // InnerObject) on its first runtime connection, as the designer does when one is picked.
+        public T AddConnected<T>(ConnectionManagerBase connection, params object[] propNameValues) where T : PipelineComponent, new()
+        {
+            var c = Add<T>(typeof(T).Name, propNameValues);
+            c.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = Connection(c.ComponentMetaData.RuntimeConnectionCollection[0].Name, connection, null);
+            return c;
+        }
+
+        // A JSON Source giving the rows of the JSON array (single quotes stand for double ones),
+        // connected to the destination.
+        public JsonSource RowsInto(PipelineComponent destination, string jsonArray)
+        {
+            var source = Add<JsonSource>("Rows", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", "{ \"R\": " + jsonArray.Replace('\'', '"') + " }", "Filter", "$.R[*]");
+            Connect(source, destination);
+            return source;
+        }
+
+        // A source behind its licence check: its columns (ReinitializeMetaData), AcquireConnections
+        // and PreExecute after the check, PrimeOutput; gives the rows of its output.
+        public List<Dictionary<string, object>> ReadBehindCheck(PipelineComponent source, Type baseType, params string[] steps)
+        {
+            source.ReinitializeMetaData();
+            var bm = Start();
+            source.AcquireConnections(null);
+            PreExecuteBehindCheck(source, baseType, steps);
+            return Rows(source.ComponentMetaData.OutputCollection[0], PrimeOutput(source, bm), bm);
+        }
+
+        // The JSON Source's rows through the destination behind its licence check; gives the buffer
+        // of the rows (where each went).
+        public PipelineBuffer WriteBehindCheck(JsonSource rows, PipelineComponent destination, Type baseType, params string[] steps)
+        {
+            var buffer = Prime(rows);
+            destination.AcquireConnections(null);
+            PreExecuteBehindCheck(destination, baseType, steps);
+            buffer.CurrentRow = -1;
+            destination.ProcessInput(destination.ComponentMetaData.InputCollection[0].ID, buffer);
+            return buffer;
         }
 
         // A connection of the package whose CreationName is a connection manager's type, made as

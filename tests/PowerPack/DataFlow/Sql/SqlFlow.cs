@@ -39,14 +39,11 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Sql
             return c;
         }
 
-        // Connect, then each input column mapped to the external column of its name (as the
-        // designer's mapping page does) and the metadata refreshed again.
+        // Connect (each input column mapped to the external column of its name), then the
+        // metadata refreshed again.
         public void ConnectMapped(PipelineComponent source, PipelineComponent destination)
         {
             Connect(source, destination);
-            var input = destination.ComponentMetaData.InputCollection[0];
-            foreach (IDTSInputColumn100 c in input.InputColumnCollection)
-                c.ExternalMetadataColumnID = input.ExternalMetadataColumnCollection.Cast<IDTSExternalMetadataColumn100>().First(e => e.Name == c.Name).ID;
             destination.ReinitializeMetaData();
         }
 
