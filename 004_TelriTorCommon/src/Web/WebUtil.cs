@@ -100,6 +100,20 @@ namespace TelriTor.Common
 
         #region Encoding and URLs
 
+        /// <summary>
+        /// Separator of raw "Name: value" header lines.
+        /// </summary>
+        public const string DefaultKeyValDelimiter = "\r\n";
+
+        /// <summary>
+        /// HTML-decoded text; with urlDecode also URL-decoded.
+        /// </summary>
+        public static string HtmlDecode(string value, bool urlDecode)
+        {
+            string text = WebUtility.HtmlDecode(value);
+            return urlDecode ? UrlDecode(text) : text;
+        }
+
         public static string HtmlEncode(string value)
         {
             return WebUtility.HtmlEncode(value);
@@ -327,7 +341,8 @@ namespace TelriTor.Common
         }
 
         /// <summary>
-        /// Headers from the XML form written by HttpRequestInfo.GetRequestHeadersAsXml, or from raw
+        /// Headers from the XML form written by HttpRequestInfo.GetRequestHeadersAsXml (headers/key/value) or
+        /// the Web API destination's (request/header/name/value), or from raw
         /// "Name: value" lines (split at "||" when present, else at line breaks).
         /// </summary>
         public static NameValueCollection ParseHeadersAsNameValue(this string headersXmlOrRaw)
@@ -339,9 +354,9 @@ namespace TelriTor.Common
             {
                 var doc = new XmlDocument();
                 doc.LoadXml(text);
-                foreach (XmlNode node in doc.SelectNodes("//headers"))
+                foreach (XmlNode node in doc.SelectNodes("//headers|//header"))
                 {
-                    var key = node.SelectSingleNode("key");
+                    var key = node.SelectSingleNode("key|name");
                     var value = node.SelectSingleNode("value");
                     if (key != null) headers.Add(key.InnerText, value == null ? "" : value.InnerText);
                 }

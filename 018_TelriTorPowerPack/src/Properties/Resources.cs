@@ -7,7 +7,7 @@ namespace TelriTor.PowerPack.Properties
     /// name and keys are hidden strings and whose .resx is in no file. The art is not in the
     /// sources: each is a blank 16x16 placeholder.
     /// </summary>
-    internal static class Resources
+    internal static partial class Resources
     {
         static Bitmap Blank()
         {

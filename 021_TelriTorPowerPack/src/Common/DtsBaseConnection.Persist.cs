@@ -47,6 +47,13 @@ namespace TelriTor.PowerPack.Common
             return GetAttribute(rootElement, "ConnectionString");
         }
 
+        protected XmlNode CreateElement(XmlDocument doc, XmlNode rootElement, string name, string value)
+        {
+            XmlElement node = doc.CreateElement(name);
+            node.InnerText = value;
+            return rootElement.AppendChild(node);
+        }
+
         protected XmlNode CreateSensetiveElement(XmlDocument doc, XmlNode rootElement, string name, string value)
         {
             return rootElement.AppendChild(SsisHelper.CreateSensitiveElement(doc, name, value));

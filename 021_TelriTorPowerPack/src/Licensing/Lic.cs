@@ -14,4 +14,18 @@ namespace TelriTor.PowerPack.Common
             public static readonly List<LicenseType> PA = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
         }
     }
+
+    /// <summary>
+    /// The product's licences, which the API components (ProductInfo) and the Web API destination
+    /// (EditionCaptions) accept beside their own types.
+    /// </summary>
+    public static class ProductInfo
+    {
+        public static readonly List<LicenseType> ProductCode = Lic.O.PA;
+    }
+
+    public static class EditionCaptions
+    {
+        public static readonly List<LicenseType> PowerPackEdition = Lic.O.PA;
+    }
 }

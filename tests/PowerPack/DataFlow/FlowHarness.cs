@@ -103,6 +103,51 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             trash.PostExecute();
         }
 
+        // Connect, then each input column mapped to the external column of its name (as the
+        // designer's mapping page does) and the metadata refreshed again.
+        public void ConnectMapped(PipelineComponent source, PipelineComponent destination)
+        {
+            Connect(source, destination);
+            var input = destination.ComponentMetaData.InputCollection[0];
+            foreach (IDTSInputColumn100 c in input.InputColumnCollection)
+                c.ExternalMetadataColumnID = input.ExternalMetadataColumnCollection.Cast<IDTSExternalMetadataColumn100>().First(e => e.Name == c.Name).ID;
+            destination.ReinitializeMetaData();
+        }
+
+        // AcquireConnections, then what PreExecute does after the licence check.
+        public void PreExecute(PipelineComponent c)
+        {
+            c.AcquireConnections(null);
+            var t = c.GetType();
+            while (t.GetMethod("PreExecuteAfterCheck", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly) == null)
+                t = t.BaseType;
+            Invoke(c, t, "PreExecuteAfterCheck");
+        }
+
+        // PrimeOutput of each asynchronous output; gives the buffers by output name.
+        public Dictionary<string, PipelineBuffer> Prime(PipelineComponent c, DtsBufferManager bm)
+        {
+            var outputs = c.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().Where(o => o.SynchronousInputID == 0).ToList();
+            var buffers = outputs.Select(o => bm.CreateBuffer(o.Buffer)).ToArray();
+            c.PrimeOutput(outputs.Count, outputs.Select(o => o.ID).ToArray(), buffers);
+            return outputs.Select((o, i) => new { o.Name, Buffer = buffers[i] }).ToDictionary(x => x.Name, x => x.Buffer);
+        }
+
+        // The source's rows through the destination: both behind their checks, the destination's
+        // own outputs primed (as the engine does for asynchronous ones), then PostExecute.
+        public void Run(PipelineComponent source, PipelineComponent destination)
+        {
+            var bm = Start();
+            PreExecute(source);
+            PreExecute(destination);
+            if (destination.ComponentMetaData.OutputCollection.Cast<IDTSOutput100>().Any(o => o.SynchronousInputID == 0))
+                Prime(destination, bm);
+            var buffer = Prime(source, bm).Values.First();
+            buffer.CurrentRow = -1;
+            destination.ProcessInput(destination.ComponentMetaData.InputCollection[0].ID, buffer);
+            destination.PostExecute();
+        }
+
         public static List<Dictionary<string, object>> Rows(IDTSOutput100 output, PipelineBuffer buffer, DtsBufferManager bm)
         {
             var rows = new List<Dictionary<string, object>>();

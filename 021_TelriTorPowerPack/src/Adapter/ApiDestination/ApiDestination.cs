@@ -13,7 +13,6 @@ using TelriTor.Common;
 using TelriTor.Common.Connectivity.Api;
 using TelriTor.Common.Data;
 using TelriTor.Common.Util;
-using TelriTor.PowerPack.Common.License;
 using TelriTor.Rest;
 
 namespace TelriTor.PowerPack.Adapter.ApiDestination
@@ -484,6 +483,16 @@ namespace TelriTor.PowerPack.Adapter.ApiDestination
         #endregion Runtime
 
     }
+    /// <summary>
+    /// The three columns of the raw response output, as RestConnection names them.
+    /// </summary>
+    public static class DataResultOutputColumns
+    {
+        public const string StatusCode = "__StatusCode";
+        public const string RawResult = "__RawOutput";
+        public const string ContentType = "__Headers";
+    }
+
     public class Consts
     {
         public const int CUR_VERSION = 1;

@@ -8,7 +8,6 @@ using TelriTor.Common.Data;
 using TelriTor.Common.Util;
 using TelriTor.Json;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.Util;
 using TelriTor.Rest;
 using TelriTor.Rest.Framework;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
@@ -30,7 +29,7 @@ namespace TelriTor.PowerPack.Adapter.JiraSource
         public JiraSource()
             : base(ApiSource.Consts.DISPLAY_NAME_TOOLBOX_JIRA, ApiSource.Consts.DESCRIPTION_JIRA, ApiSource.Consts.CLASSNAME_JIRA)
         {
-            DefaultProvider = ApiProvider.JiraApi;
+            DefaultProvider = ApiProvider.Jira;
         }
     }
 }
@@ -51,7 +50,7 @@ namespace TelriTor.PowerPack.Adapter.GoogleSheetsSource
         public GoogleSheetsSource()
             : base("ZS Google Sheets Source", "Read data from Google Sheets.", "GoogleSheetsSource")
         {
-            DefaultProvider = ApiProvider.GoogleSheetsApi;
+            DefaultProvider = ApiProvider.GoogleSheets;
         }
     }
 }
@@ -71,7 +70,7 @@ namespace TelriTor.PowerPack.Adapter.GoogleBigQuerySource
         public GoogleBigQuerySource()
             : base("ZS Google BigQuery Source", "Read data from Google BigQuery.", "GoogleBigQuerySource")
         {
-            DefaultProvider = ApiProvider.GoogleBigQueryApi;
+            DefaultProvider = ApiProvider.GoogleBigQuery;
         }
     }
 }
@@ -91,7 +90,7 @@ namespace TelriTor.PowerPack.Adapter.SharePointSource
         public SharePointSource()
             : base(ApiSource.Consts.DISPLAY_NAME_TOOLBOX_SHAREPOINT, ApiSource.Consts.DESCRIPTION_SHAREPOINT, ApiSource.Consts.CLASSNAME_SHAREPOINT)
         {
-            DefaultProvider = ApiProvider.SharePointOnlineApi;
+            DefaultProvider = ApiProvider.SharePoint;
         }
     }
 }
@@ -153,6 +152,8 @@ namespace TelriTor.PowerPack.Adapter.ApiSource
 
 
         const string OUTPUT_NAME = "Response Output";
+        // Prefix of the columns that carry a request parameter (@param_name), as RestConnection names them.
+        protected const string PARAM_PREFIX_OUTPUT_PARAMNAME = ApiCommon.ParamColumnPrefix;
 
         protected string Parameters;
         protected ApiDataWriteMode Operation;
@@ -196,7 +197,7 @@ namespace TelriTor.PowerPack.Adapter.ApiSource
         public override void ProvideComponentProperties()
         {
             //SSIS Component Meta Data
-            ProvideSharedProperties(compDisplayName, compDescription, compContactInfo, CreateInputs, CreateOutputs, ReloadQueryStringProp, CreateConnManagers);
+            ProvideComponentPropertiesInternal(compDisplayName, compDescription, compContactInfo, CreateInputs, CreateOutputs, ReloadQueryStringProp, CreateConnManagers);
         }
 
         protected override void CreateOutputs()
@@ -242,6 +243,11 @@ namespace TelriTor.PowerPack.Adapter.ApiSource
             else
                 CheckLicenseDts(false, GetLicenseTypes(LicenseType.Generic, LicenseType.AdapterDestination, LicenseType.None, ProductInfo.ProductCode), LicenseType.None, false);
 
+            PreExecuteAfterCheck();
+        }
+
+        private void PreExecuteAfterCheck()
+        {
             base.PreExecute();
             LoadProperties();
         }
@@ -626,11 +632,7 @@ namespace TelriTor.PowerPack.Adapter.ApiSource
                     // endpoint column lookup below.
                     if (extColName.StartsWith(PARAM_PREFIX_OUTPUT_PARAMNAME))
                     {
-                        // Two characters are stripped, which assumes PARAM_PREFIX_OUTPUT_PARAMNAME
-                        // is exactly two characters long; changing the prefix length without
-                        // changing this count leaves a mismatched name that never matches a
-                        // parameter.
-                        extColName = extColName.Remove(0, 2);
+                        extColName = extColName.Remove(0, PARAM_PREFIX_OUTPUT_PARAMNAME.Length);
 
                         var matchedParam = extParametersVal.FirstOrDefault(x =>x.Name.Equals(extColName, StringComparison.CurrentCultureIgnoreCase));
 

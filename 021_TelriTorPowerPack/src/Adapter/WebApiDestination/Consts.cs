@@ -242,6 +242,40 @@ namespace TelriTor.PowerPack.Adapter.WebApiDestination
         public const int PROP_WAIT_TIME_DEFAULT = 0;
 
 
+        // The names the component reads its settings under, for the settings above.
+        public const string WebConnectionKey = PROP_RUNTIMECONNECTION;
+        public const string PropHttpUrl = PROP_HTTPREQUEST_URL;
+        public const string PropHttpMethod = PROP_HTTPREQUEST_METHOD;
+        public const string DefaultHttpMethodValue = PROP_HTTPREQUEST_METHOD_DEFAULT;
+        public const string PropHttpHeaderXml = PROP_HTTPHEADERS;
+        public const string PropHttpRequestData = PROP_HTTPREQUEST_DATA;
+        public const string PropHttpContentType = PROP_HTTPREQUEST_CONTENTTYPE;
+        public const string PropContinueOn404 = PROP_CONTINUE_ON_404;
+        public const string PropDisableExpect100Continue = PROP_DISABLE_EXPECT_CONTINUE;
+        public const string PropIgnoreSSLCertificateErrors = PROP_IGNORE_SSL_RELATED_ERRORS;
+        public const string PropAllowUnsecureSuite = PROP_ALLOW_UNSECURE_SUITE;
+        public const string PropSupportCompression = PROP_ENABLE_COMPRESSION_SUPORT;
+        public const string PropSslProtocol = PROP_SECURITY_PROTOCOL;
+        public const string PropWaitTimeMs = PROP_WAIT_TIME;
+        public const string PropOnErrorOutputResponseBody = PROP_ON_ERROR_OUTPUT_RESPONSE_BODY;
+        public const string PropSaveResponse = PROP_ENABLE_PARALLEL_REQUESTS;
+        public const string PropBatchSize = PROP_MAX_PARALLEL_THREADS;
+        public const string PropBatchRequestSupported = PROP_ENABLE_BODY_BATCH;
+        public const string PropMaximumBatchRequestSize = PROP_BODY_BATCH_SIZE;
+        public const string PropBatchRequestPreamble = PROP_BODY_HEADER;
+        public const string PropBatchRequestPostamble = PROP_BODY_FOOTER;
+        public const string PropBatchRequestJoinWith = PROP_BODY_ROW_SEPARATOR;
+        public const string PropSaveResponseBinary = PROP_TREAT_RESPONSE_AS_BINARY;
+        public const string PropMultiPartUpload = PROP_IS_MULTIPART_UPLOAD;
+        public const string PropAddMultiPartPostamble = PROP_ADD_POSTAMBLE_MULTIPART;
+        public const string PropEnableRequestCompression = PROP_ENABLE_REQUEST_COMPRESSION;
+        public const string PropMultiPartBoundary = PROP_MULTIPART_BOUNDARY;
+        public const string PropAllowAuthRedirectToAnyDomain = PROP_ALLOW_AUTH_REDIRECT_TO_ANY_DOMAIN;
+        /// <summary>
+        /// Start of an input column placeholder (&lt;%Column%&gt;) in the URL, body or headers.
+        /// </summary>
+        public const string PLACEHOLDER_URLTOKEN = "<%";
+
         /// <summary>
         /// Capability flags read when the component is built: it accepts a connection manager, has
         /// an error output and keeps external metadata.

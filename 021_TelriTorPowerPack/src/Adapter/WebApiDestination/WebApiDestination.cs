@@ -12,7 +12,7 @@ using TelriTor.Common.Data;
 using TelriTor.Common.Ssis;
 using TelriTor.Common.Web;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Resources;
+using TelriTor.PowerPack.Properties;
 using DataType = Microsoft.SqlServer.Dts.Runtime.Wrapper.DataType;
 
 namespace TelriTor.PowerPack.Adapter.WebApiDestination
@@ -74,7 +74,7 @@ namespace TelriTor.PowerPack.Adapter.WebApiDestination
         #region Constructor & Init
 
         public WebApiDestination()
-            : base(Consts.COMPONENT_NAME, ComponentType.DestinationAdapter, Consts.SupportErrorOut, Consts.SupportConnection,
+            : base(Consts.CLASSNAME, ComponentType.DestinationAdapter, Consts.SupportErrorOut, Consts.SupportConnection,
                 Consts.SupportExternalMetadata, Consts.IsAsyncTransform, false)
         {
         }
@@ -88,7 +88,7 @@ namespace TelriTor.PowerPack.Adapter.WebApiDestination
 
         public override void ProvideComponentProperties()
         {
-            base.ProvideComponentPropertiesEx(Consts.DefaultInputName, Consts.DefaultOutputName, Consts.DefaultErrorOutputName
+            base.ProvideComponentPropertiesInternal(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CONTACT_INFO
                 , new Action(CreateInputs)
                 , new Action(CreateOutputs)
                 , new Action(CreateCustomOutputs)
@@ -440,7 +440,11 @@ namespace TelriTor.PowerPack.Adapter.WebApiDestination
         public override void PreExecute()
         {
             CheckLicenseDts(false, GetLicenseTypes(LicenseType.PowerPack, LicenseType.SharedAdapter, LicenseType.None, EditionCaptions.PowerPackEdition), LicenseType.None, false);
-            
+            PreExecuteAfterCheck();
+        }
+
+        private void PreExecuteAfterCheck()
+        {
             base.PreExecute();
             ResetData();
             LoadInputOutputColumns();
@@ -668,7 +672,7 @@ namespace TelriTor.PowerPack.Adapter.WebApiDestination
                         ColumnInfoBase columnInfo = (ColumnInfoBase)ci;
 
                         object data = null;
-                        data = SsisHelper.GetSsisValue(columnInfo.DataType, columnInfo.BufferColumnIndex, Buffer);
+                        data = SsisHelper.GetValueFromBuffer(columnInfo.DataType, columnInfo.BufferColumnIndex, Buffer);
 
                         values.Add(data);
                     }
@@ -1110,7 +1114,7 @@ namespace TelriTor.PowerPack.Adapter.WebApiDestination
                     else
                     {
                         if (aReqInfo.SaveContentAsBinary)
-                            SsisHelper.SetSsisValue(Buffer, _resultBodyColPos, aReqInfo.ResponseDataBytes, DataType.DT_IMAGE);
+                            SsisHelper.SetSsisValueEx(Buffer, _resultBodyColPos, aReqInfo.ResponseDataBytes, DataType.DT_IMAGE);
                         else
                             Buffer[_resultBodyColPos] = respTxt;
 
@@ -1126,6 +1130,22 @@ namespace TelriTor.PowerPack.Adapter.WebApiDestination
 
             // Runs after the reader is disposed, whether or not the response was read.
             WebUtil.CloseResponse(aReqInfo);
+        }
+
+        /// <summary>
+        /// Writes the response of a parallel request (kept on its request info in Tag) to the row
+        /// the buffer is on, as FireBatchReqInfo does for a single request.
+        /// </summary>
+        private void WriteParallelResponse(Record rec, bool isLastBatch)
+        {
+            if (!_batchMode) return;
+            HttpRequestInfo ri = (HttpRequestInfo)rec.Tag;
+            if (ri.SaveContentAsBinary)
+                SsisHelper.SetSsisValueEx(Buffer, _resultBodyColPos, ri.ResponseDataBytes, DataType.DT_IMAGE);
+            else
+                Buffer[_resultBodyColPos] = ri.ResponseData;
+            Buffer[_resultCodeColPos] = ri.ResponseStatusCode;
+            Buffer.DirectRow(_resultOutput.ID);
         }
 
         /// <summary>

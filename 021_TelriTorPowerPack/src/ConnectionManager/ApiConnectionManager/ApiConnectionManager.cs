@@ -8,11 +8,7 @@ using TelriTor.PowerPack.Properties;
 using TelriTor.Rest;
 using Microsoft.SqlServer.Dts.Runtime;
 using System.Xml;
-using A=TelriTor.PowerPack.Loc;
-using TelriTor.Common.LogEngine;
-using TelriTor.Common.Web.Http;
 using TelriTor.Json;
-using TelriTor.PowerPack.UI;
 
 namespace TelriTor.PowerPack.ConnectionManager.ApiConnectionManager
 {
@@ -206,6 +202,14 @@ namespace TelriTor.PowerPack.ConnectionManager.ApiConnectionManager
 
 
         #endregion
+        /// <summary>
+        /// A connection kept for RetainSameConnection was made from the old settings: drop it.
+        /// </summary>
+        private void Unbind()
+        {
+            __connection = null;
+        }
+
         public override string ConnectionString { get { return InnerConnection.ConnectionString; } set { InnerConnection.ConnectionString = value; } }
        
         /// <summary>
@@ -219,7 +223,7 @@ namespace TelriTor.PowerPack.ConnectionManager.ApiConnectionManager
 
             if (this.CacheToken && String.IsNullOrEmpty(RefreshTokenFilePath))
             {
-                    var r=infoEvents.FireError(0, this.Name, MiscNative.ZappyTranslate(A.A26), "", 0);
+                    var r=infoEvents.FireError(0, Consts.DISPLAY_NAME_BASE, MiscNative.ZappyTranslate(Loc.A26), "", 0);
                     return DTSExecResult.Failure;
             }
 
@@ -232,7 +236,7 @@ namespace TelriTor.PowerPack.ConnectionManager.ApiConnectionManager
         {
             // Hands the RestConnection settings to the shared helper, which keeps the live
             // connection in __connection so it can be reused when RetainSameConnection is set.
-            return AcquireConnection<ISupportConnect, RestConnection>(txn, InnerConnection, ref __connection);
+            return AcquireConnection<RestConnection, ISupportConnect>(txn, InnerConnection, ref __connection);
 
 
         }
