@@ -104,13 +104,21 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         }
 
         // Connect, then each input column mapped to the external column of its name (as the
-        // designer's mapping page does) and the metadata refreshed again.
+        // designer's mapping page does; a column with none is not used) and the metadata
+        // refreshed again.
         public void ConnectMapped(PipelineComponent source, PipelineComponent destination)
         {
             Connect(source, destination);
             var input = destination.ComponentMetaData.InputCollection[0];
-            foreach (IDTSInputColumn100 c in input.InputColumnCollection)
-                c.ExternalMetadataColumnID = input.ExternalMetadataColumnCollection.Cast<IDTSExternalMetadataColumn100>().First(e => e.Name == c.Name).ID;
+            var vInput = input.GetVirtualInput();
+            foreach (IDTSInputColumn100 c in input.InputColumnCollection.Cast<IDTSInputColumn100>().ToList())
+            {
+                var ext = input.ExternalMetadataColumnCollection.Cast<IDTSExternalMetadataColumn100>().FirstOrDefault(e => e.Name == c.Name);
+                if (ext == null)
+                    destination.SetUsageType(input.ID, vInput, c.LineageID, DTSUsageType.UT_IGNORED);
+                else
+                    c.ExternalMetadataColumnID = ext.ID;
+            }
             destination.ReinitializeMetaData();
         }
 

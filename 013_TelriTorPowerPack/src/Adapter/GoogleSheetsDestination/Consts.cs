@@ -15,10 +15,9 @@ namespace TelriTor.PowerPack.Adapter.GoogleSheetsDestination
 		public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter." + CLASSNAME + ".ico";
 		public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.GoogleSheetsDestination.GoogleSheetsDestinationUI,TelriTor.PowerPack110.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
 		/// <summary>
-		/// The Google Sheets adapters use the general Google provider rather than a Sheets-specific
-		/// value; the source and the destination must agree.
+		/// The Google Sheets provider, as the source's; the source and the destination must agree.
 		/// </summary>
-		public const ApiProvider DEFAULT_PROVIDER = ApiProvider.Google;
+		public const ApiProvider DEFAULT_PROVIDER = ApiProvider.GoogleSheets;
 		public const string HELP_URL = "https://vendor.example/api/integration-hub/google-sheets-connector/help/ssis/getting-started/";
 	}
 }

@@ -12,16 +12,16 @@ namespace TelriTor.PowerPack.Adapter.AzureDevOpsDestination
         DisplayName = "VALTERO Azure DevOps Destination",
         Description = "Write data to Azure DevOps.",
         IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.AzureDevOpsDestination.ico",
-        UITypeName = "TelriTor.PowerPack.Adapter.AzureDevOpsDestination.AzureDevOpsDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef,
+        UITypeName = Consts.UI_TYPE_NAME,
         ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter,
         CurrentVersion = 1)]
     public class AzureDevOpsDestination : ApiDestination
     {
         public AzureDevOpsDestination()
             : base(
-                AzureDevOpsConst.COMP_NAME,
-                AzureDevOpsConst.COMP_CONTACT_INFO,
-                AzureDevOpsConst.COMP_DESCRIPTION)
+                Consts.DISPLAY_NAME_BASE,
+                Consts.DESCRIPTION,
+                Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.AzureDevOps;
         }

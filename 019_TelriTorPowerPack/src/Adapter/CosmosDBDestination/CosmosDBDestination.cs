@@ -12,16 +12,16 @@ namespace TelriTor.PowerPack.Adapter.CosmosDBDestination
         DisplayName = "VALTERO Cosmos DB Destination",
         Description = "Write data to Azure Cosmos DB.",
         IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.CosmosDBDestination.ico",
-        UITypeName = "TelriTor.PowerPack.Adapter.CosmosDBDestination.CosmosDBDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef,
+        UITypeName = Consts.UI_TYPE_NAME,
         ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter,
         CurrentVersion = 1)]
     public class CosmosDBDestination : ApiDestination
     {
         public CosmosDBDestination()
             : base(
-                CosmosDBConst.COMP_NAME,
-                CosmosDBConst.COMP_CONTACT_INFO,
-                CosmosDBConst.COMP_DESCRIPTION)
+                Consts.DISPLAY_NAME_BASE,
+                Consts.DESCRIPTION,
+                Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.CosmosDB;
         }

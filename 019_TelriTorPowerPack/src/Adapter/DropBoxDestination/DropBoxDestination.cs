@@ -12,16 +12,16 @@ namespace TelriTor.PowerPack.Adapter.DropBoxDestination
         DisplayName = "VALTERO Dropbox Destination",
         Description = "Write data to Dropbox.",
         IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.DropBoxDestination.ico",
-        UITypeName = "TelriTor.PowerPack.Adapter.DropBoxDestination.DropBoxDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef,
+        UITypeName = Consts.UI_TYPE_NAME,
         ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter,
         CurrentVersion = 1)]
     public class DropBoxDestination : ApiDestination
     {
         public DropBoxDestination()
             : base(
-                DropBoxConst.COMP_NAME,
-                DropBoxConst.COMP_CONTACT_INFO,
-                DropBoxConst.COMP_DESCRIPTION)
+                Consts.DISPLAY_NAME_BASE,
+                Consts.DESCRIPTION,
+                Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.DropBox;
         }

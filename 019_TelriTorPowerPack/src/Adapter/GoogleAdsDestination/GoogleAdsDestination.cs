@@ -8,14 +8,14 @@ namespace TelriTor.PowerPack.Adapter.GoogleAdsDestination
 #if !IS2012
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 #endif
-    [DtsPipelineComponent(DisplayName = "VALTERO Google Ads Destination", Description = "Write data to Google Ads.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.GoogleAdsDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.GoogleAdsDestination.GoogleAdsDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    [DtsPipelineComponent(DisplayName = "VALTERO Google Ads Destination", Description = "Write data to Google Ads.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.GoogleAdsDestination.ico", UITypeName = Consts.UI_TYPE_NAME, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
     public class GoogleAdsDestination : ApiDestination
     {
         public GoogleAdsDestination()
             : base(
-                  GoogleAdsConst.COMP_NAME,
-                  GoogleAdsConst.COMP_CONTACT_INFO,
-                  GoogleAdsConst.COMP_DESCRIPTION)
+                  Consts.DISPLAY_NAME_BASE,
+                  Consts.DESCRIPTION,
+                  Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.GoogleAds;
         }

@@ -12,16 +12,16 @@ namespace TelriTor.PowerPack.Adapter.GoogleBigQueryDestination
         DisplayName = "VALTERO Google BigQuery Destination",
         Description = "Write data to Google BigQuery.",
         IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.GoogleBigQueryDestination.ico",
-        UITypeName = "TelriTor.PowerPack.Adapter.GoogleBigQueryDestination.GoogleBigQueryDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef,
+        UITypeName = Consts.UI_TYPE_NAME,
         ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter,
         CurrentVersion = 1)]
     public class GoogleBigQueryDestination : ApiDestination
     {
         public GoogleBigQueryDestination()
             : base(
-                  GoogleBigQueryConst.COMP_NAME,
-                  GoogleBigQueryConst.COMP_CONTACT_INFO,
-                  GoogleBigQueryConst.COMP_DESCRIPTION)
+                  Consts.DISPLAY_NAME_BASE,
+                  Consts.DESCRIPTION,
+                  Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.GoogleBigQuery;
         }

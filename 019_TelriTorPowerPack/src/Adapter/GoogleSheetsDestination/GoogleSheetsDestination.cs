@@ -12,16 +12,16 @@ namespace TelriTor.PowerPack.Adapter.GoogleSheetsDestination
         DisplayName = "VALTERO Google Sheets Destination",
         Description = "Write data to Google Sheets.",
         IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.GoogleSheetsDestination.ico",
-        UITypeName = "TelriTor.PowerPack.Adapter.GoogleSheetsDestination.GoogleSheetsDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef,
+        UITypeName = Consts.UI_TYPE_NAME,
         ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter,
         CurrentVersion = 1)]
     public class GoogleSheetsDestination : ApiDestination
     {
         public GoogleSheetsDestination()
             : base(
-                  GoogleSheetsConst.COMP_NAME,
-                  GoogleSheetsConst.COMP_CONTACT_INFO,
-                  GoogleSheetsConst.COMP_DESCRIPTION)
+                  Consts.DISPLAY_NAME_BASE,
+                  Consts.DESCRIPTION,
+                  Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.GoogleSheets;
         }

@@ -12,18 +12,18 @@ namespace TelriTor.PowerPack.Adapter.OneDriveDestination
         DisplayName = "VALTERO OneDrive Destination",
         Description = "Write data to Microsoft OneDrive.",
         IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.OneDriveDestination.ico",
-        UITypeName = "TelriTor.PowerPack.Adapter.OneDriveDestination.OneDriveDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef,
+        UITypeName = Consts.UI_TYPE_NAME,
         ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter,
         CurrentVersion = 1)]
     public class OneDriveDestination : ApiDestination
     {
         public OneDriveDestination()
             : base(
-                OneDriveConst.COMP_NAME,
-                OneDriveConst.COMP_CONTACT_INFO,
-                OneDriveConst.COMP_DESCRIPTION)
+                Consts.DISPLAY_NAME_BASE,
+                Consts.DESCRIPTION,
+                Consts.CLASSNAME)
         {
-            DefaultProvider = ApiProvider.MicrosoftOneDrive;
+            DefaultProvider = ApiProvider.OneDrive;
         }
     }
 }

@@ -8,14 +8,14 @@ namespace TelriTor.PowerPack.Adapter.PowerBIDestination
 #if !IS2012
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 #endif
-    [DtsPipelineComponent(DisplayName = "VALTERO Power BI Destination", Description = "Write data to Power BI.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.PowerBIDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.PowerBIDestination.PowerBIDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    [DtsPipelineComponent(DisplayName = "VALTERO Power BI Destination", Description = "Write data to Power BI.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.PowerBIDestination.ico", UITypeName = Consts.UI_TYPE_NAME, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
     public class PowerBIDestination : ApiDestination
     {
         public PowerBIDestination()
             : base(
-                  PowerBIConst.COMP_NAME,
-                  PowerBIConst.COMP_CONTACT_INFO,
-                  PowerBIConst.COMP_DESCRIPTION)
+                  Consts.DISPLAY_NAME_BASE,
+                  Consts.DESCRIPTION,
+                  Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.PowerBI;
         }

@@ -8,14 +8,14 @@ namespace TelriTor.PowerPack.Adapter.ServiceNowDestination
 #if !IS2012
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 #endif
-    [DtsPipelineComponent(DisplayName = "VALTERO ServiceNow Destination", Description = "Write data to ServiceNow.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.ServiceNowDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.ServiceNowDestination.ServiceNowDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    [DtsPipelineComponent(DisplayName = "VALTERO ServiceNow Destination", Description = "Write data to ServiceNow.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.ServiceNowDestination.ico", UITypeName = Consts.UI_TYPE_NAME, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
     public class ServiceNowDestination : ApiDestination
     {
         public ServiceNowDestination()
             : base(
-                  ServiceNowConst.COMP_NAME,
-                  ServiceNowConst.COMP_CONTACT_INFO,
-                  ServiceNowConst.COMP_DESCRIPTION)
+                  Consts.DISPLAY_NAME_BASE,
+                  Consts.DESCRIPTION,
+                  Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.ServiceNow;
         }

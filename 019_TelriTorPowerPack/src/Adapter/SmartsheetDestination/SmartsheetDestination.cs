@@ -8,14 +8,14 @@ namespace TelriTor.PowerPack.Adapter.SmartsheetDestination
 #if !IS2012
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 #endif
-    [DtsPipelineComponent(DisplayName = "VALTERO Smartsheet Destination", Description = "Write data to Smartsheet.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.SmartsheetDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.SmartsheetDestination.SmartsheetDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    [DtsPipelineComponent(DisplayName = "VALTERO Smartsheet Destination", Description = "Write data to Smartsheet.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.SmartsheetDestination.ico", UITypeName = Consts.UI_TYPE_NAME, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
     public class SmartsheetDestination : ApiDestination
     {
         public SmartsheetDestination()
             : base(
-                  SmartsheetConst.COMP_NAME,
-                  SmartsheetConst.COMP_CONTACT_INFO,
-                  SmartsheetConst.COMP_DESCRIPTION)
+                  Consts.DISPLAY_NAME_BASE,
+                  Consts.DESCRIPTION,
+                  Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.Smartsheet;
         }

@@ -8,14 +8,14 @@ namespace TelriTor.PowerPack.Adapter.StripeDestination
 #if !IS2012
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 #endif
-    [DtsPipelineComponent(DisplayName = "VALTERO Stripe Destination", Description = "Write data to Stripe.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.StripeDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.StripeDestination.StripeDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    [DtsPipelineComponent(DisplayName = "VALTERO Stripe Destination", Description = "Write data to Stripe.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.StripeDestination.ico", UITypeName = Consts.UI_TYPE_NAME, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
     public class StripeDestination : ApiDestination
     {
         public StripeDestination()
             : base(
-                  StripeConst.COMP_NAME,
-                  StripeConst.COMP_CONTACT_INFO,
-                  StripeConst.COMP_DESCRIPTION)
+                  Consts.DISPLAY_NAME_BASE,
+                  Consts.DESCRIPTION,
+                  Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.Stripe;
         }

@@ -8,16 +8,16 @@ namespace TelriTor.PowerPack.Adapter.YoutubeDestination
 #if !IS2012
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 #endif
-    [DtsPipelineComponent(DisplayName = "VALTERO YouTube Destination", Description = "Write data to YouTube.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.YoutubeDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.YoutubeDestination.YoutubeDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    [DtsPipelineComponent(DisplayName = "VALTERO YouTube Destination", Description = "Write data to YouTube.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.YoutubeDestination.ico", UITypeName = Consts.UI_TYPE_NAME, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
     public class YoutubeDestination : ApiDestination
     {
         public YoutubeDestination()
             : base(
-                  YoutubeConst.COMP_NAME,
-                  YoutubeConst.COMP_CONTACT_INFO,
-                  YoutubeConst.COMP_DESCRIPTION)
+                  Consts.DISPLAY_NAME_BASE,
+                  Consts.DESCRIPTION,
+                  Consts.CLASSNAME)
         {
-            DefaultProvider = ApiProvider.YouTube;
+            DefaultProvider = ApiProvider.Youtube;
         }
     }
 }

@@ -8,14 +8,14 @@ namespace TelriTor.PowerPack.Adapter.ZendeskDestination
 #if !IS2012
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 #endif
-    [DtsPipelineComponent(DisplayName = "VALTERO Zendesk Destination", Description = "Write data to Zendesk.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.ZendeskDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.ZendeskDestination.ZendeskDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    [DtsPipelineComponent(DisplayName = "VALTERO Zendesk Destination", Description = "Write data to Zendesk.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.ZendeskDestination.ico", UITypeName = Consts.UI_TYPE_NAME, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
     public class ZendeskDestination : ApiDestination
     {
         public ZendeskDestination()
             : base(
-                ZendeskConst.COMP_NAME,
-                ZendeskConst.COMP_CONTACT_INFO,
-                ZendeskConst.COMP_DESCRIPTION)
+                Consts.DISPLAY_NAME_BASE,
+                Consts.DESCRIPTION,
+                Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.Zendesk;
         }

@@ -8,14 +8,14 @@ namespace TelriTor.PowerPack.Adapter.ZoomDestination
 #if !IS2012
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 #endif
-    [DtsPipelineComponent(DisplayName = "VALTERO Zoom Destination", Description = "Write data to Zoom.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.ZoomDestination.ico", UITypeName = "TelriTor.PowerPack.Adapter.ZoomDestination.ZoomDestinationUI," + AssemblyRef.AssemblyRef.UIAssemblyRef, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
+    [DtsPipelineComponent(DisplayName = "VALTERO Zoom Destination", Description = "Write data to Zoom.", IconResource = "TelriTor.PowerPack.Resources.Api.Adapter.ZoomDestination.ico", UITypeName = Consts.UI_TYPE_NAME, ComponentType = Microsoft.SqlServer.Dts.Pipeline.ComponentType.DestinationAdapter, CurrentVersion = 1)]
     public class ZoomDestination : ApiDestination
     {
         public ZoomDestination()
             : base(
-                ZoomConst.COMP_NAME,
-                ZoomConst.COMP_CONTACT_INFO,
-                ZoomConst.COMP_DESCRIPTION)
+                Consts.DISPLAY_NAME_BASE,
+                Consts.DESCRIPTION,
+                Consts.CLASSNAME)
         {
             DefaultProvider = ApiProvider.Zoom;
         }

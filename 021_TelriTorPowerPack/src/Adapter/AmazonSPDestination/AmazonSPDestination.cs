@@ -22,7 +22,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPDestination
         public AmazonSPDestination()
             :base( "ZS Amazon Selling Partner Destination", "Write data to Amazon Selling Partner (SP-API).", "AmazonSPDestination")
         {
-            DefaultProvider = ApiProvider.AmazonSelPartnerApi;
+            DefaultProvider = ApiProvider.AmazonSP;
         }
     }
 }

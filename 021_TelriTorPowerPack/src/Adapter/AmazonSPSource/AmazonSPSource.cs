@@ -12,8 +12,8 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
     /// </summary>
     [DtsPipelineComponent(
          UITypeName = "TelriTor.PowerPack.Adapter.AmazonSPSource.AmazonSPSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -23,7 +23,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
         /// All behaviour comes from ApiSource. This class only names the component and picks its
         /// default provider.
         /// </summary>
-        public AmazonSPSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public AmazonSPSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // Selects the AmazonSP provider as the default when the component is created.
             this.DefaultProvider = ApiProvider.AmazonSP;

@@ -44,7 +44,7 @@ namespace TelriTor.PowerPack.Adapter.ApiDestination
         /// to 1 when the endpoint or its mapped parameters cannot take bulk writes.
         /// </summary>
         public ApiDestination(string displayName, string description, string className)
-            : base(displayName, Consts.HELP_URL, description, Consts.CONTACT_INFO, Consts.ICO_FILE, className,
+            : base(displayName, Consts.CONTACT_INFO, description, Consts.PROP_RUNTIMECONNECTION, Consts.PROP_RUNTIMECONNECTION_DESC, className,
             ComponentType.DestinationAdapter,
             Consts.SupportErrorOut,
             Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform,

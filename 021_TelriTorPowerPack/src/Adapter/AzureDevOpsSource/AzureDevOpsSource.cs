@@ -12,8 +12,8 @@ namespace TelriTor.PowerPack.Adapter.AzureDevOpsSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
          UITypeName = "TelriTor.PowerPack.Adapter.AzureDevOpsSource.AzureDevOpsSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     public class AzureDevOpsSource : ApiSource.ApiSource
@@ -21,7 +21,7 @@ namespace TelriTor.PowerPack.Adapter.AzureDevOpsSource
         /// <summary>
         /// Identity comes from Consts and all behaviour from ApiSource.
         /// </summary>
-        public AzureDevOpsSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public AzureDevOpsSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // Preselects AzureDevOps as the provider for new instances.
             this.DefaultProvider = ApiProvider.AzureDevOps;

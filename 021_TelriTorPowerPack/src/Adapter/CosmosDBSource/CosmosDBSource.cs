@@ -12,8 +12,8 @@ namespace TelriTor.PowerPack.Adapter.CosmosDBSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
          UITypeName = "TelriTor.PowerPack.Adapter.CosmosDBSource.CosmosDBSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     public class CosmosDBSource : ApiSource.ApiSource
@@ -21,10 +21,10 @@ namespace TelriTor.PowerPack.Adapter.CosmosDBSource
         /// <summary>
         /// Reading logic is inherited. Only the identity and default provider are set here.
         /// </summary>
-        public CosmosDBSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public CosmosDBSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // Preselects the CosmosDbSql provider.
-            this.DefaultProvider = ApiProvider.CosmosDbSql;
+            this.DefaultProvider = ApiProvider.CosmosDB;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace TelriTor.PowerPack.Adapter.DropBoxDestination
                 /// <summary>
         /// Current Api provider
         /// </summary>
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.Dropbox;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.DropBox;
         #endregion
 
         #region Base component attributes

@@ -12,7 +12,7 @@ namespace TelriTor.PowerPack.Adapter.DropBoxSource
                 /// <summary>
         /// Current Api provider
         /// </summary>
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.Dropbox;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.DropBox;
         #endregion
 
         #region Base component attributes

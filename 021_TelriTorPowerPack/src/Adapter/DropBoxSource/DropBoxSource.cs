@@ -12,8 +12,8 @@ namespace TelriTor.PowerPack.Adapter.DropBoxSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
          UITypeName = "TelriTor.PowerPack.Adapter.DropBoxSource.DropBoxSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     public class DropBoxSource : ApiSource.ApiSource
@@ -21,10 +21,10 @@ namespace TelriTor.PowerPack.Adapter.DropBoxSource
         /// <summary>
         /// Only the name, description and default provider differ from ApiSource.
         /// </summary>
-        public DropBoxSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public DropBoxSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // Sets Dropbox as the provider the component starts with.
-            this.DefaultProvider = ApiProvider.Dropbox;
+            this.DefaultProvider = ApiProvider.DropBox;
         }
     }
 }

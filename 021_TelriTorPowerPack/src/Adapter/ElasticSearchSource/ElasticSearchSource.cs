@@ -12,8 +12,8 @@ namespace TelriTor.PowerPack.Adapter.ElasticSearchSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
         UITypeName = "TelriTor.PowerPack.Adapter.ElasticSearchSource.ElasticSearchSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     public class ElasticSearchSource : ApiSource.ApiSource
@@ -21,7 +21,7 @@ namespace TelriTor.PowerPack.Adapter.ElasticSearchSource
         /// <summary>
         /// A thin ApiSource subclass. The name and description come from Consts.
         /// </summary>
-        public ElasticSearchSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public ElasticSearchSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // Preselects the ElasticSearch provider for this component.
             this.DefaultProvider = ApiProvider.ElasticSearch;

@@ -11,8 +11,8 @@ namespace TelriTor.PowerPack.Adapter.GoogleAdsSource
     /// </summary>
     [DtsPipelineComponent(
         UITypeName = "TelriTor.PowerPack.Adapter.GoogleAdsSource.GoogleAdsSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -22,7 +22,7 @@ namespace TelriTor.PowerPack.Adapter.GoogleAdsSource
         /// A thin wrapper over ApiSource. The fully qualified base name is equivalent to the short
         /// ApiSource.ApiSource form.
         /// </summary>
-        public GoogleAdsSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public GoogleAdsSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // New instances default to the GoogleAds provider.
             this.DefaultProvider = ApiProvider.GoogleAds;

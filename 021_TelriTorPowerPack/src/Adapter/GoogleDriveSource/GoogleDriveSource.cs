@@ -12,8 +12,8 @@ namespace TelriTor.PowerPack.Adapter.GoogleDriveSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
          UITypeName = "TelriTor.PowerPack.Adapter.GoogleDriveSource.GoogleDriveSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     public class GoogleDriveSource : ApiSource.ApiSource
@@ -21,7 +21,7 @@ namespace TelriTor.PowerPack.Adapter.GoogleDriveSource
         /// <summary>
         /// Sets only the name and description. All other behaviour is inherited.
         /// </summary>
-        public GoogleDriveSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public GoogleDriveSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // GoogleDrive is preselected as the provider for new components.
             this.DefaultProvider = ApiProvider.GoogleDrive;

@@ -12,8 +12,8 @@ namespace TelriTor.PowerPack.Adapter.HubSpotSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
          UITypeName = "TelriTor.PowerPack.Adapter.HubSpotSource.HubSpotSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     public class HubSpotSource : ApiSource.ApiSource
@@ -21,7 +21,7 @@ namespace TelriTor.PowerPack.Adapter.HubSpotSource
         /// <summary>
         /// A thin wrapper whose behaviour all comes from ApiSource.
         /// </summary>
-        public HubSpotSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public HubSpotSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // Preselects HubSpot as the default provider.
             this.DefaultProvider = ApiProvider.HubSpot;

@@ -12,8 +12,8 @@ namespace TelriTor.PowerPack.Adapter.ServiceNowSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
         UITypeName = "TelriTor.PowerPack.Adapter.ServiceNowSource.ServiceNowSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     public class ServiceNowSource : ApiSource.ApiSource
@@ -22,7 +22,7 @@ namespace TelriTor.PowerPack.Adapter.ServiceNowSource
         /// Inherits all behaviour from ApiSource and sets only the name, description and default
         /// provider.
         /// </summary>
-        public ServiceNowSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public ServiceNowSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // New instances default to the ServiceNow provider.
             this.DefaultProvider = ApiProvider.ServiceNow;

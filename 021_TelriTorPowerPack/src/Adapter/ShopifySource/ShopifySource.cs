@@ -11,8 +11,8 @@ namespace TelriTor.PowerPack.Adapter.ShopifySource
     /// </summary>
     [DtsPipelineComponent(
         UITypeName = "TelriTor.PowerPack.Adapter.ShopifySource.ShopifySourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-       CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-       , ComponentType = Consts.COMP_TYPE
+       CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+       , ComponentType = ApiSource.Consts.COMP_TYPE
        , Description = Consts.DESCRIPTION
        , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -21,7 +21,7 @@ namespace TelriTor.PowerPack.Adapter.ShopifySource
         /// <summary>
         /// Only the component's identity and its default provider are set here.
         /// </summary>
-        public ShopifySource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public ShopifySource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // Shopify is preselected as the provider.
             this.DefaultProvider = ApiProvider.Shopify;

@@ -11,8 +11,8 @@ namespace TelriTor.PowerPack.Adapter.SmartsheetSource
     /// </summary>
     [DtsPipelineComponent(
         UITypeName = "TelriTor.PowerPack.Adapter.SmartsheetSource.SmartsheetSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -21,10 +21,10 @@ namespace TelriTor.PowerPack.Adapter.SmartsheetSource
         /// <summary>
         /// ApiSource does the work. This constructor supplies the name, description and provider.
         /// </summary>
-        public SmartsheetSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public SmartsheetSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // SmartSheet becomes the default provider, spelled as in the ApiProvider enum.
-            this.DefaultProvider = ApiProvider.SmartSheet;
+            this.DefaultProvider = ApiProvider.Smartsheet;
         }
     }
 }

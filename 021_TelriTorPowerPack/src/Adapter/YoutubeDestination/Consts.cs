@@ -10,7 +10,7 @@ namespace TelriTor.PowerPack.Adapter.YoutubeDestination
         /// Provider the connector uses when none is chosen; it must agree with the YouTube help
         /// link and names below.
         /// </summary>
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.YouTube;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.Youtube;
         public const string CLASSNAME = "YoutubeDestination";
         public const string DISPLAY_NAME_BASE = "YouTube Destination"; // e.g. Google Feed Source
         public const string DESCRIPTION = "Write data to YouTube.";

@@ -9,7 +9,7 @@ namespace TelriTor.PowerPack.Adapter.YoutubeSource
         /// <summary>
         /// Provider used by default for reading; it is the same one the YouTube destination uses.
         /// </summary>
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.YouTube;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.Youtube;
         public const string CLASSNAME = "YoutubeSource";
         public const string DISPLAY_NAME_BASE = "YouTube Source"; // e.g. Google Feed Source
         public const string DESCRIPTION = "Read data from YouTube.";

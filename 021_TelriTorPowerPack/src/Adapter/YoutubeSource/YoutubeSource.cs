@@ -11,8 +11,8 @@ namespace TelriTor.PowerPack.Adapter.YoutubeSource
     /// </summary>
     [DtsPipelineComponent(
         UITypeName = "TelriTor.PowerPack.Adapter.YoutubeSource.YoutubeSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -22,10 +22,10 @@ namespace TelriTor.PowerPack.Adapter.YoutubeSource
         /// Takes its name and description from Consts and inherits all reading logic from
         /// ApiSource.
         /// </summary>
-        public YoutubeSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public YoutubeSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // Makes YouTube the default provider for new instances.
-            this.DefaultProvider = ApiProvider.YouTube;
+            this.DefaultProvider = ApiProvider.Youtube;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace TelriTor.PowerPack.Adapter.ZohoCrmDestination
         /// Provider used by default for writing; it must agree with the Zoho CRM help link and
         /// names below.
         /// </summary>
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.ZohoCRM;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.ZohoCrm;
         public const string CLASSNAME = "ZohoCrmDestination";
         public const string DISPLAY_NAME_BASE = "Zoho CRM Destination"; // e.g. Google Feed Source
         public const string DESCRIPTION = "Write data to Zoho CRM.";

@@ -9,7 +9,7 @@ namespace TelriTor.PowerPack.Adapter.ZohoCrmSource
         /// <summary>
         /// Provider used by default for reading; it is the same one the Zoho CRM destination uses.
         /// </summary>
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.ZohoCRM;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.ZohoCrm;
         public const string CLASSNAME = "ZohoCrmSource";
         public const string DISPLAY_NAME_BASE = "Zoho CRM Source"; // e.g. Google Feed Source
         public const string DESCRIPTION = "Read data from Zoho CRM.";

@@ -12,8 +12,8 @@ namespace TelriTor.PowerPack.Adapter.ZohoCrmSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
          UITypeName = "TelriTor.PowerPack.Adapter.ZohoCrmSource.ZohoCrmSourceUI,TelriTor.PowerPack150.UI," + FileInfo.ASSEMBLY_PROPERTIES_WITH_KEY,
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
-        , ComponentType = Consts.COMP_TYPE
+        CurrentVersion = ApiSource.Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX + FileInfo.DISPLAY_EDITION
+        , ComponentType = ApiSource.Consts.COMP_TYPE
         , Description = Consts.DESCRIPTION
         , IconResource = "TelriTor.PowerPack.Resources.Api." + Consts.ICO_FILE)]
     public class ZohoCrmSource : ApiSource.ApiSource
@@ -21,10 +21,10 @@ namespace TelriTor.PowerPack.Adapter.ZohoCrmSource
         /// <summary>
         /// A thin wrapper. Only the name, description and default provider differ from the base.
         /// </summary>
-        public ZohoCrmSource() : base(Consts.CLASSNAME, Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION)
+        public ZohoCrmSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // The provider defaults to ZohoCRM.
-            this.DefaultProvider = ApiProvider.ZohoCRM;
+            this.DefaultProvider = ApiProvider.ZohoCrm;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.PowerPack.ConnectionManager.ApiConnectionManager;
@@ -49,6 +50,12 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Api
             cm.ConnectionString = "ServiceUrl=" + Server.HttpBaseUrl + ";" + connectionString;
             c.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = cm;
             return c;
+        }
+
+        public PipelineComponent AddApi(Type type, string connectionString, params object[] propNameValues)
+        {
+            return (PipelineComponent)typeof(ApiFlow).GetMethods().First(m => m.Name == "AddApi" && m.IsGenericMethod).MakeGenericMethod(type)
+                .Invoke(this, new object[] { connectionString, propNameValues });
         }
 
         public void Dispose()
