@@ -18,24 +18,23 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Api
     /// </summary>
     public class ApiComponentTests
     {
-        [Fact]
-        public void ApiSource_ReadsEveryPageOfATableIntoTheConnectorsColumns()
+        [Theory]
+        [InlineData("Items", 2)]
+        [InlineData("ItemPages", 3)]
+        public void ApiSource_ReadsEveryPageOfATableIntoTheConnectorsColumns(string table, int requests)
         {
             using (var flow = new ApiFlow())
             {
                 flow.Server.Add("/api/items", new { id = 1, name = "pen", owner = new { login = "ann" } }, new { id = 2, name = "ink" }, new { id = 3, name = "pad", owner = new { login = "bo" } });
-                var source = flow.AddApi<ApiSource>("ConfigFile=" + flow.ConfigFile(ApiFlow.ItemsConfig) + ";UserName=ann;Password=pw", "TableName", "Items");
+                var source = flow.AddApi<ApiSource>("ConfigFile=" + flow.ConfigFile(ApiFlow.ItemsConfig) + ";UserName=ann;Password=pw", "TableName", table);
                 source.ReinitializeMetaData();
-                var bm = flow.Start();
-                flow.PreExecute(source);
-                var output = source.ComponentMetaData.OutputCollection[0];
 
-                var rows = FlowHarness.Rows(output, flow.Prime(source, bm)[output.Name], bm);
+                var rows = flow.Read(source);
 
                 Assert.Equal(new[] { "id DT_I4", "name DT_WSTR 50", "owner.login DT_WSTR 50" },
-                    output.OutputColumnCollection.Cast<IDTSOutputColumn100>().Select(c => c.Name + " " + c.DataType + (c.Length > 0 ? " " + c.Length : "")));
+                    source.ComponentMetaData.OutputCollection[0].OutputColumnCollection.Cast<IDTSOutputColumn100>().Select(c => c.Name + " " + c.DataType + (c.Length > 0 ? " " + c.Length : "")));
                 Assert.Equal(new[] { "1 pen ann", "2 ink ", "3 pad bo" }, rows.Select(r => r["id"] + " " + r["name"] + " " + r["owner.login"]));
-                Assert.Equal(2, flow.Server.Requests.Count);
+                Assert.Equal(requests, flow.Server.Requests.Count);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.SqlServer.Dts.Pipeline;
@@ -27,13 +28,17 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Api
       <Params><Param Name='size' Type='Query' Value='2' /><Param Name='NextUrlAttributeOrExpr' Type='Property' Value='$.next' /></Params>
       <OutputColumns><Column Name='id' DataType='DT_I4' /><Column Name='name' DataType='DT_WSTR' Length='50' /><Column Name='owner.login' DataType='DT_WSTR' Length='50' /></OutputColumns>
     </EndPoint>
+    <EndPoint Name='list_item_pages' Url='api/items?size=2' Filter='$.items[*]'>
+      <Params><Param Name='PagingMode' Type='Property' Value='ByPageParameter' /><Param Name='PagingByUrlAttributeName' Type='Property' Value='page' /></Params>
+      <OutputColumns><Column Name='id' DataType='DT_I4' /><Column Name='name' DataType='DT_WSTR' Length='50' /><Column Name='owner.login' DataType='DT_WSTR' Length='50' /></OutputColumns>
+    </EndPoint>
     <EndPoint Name='create_item' Method='POST' Url='api/[$list$]' ContentType='ApplicationJson' Filter='$'>
       <Params><Param Name='list' Value='items' /></Params>
       <InputColumns><Column Name='id' DataType='DT_I4' /><Column Name='name' DataType='DT_WSTR' Length='50' /><Column Name='owner.login' DataType='DT_WSTR' Length='50' /></InputColumns>
       <OutputColumns><Column Name='id' DataType='DT_I4' /></OutputColumns>
     </EndPoint>
   </EndPoints>
-  <Tables><Table Name='Items' SelectEndPoint='list_items' InsertEndPoint='create_item' /></Tables>
+  <Tables><Table Name='Items' SelectEndPoint='list_items' InsertEndPoint='create_item' /><Table Name='ItemPages' SelectEndPoint='list_item_pages' /></Tables>
 </ApiConfig>";
 
         public string ConfigFile(string config)
@@ -50,6 +55,15 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Api
             cm.ConnectionString = "ServiceUrl=" + Server.HttpBaseUrl + ";" + connectionString;
             c.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = cm;
             return c;
+        }
+
+        // The source behind its check (AcquireConnections, PreExecute's rest), PrimeOutput; its rows.
+        public List<Dictionary<string, object>> Read(PipelineComponent source)
+        {
+            var bm = Start();
+            PreExecute(source);
+            var output = source.ComponentMetaData.OutputCollection[0];
+            return Rows(output, Prime(source, bm)[output.Name], bm);
         }
 
         public PipelineComponent AddApi(Type type, string connectionString, params object[] propNameValues)
