@@ -49,6 +49,16 @@ namespace TelriTor.Stubs.Servers
                 foreach (object r in records) Store(collection, JObject.FromObject(r));
         }
 
+        /// <summary>
+        /// A bearer token as if given by the token endpoint.
+        /// </summary>
+        public string RegisterToken()
+        {
+            string token = Guid.NewGuid().ToString("N");
+            lock (_lock) _tokens.Add(token);
+            return token;
+        }
+
         public List<JObject> Records(string collection)
         {
             lock (_lock) return Get(collection).ToList();
@@ -146,8 +156,7 @@ namespace TelriTor.Stubs.Servers
         {
             if (form["grant_type"] != "refresh_token" || form["refresh_token"] != RefreshToken || form["client_id"] != ClientId)
                 return Json(400, new JObject { ["error"] = "invalid_grant" });
-            string token = Guid.NewGuid().ToString("N");
-            _tokens.Add(token);
+            string token = RegisterToken();
             return Json(200, new JObject { ["access_token"] = token, ["token_type"] = "Bearer", ["expires_in"] = 3600 });
         }
 

@@ -6,12 +6,8 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using System.Data.SqlTypes;
 using TelriTor.Common;
 using TelriTor.Common.Connectivity;
-using TelriTor.Common.Tasks;
 using TelriTor.Common.UI;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Shared.Attributes;
-using TelriTor.PowerPack.Shared.Exceptions;
-using TelriTor.PowerPack.Shared.Parsing.Formula;
 using TelriTor.OAuth;
 using TelriTor.Common.Web;
 using System.ComponentModel;
@@ -346,11 +342,11 @@ See also: JwtSignMode property to control other aspects of signing.")]
             // For this provider, only the identifying value is required. The password check for
             // the Password grant and the secret check for ClientCredentials are skipped when it is
             // selected.
-            bool isXero = this.Provider == OAuthServiceProvider.Xero;
+            bool isXero = this.Provider == OAuthServiceProvider.XeroPrivateApp;
 
             // The credential checks apply only to OAuth 2.0. Under OAuth 1.0 the grant type is not
             // checked here at all.
-            if (this.OAuthVersion == OAuthVersion.V2_0)
+            if (this.OAuthVersion == OAuthVersion.OAuth2)
             {
                 if (this.OAuthGrantType == OAuthGrantType.Password)
                 {
@@ -373,7 +369,7 @@ See also: JwtSignMode property to control other aspects of signing.")]
                 }
             }
 
-            if (this.OAuthVersion == OAuthVersion.V2_0)
+            if (this.OAuthVersion == OAuthVersion.OAuth2)
             {
                 if (this.OAuthGrantType == OAuthGrantType.ClientCredentials)
                 {

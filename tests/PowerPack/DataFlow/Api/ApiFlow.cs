@@ -22,7 +22,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Api
         /// A custom connector (the API configuration in a file) whose endpoints live under /api.
         /// </summary>
         public const string ItemsConfig = @"<ApiConfig Name='items'>
-  <Auths><Auth Name='http' ConnectionString='CredentialType=Basic' /></Auths>
+  <Auths><Auth Name='http' ConnectionString='CredentialType=Basic' /><Auth Name='token' ConnectionString='CredentialType=Token' /></Auths>
   <EndPoints>
     <EndPoint Name='list_items' Url='api/items' Filter='$.items[*]'>
       <Params><Param Name='size' Type='Query' Value='2' /><Param Name='NextUrlAttributeOrExpr' Type='Property' Value='$.next' /></Params>

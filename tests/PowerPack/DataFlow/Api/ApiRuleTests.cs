@@ -1,6 +1,12 @@
 using System;
 using System.Linq;
+using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common.Connectivity.Api;
+using TelriTor.Common.Web;
+using TelriTor.PowerPack.Adapter.WebApiDestination;
+using TelriTor.PowerPack.Common;
+using TelriTor.PowerPack.ConnectionManager.ApiConnectionManager;
+using TelriTor.PowerPack.ConnectionManager.OAuthConnectionManager;
 using TelriTor.PowerPack.Adapter.ApiSource;
 using TelriTor.PowerPack.Adapter.StripeDestination;
 using Xunit;
@@ -68,6 +74,44 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Api
 
                 Assert.Equal(left, string.Join("|", flow.Server.Records("/v1/customers").Select(r => r["id"] + " " + r["name"])));
             }
+        }
+    
+        [Fact]
+        public void WebApiDestination_OAuthConnection_RefreshesItsTokenAndSendsItAsBearer()
+        {
+            using (var flow = WithItems())
+            {
+                flow.Server.RequireBearer = true;
+                var source = flow.AddApi<ApiSource>("ConfigFile=" + flow.ConfigFile(ApiFlow.ItemsConfig) + ";AuthName=token;AccessToken=" + flow.Server.RegisterToken(), "TableName", "Items");
+                var dest = flow.Add<WebApiDestination>("Web API", "HttpRequestUrl", flow.Server.HttpBaseUrl + "/api/archive",
+                    "HttpRequestData", "{\"name\":\"<%name%>\"}", "HttpRequestContentType", HttpRequestContentType.ApplicationJson);
+                dest.ComponentMetaData.RuntimeConnectionCollection[0].ConnectionManager = new ConnectionManager("ZS-OAUTH") { Name = "OAuth", InnerObject = new OAuthConnectionManager(),
+                    ConnectionString = "TokenUrl=" + flow.Server.TokenUrl + ";AuthUrl=" + flow.Server.HttpBaseUrl + "/oauth/authorize;ClientId=client;ClientSecret=secret;RefreshToken=refresh;UseCustomApp=True" };
+                flow.Connect(source, dest);
+
+                flow.Run(source, dest);
+
+                Assert.Equal(new[] { "pen", "ink", "pad" }, flow.Server.Records("/api/archive").Select(r => (string)r["name"]));
+                Assert.Single(flow.Server.Requests, r => r.StartsWith("POST /oauth/token|") && r.Contains("grant_type=refresh_token"));
+            }
+        }
+    
+        [Theory]
+        [InlineData(typeof(ApiConnectionManager), "Provider=Jira;ServiceUrl=http://127.0.0.1:1;UserName=ann", "Password", "pw")]
+        [InlineData(typeof(OAuthConnectionManager), "TokenUrl=http://127.0.0.1:1/oauth/token;ClientId=client;GrantType=Password;UserName=ann", "Password", "pw")]
+        public void ConnectionManager_SavesItsSettingsAndSecretsAndLoadsThemBack(Type type, string connectionString, string secret, string value)
+        {
+            var cm = (DtsBaseConnection)Activator.CreateInstance(type);
+            cm.ConnectionString = connectionString;
+            type.GetProperty(secret).SetValue(cm, value);
+            var doc = new System.Xml.XmlDocument();
+            ((IDTSComponentPersist)cm).SaveToXML(doc, null);
+
+            var loaded = (DtsBaseConnection)Activator.CreateInstance(type);
+            ((IDTSComponentPersist)loaded).LoadFromXML(doc.DocumentElement, null);
+
+            Assert.Equal(cm.ConnectionString, loaded.ConnectionString);
+            Assert.Contains(secret + "=" + value, loaded.ConnectionPropBag.ConnectionStringFull, StringComparison.OrdinalIgnoreCase);
         }
     }
 }
