@@ -126,6 +126,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TelriTor.PowerPack.Transform.JsonGeneratorTransform.JsonGeneratorTransform))]
         [InlineData(typeof(TelriTor.PowerPack.Transform.XmlGeneratorTransform.XmlGeneratorTransform))]
         [InlineData(typeof(TelriTor.PowerPack.Transform.TemplateTransform.TemplateTransform))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.ApiSource.ApiSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.ApiDestination.ApiDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.WebApiDestination.WebApiDestination))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

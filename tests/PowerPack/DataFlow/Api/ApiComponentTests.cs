@@ -1,7 +1,4 @@
-using System;
 using System.Linq;
-using Microsoft.SqlServer.Dts.Pipeline;
-using TelriTor.Common;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.PowerPack.Adapter.ApiDestination;
@@ -77,20 +74,6 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Api
                 Assert.Equal(new[] { "note on pen" }, flow.Server.Records("/api/items/1/notes").Select(r => (string)r["text"]));
                 Assert.Equal(new[] { "note on ink" }, flow.Server.Records("/api/items/2/notes").Select(r => (string)r["text"]));
             }
-        }
-    
-        [Theory]
-        [InlineData(typeof(ApiSource))]
-        [InlineData(typeof(ApiDestination))]
-        [InlineData(typeof(WebApiDestination))]
-        public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type type)
-        {
-            var flow = new FlowHarness();
-            var component = (PipelineComponent)typeof(FlowHarness).GetMethod("Add").MakeGenericMethod(type).Invoke(flow, new object[] { type.Name, new object[0] });
-            flow.Start();
-
-            var ex = Assert.Throws<LicenseException>(() => component.PreExecute());
-            Assert.NotEmpty(ex.Message);
         }
     }
 }
