@@ -17,11 +17,12 @@ namespace TelriTor.Common
 
     /// <summary>
     /// The product's own licences that its components accept beside their own types (written from
-    /// the callers that name them).
+    /// the callers that name them): the NoSQL (LicenseOptions) and API (ProductCode) components.
     /// </summary>
     public static class ProductInfo
     {
         public static readonly List<LicenseType> LicenseOptions = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
+        public static readonly List<LicenseType> ProductCode = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
     }
 
     /// <summary>

@@ -1,18 +1,36 @@
 using System.Xml;
+using TelriTor.Common;
 using TelriTor.Common.Connectivity;
 
 namespace TelriTor.PowerPack.Common
 {
     /// <summary>
-    /// Base of the connection managers whose connection is an OAuth connection (written from the
-    /// managers that derive from it). The connection string leaves the OAuth secrets out; they are
-    /// kept as sensitive elements of the manager's XML, beside the secrets DtsBaseConnection keeps.
+    /// Written from its callers (in no part): the base of the connection managers whose
+    /// connection signs in with OAuth (OAuth, Google). The connection string leaves the OAuth
+    /// secrets out; they are kept as sensitive elements of the manager's XML, beside the secrets
+    /// DtsBaseConnection keeps, and so are the password and the client certificate's password when
+    /// the manager takes a password (SupportPassword), as its LoadSecureProps reads them back.
     /// </summary>
-    public class OAuthConnectionManagerBase : DtsBaseConnection
+    public abstract class OAuthConnectionManagerBase : HttpConnectionManagerBase
     {
-        OAuthConnectionBase OAuthBag
+        const string PROP_PASSWORD = "Password";
+        const string PROP_CERT_PASSWORD = "ClientCertificatePassword";
+
+        public virtual bool SupportPassword { get { return false; } }
+
+        OAuthConnectionBase OAuthBag { get { return ConnectionPropBag as OAuthConnectionBase; } }
+
+        public string Password { set { OAuthBag.Password = value; } }
+
+        public string ClientCertificatePassword { set { OAuthBag.ClientCertificateInfo.CertificatePassword = value; } }
+
+        /// <summary>
+        /// The licence check for a feature of the manager (named for the message), against the
+        /// PowerPack licences.
+        /// </summary>
+        protected void CheckLicenseDts(bool freeTaskOrComp, string feature, LicenseType singleLicTypeToChk, bool forceValidate)
         {
-            get { return ConnectionPropBag as OAuthConnectionBase; }
+            CheckLicenseDts(freeTaskOrComp, Lic.O.PA, singleLicTypeToChk, forceValidate);
         }
 
         protected override void SaveSecureProps(XmlDocument doc, XmlNode rootElement)
@@ -24,6 +42,9 @@ namespace TelriTor.PowerPack.Common
             SaveSecret(doc, rootElement, OAuthConnectionBase.PROP_ACCESS_TOKEN, bag.AccessToken);
             SaveSecret(doc, rootElement, OAuthConnectionBase.PROP_ACCESS_TOKEN_SECRET, bag.AccessTokenSecret);
             SaveSecret(doc, rootElement, OAuthConnectionBase.PROP_REFRESH_TOKEN, bag.RefreshToken);
+            if (!SupportPassword) return;
+            SaveSecret(doc, rootElement, PROP_PASSWORD, bag.Password);
+            SaveSecret(doc, rootElement, PROP_CERT_PASSWORD, bag.ClientCertificateInfo.CertificatePassword);
         }
 
         protected override void LoadSecureProps(XmlElement rootElement)

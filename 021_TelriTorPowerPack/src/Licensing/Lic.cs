@@ -14,4 +14,12 @@ namespace TelriTor.PowerPack.Common
             public static readonly List<LicenseType> PA = LcHelper.GetSsisPowerPackLicenseTypesOrdered();
         }
     }
+
+    /// <summary>
+    /// The product's licences, which the Web API destination accepts beside its own types.
+    /// </summary>
+    public static class EditionCaptions
+    {
+        public static readonly List<LicenseType> PowerPackEdition = Lic.O.PA;
+    }
 }

@@ -144,6 +144,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonQueueDestination.AmazonQueueDestination))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonDynamoDBSource.AmazonDynamoDBSource))]
         [InlineData(typeof(TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination.AmazonDynamoDBDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.ApiSource.ApiSource))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.ApiDestination.ApiDestination))]
+        [InlineData(typeof(TelriTor.PowerPack.Adapter.WebApiDestination.WebApiDestination))]
         public void PreExecute_WithoutLicence_RefusesWithTheChecksMessage(Type componentType)
         {
             var flow = new FlowHarness();

@@ -13,7 +13,6 @@ using TelriTor.Common;
 using TelriTor.Common.Connectivity.Api;
 using TelriTor.Common.Data;
 using TelriTor.Common.Util;
-using TelriTor.PowerPack.Common.License;
 using TelriTor.Rest;
 
 namespace TelriTor.PowerPack.Adapter.ApiDestination
@@ -45,7 +44,7 @@ namespace TelriTor.PowerPack.Adapter.ApiDestination
         /// to 1 when the endpoint or its mapped parameters cannot take bulk writes.
         /// </summary>
         public ApiDestination(string displayName, string description, string className)
-            : base(displayName, Consts.HELP_URL, description, Consts.CONTACT_INFO, Consts.ICO_FILE, className,
+            : base(displayName, Consts.CONTACT_INFO, description, Consts.PROP_RUNTIMECONNECTION, Consts.PROP_RUNTIMECONNECTION_DESC, className,
             ComponentType.DestinationAdapter,
             Consts.SupportErrorOut,
             Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform,
@@ -484,6 +483,16 @@ namespace TelriTor.PowerPack.Adapter.ApiDestination
         #endregion Runtime
 
     }
+    /// <summary>
+    /// The three columns of the raw response output, as RestConnection names them.
+    /// </summary>
+    public static class DataResultOutputColumns
+    {
+        public const string StatusCode = "__StatusCode";
+        public const string RawResult = "__RawOutput";
+        public const string ContentType = "__Headers";
+    }
+
     public class Consts
     {
         public const int CUR_VERSION = 1;
