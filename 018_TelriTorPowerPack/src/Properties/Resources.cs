@@ -30,6 +30,10 @@ namespace TelriTor.PowerPack.Properties
         internal static string AzureStorageConnectionManager_Logo48 => "";
         internal static string ExcelConnectionManager_Logo1 => "";
         internal static string ExcelConnectionManager_Logo48 => "";
+        internal static string DynamicsCrmConnectionManager_Logo1 => "";
+        internal static string DynamicsCrmConnectionManager_Logo48 => "";
+        internal static string DynamicsCrmConnectionManager_Edit_Title => "Dynamics CRM (PowerPack)";
+        internal static string ConnectionManagerExt_New_Title => "New Connection";
 
         // The variable picker's first entry, which opens the designer's new-variable dialog; its
         // resource text is in no file.

@@ -5,6 +5,7 @@ using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager;
+using TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.ExcelConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.HttpConnectionManager;
 using TelriTor.Tests.UI;
@@ -27,6 +28,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData(typeof(AzureStorageConnectionManager), "AccountName=devstoreaccount1;AccountKey=a2V5;DefaultEndpointsProtocol=http", "txtStorageAccount", "telritor", "AccountName=telritor", true)]
         [InlineData(typeof(AmazonRedshiftConnectionManager), "Host=127.0.0.1;Port=5432;Database=postgres;Username=postgres;Password=postgres", "txtDBName", "dev", "Database=dev", true)]
         [InlineData(typeof(ExcelConnectionManager), "Path=/tmp/a.xlsx", "textBoxPath", "/tmp/b.xlsx", "Path=/tmp/b.xlsx", true)]
+        [InlineData(typeof(DynamicsCrmConnectionManager), "AuthType=OAuth;ServiceUrl=https://127.0.0.1:8451/XRMServices/2011/Organization.svc;ClientId=app-id", "txtClientID", "app-2", "ClientId=app-2", true)]
         public void Editor_SavesAChangedSettingIntoTheConnectionString_OnlyOnOk(Type type, string connectionString, string setting, string value, string expected, bool ok)
         {
             var cm = new ConnectionManager("") { Name = "Conn", InnerObject = Activator.CreateInstance(type), ConnectionString = connectionString };

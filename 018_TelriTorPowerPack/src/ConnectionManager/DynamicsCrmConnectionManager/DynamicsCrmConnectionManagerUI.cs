@@ -46,9 +46,9 @@ namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
 		public bool New(IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
 		{
 			// An internal creation request returns at once without showing a dialog.
-			if (TryCreateAsInternalConnection(connections, Resources.DynamicsCrmConnectionManager_Edit_Title, connectionUIArg)) return true;
+			if (MyInitForm(connections, Resources.DynamicsCrmConnectionManager_Edit_Title, connectionUIArg)) return true;
 
-			return CreateNormal(parentWindow, p=>InitForm(p));
+			return MyInitForm(parentWindow, p=>InitForm(p));
 		}
 
 		public void Delete(IWin32Window parentWindow)
@@ -60,7 +60,7 @@ namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
 		/// </summary>
 		public bool Edit(IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
 		{
-			return CreateNormal(parentWindow, p=>InitForm(p));
+			return MyInitForm(parentWindow, p=>InitForm(p));
 		}
 		#endregion
 	}
