@@ -81,7 +81,7 @@ namespace TelriTor.Host
         {
             var variables = new Variables();
             Program.ReadVariables(root, variables);
-            var components = Flow.Design(root, designer.Connections, new System.Collections.Generic.List<Tuple<IDTSOutput100, PipelineComponent>>());
+            var components = Flow.Design(root, designer.Connections);
             foreach (var c in components)
                 Flow.Reinitialize(c);
             var found = components.Where(c => c.GetType() == type && (name == null || c.ComponentMetaData.Name == name)).ToList();

@@ -176,6 +176,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
         int Precision { get; }
         int Scale { get; }
         int CodePage { get; }
+        string Description { get; }
     }
 
     public interface IDTSVirtualInputColumnCollection100 : IDTSCollection100<IDTSVirtualInputColumn100>
@@ -184,6 +185,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
 
     public interface IDTSVirtualInput100
     {
+        string Name { get; }
         IDTSVirtualInputColumnCollection100 VirtualInputColumnCollection { get; }
         int SetUsageType(int lineageID, DTSUsageType usageType);
     }
@@ -679,6 +681,8 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
             _input = input;
         }
 
+        public string Name => _input.Name;
+
         public IDTSVirtualInputColumnCollection100 VirtualInputColumnCollection
         {
             get
@@ -739,6 +743,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
             Precision = column.Precision;
             Scale = column.Scale;
             CodePage = column.CodePage;
+            Description = column.Description;
             UpstreamComponentName = upstreamComponent;
             UsageType = usageType;
         }
@@ -754,6 +759,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
         public int Precision { get; }
         public int Scale { get; }
         public int CodePage { get; }
+        public string Description { get; }
     }
 
     public class DtsRuntimeConnectionCollection : DtsCollection<IDTSRuntimeConnection100>, IDTSRuntimeConnectionCollection100

@@ -7,7 +7,7 @@ namespace TelriTor.PowerPack.Properties
     /// name and keys are hidden strings and whose .resx is in no file. The art is not in the
     /// sources: each is a blank 16x16 placeholder.
     /// </summary>
-    internal static class Resources
+    internal static partial class Resources
     {
         static Bitmap Blank()
         {
@@ -28,6 +28,12 @@ namespace TelriTor.PowerPack.Properties
         internal static string AmazonStorageConnectionManager_Logo48 => "";
         internal static string AzureStorageConnectionManager_Logo1 => "";
         internal static string AzureStorageConnectionManager_Logo48 => "";
+        internal static string ExcelConnectionManager_Logo1 => "";
+        internal static string ExcelConnectionManager_Logo48 => "";
+        internal static string DynamicsCrmConnectionManager_Logo1 => "";
+        internal static string DynamicsCrmConnectionManager_Logo48 => "";
+        internal static string DynamicsCrmConnectionManager_Edit_Title => "Dynamics CRM (PowerPack)";
+        internal static string ConnectionManagerExt_New_Title => "New Connection";
 
         // The File Operation Task editor's texts; their resource text is in no file.
         internal static string CnmgSMSTask_TaskUI_Title => "";
@@ -45,5 +51,24 @@ namespace TelriTor.PowerPack.Properties
         // The variable picker's first entry, which opens the designer's new-variable dialog; its
         // resource text is in no file.
         internal static string CreateNEWVariableOption => "<New variable...>";
+
+        // Source and messages of a connection manager's validation errors (in no file).
+        internal const string PACKAGE_NAME = "Connection Manager";
+        internal const string CONN_INVALIDMSG = "Please provide valid value for property Host";
+        internal const string CONN_CONNECTFAILED = "Validation failed on MongoDB Connection manager for reason:";
+        // The generator page's texts (help, messages, the column name prefixes it strips); their
+        // resource text is in no file: each gives its key.
+        internal static string ClientConnectionIDLinkClicked => nameof(ClientConnectionIDLinkClicked);
+        internal static string CsvMapFileGeneratorMinPrefix => nameof(CsvMapFileGeneratorMinPrefix);
+        internal static string GenericToXMLControlMajPrefixLinkClicked => nameof(GenericToXMLControlMajPrefixLinkClicked);
+        internal static string JsonGeneratorCSharpMsg => nameof(JsonGeneratorCSharpMsg);
+        internal static string JsonGeneratorLinkMsg => nameof(JsonGeneratorLinkMsg);
+        internal static string JsonGeneratorOptionHelpMsg => nameof(JsonGeneratorOptionHelpMsg);
+        internal static string JsonGeneratorOptionHelpTitle => nameof(JsonGeneratorOptionHelpTitle);
+        internal static string JsonGeneratorconnectionEnabledtrueMessage => nameof(JsonGeneratorconnectionEnabledtrueMessage);
+        internal static string JsonMapFileGeneratorMinPrefix => nameof(JsonMapFileGeneratorMinPrefix);
+        internal static string XmlMapFileGeneratorMajPrefix => nameof(XmlMapFileGeneratorMajPrefix);
+        internal static string XmlMapFileGeneratorMinPrefix => nameof(XmlMapFileGeneratorMinPrefix);
+        internal static string XmlTransformControlMinPrefix => nameof(XmlTransformControlMinPrefix);
     }
 }
