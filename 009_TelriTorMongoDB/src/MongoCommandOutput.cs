@@ -29,8 +29,13 @@ namespace TelriTor.MongoDB
         public DataTable GetDataTable()
         {
             // Flattens the result JSON into a table, using KnownJsonPath to pick the array or
-            // object to expand.
-            return JsonHelper.GetJsonDataTableFromString(ResultJson, KnownJsonPath, 0, false, null);
+            // object to expand. A command's payload (e.g. find's items) is stored under the member
+            // named by that path, so the path is applied to that member.
+            var doc = BsonDocument.Parse(ResultJson);
+            string json = ResultJson;
+            if (!string.IsNullOrEmpty(KnownJsonPath) && doc.Contains(KnownJsonPath))
+                json = doc[KnownJsonPath].ToJson(new global::MongoDB.Bson.IO.JsonWriterSettings { OutputMode = global::MongoDB.Bson.IO.JsonOutputMode.RelaxedExtendedJson });
+            return JsonHelper.GetJsonDataTableFromString(json, KnownJsonPath, 0, false, null);
         }
     }
 }

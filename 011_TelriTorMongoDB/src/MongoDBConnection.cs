@@ -1231,7 +1231,7 @@ namespace TelriTor.MongoDB
                     sb.AppendLine(",");
 
                 if (usingJsonLib)
-                    sb.Append(item.ToJson(settings));
+                    sb.Append(item.ToJson(item.GetType(), settings));
                 else
                     sb.Append(item.ToString());
 

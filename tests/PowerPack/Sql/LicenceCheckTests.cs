@@ -17,6 +17,7 @@ namespace TelriTor.Tests.PowerPack.Sql
         [InlineData(typeof(AmazonRedshiftDataTransferTask))]
         [InlineData(typeof(RestApiTask))]
         [InlineData(typeof(SalesforceApiTask))]
+        [InlineData(typeof(TelriTor.PowerPack.Task.MongoDbExecuteSqlTask.MongoDbExecuteSqlTask))]
         public void Execute_WithoutLicence_StopsAtTheCheckBeforeAnyWork(Type taskType)
         {
             var task = (DtsBaseTask)Activator.CreateInstance(taskType);
