@@ -18,7 +18,7 @@ using Record = TelriTor.Common.Data.Record;
 
 namespace TelriTor.AWS.Storage
 {
-    public class AmazonDynamoDBHelper : NoSQLHelperBase, INoSQLHelper
+    public partial class AmazonDynamoDBHelper : NoSQLHelperBase, INoSQLHelper
     {
         /// <summary>
         /// BatchWriteItem takes at most 25 puts or deletes.

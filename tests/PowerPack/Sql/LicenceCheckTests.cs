@@ -18,6 +18,7 @@ namespace TelriTor.Tests.PowerPack.Sql
         [InlineData(typeof(RestApiTask))]
         [InlineData(typeof(SalesforceApiTask))]
         [InlineData(typeof(TelriTor.PowerPack.Task.MongoDbExecuteSqlTask.MongoDbExecuteSqlTask))]
+        [InlineData(typeof(TelriTor.PowerPack.Task.AmazonDynamoDbExecuteSqlTask.AmazonDynamoDbExecuteSqlTask))]
         public void Execute_WithoutLicence_StopsAtTheCheckBeforeAnyWork(Type taskType)
         {
             var task = (DtsBaseTask)Activator.CreateInstance(taskType);

@@ -5,8 +5,10 @@ using System.Security;
 using Microsoft.SqlServer.Dts.Runtime;
 using MongoDB.Bson;
 using MongoServerStandIn;
+using TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager;
 using TelriTor.PowerPack.Task;
+using TelriTor.PowerPack.Task.AmazonDynamoDbExecuteSqlTask;
 using TelriTor.PowerPack.Task.MongoDbExecuteSqlTask;
 using Xunit;
 
@@ -56,6 +58,29 @@ namespace TelriTor.Tests.PowerPack.Sql
                 Assert.Equal("ann", Assert.Single(rows.Rows.Cast<DataRow>())["name"]);
                 Assert.Equal(2, vars["User::Count"].Value);
             }
+        }
+
+        [Fact]
+        public void DynamoDb_CommandsChangeTheTableAndTheSelectFillsTheVariables()
+        {
+            string table = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            var cm = TaskHost.Connection("Conn", "ZS-AWS-STORAGE", new AmazonStorageConnectionManager(), "AccessKey=local;SecretKey=local;ServiceUrl=http://127.0.0.1:4567");
+            var vars = NewVariables();
+
+            foreach (var command in new[]
+            {
+                "{ command: 'CreateTable', table: '" + table + "', keys: { Id: 'S' } }",
+                "{ command: 'BatchInsertRecords', table: '" + table + "', items: [ { Id: '1', Name: 'Ada', Age: 36 }, { Id: '2', Name: 'Alan', Age: 41 } ] }",
+                "{ command: 'UpdateRecord', table: '" + table + "', key: { Id: '1' }, set: { Age: 37 } }",
+                "{ command: 'DeleteRecord', table: '" + table + "', key: { Id: '2' } }"
+            })
+                Run(Task<AmazonDynamoDbExecuteSqlTask>("None", command, ""), cm, vars);
+            Run(Task<AmazonDynamoDbExecuteSqlTask>("FullResultset", "{ command: 'SelectQuery', table: '" + table + "' }", "User::Rows"), cm, vars);
+            Run(Task<AmazonDynamoDbExecuteSqlTask>("SingleValue", "{ command: 'SelectQuery', table: '" + table + "' }", "User::Count"), cm, vars);
+
+            var row = Assert.Single(Assert.IsType<DataTable>(vars["User::Rows"].Value).Rows.Cast<DataRow>());
+            Assert.Equal("Ada 37", row["Name"] + " " + row["Age"]);
+            Assert.Equal(1, vars["User::Count"].Value);
         }
     }
 }
