@@ -36,7 +36,17 @@ namespace TelriTor.Host
             var components = Design(root, connections);
             foreach (var component in components)
             {
-                Reinitialize(component);
+                try
+                {
+                    Reinitialize(component);
+                }
+                catch (Exception ex)
+                {
+                    // A component that reads its columns from its service connects here, and the
+                    // connection manager checks its licence first.
+                    Console.WriteLine(component.ComponentMetaData.Name + ": ReinitializeMetaData stopped: " + ex.GetType().Name + ": " + ex.Message);
+                    return 1;
+                }
                 var status = component.Validate();
                 Console.WriteLine(component.ComponentMetaData.Name + ": Validate " + status);
                 if (status != DTSValidationStatus.VS_ISVALID) return 1;

@@ -185,6 +185,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
 
     public interface IDTSVirtualInput100
     {
+        string Name { get; }
         IDTSVirtualInputColumnCollection100 VirtualInputColumnCollection { get; }
         int SetUsageType(int lineageID, DTSUsageType usageType);
     }
@@ -679,6 +680,8 @@ namespace Microsoft.SqlServer.Dts.Pipeline.Wrapper
         {
             _input = input;
         }
+
+        public string Name => _input.Name;
 
         public IDTSVirtualInputColumnCollection100 VirtualInputColumnCollection
         {

@@ -33,7 +33,8 @@ namespace TelriTor.Common.Data
         ClearTableContent, DropTableIfExists,
         // Other names the parts give the same modes.
         Direct = Insert, InsertOnly = Insert, UpdateOnly = Update, DeleteOnly = Delete, UpsertDelayed = UpdateOrInsert,
-        UpsertMerge = UpdateOrInsert
+        UpsertMerge = UpdateOrInsert,
+        ClearAndInsert = Reload // the Excel components' mode
     }
     /// <summary>
     /// KeyAndColumns compares other columns as well as the key.

@@ -28,6 +28,8 @@ namespace TelriTor.PowerPack.Properties
         internal static string AmazonStorageConnectionManager_Logo48 => "";
         internal static string AzureStorageConnectionManager_Logo1 => "";
         internal static string AzureStorageConnectionManager_Logo48 => "";
+        internal static string ExcelConnectionManager_Logo1 => "";
+        internal static string ExcelConnectionManager_Logo48 => "";
 
         // The variable picker's first entry, which opens the designer's new-variable dialog; its
         // resource text is in no file.
@@ -37,5 +39,19 @@ namespace TelriTor.PowerPack.Properties
         internal const string PACKAGE_NAME = "Connection Manager";
         internal const string CONN_INVALIDMSG = "Please provide valid value for property Host";
         internal const string CONN_CONNECTFAILED = "Validation failed on MongoDB Connection manager for reason:";
+        // The generator page's texts (help, messages, the column name prefixes it strips); their
+        // resource text is in no file: each gives its key.
+        internal static string ClientConnectionIDLinkClicked => nameof(ClientConnectionIDLinkClicked);
+        internal static string CsvMapFileGeneratorMinPrefix => nameof(CsvMapFileGeneratorMinPrefix);
+        internal static string GenericToXMLControlMajPrefixLinkClicked => nameof(GenericToXMLControlMajPrefixLinkClicked);
+        internal static string JsonGeneratorCSharpMsg => nameof(JsonGeneratorCSharpMsg);
+        internal static string JsonGeneratorLinkMsg => nameof(JsonGeneratorLinkMsg);
+        internal static string JsonGeneratorOptionHelpMsg => nameof(JsonGeneratorOptionHelpMsg);
+        internal static string JsonGeneratorOptionHelpTitle => nameof(JsonGeneratorOptionHelpTitle);
+        internal static string JsonGeneratorconnectionEnabledtrueMessage => nameof(JsonGeneratorconnectionEnabledtrueMessage);
+        internal static string JsonMapFileGeneratorMinPrefix => nameof(JsonMapFileGeneratorMinPrefix);
+        internal static string XmlMapFileGeneratorMajPrefix => nameof(XmlMapFileGeneratorMajPrefix);
+        internal static string XmlMapFileGeneratorMinPrefix => nameof(XmlMapFileGeneratorMinPrefix);
+        internal static string XmlTransformControlMinPrefix => nameof(XmlTransformControlMinPrefix);
     }
 }
