@@ -17,6 +17,8 @@ namespace TelriTor.Tests.PowerPack.Sql
         [InlineData(typeof(AmazonRedshiftDataTransferTask))]
         [InlineData(typeof(RestApiTask))]
         [InlineData(typeof(SalesforceApiTask))]
+        [InlineData(typeof(TelriTor.PowerPack.Task.MongoDbExecuteSqlTask.MongoDbExecuteSqlTask))]
+        [InlineData(typeof(TelriTor.PowerPack.Task.AmazonDynamoDbExecuteSqlTask.AmazonDynamoDbExecuteSqlTask))]
         public void Execute_WithoutLicence_StopsAtTheCheckBeforeAnyWork(Type taskType)
         {
             var task = (DtsBaseTask)Activator.CreateInstance(taskType);
