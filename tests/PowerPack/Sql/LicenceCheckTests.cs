@@ -4,6 +4,7 @@ using TelriTor.Common;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask;
 using TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask;
+using TelriTor.PowerPack.Task.PostgreSqlExecuteSqlTask;
 using TelriTor.PowerPack.Task.RestApiTask;
 using TelriTor.PowerPack.Task.SalesforceApiTask;
 using Xunit;
@@ -17,6 +18,7 @@ namespace TelriTor.Tests.PowerPack.Sql
         [InlineData(typeof(AmazonRedshiftDataTransferTask))]
         [InlineData(typeof(RestApiTask))]
         [InlineData(typeof(SalesforceApiTask))]
+        [InlineData(typeof(PostgreSqlExecuteSqlTask))]
         public void Execute_WithoutLicence_StopsAtTheCheckBeforeAnyWork(Type taskType)
         {
             var task = (DtsBaseTask)Activator.CreateInstance(taskType);

@@ -11,6 +11,7 @@ namespace TelriTor.Tests.PowerPack.Tasks
         // licence check with the check's own message and does no work.
         [Theory]
         [InlineData("TelriTor.PowerPack.Task.XmlParserTask.XmlParserTask", "XmlParserTask", "SourceAccessMode", "DirectValue", "SourceDirectValue", "<a>1</a>")]
+        [InlineData("TelriTor.PowerPack.Task.RegXParserTask.RegXParserTask", "RegXParserTask", "SourceAccessMode", "DirectValue", "SourceDirectValue", "a1")]
         [InlineData("TelriTor.PowerPack.Task.TimerTask.TimerTask", "TimerTask", "Mode", "Relative", "TimerSeconds", "30")]
         [InlineData("TelriTor.PowerPack.Task.LoggingTask.LoggingTask", "LoggingTask", "Message", "Hello", "LogMode", "File")]
         [InlineData("TelriTor.PowerPack.Task.ValidationTask.ValidationTask", "ValidationTask", "Action", "CheckSsisExpression", "Expression", "1 == 1")]
