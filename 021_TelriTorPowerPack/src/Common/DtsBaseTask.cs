@@ -940,6 +940,26 @@ namespace TelriTor.PowerPack.Common
         }
 
         /// <summary>
+        /// The licence check for the paid features a task's settings use (ISupportFeeminum): with
+        /// none, the task's own check; else a licence of minEdition. False when the check refuses.
+        /// </summary>
+        protected internal bool CheckLicenseDts(bool freeTaskOrComp, string[] usedPaidFeatures, LicenseType minEdition)
+        {
+            try
+            {
+                if (usedPaidFeatures == null || usedPaidFeatures.Length == 0)
+                    CheckLicenseDts(freeTaskOrComp);
+                else
+                    CheckLicenseDts(false, GetLicenseTypes(minEdition));
+                return true;
+            }
+            catch (TelriTor.Common.LicenseException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Setup default values for SSIS task in case not specified.
         /// </summary>
         protected virtual void SetDefaults()

@@ -1,4 +1,3 @@
-using TelriTor.Data.SsisHelper;
 
 namespace TelriTor.PowerPack.ConnectionManager.SMTPConnectionManager
 {

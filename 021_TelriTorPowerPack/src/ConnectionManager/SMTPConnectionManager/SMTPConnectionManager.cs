@@ -8,7 +8,7 @@ using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.PowerPack.Common;
 using TelriTor.Common.Connectivity;
-using TelriTor.PowerPack.Common.Properties;
+using TelriTor.PowerPack.Properties;
 
 
 namespace TelriTor.PowerPack.ConnectionManager.SMTPConnectionManager

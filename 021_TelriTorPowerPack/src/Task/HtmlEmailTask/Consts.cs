@@ -40,6 +40,14 @@ namespace TelriTor.PowerPack.Task.HtmlEmailTask
     }
 
     /// <summary>
+    /// The name the task gives its events and log entries (in no part; the task's display name).
+    /// </summary>
+    public static class GlobalConstants
+    {
+        public const string TaskName = Consts.DISPLAY_NAME_BASE;
+    }
+
+    /// <summary>
     /// Identity strings and property descriptions for the HTML email task.
     /// </summary>
     public static class Consts

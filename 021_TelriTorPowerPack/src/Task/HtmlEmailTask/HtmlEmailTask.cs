@@ -8,11 +8,11 @@ using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
 using TelriTor.Common.Connectivity;
-using TelriTor.Common.Converters;
 using TelriTor.Common.Data;
 using TelriTor.PowerPack.ConnectionManager.SMTPConnectionManager;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Dialogs;
+using Ssis = TelriTor.Common.Ssis;
+using TelriTor.PowerPack.Common.Dialogs;
 
 namespace TelriTor.PowerPack.Task.HtmlEmailTask
 {
