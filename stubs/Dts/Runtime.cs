@@ -321,7 +321,8 @@ namespace Microsoft.SqlServer.Dts.Runtime
         PreExecution = 0,
         Occasional = 1,
         Consistent = 2,
-        LogAtPackageEndOnly = 3
+        LogAtPackageEndOnly = 3,
+        High = 4
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
 using TelriTor.PowerPack.Common;
+using TelriTor.PowerPack.Task.AmazonRedshiftClusterTask;
 using TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask;
 using TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask;
 using TelriTor.PowerPack.Task.PostgreSqlExecuteSqlTask;
@@ -19,6 +20,7 @@ namespace TelriTor.Tests.PowerPack.Sql
         [InlineData(typeof(RestApiTask))]
         [InlineData(typeof(SalesforceApiTask))]
         [InlineData(typeof(PostgreSqlExecuteSqlTask))]
+        [InlineData(typeof(AmazonRedshiftClusterTask))]
         public void Execute_WithoutLicence_StopsAtTheCheckBeforeAnyWork(Type taskType)
         {
             var task = (DtsBaseTask)Activator.CreateInstance(taskType);
