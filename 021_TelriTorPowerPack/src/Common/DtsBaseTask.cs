@@ -903,14 +903,14 @@ namespace TelriTor.PowerPack.Common
         }
 
         /// <summary>
-        /// licTypes: further licence type names separated by '~' ("~" adds none); text that names no
-        /// licence type (such as an assembly name) adds none.
+        /// licTypes: further licence type names (or edition SKUs) separated by '~' ("~" adds none); text
+        /// that names no licence type (such as an assembly name) adds none.
         /// </summary>
-        protected List<LicenseType> GetLicenseTypes(LicenseType lc1, LicenseType lc2, LicenseType lc3, string licTypes)
+        protected List<LicenseType> GetLicenseTypes(LicenseType lc1, LicenseType lc2, LicenseType lc3, params string[] licTypes)
         {
             var more = new List<LicenseType>();
             LicenseType parsed;
-            foreach (var name in (licTypes ?? "").Split(new[] { '~' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (var name in string.Join("~", licTypes ?? new string[0]).Split(new[] { '~' }, StringSplitOptions.RemoveEmptyEntries))
                 if (Enum.TryParse(name.Trim(), true, out parsed))
                     more.Add(parsed);
             return GetLicenseTypes(lc1, lc2, lc3, more);
@@ -928,15 +928,15 @@ namespace TelriTor.PowerPack.Common
         /// Checks License for current Task or Component
         /// </summary>
         /// <param name="freeTaskOrComp">if set to <c>true</c> [free task or comp].</param>
-        /// <param name="supportedLic">List of supported license to check.</param>
+        /// <param name="licenseTypesOrSkus">List of supported license to check.</param>
         /// <param name="singleLicTypeToChk">The single lic type to CHK.</param>
         /// <param name="forceValidate">if set to <c>true</c> [force validate].</param>
-        protected internal void CheckLicenseDts(bool freeTaskOrComp = false, List<LicenseType> supportedLic = null, LicenseType singleLicTypeToChk = LicenseType.None, bool forceValidate = false)
+        protected internal void CheckLicenseDts(bool freeTaskOrComp = false, List<LicenseType> licenseTypesOrSkus = null, LicenseType singleLicTypeToChk = LicenseType.None, bool forceValidate = false)
         {
             // SetClusterId is given ReadVariable, so it reads through the stored dispenser and
             // must run after the context is set.
             SsisHelper.SetClusterId(ReadVariable);
-            A.d.aba(this, supportedLic, singleLicTypeToChk, freeTaskOrComp, true, forceValidate);
+            A.d.aba(this, licenseTypesOrSkus, singleLicTypeToChk, freeTaskOrComp, true, forceValidate);
         }
 
         /// <summary>

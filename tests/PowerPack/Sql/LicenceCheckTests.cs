@@ -21,6 +21,7 @@ namespace TelriTor.Tests.PowerPack.Sql
         [InlineData(typeof(SalesforceApiTask))]
         [InlineData(typeof(PostgreSqlExecuteSqlTask))]
         [InlineData(typeof(AmazonRedshiftClusterTask))]
+        [InlineData(typeof(TelriTor.PowerPack.Task.ReportingServicesTask.ReportingServicesTask))]
         public void Execute_WithoutLicence_StopsAtTheCheckBeforeAnyWork(Type taskType)
         {
             var task = (DtsBaseTask)Activator.CreateInstance(taskType);

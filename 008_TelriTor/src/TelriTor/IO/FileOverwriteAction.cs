@@ -8,6 +8,7 @@ namespace TelriTor.IO
     {
         ThrowException,
         SkipAll,
-        OverwriteAll
+        OverwriteAll,
+        OverWrite = OverwriteAll
     }
 }

@@ -7,6 +7,30 @@ namespace TelriTor.PowerPack.Task.ReportingServicesTask
     /// Fixed settings shared by the Reporting Services task: property-grid category labels, display
     /// and toolbox names, help link, icon and designer references, and defaults for a new task.
     /// </summary>
+    /// <summary>
+    /// The task's name in its events and log, and the labels of the settings its validation names
+    /// (in no part; written from the task).
+    /// </summary>
+    public static class ErrMsgConsts
+    {
+        public const string DEFAULT_ISV_NAME = "ZS Reporting Services Task";
+        public const string DEFAULT_TASK_NAME = Consts.DISPLAY_NAME_BASE;
+        public const string VALIDATION_FAILED = "Validation failed";
+        public const string REPORTS_PARAMETERS = "Report Parameters";
+        public const string REPORTING_PATH = "Report Path";
+        public const string REPORT_SERVICE_URL = "Report Service URL";
+        public const string EXPORT_FILE_PATH = "Export File Path";
+        public const string CONNECTION_STRINGS = "Dataset Connection Strings";
+        public const string DATASET_QUERIES = "Dataset Queries";
+        public const string DATASET_NAMES = "Dataset Names";
+        public const string EMAIL_FROM = "Email From";
+        public const string EMAIL_TO = "Email To";
+        public const string EMAIL_CC = "Email Cc";
+        public const string EMAIL_BCC = "Email Bcc";
+        public const string EMAIL_BODY = "Email Body";
+        public const string EMAIL_SUBJECT = "Email Subject";
+    }
+
     public static class Consts
     {
         public const string CAT_DD_EXPORT = "DataDriven Export";

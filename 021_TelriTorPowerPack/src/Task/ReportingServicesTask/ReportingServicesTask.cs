@@ -18,6 +18,7 @@ using TelriTor.Common.Web;
 
 namespace TelriTor.PowerPack.Task.ReportingServicesTask
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     [Guid("5DE0454E-F2C5-46FB-BF0A-816C2BA94522")]
     [DtsTask(TaskContact = "Reporting Services Task; TelriTor LLC (c) All Rights Reserved; SSIS PowerPack; http://www.telritor.example/support",
     DisplayName = "ZS Reporting Services Task",

@@ -1,5 +1,5 @@
 // Client proxies of the report server's SOAP endpoints (ReportService2010.asmx,
-// ReportService2005.asmx) with only the calls and types this library uses; the SOAP work is done
+// ReportService2005.asmx, ReportExecution2005.asmx) with only the calls and types this library uses; the SOAP work is done
 // by System.Web.Services.
 using System.Web.Services;
 using System.Web.Services.Description;
@@ -249,6 +249,71 @@ namespace TelriTor.Ssrs.ReportService2005
 
 namespace TelriTor.Ssrs.ReportExecution2005
 {
+    /// <summary>
+    /// The execution service (ReportExecution2005.asmx): load a report (or a snapshot of it), set
+    /// its parameters, render it. The execution the server opens is carried in ExecutionHeader.
+    /// </summary>
+    [WebServiceBinding(Name = "ReportExecutionServiceSoap", Namespace = ExecutionInfo.Ns)]
+    public class ReportExecutionService : SoapHttpClientProtocol
+    {
+        public ExecutionHeader ExecutionHeaderValue;
+
+        [SoapHeader("ExecutionHeaderValue", Direction = SoapHeaderDirection.Out)]
+        [SoapDocumentMethod(ExecutionInfo.Ns + "/LoadReport", RequestNamespace = ExecutionInfo.Ns, ResponseNamespace = ExecutionInfo.Ns, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [return: XmlElement("executionInfo")]
+        public ExecutionInfo LoadReport(string Report, string HistoryID)
+        {
+            return (ExecutionInfo)Invoke("LoadReport", new object[] { Report, HistoryID })[0];
+        }
+
+        [SoapHeader("ExecutionHeaderValue")]
+        [SoapDocumentMethod(ExecutionInfo.Ns + "/SetExecutionParameters", RequestNamespace = ExecutionInfo.Ns, ResponseNamespace = ExecutionInfo.Ns, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [return: XmlElement("executionInfo")]
+        public ExecutionInfo SetExecutionParameters(ParameterValue[] Parameters, string ParameterLanguage)
+        {
+            return (ExecutionInfo)Invoke("SetExecutionParameters", new object[] { Parameters, ParameterLanguage })[0];
+        }
+
+        [SoapHeader("ExecutionHeaderValue")]
+        [SoapDocumentMethod(ExecutionInfo.Ns + "/Render", RequestNamespace = ExecutionInfo.Ns, ResponseNamespace = ExecutionInfo.Ns, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [return: XmlElement("Result", DataType = "base64Binary")]
+        public byte[] Render(string Format, string DeviceInfo, out string Extension, out string MimeType, out string Encoding, out Warning[] Warnings, out string[] StreamIds)
+        {
+            object[] results = Invoke("Render", new object[] { Format, DeviceInfo });
+            Extension = (string)results[1];
+            MimeType = (string)results[2];
+            Encoding = (string)results[3];
+            Warnings = (Warning[])results[4];
+            StreamIds = (string[])results[5];
+            return (byte[])results[0];
+        }
+    }
+
+    [XmlType(Namespace = ExecutionInfo.Ns)]
+    [XmlRoot(Namespace = ExecutionInfo.Ns, IsNullable = false)]
+    public class ExecutionHeader : SoapHeader
+    {
+        public string ExecutionID;
+    }
+
+    [XmlType(Namespace = ExecutionInfo.Ns)]
+    public class ParameterValue
+    {
+        public string Name;
+        public string Value;
+        public string Label;
+    }
+
+    [XmlType(Namespace = ExecutionInfo.Ns)]
+    public class Warning
+    {
+        public string Code;
+        public string Severity;
+        public string ObjectName;
+        public string ObjectType;
+        public string Message;
+    }
+
     /// <summary>
     /// The execution service's report execution state (ReportExecution2005.asmx), as
     /// ReportGenArgs.SetExecutionResult reads it.

@@ -85,6 +85,9 @@ namespace TelriTor.Ssrs
         ExportServerReport,
         ExportLocalReport,
         DataDrivenExport,
-        ServerInfo
+        ServerInfo,
+        // The names the 021 task uses for the first and third.
+        ExportReportServer = ExportServerReport,
+        ExportDataDriven = DataDrivenExport
     }
 }
