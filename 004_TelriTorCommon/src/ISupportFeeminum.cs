@@ -3,13 +3,13 @@ using System.Collections.Generic;
 namespace TelriTor.Common
 {
     /// <summary>
-    /// A task or component some of whose settings are paid features (written from its
-    /// implementers, the HTML Email Task and the HTML Table Source): the features its settings use,
-    /// and the licence check for them.
+    /// Implemented by a task or component some of whose features need a paid licence: it names
+    /// the paid features its settings use and checks the licence for them.
     /// </summary>
     public interface ISupportFeeminum
     {
         List<string> GetUsedPaidFeatures();
+
         bool CheckLicenseForPaidFeatures();
     }
 }

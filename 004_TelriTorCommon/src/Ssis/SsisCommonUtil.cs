@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using TelriTor.Common.Data;
 
 namespace TelriTor.Common.Ssis
@@ -43,6 +44,14 @@ namespace TelriTor.Common.Ssis
         public static bool IsStringDataType(this SsisDataType dt)
         {
             return dt == SsisDataType.DT_WSTR || dt == SsisDataType.DT_STR || dt == SsisDataType.DT_NTEXT || dt == SsisDataType.DT_TEXT;
+        }
+
+        /// <summary>
+        /// Per column, whether an empty value means NULL: every column that is not of a string type.
+        /// </summary>
+        public static bool[] GetNullableColumns(List<IColumnInfo> columns)
+        {
+            return columns.Select(c => !c.DataTypeBase.IsStringDataType()).ToArray();
         }
 
         public static bool IsNumericDataType(this SsisDataType dt)
@@ -248,6 +257,25 @@ namespace TelriTor.Common.Ssis
             type = Array.Find(GuessOrder, dt => value != null && dt.ToDotnetType() == value.GetType());
             if (type == SsisDataType.DT_EMPTY)
                 type = TelriTor.Common.NoSql.NoSQLColumnBase.GetSsisDataTypeForString(value, ref length);
+            precision = GetDefaultPrecision(type);
+            scale = GetDefaultScale(type, precision);
+        }
+
+        /// <summary>
+        /// As above, but a text value is read as well (DataHelper.GuessDataType: whole numbers give
+        /// DT_I4 or DT_I8, other numbers DT_R8, dates DT_DBTIMESTAMP; a number kept as text, e.g.
+        /// with leading zeros, stays text). TreatAsUnicodeString keeps every value text.
+        /// </summary>
+        public static void GuessSsisDataType(object value, out SsisDataType type, out int length, out int precision, out int scale, out int codePage, MetaDataScanMode mode)
+        {
+            GuessSsisDataType(value, out type, out length, out precision, out scale, out codePage);
+            if (!(value is string) || mode == MetaDataScanMode.TreatAsUnicodeString)
+                return;
+            Type clrType = DataHelper.GuessDataType(value, DateParseHandling.DateTime, true);
+            if (clrType == typeof(string))
+                return;
+            type = Array.Find(GuessOrder, dt => dt.ToDotnetType() == clrType);
+            length = 0;
             precision = GetDefaultPrecision(type);
             scale = GetDefaultScale(type, precision);
         }

@@ -96,7 +96,7 @@ namespace TelriTor.PowerPack.Task.LoggingTask
             }
             catch (Exception ex)
             {
-                ex.ccHandle(this);
+                ex.ShowError(this);
             }
             return false;
         }
@@ -116,7 +116,7 @@ namespace TelriTor.PowerPack.Task.LoggingTask
                 // Placeholders are set up before the text is assigned, so the loaded values are
                 // shown with their placeholder support already in place.
                 txtLogFilePath.SetPlaceholders(Placeholders, ReadVariable);
-                txtCommand.LoadPlaceholders(Placeholders, "Placeholders", null, "Variables", SsisHelper.ReadVariableFunction(Variables), null);
+                txtCommand.LoadPlaceholders(Placeholders, readVariable: SsisHelper.ReadVariableFunction(Variables), label: "Placeholders", imageName: "Variables");
 
                 UIHelper.LoadComboFromEnum(cmbLogMode, typeof(LogMode), task.LogMode);
                 UIHelper.LoadComboFromEnum(cmbMsgType, typeof(LogMessageType), task.MessageType);
@@ -144,7 +144,7 @@ namespace TelriTor.PowerPack.Task.LoggingTask
             }
             catch (Exception ex)
             {
-                ex.ccHandle(this);
+                ex.ShowError(this);
             }
             finally
             {
@@ -165,10 +165,10 @@ namespace TelriTor.PowerPack.Task.LoggingTask
         private void cmbLogMode_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The three panels share the same location, so only the one for the current mode is
-            // shown. Other modes hide all three.
-            pnlInlineMsg.Visible = LogMode == LogMode.Message;
+            // shown: the log file path for File, the variable for Variable. The task has no
+            // disabled mode, so the no-log note stays hidden.
+            pnlInlineMsg.Visible = LogMode == LogMode.File;
             pnlVariable.Visible = LogMode == LogMode.Variable;
-            lblNoLog.Visible = LogMode == LogMode.Disabled;
 
             txtDateFormat.Enabled = chkDateTime.Checked;
         }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection.Emit;
 using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
@@ -53,7 +52,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
             dest.AcquireConnections(null);
             try
             {
-                BasePreExecute(dest);
+                FlowHarness.BaseCall(dest, typeof(CloudStorageCsvFileDestinationBase), "PreExecute")();
                 buffer.CurrentRow = -1;
                 dest.ProcessInput(dest.ComponentMetaData.InputCollection[0].ID, buffer);
                 dest.PostExecute();
@@ -62,18 +61,6 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
             {
                 dest.ReleaseConnections();
             }
-        }
-
-        // CloudStorageCsvFileDestinationBase.PreExecute, called as the component's own PreExecute
-        // calls it after its CheckLicenseDts (not virtually).
-        static void BasePreExecute(CloudStorageCsvFileDestinationBase dest)
-        {
-            var dm = new DynamicMethod("BasePreExecute", null, new[] { typeof(CloudStorageCsvFileDestinationBase) }, typeof(CloudFileDestinationTests).Module, true);
-            var il = dm.GetILGenerator();
-            il.Emit(OpCodes.Ldarg_0);
-            il.Emit(OpCodes.Call, typeof(CloudStorageCsvFileDestinationBase).GetMethod("PreExecute"));
-            il.Emit(OpCodes.Ret);
-            ((Action<CloudStorageCsvFileDestinationBase>)dm.CreateDelegate(typeof(Action<CloudStorageCsvFileDestinationBase>)))(dest);
         }
 
         string Stored(string file)
