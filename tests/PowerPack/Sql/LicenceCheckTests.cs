@@ -2,8 +2,10 @@ using System;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
 using TelriTor.PowerPack.Common;
+using TelriTor.PowerPack.Task.AmazonRedshiftClusterTask;
 using TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask;
 using TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask;
+using TelriTor.PowerPack.Task.PostgreSqlExecuteSqlTask;
 using TelriTor.PowerPack.Task.RestApiTask;
 using TelriTor.PowerPack.Task.SalesforceApiTask;
 using Xunit;
@@ -19,6 +21,9 @@ namespace TelriTor.Tests.PowerPack.Sql
         [InlineData(typeof(SalesforceApiTask))]
         [InlineData(typeof(TelriTor.PowerPack.Task.MongoDbExecuteSqlTask.MongoDbExecuteSqlTask))]
         [InlineData(typeof(TelriTor.PowerPack.Task.AmazonDynamoDbExecuteSqlTask.AmazonDynamoDbExecuteSqlTask))]
+        [InlineData(typeof(PostgreSqlExecuteSqlTask))]
+        [InlineData(typeof(AmazonRedshiftClusterTask))]
+        [InlineData(typeof(TelriTor.PowerPack.Task.ReportingServicesTask.ReportingServicesTask))]
         public void Execute_WithoutLicence_StopsAtTheCheckBeforeAnyWork(Type taskType)
         {
             var task = (DtsBaseTask)Activator.CreateInstance(taskType);
