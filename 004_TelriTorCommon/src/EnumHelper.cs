@@ -38,10 +38,14 @@ namespace TelriTor.Common
         }
 
         /// <summary>
-        /// The member of TTarget that has the same name as value.
+        /// The member of TTarget that has the same name as value (any of its names, when value's
+        /// type has aliases).
         /// </summary>
         public static TTarget ConvertEnumTypeByName<TSource, TTarget>(TSource value) where TSource : struct where TTarget : struct
         {
+            foreach (string name in Enum.GetNames(typeof(TSource)))
+                if (Enum.IsDefined(typeof(TTarget), name) && Enum.Parse(typeof(TSource), name).Equals(value))
+                    return (TTarget)Enum.Parse(typeof(TTarget), name);
             return (TTarget)Enum.Parse(typeof(TTarget), value.ToString());
         }
 

@@ -4,7 +4,6 @@ using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.PowerPack.Controls;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using TelriTor.PowerPack.Common.Data;
 using System.Threading;
 using TelriTor.PowerPack.Common;
 using TelriTor.Common.UI;

@@ -20,7 +20,9 @@ namespace TelriTor.PowerPack.Common
 
     public enum SqlStatementSourceTypeGeneric
     {
-        DirectValue,Variable
+        DirectValue,Variable,
+        // The name the Execute SQL editor page uses.
+        Direct = DirectValue
     }
 
     /// <summary>
@@ -36,7 +38,11 @@ namespace TelriTor.PowerPack.Common
         /// The explicit 4 keeps its stored number fixed; a member added before it must not take
         /// this value.
         /// </summary>
-        RawResult = 4
+        RawResult = 4,
+        // The names the Execute SQL editor page uses.
+        NoResults = None,
+        Rowset = FullResultset,
+        SingleRow = SingleValue
     }
 
     public enum DestinationOperation

@@ -7,6 +7,7 @@ using TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.ExcelConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.HttpConnectionManager;
+using TelriTor.PowerPack.ConnectionManager.SMTPConnectionManager;
 using TelriTor.Tests.UI;
 using Xunit;
 
@@ -27,6 +28,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData(typeof(AzureStorageConnectionManager), "AccountName=devstoreaccount1;AccountKey=a2V5;DefaultEndpointsProtocol=http", "txtStorageAccount", "telritor", "AccountName=telritor", true)]
         [InlineData(typeof(AmazonRedshiftConnectionManager), "Host=127.0.0.1;Port=5432;Database=postgres;Username=postgres;Password=postgres", "txtDBName", "dev", "Database=dev", true)]
         [InlineData(typeof(ExcelConnectionManager), "Path=/tmp/a.xlsx", "textBoxPath", "/tmp/b.xlsx", "Path=/tmp/b.xlsx", true)]
+        [InlineData(typeof(SMTPConnectionManager), "SmtpServer=127.0.0.1;Port=2525", "textServer", "127.0.0.2", "SmtpServer=127.0.0.2", true)]
         public void Editor_SavesAChangedSettingIntoTheConnectionString_OnlyOnOk(Type type, string connectionString, string setting, string value, string expected, bool ok)
         {
             var cm = new ConnectionManager("") { Name = "Conn", InnerObject = Activator.CreateInstance(type), ConnectionString = connectionString };

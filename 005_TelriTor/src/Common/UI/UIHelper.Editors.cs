@@ -162,6 +162,36 @@ namespace TelriTor.Common.UI
         }
 
         /// <summary>
+        /// A read-only grid of the first maxRows rows getData gives (a test result), over owner.
+        /// </summary>
+        public static void ShowDataPreviewEdit(Func<int, System.Data.DataTable> getData, int maxRows, string title, string label, int width, int height, IWin32Window owner)
+        {
+            var grid = new DataGridView { ReadOnly = true, AllowUserToAddRows = false, DataSource = getData(maxRows) };
+            using (Form frm = CreateOkCancelForm(string.IsNullOrEmpty(title) ? "Data Preview" : title, grid, new Size(width > 0 ? width : 700, height > 0 ? height : 400), false))
+                frm.ShowDialog(owner);
+        }
+
+        /// <summary>
+        /// The text in a syntax editor of the language, titled and labelled; on OK output is the
+        /// (edited) text, else the text given. Placeholders of the variables readVariable reads are
+        /// not offered.
+        /// </summary>
+        public static DialogResult ShowSyntaxEdit(string text, string title, string label, bool readOnly, out string output, Language language, int width, int height,
+            object placeholders, string helpLink, Func<string, object> readVariable, object tag, IWin32Window owner)
+        {
+            var editor = new Controls.SyntaxEditor { Language = language, Text = text ?? "", Dock = DockStyle.Fill };
+            var pnl = new Panel();
+            pnl.Controls.Add(editor);
+            pnl.Controls.Add(new Label { Dock = DockStyle.Top, Text = label ?? "", Height = 20 });
+            using (Form frm = CreateOkCancelForm(title, pnl, new Size(width > 0 ? width : 600, height > 0 ? height : 400), !readOnly))
+            {
+                DialogResult result = frm.ShowDialog(owner);
+                output = result == DialogResult.OK ? editor.Text : text;
+                return result;
+            }
+        }
+
+        /// <summary>
         /// Offers the usual date/time formats in an editable combo.
         /// </summary>
         public static void LoadDateFormats(ComboBox cmb)

@@ -6,7 +6,6 @@ using Microsoft.DataTransformationServices.Controls;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 
-using TelriTor.PowerPack.Converters;
 using TelriTor.PowerPack.Controls;
 using TelriTor.PowerPack.Common;
 using TelriTor.Common.Connectivity;
@@ -15,8 +14,13 @@ using TelriTor.Common.Connectivity;
 
 namespace TelriTor.PowerPack.ConnectionManager.SMTPConnectionManager
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     public class SMTPConnectionManagerUI : ConnectionManagerUIBase, IDtsConnectionManagerUI
     {
+        // The form's title (also the name of a new connection), icon, description and help link
+        // (in no part; from the connection manager's Consts).
+        const string TypeNameSmtp = Consts.DISPLAY_NAME_BASE, S_SMT = Consts.CLASSNAME, S400SMTPConnectionmanager = Consts.DESCRIPTION, S500SMTPConnectionmanager = Consts.HELP_URL;
+
         public SMTPConnectionManagerUI()
         {
         }
@@ -50,10 +54,10 @@ namespace TelriTor.PowerPack.ConnectionManager.SMTPConnectionManager
         public bool New(System.Windows.Forms.IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
         {
             // If New_Zappy returns true, creation is finished and no form is shown.
-            if (New_Zappy(connections, TypeNameSmtp, connectionUIArg))
+            if (MyInitForm(connections, TypeNameSmtp, connectionUIArg))
                 return true;
 
-            return ShowConnectionForm(parentWindow, CreateFormInstance, null, null);
+            return MyInitForm(parentWindow, CreateFormInstance, null, null);
         }
 
         /// <summary>
@@ -65,7 +69,7 @@ namespace TelriTor.PowerPack.ConnectionManager.SMTPConnectionManager
 
         public bool Edit(System.Windows.Forms.IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
         {
-            return ShowConnectionForm(parentWindow, CreateFormInstance, null, null);
+            return MyInitForm(parentWindow, CreateFormInstance, null, null);
         }
 
         #endregion
