@@ -44,6 +44,10 @@ namespace TelriTor.AWS.Redshift
         public int EndPort { get; set; }
     }
 
+    /// <summary>
+    /// Defaults as the Redshift service has them: port 5439, one node, one day of automated
+    /// snapshots, version upgrades allowed; the security rule for tcp on the cluster's port.
+    /// </summary>
     public class CreateRedshiftClusterOptions : RedshiftClusterOptionsBase
     {
         public string ClusterType { get; set; }
@@ -58,20 +62,20 @@ namespace TelriTor.AWS.Redshift
         public string ClusterSecurityGroupsAsCsv { get; set; }
         public string VpcSecurityGroupIdsAsCsv { get; set; }
         public string VpcDefaultSecurityGroupName { get; set; }
-        public int AutomatedSnapshotRetentionPeriod { get; set; }
+        public int AutomatedSnapshotRetentionPeriod { get; set; } = 1;
         public string AvailabilityZone { get; set; }
         public string ClusterParameterGroupName { get; set; }
         public string PreferredMaintenanceWindow { get; set; }
-        public int Port { get; set; }
+        public int Port { get; set; } = 5439;
         public string ClusterVersion { get; set; }
-        public int NumberOfNodes { get; set; }
-        public bool AllowVersionUpgrade { get; set; }
+        public int NumberOfNodes { get; set; } = 1;
+        public bool AllowVersionUpgrade { get; set; } = true;
         public bool Encrypted { get; set; }
         public string HsmClientCertificateIdentifier { get; set; }
         public string HsmConfigurationIdentifier { get; set; }
         public string ElasticIp { get; set; }
         public bool VpcAddPublicAccessRule { get; set; }
-        public VpcSecurityRule VpcSecurityRule { get; set; } = new VpcSecurityRule();
+        public VpcSecurityRule VpcSecurityRule { get; set; } = new VpcSecurityRule { Protocol = "tcp", StartPort = 5439, EndPort = 5439 };
     }
 
     public class DeleteRedshiftClusterOptions : RedshiftClusterOptionsBase
@@ -125,6 +129,11 @@ namespace TelriTor.AWS.Redshift
             }
             return value;
         }
+    }
+
+    public class AvailabilityZoneInfo
+    {
+        public string ZoneName { get; set; }
     }
 
     public class SnapshotInfo
@@ -290,6 +299,16 @@ namespace TelriTor.AWS.Redshift
                     Wait(opt.WaitOptions, "snapshot " + opt.SnapshotIdentifier + " to be deleted", () => FindSnapshot(client, opt.SnapshotIdentifier), s => s == null, s => s?.Status);
                 return new SnapshotInfo(snap, "Snapshot " + opt.SnapshotIdentifier + " " + snap.Status + ".");
             }
+        }
+
+        /// <summary>
+        /// The availability zones of the region where the service offers cluster nodes.
+        /// </summary>
+        public List<AvailabilityZoneInfo> GetAvailibilityZones(string regionName)
+        {
+            using (var client = Client(regionName))
+                return client.DescribeOrderableClusterOptions(new DescribeOrderableClusterOptionsRequest()).OrderableClusterOptions
+                    .SelectMany(o => o.AvailabilityZones).Select(z => z.Name).Distinct().Select(n => new AvailabilityZoneInfo { ZoneName = n }).ToList();
         }
 
         private static Cluster FindCluster(AmazonRedshiftClient client, string id)

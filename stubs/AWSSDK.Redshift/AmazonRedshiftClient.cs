@@ -1,5 +1,5 @@
 // Stand-in for the Amazon Redshift client of the AWS SDK (AWSSDK.Redshift, not served by NuGet):
-// the cluster and snapshot calls the Redshift cluster helper makes. Each call goes to the config's
+// the cluster, snapshot and orderable-option calls the Redshift cluster helper makes. Each call goes to the config's
 // ServiceURL as an AWS Query request (a form POST of Action, Version and the request's fields; a
 // list as Name.member.N) and its XML answer is read back into the response classes (an element a
 // property; a list's items inside its element). An ErrorResponse throws AmazonRedshiftException
@@ -50,6 +50,7 @@ namespace Amazon.Redshift
         public CreateClusterSnapshotResponse CreateClusterSnapshot(CreateClusterSnapshotRequest request) { return Call<CreateClusterSnapshotResponse>("CreateClusterSnapshot", request); }
         public DeleteClusterSnapshotResponse DeleteClusterSnapshot(DeleteClusterSnapshotRequest request) { return Call<DeleteClusterSnapshotResponse>("DeleteClusterSnapshot", request); }
         public DescribeClusterSnapshotsResponse DescribeClusterSnapshots(DescribeClusterSnapshotsRequest request) { return Call<DescribeClusterSnapshotsResponse>("DescribeClusterSnapshots", request); }
+        public DescribeOrderableClusterOptionsResponse DescribeOrderableClusterOptions(DescribeOrderableClusterOptionsRequest request) { return Call<DescribeOrderableClusterOptionsResponse>("DescribeOrderableClusterOptions", request); }
 
         public void Dispose()
         {
@@ -230,4 +231,16 @@ namespace Amazon.Redshift.Model
     }
 
     public class DescribeClusterSnapshotsResponse { public List<Snapshot> Snapshots { get; set; } = new List<Snapshot>(); }
+
+    public class AvailabilityZone { public string Name { get; set; } }
+
+    public class OrderableClusterOption
+    {
+        public string NodeType { get; set; }
+        public List<AvailabilityZone> AvailabilityZones { get; set; } = new List<AvailabilityZone>();
+    }
+
+    public class DescribeOrderableClusterOptionsRequest { public string NodeType { get; set; } }
+
+    public class DescribeOrderableClusterOptionsResponse { public List<OrderableClusterOption> OrderableClusterOptions { get; set; } = new List<OrderableClusterOption>(); }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the Amazon Redshift management service (a service that commands other machines, so
 // a plain one): the AWS Query API (form POSTs of Action and fields, XML answers) for CreateCluster,
-// DeleteCluster, DescribeClusters, CreateClusterSnapshot, DeleteClusterSnapshot and
-// DescribeClusterSnapshots. It keeps clusters and snapshots in memory and moves them through the
-// states the calls ask for: a new cluster or snapshot is "creating" and becomes "available" after
+// DeleteCluster, DescribeClusters, CreateClusterSnapshot, DeleteClusterSnapshot,
+// DescribeClusterSnapshots and DescribeOrderableClusterOptions (the node types and zones it
+// offers). It keeps clusters and snapshots in memory and moves them through the states the calls
+// ask for: a new cluster or snapshot is "creating" and becomes "available" after
 // TransitionTime; a deleted cluster is "deleting" for TransitionTime and then gone (its final
 // snapshot, when one is asked for, is taken at once); a deleted snapshot goes at once.
 using System;
@@ -23,6 +24,12 @@ namespace TelriTor.Stubs.Servers
         private readonly Dictionary<string, Item> _snapshots = new Dictionary<string, Item>();
 
         public TimeSpan TransitionTime = TimeSpan.FromSeconds(1);
+
+        /// <summary>
+        /// The availability zones and node types DescribeOrderableClusterOptions offers.
+        /// </summary>
+        public readonly List<string> Zones = new List<string> { "local-1a", "local-1b" };
+        public readonly List<string> NodeTypes = new List<string> { "dc2.large", "ra3.xlplus" };
 
         /// <summary>
         /// The cluster identifiers the service holds now (any state).
@@ -58,6 +65,8 @@ namespace TelriTor.Stubs.Servers
                         case "DeleteClusterSnapshot": result = DeleteSnapshot(form); break;
                         case "DescribeClusterSnapshots": result = new XElement(Ns + "Snapshots", Find(_snapshots, form["SnapshotIdentifier"], "ClusterSnapshotNotFound", "Snapshot")
                             .Where(s => string.IsNullOrEmpty(form["ClusterIdentifier"]) || Field(s, "ClusterIdentifier") == form["ClusterIdentifier"]).Select(s => ToXml("Snapshot", s))); break;
+                        case "DescribeOrderableClusterOptions": result = new XElement(Ns + "OrderableClusterOptions", NodeTypes.Where(n => string.IsNullOrEmpty(form["NodeType"]) || n == form["NodeType"])
+                            .Select(n => new XElement(Ns + "OrderableClusterOption", new XElement(Ns + "NodeType", n), new XElement(Ns + "AvailabilityZones", Zones.Select(z => new XElement(Ns + "AvailabilityZone", new XElement(Ns + "Name", z))))))); break;
                         default: throw new Fault(400, "InvalidAction", "The action " + action + " is not valid for this web service.");
                     }
                     var xml = new XElement(Ns + (action + "Response"), new XElement(Ns + (action + "Result"), result),

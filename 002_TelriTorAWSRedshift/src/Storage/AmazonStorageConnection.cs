@@ -20,13 +20,15 @@ namespace TelriTor.AWS.Storage
     }
 
     /// <summary>
-    /// The Amazon service a connection is for; None is a connection not set up yet.
+    /// The Amazon service a connection is for; None is a connection not set up yet. Redshift: the
+    /// Redshift management service (the Redshift Cluster Task), at ServiceUrl when given.
     /// </summary>
     public enum AmazonServiceType
     {
         None,
         S3,
-        S3Compatible
+        S3Compatible,
+        Redshift
     }
 
     public partial class AmazonStorageConnection : CloudConnectionBase, ICloudStorageConnection, IStreamConnection, ICloneable

@@ -43,6 +43,11 @@ namespace TelriTor.PowerPack.Controls
 
         public event EventHandler SelectedIndexChanged;
 
+        /// <summary>
+        /// The selected connection's settings were changed in its editor (EditConnection).
+        /// </summary>
+        public event EventHandler SettingChanged;
+
         public bool AddCreateNew { get; set; }
 
         public string ConnectionTypes { get; set; }
@@ -84,6 +89,22 @@ namespace TelriTor.PowerPack.Controls
                 string id = SelectedConnectionId;
                 return id.Length > 0 && _connections != null && _connections.Contains(id) ? _connections[id] : null;
             }
+        }
+
+        /// <summary>
+        /// Opens the selected connection's editor (the class its [DtsConnection] UITypeName names)
+        /// as the designer does; on OK SettingChanged is raised.
+        /// </summary>
+        public void EditConnection()
+        {
+            var cm = SelectedConnectionManager;
+            var attr = cm == null ? null : (DtsConnectionAttribute)Attribute.GetCustomAttribute(cm.InnerObject.GetType(), typeof(DtsConnectionAttribute), false);
+            if (attr == null || string.IsNullOrEmpty(attr.UITypeName))
+                return;
+            var ui = (IDtsConnectionManagerUI)Activator.CreateInstance(cm.InnerObject.GetType().Assembly.GetType(attr.UITypeName.Split(',')[0].Trim(), true));
+            ui.Initialize(cm, null);
+            if (ui.Edit(FindForm(), _connections, new ConnectionManagerUIArgs()))
+                SettingChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

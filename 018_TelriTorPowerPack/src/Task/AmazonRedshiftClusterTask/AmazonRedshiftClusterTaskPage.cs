@@ -460,9 +460,9 @@ cbClusterType.Text=task.ClusterType;
       TelriTor.Common.UI.UIHelper.LoadComboFromEnum(cbAction, typeof(RedshiftClusterAction), task.Action);
 
       txtClusterIdentifier.Text = task.ClusterIdentifier;
-      // Only connections of type "AwsRedshiftCluster" are offered. The stored connection is
+      // Only Amazon connections (ZS-AWS-STORAGE) are offered. The stored connection is
       // reselected when present.
-      connectionPicker.LoadConnections("AwsRedshiftCluster", ConnectionService, Connections, task.Connection);
+      connectionPicker.LoadConnections("ZS-AWS-STORAGE", ConnectionService, Connections, task.Connection);
 
       chkWaitUntilDone.Checked = task.WaitUntilDone;
       // numMaxWaitTime only accepts 5 to 1000000. A stored value outside that range is ignored,

@@ -152,6 +152,14 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftClusterTask
         GetSingleProperty = 10,
 
         [Description("Fetch All Attributes of Cluster as Table")]
-        GetPropertyTable = 11
+        GetPropertyTable = 11,
+
+        // The names the editor page (018) uses.
+        Create = CreateCluster,
+        Delete = DeleteCluster,
+        CreateSnapshot = CreateClusterSnapshot,
+        DeleteSnapshot = DeleteClusterSnapshot,
+        Describe = GetSingleProperty,
+        DescribeInstances = GetPropertyTable
     }   
 }
