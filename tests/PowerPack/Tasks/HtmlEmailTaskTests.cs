@@ -28,6 +28,17 @@ namespace TelriTor.Tests.PowerPack.Tasks
             return conns;
         }
 
+        internal static MimeMessage Received(SimpleSmtpServer server) => MimeMessage.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(server.ReceivedEmail.Single().Data)));
+
+        internal static string Text(MimePart part)
+        {
+            using (var content = new MemoryStream())
+            {
+                part.Content.DecodeTo(content);
+                return System.Text.Encoding.UTF8.GetString(content.ToArray());
+            }
+        }
+
         [Fact]
         public void Execute_BehindLicenceCheck_SendsTheHtmlMessageWithItsAttachment()
         {
@@ -41,7 +52,7 @@ namespace TelriTor.Tests.PowerPack.Tasks
                 RunBehindCheck(task, "SendEmail", Smtp(server.Configuration.Port), vars, new Events());
 
                 Assert.Equal(1, server.ReceivedEmailCount);
-                var mail = MimeMessage.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(server.ReceivedEmail[0].Data)));
+                var mail = Received(server);
                 Assert.Equal("Load of Orders", mail.Subject);
                 Assert.Equal(new[] { "owner@example.test" }, mail.To.Mailboxes.Select(m => m.Address));
                 Assert.Equal(new[] { "audit@example.test" }, mail.Cc.Mailboxes.Select(m => m.Address));
@@ -49,11 +60,7 @@ namespace TelriTor.Tests.PowerPack.Tasks
                 Assert.Contains("Rows loaded into <b>Orders</b>: 42", mail.HtmlBody);
                 var attachment = (MimePart)mail.Attachments.Single();
                 Assert.Equal("rows.csv", attachment.FileName);
-                using (var content = new MemoryStream())
-                {
-                    attachment.Content.DecodeTo(content);
-                    Assert.Equal("id,name\n1,Ada\n", System.Text.Encoding.UTF8.GetString(content.ToArray()));
-                }
+                Assert.Equal("id,name\n1,Ada\n", Text(attachment));
             }
         }
 

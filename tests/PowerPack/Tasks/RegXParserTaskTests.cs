@@ -1,10 +1,8 @@
 using System.IO;
-using System.Reflection;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common.Parser;
 using TelriTor.Common.Web;
 using TelriTor.Common.Xml;
-using TelriTor.PowerPack.Task;
 using Xunit;
 using static TelriTor.Tests.PowerPack.Tasks.TaskHarness;
 
@@ -35,7 +33,7 @@ namespace TelriTor.Tests.PowerPack.Tasks
             conns.Add(new ConnectionManager("FILE") { Name = "LogFile", ConnectionString = file });
             var vars = NewVariables("Order", 0, "Last", "");
 
-            RunBehindCheck(task, conns, vars, out var parsed);
+            XmlParserTaskTests.RunBehindCheck(task, conns, vars, new Events(), out var parsed);
 
             Assert.Equal(1001, vars["User::Order"].Value);
             Assert.Equal("Alan", vars["User::Last"].Value);
@@ -49,26 +47,9 @@ namespace TelriTor.Tests.PowerPack.Tasks
             var task = Task("DirectValue", "SourceDirectValue", Log, new RegXParserMapping { Path = @"refund=\d+", Target = "User::Order", Required = true });
             var vars = NewVariables("Order", 7);
 
-            Assert.ThrowsAny<System.Exception>(() => RunBehindCheck(task, null, vars, out _));
+            Assert.ThrowsAny<System.Exception>(() => XmlParserTaskTests.RunBehindCheck(task, null, vars, new Events(), out _));
 
             Assert.Equal(7, vars["User::Order"].Value);
-        }
-
-        // What ParserTaskBase.Execute runs once CheckLicenseDts has passed (before its MESSAGE log).
-        static void RunBehindCheck(TelriTor.PowerPack.Common.DtsBaseTask task, Connections conns, Variables vars, out IParserSetting setting)
-        {
-            IParserSetting parsed = null;
-            task.PreExecute(conns ?? new Connections(), new VariableDispenser(vars), new Events(), null);
-            try
-            {
-                parsed = (IParserSetting)typeof(ParserTaskBase).GetMethod("LoadSetting", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(task, null);
-                TelriTor.Json.JsonHelper.ExecuteJsonParse(parsed);
-            }
-            finally
-            {
-                task.Release();
-                setting = parsed;
-            }
         }
     }
 }

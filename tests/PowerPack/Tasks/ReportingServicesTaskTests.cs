@@ -76,15 +76,11 @@ namespace TelriTor.Tests.PowerPack.Tasks
 
                 RunBehindCheck(task, conns, NewVariables());
 
-                var mail = MimeMessage.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(smtp.ReceivedEmail.Single().Data)));
+                var mail = HtmlEmailTaskTests.Received(smtp);
                 Assert.Equal("SQL Server Reporting Services Report: /Sales/Daily - Daily", mail.Subject);
                 var attachment = (MimePart)mail.Attachments.Single();
                 Assert.Equal("daily.csv", attachment.FileName);
-                using (var content = new MemoryStream())
-                {
-                    attachment.Content.DecodeTo(content);
-                    Assert.Equal("Sales for North in 2024", System.Text.Encoding.UTF8.GetString(content.ToArray()));
-                }
+                Assert.Equal("Sales for North in 2024", HtmlEmailTaskTests.Text(attachment));
                 Assert.False(File.Exists(Path.Combine(_dir, "daily.csv")));
             }
         }

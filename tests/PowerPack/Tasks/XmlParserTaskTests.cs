@@ -52,8 +52,8 @@ namespace TelriTor.Tests.PowerPack.Tasks
             Assert.Equal(7, vars["User::OrderId"].Value);
         }
 
-        // What ParserTaskBase.Execute runs once CheckLicenseDts has passed (before its MESSAGE log).
-        static void RunBehindCheck(TelriTor.PowerPack.Common.DtsBaseTask task, Connections conns, Variables vars, Events events, out IParserSetting setting)
+        // What ParserTaskBase.Execute runs once CheckLicenseDts has passed (before its MESSAGE log); the RegX Parser Task's tests too.
+        internal static void RunBehindCheck(TelriTor.PowerPack.Common.DtsBaseTask task, Connections conns, Variables vars, Events events, out IParserSetting setting)
         {
             IParserSetting parsed = null;
             task.PreExecute(conns ?? new Connections(), new VariableDispenser(vars), events, null);
