@@ -162,6 +162,16 @@ namespace TelriTor.Common.UI
         }
 
         /// <summary>
+        /// A read-only grid of the first maxRows rows getData gives (a test result), over owner.
+        /// </summary>
+        public static void ShowDataPreviewEdit(Func<int, System.Data.DataTable> getData, int maxRows, string title, string label, int width, int height, IWin32Window owner)
+        {
+            var grid = new DataGridView { ReadOnly = true, AllowUserToAddRows = false, DataSource = getData(maxRows) };
+            using (Form frm = CreateOkCancelForm(string.IsNullOrEmpty(title) ? "Data Preview" : title, grid, new Size(width > 0 ? width : 700, height > 0 ? height : 400), false))
+                frm.ShowDialog(owner);
+        }
+
+        /// <summary>
         /// Offers the usual date/time formats in an editable combo.
         /// </summary>
         public static void LoadDateFormats(ComboBox cmb)

@@ -165,16 +165,6 @@ namespace TelriTor.Common.UI
         }
 
         /// <summary>
-        /// Shows the rows getData gives for maxRows (a test result) in a grid.
-        /// </summary>
-        public static void ShowDataPreviewEdit(Func<int, System.Data.DataTable> getData, int maxRows, object f1, object f2, int width, int height, IWin32Window owner)
-        {
-            var grid = new DataGridView { DataSource = getData(maxRows), ReadOnly = true };
-            using (Form frm = CreateOkCancelForm("Preview", grid, new Size(Math.Max(width, 600), Math.Max(height, 400)), false))
-                frm.ShowDialog(owner);
-        }
-
-        /// <summary>
         /// Edits (or, readOnly, shows) the text in the syntax editor dialog in the language; output
         /// is the text on OK, else the text given.
         /// </summary>
