@@ -8,6 +8,8 @@ namespace TelriTor.Common
     {
         // Product name the tasks pass to their base as class name.
         public const string ProductTitle = "SSIS PowerPack";
+        // Namespace of the product's editors, the prefix of a page's help name.
+        public const string TELRITOR_NAMESPACE = "TelriTor.PowerPack";
         public const string RegAppKeyName = @"Software\" + ProductConstants.COMPANY_CODE;
         // Path separator of nested document fields (e.g. "address.city").
         public const string COSMOS_DB_PATH_SPLIT_BY = ".";

@@ -27,6 +27,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData(typeof(AzureStorageConnectionManager), "AccountName=devstoreaccount1;AccountKey=a2V5;DefaultEndpointsProtocol=http", "txtStorageAccount", "telritor", "AccountName=telritor", true)]
         [InlineData(typeof(AmazonRedshiftConnectionManager), "Host=127.0.0.1;Port=5432;Database=postgres;Username=postgres;Password=postgres", "txtDBName", "dev", "Database=dev", true)]
         [InlineData(typeof(ExcelConnectionManager), "Path=/tmp/a.xlsx", "textBoxPath", "/tmp/b.xlsx", "Path=/tmp/b.xlsx", true)]
+        [InlineData(typeof(TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager.MongoDBConnectionManager), "Host=127.0.0.1:27017;Database=shop;MaxParallelThreads=4", "tbDatabase", "sales", "Database=sales", true)]
         public void Editor_SavesAChangedSettingIntoTheConnectionString_OnlyOnOk(Type type, string connectionString, string setting, string value, string expected, bool ok)
         {
             var cm = new ConnectionManager("") { Name = "Conn", InnerObject = Activator.CreateInstance(type), ConnectionString = connectionString };

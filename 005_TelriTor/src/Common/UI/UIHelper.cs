@@ -158,7 +158,17 @@ namespace TelriTor.Common.UI
 
         public static DialogResult ShowTextReadOnly(string text, string label, string title, bool wordWrap, IWin32Window owner)
         {
-            var txt = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = wordWrap, Text = text ?? "" };
+            string shown;
+            return ShowTextEdit(text, label, title, wordWrap, out shown, true, owner);
+        }
+
+        /// <summary>
+        /// Shows the text under the label in a dialog; newText is the text as the dialog closes
+        /// (editable unless readOnly, which shows OK only).
+        /// </summary>
+        public static DialogResult ShowTextEdit(string text, string label, string title, bool wordWrap, out string newText, bool readOnly, IWin32Window owner = null)
+        {
+            var txt = new TextBox { Multiline = true, ReadOnly = readOnly, ScrollBars = ScrollBars.Both, WordWrap = wordWrap, Text = text ?? "" };
             Control content = txt;
             if (!string.IsNullOrEmpty(label))
             {
@@ -168,8 +178,12 @@ namespace TelriTor.Common.UI
                 pnl.Controls.Add(new Label { Dock = DockStyle.Top, Text = label, Height = 20 });
                 content = pnl;
             }
-            using (Form frm = CreateOkCancelForm(title, content, new Size(500, 300), false))
-                return frm.ShowDialog(owner);
+            using (Form frm = CreateOkCancelForm(title, content, new Size(500, 300), !readOnly))
+            {
+                var result = frm.ShowDialog(owner);
+                newText = txt.Text;
+                return result;
+            }
         }
 
         /// <summary>

@@ -11,7 +11,6 @@ using TelriTor.Common.UI.Controls;
 using TelriTor.IO;
 using TelriTor.MongoDB;
 using TelriTor.PowerPack.Common;
-using TelriTor.PowerPack.Common.UI;
 using TelriTor.PowerPack.Controls;
 
 namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
@@ -27,7 +26,7 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
         private MongoDBHelper _mongoHelper;
 
         public MongoDBConnectionManagerPage(UIBase ui)
-            : base(ui, TelriTor.PowerPack.Common.Constants.TELRITOR_NAMESPACE + ".MongoDBWindows2017.html")
+            : base(ui, TelriTor.Common.Constants.TELRITOR_NAMESPACE + ".MongoDBWindows2017.html")
         {
             // The designer code in InitializeComponent wires the event handlers, so they must not
             // run against a half-built page.
@@ -450,7 +449,7 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
                     {
                         if (!tbOptions.Text.ToLowerInvariant().Contains("ssl=true"))
                         {
-                            if (UIHelper.ShowYesNo("Ssl property is required in MongoDB for Azure Cosmos server.\nDo you want to add missing options automatically?"))
+                            if (UIHelper.ShowYesNo("Ssl property is required in MongoDB for Azure Cosmos server.\nDo you want to add missing options automatically?", "MongoDB", false))
                             {
                                 lnkAddAzureCosmosDB_LinkClicked(sender, null);
                             }

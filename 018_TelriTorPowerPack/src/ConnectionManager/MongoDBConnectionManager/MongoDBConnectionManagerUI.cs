@@ -3,6 +3,7 @@ using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Controls;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
+using TelriTor.MongoDB;
 
 namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
 {
@@ -32,14 +33,14 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
         {
             // The form is sized 80 by 65 larger than the base default, which leaves room for the
             // MongoDB page controls.
-            return InitForm(this, GetPages, MongoDBConnection.CmType, Res.Caption_MongoDBConnectionManagerCaption, Res.HelpKeywordMongoDB, Res.HelpLinkMongoDB, isConnMgrNewObject, DefaultWidth + 80, DefaultHeight + 65);
+            return (BaseConnectionManagerForm)InitForm(this, GetPages, MongoDBConnection.CmType, Res.Caption_MongoDBConnectionManagerCaption, Res.HelpKeywordMongoDB, Res.HelpLinkMongoDB, isConnMgrNewObject, DefaultWidth + 80, DefaultHeight + 65);
         }
 
         #endregion
 
         #region IDtsConnectionManagerUI Members
 
-        public void Initialize(ConnectionManager connectionManager, System.IServiceProvider serviceProvider)
+        public void Initialize(Microsoft.SqlServer.Dts.Runtime.ConnectionManager connectionManager, System.IServiceProvider serviceProvider)
         {
             // The last argument is false here, while the HTTP UI passes true for the same
             // parameter.
@@ -50,10 +51,10 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
         {
             // When the base can fill in the connection string itself, the dialog is skipped and
             // the new connection counts as created.
-            if (AutoAssignConnectionStringAndCloseWindow(connections, MongoDBConnection.CmType, connectionUIArg))
+            if (MyInitForm(connections, MongoDBConnection.CmType, connectionUIArg))
                 return true;
 
-            return ShowConfigDialog(parentWindow, GetConfigForm);
+            return MyInitForm(parentWindow, GetConfigForm);
         }
 
         /// <summary>
@@ -65,7 +66,7 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
 
         public bool Edit(System.Windows.Forms.IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
         {
-            return ShowConfigDialog(parentWindow, GetConfigForm);
+            return MyInitForm(parentWindow, GetConfigForm);
         }
 
 
