@@ -4,7 +4,6 @@ using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.PowerPack.Controls;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using TelriTor.PowerPack.Common.Data;
 using System.Threading;
 using TelriTor.PowerPack.Common;
 using TelriTor.Common.UI;
@@ -383,7 +382,7 @@ namespace TelriTor.PowerPack.Task
                     err = "Tab (Execute SQL) Please select a valid SQL variable";
             }
 
-            if (SelectedSqlStatementSourceType == SqlStatementSourceTypeGeneric.Direct)
+            if (SelectedSqlStatementSourceType == SqlStatementSourceTypeGeneric.DirectValue)
             {
                 if (string.IsNullOrEmpty(txtSql.Text))
                     err = "Tab (Execute SQL) Please enter valid SQL statement";
@@ -394,7 +393,7 @@ namespace TelriTor.PowerPack.Task
                 err = "Please select a valid connection";
             }
 
-            if (SelectedResultsetTypeGeneric != ExecuteSqlResultsetTypeGeneric.NoResults)
+            if (SelectedResultsetTypeGeneric != ExecuteSqlResultsetTypeGeneric.None)
             {
                 if (string.IsNullOrEmpty(SelectedResultsetVariable))
                     err = "Tab (Execute SQL) Please select a valid Output Variable";
@@ -415,7 +414,7 @@ namespace TelriTor.PowerPack.Task
             {
                 SqlStatementSourceTypeGeneric m = SelectedSqlStatementSourceType;
                 string sSql = "";
-                if (m == SqlStatementSourceTypeGeneric.Direct)
+                if (m == SqlStatementSourceTypeGeneric.DirectValue)
                     sSql = SelectedSqlStatementSource;
                 else if (m == SqlStatementSourceTypeGeneric.Variable)
                     sSql = (string)ReadVariable(SelectedSqlStatementVariable);
@@ -442,7 +441,7 @@ namespace TelriTor.PowerPack.Task
 
                 // The typed SQL is written back only for Direct input, so switching to Variable
                 // leaves the stored statement unchanged.
-                if (SelectedSqlStatementSourceType == SqlStatementSourceTypeGeneric.Direct)
+                if (SelectedSqlStatementSourceType == SqlStatementSourceTypeGeneric.DirectValue)
                 {
                     rtTask.SqlStatementSource = SelectedSqlStatementSource;
                 }
@@ -465,7 +464,7 @@ namespace TelriTor.PowerPack.Task
             }
             catch (Exception ex)
             {
-                MessageDialog.ShowException(this,ex);
+                UIHelper.ShowException(ex, this);
             }
             return false;
         }
@@ -499,7 +498,7 @@ namespace TelriTor.PowerPack.Task
                 variablePicker1.LoadVariablesForStringAndObjTypes(false, VariableService, (DtsContainer)this.UIInst.TaskHost, Variables, rtTask.SqlStatementVariable, true, typeof(string));
                 // A SingleRow result loads variables through a different picker overload than the
                 // other result types.
-                if (rtTask.GetResultsetTypeGeneric() == ExecuteSqlResultsetTypeGeneric.SingleRow)
+                if (rtTask.GetResultsetTypeGeneric() == ExecuteSqlResultsetTypeGeneric.SingleValue)
                 {
                     variablePicker2.LoadVariables(false, null, VariableService, this.Task, Variables, rtTask.ResultsetVariable, true, typeof(object), true);
                 }
@@ -511,7 +510,7 @@ namespace TelriTor.PowerPack.Task
                 txtSql.LoadPlaceholders(SsisHelper.GetVariablePlaceholders(Variables, true), readVariable: SsisHelper.ReadVariableFunction(Variables), label: "Variables", imageName: "Variable");
 
 
-                if (rtTask.GetSqlStatementSourceTypeGeneric() == SqlStatementSourceTypeGeneric.Direct)
+                if (rtTask.GetSqlStatementSourceTypeGeneric() == SqlStatementSourceTypeGeneric.DirectValue)
                 {
                     txtSql.Text = rtTask.SqlStatementSource;
                 }
@@ -539,7 +538,7 @@ namespace TelriTor.PowerPack.Task
             }
             catch (Exception ex)
             {
-                MessageDialog.ShowException(this,ex);
+                UIHelper.ShowException(ex, this);
             }
             finally
             {
@@ -639,10 +638,10 @@ namespace TelriTor.PowerPack.Task
         /// </summary>
         void SetUIState()
         {
-            this.txtSql.Enabled = SelectedSqlStatementSourceType == SqlStatementSourceTypeGeneric.Direct;
+            this.txtSql.Enabled = SelectedSqlStatementSourceType == SqlStatementSourceTypeGeneric.DirectValue;
             variablePicker1.Visible = !this.txtSql.Enabled;
 
-            variablePicker2.Visible = this.SelectedResultsetTypeGeneric != ExecuteSqlResultsetTypeGeneric.NoResults;
+            variablePicker2.Visible = this.SelectedResultsetTypeGeneric != ExecuteSqlResultsetTypeGeneric.None;
             label16.Visible = variablePicker2.Visible;
         }
         public override string ToString()
@@ -721,7 +720,7 @@ namespace TelriTor.PowerPack.Task
 
                 // Rowset results are shown as a DataTable preview capped at 100 rows; every other
                 // type is cast to string.
-                if (SelectedResultsetTypeGeneric == ExecuteSqlResultsetTypeGeneric.Rowset)
+                if (SelectedResultsetTypeGeneric == ExecuteSqlResultsetTypeGeneric.FullResultset)
                 {
                     UIHelper.ShowDataPreviewEdit(maxRows => (DataTable)result.Result, 100, null, null, 0, 0, this);
                 }

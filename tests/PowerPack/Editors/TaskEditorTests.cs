@@ -40,5 +40,30 @@ namespace TelriTor.Tests.PowerPack.Editors
                 Assert.Equal(Convert.ToString(initial), Convert.ToString(shown));
             Assert.Contains(saved, Convert.ToString(taskType.GetProperty(property).GetValue(task)));
         }
+    
+        /// <summary>
+        /// The NoSQL Execute SQL Task editors: the connection picked among the connections of the
+        /// task's type and the statement typed are in the task after OK.
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(TelriTor.PowerPack.Task.MongoDbExecuteSqlTask.MongoDbExecuteSqlTask), "ZS-MONGODB")]
+        public void NoSqlExecuteSqlTaskEditor_OkSavesTheStatement(Type taskType, string connectionType)
+        {
+            var task = (Microsoft.SqlServer.Dts.Runtime.Task)Activator.CreateInstance(taskType);
+            taskType.GetProperty("SqlStatementSource").SetValue(task, "{ command: 'count' }");
+            var host = new EditorHost(task);
+            host.Connections.Add(new Microsoft.SqlServer.Dts.Runtime.ConnectionManager(connectionType) { Name = "Store" });
+
+            DialogResult result = host.Show(form =>
+            {
+                var picker = TelriTor.Tests.UI.DialogDriver.Find<ComboBox>(form, "cboConnection");
+                picker.SelectedIndex = picker.FindStringExact("Store");
+                Assert.Equal("{ command: 'count' }", EditorHost.Set(form, "txtSql", "{ command: 'find' }"));
+                EditorHost.Ok(form);
+            });
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("{ command: 'find' }", taskType.GetProperty("SqlStatementSource").GetValue(task));
+        }
     }
 }

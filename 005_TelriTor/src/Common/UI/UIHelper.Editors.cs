@@ -206,5 +206,25 @@ namespace TelriTor.Common.UI
         {
             return ((ISupportConnect)bag).TestConnection(args);
         }
+
+        /// <summary>
+        /// Shows the rows getData gives (at most maxRows) in a grid.
+        /// </summary>
+        public static DialogResult ShowDataPreviewEdit(Func<int, System.Data.DataTable> getData, int maxRows, string title, string label, int width, int height, IWin32Window owner)
+        {
+            var grid = new DataGridView { DataSource = getData(maxRows), ReadOnly = true };
+            using (Form frm = CreateOkCancelForm(title ?? "Preview", grid, new Size(width > 0 ? width : 600, height > 0 ? height : 400), false))
+                return frm.ShowDialog(owner);
+        }
+
+        /// <summary>
+        /// Shows the text (a script, a result) under the label for editing; newText is the text as
+        /// the dialog closes. Highlighting and placeholders are the syntax editor's and not shown.
+        /// </summary>
+        public static DialogResult ShowSyntaxEdit(string text, string title, string label, bool readOnly, out string newText, Language language, int width, int height,
+            object placeholders, string placeholderFilter, Func<string, object> readVariable, object examples, IWin32Window owner)
+        {
+            return ShowTextEdit(text, label, title, true, out newText, readOnly, owner);
+        }
     }
 }

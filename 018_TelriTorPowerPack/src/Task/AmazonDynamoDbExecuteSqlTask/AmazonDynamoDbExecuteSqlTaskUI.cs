@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
-using TelriTor.AWS.DynamoDb;
+using TelriTor.AWS.Storage;
 using TelriTor.Common;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Controls;

@@ -55,6 +55,11 @@ namespace TelriTor.Common.UI.Controls
             Language = Language.SQL;
         }
 
+        public void SetSyntaxForJavaScript()
+        {
+            Language = Language.JsScript;
+        }
+
         [Browsable(true), EditorBrowsable(EditorBrowsableState.Always), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public override string Text
         {
