@@ -3,7 +3,8 @@
 // { "command": "<DynamoDbCommandType>", "table": "<name>", ... } with, per command,
 // keys {"Id":"S","Sort":"N"} (hash then range) and readCapacity/writeCapacity (CreateTable,
 // CreateTableIfNotExists, UpdateTable), item / items (InsertRecord, BatchInsertRecords),
-// key / keys (DeleteRecord, BatchDeleteRecords), key and set (UpdateRecord), limit (SelectQuery).
+// key / keys (DeleteRecord, BatchDeleteRecords), key and set (UpdateRecord), limit (SelectQuery);
+// Custom lists the tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,7 +87,8 @@ namespace TelriTor.AWS.Storage
                     var rows = QueryTable(specs, null);
                     return new JObject(new JProperty("count", rows.Count), new JProperty("items", new JArray(rows.Select(r => JObject.Parse(r.ToString())))));
                 default:
-                    throw new NotSupportedException("DynamoDB command " + type + " is not supported.");
+                    var names = Client.ListTables(new ListTablesRequest()).TableNames;
+                    return new JObject(new JProperty("count", names.Count), new JProperty("TableNames", new JArray(names)));
             }
         }
 
@@ -109,5 +111,37 @@ namespace TelriTor.AWS.Storage
             InsertRecordBulk(docs, specs, null, null);
             return new JObject(new JProperty("count", docs.Count));
         }
+    }
+
+    /// <summary>
+    /// Example commands the DynamoDB Execute SQL Task editor offers (written from its callers). The
+    /// engine's commands have no secondary indexes or key conditions, so those examples give the
+    /// key-only table and the table scan.
+    /// </summary>
+    public static class DynamoDbExamples
+    {
+        static string Cmd(string command, string rest = "")
+        {
+            return "{ \"command\": \"" + command + "\", \"table\": \"Orders\"" + rest + " }";
+        }
+
+        public static string ExTableCreate() { return Cmd("CreateTable", ", \"keys\": { \"OrderId\": \"S\" }, \"readCapacity\": 5, \"writeCapacity\": 5"); }
+        public static string ExTableCreateWithLocalSecondaryIndex() { return Cmd("CreateTable", ", \"keys\": { \"CustomerId\": \"S\", \"OrderDate\": \"S\" }"); }
+        public static string ExUpdateTableThroughput() { return Cmd("UpdateTable", ", \"readCapacity\": 10, \"writeCapacity\": 10"); }
+        public static string ExUpdateTableGlobalSecondaryIndex() { return ExUpdateTableThroughput(); }
+        public static string ExTableDrop() { return Cmd("DropTable"); }
+        public static string ExTableList() { return "{ \"command\": \"Custom\" }"; }
+        public static string ExGetTableInfo() { return Cmd("TableToMetaDataWithStats"); }
+        public static string ExGetTableInfo_Count() { return ExGetTableInfo(); }
+        public static string ExGetTableInfo_TableSize() { return ExGetTableInfo(); }
+        public static string ExGetTableInfo_IndexSize() { return ExGetTableInfo(); }
+        public static string ExPutItem() { return Cmd("InsertRecord", ", \"item\": { \"OrderId\": \"1001\", \"Customer\": \"ALFKI\", \"Total\": 120.5 }"); }
+        public static string ExDeleteItem() { return Cmd("DeleteRecord", ", \"key\": { \"OrderId\": \"1001\" }"); }
+        public static string ExUpdateItem() { return Cmd("UpdateRecord", ", \"key\": { \"OrderId\": \"1001\" }, \"set\": { \"Total\": 99.5 }"); }
+        public static string ExUpdateItemWithReservedWord() { return Cmd("UpdateRecord", ", \"key\": { \"OrderId\": \"1001\" }, \"set\": { \"Status\": \"Shipped\" }"); }
+        public static string ExBatchInsertRecords() { return Cmd("BatchInsertRecords", ", \"items\": [ { \"OrderId\": \"1001\" }, { \"OrderId\": \"1002\" } ]"); }
+        public static string ExBatchDeleteRecords() { return Cmd("BatchDeleteRecords", ", \"keys\": [ { \"OrderId\": \"1001\" }, { \"OrderId\": \"1002\" } ]"); }
+        public static string ExQueryInScanMode() { return Cmd("SelectQuery"); }
+        public static string ExQueryInQueryMode() { return Cmd("SelectQuery", ", \"limit\": 100"); }
     }
 }

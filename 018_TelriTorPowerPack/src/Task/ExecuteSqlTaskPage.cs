@@ -611,6 +611,14 @@ namespace TelriTor.PowerPack.Task
                 return variablePicker1.SelectedVariableName;
             }
         }
+        /// <summary>
+        /// Shows an example statement in the statement box.
+        /// </summary>
+        public void SetExample(string example)
+        {
+            txtSql.Text = example;
+        }
+
         string SelectedSqlStatementSource
         {
             get

@@ -47,6 +47,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         /// </summary>
         [Theory]
         [InlineData(typeof(TelriTor.PowerPack.Task.MongoDbExecuteSqlTask.MongoDbExecuteSqlTask), "ZS-MONGODB")]
+        [InlineData(typeof(TelriTor.PowerPack.Task.AmazonDynamoDbExecuteSqlTask.AmazonDynamoDbExecuteSqlTask), "ZS-AWS-STORAGE")]
         public void NoSqlExecuteSqlTaskEditor_OkSavesTheStatement(Type taskType, string connectionType)
         {
             var task = (Microsoft.SqlServer.Dts.Runtime.Task)Activator.CreateInstance(taskType);
