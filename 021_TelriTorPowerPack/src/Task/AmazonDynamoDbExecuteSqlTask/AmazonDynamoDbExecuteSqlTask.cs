@@ -15,8 +15,8 @@ namespace TelriTor.PowerPack.Task.AmazonDynamoDbExecuteSqlTask
     /// <summary>
     /// Runs a DynamoDB command (AmazonDynamoDBHelper.ExecuteCommand: create, update or drop a table,
     /// its statistics, insert, update or delete items, read them) through the Amazon storage
-    /// connection manager and keeps its result. Written on ExecuteSqlTaskBase as the Redshift
-    /// Execute SQL Task is, from its editor and constants.
+    /// connection manager and keeps its result. Written on ExecuteSqlTaskBase (through
+    /// NoSqlExecuteSqlTaskBase) as the Redshift Execute SQL Task is, from its editor and constants.
     /// </summary>
     [DtsTask(
         TaskContact = Consts.CONTACT_INFO,
@@ -25,47 +25,9 @@ namespace TelriTor.PowerPack.Task.AmazonDynamoDbExecuteSqlTask
         TaskType = "DTS150",
         IconResource = Consts.ICO_FILE)]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class AmazonDynamoDbExecuteSqlTask : ExecuteSqlTaskBase, IExecuteSqlTask
+    public class AmazonDynamoDbExecuteSqlTask : NoSqlExecuteSqlTaskBase<ExecuteSqlResultsetType, SqlStatementSourceType>, IExecuteSqlTask
     {
-        public AmazonDynamoDbExecuteSqlTask() : base(AssemblyInfo.BaseName, AssemblyInfo.InformationalVersion) { SetDefaults(); }
-
-        [TaskProperty]
-        [Description(PROP_RESULTSETTYPE_DESC)]
-        [Category("Settings")]
-        public ExecuteSqlResultsetType ResultsetType { get; set; }
-
-        [TaskProperty]
-        [Description(PROP_SQLSOURCETYPE_DESC)]
-        [Category("Settings")]
-        public SqlStatementSourceType SqlStatementSourceType { get; set; }
-
-        public override DTSExecResult Execute(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log, object transaction)
-        {
-            DTSExecResult ret = base.Execute(connections, varDispenser, events, log, transaction);
-
-            CheckLicenseDts(false, GetLicenseTypes(LicenseType.Standard, LicenseType.SSIS_AWS, LicenseType.Professional, LicenseType.Unlimited));
-
-            try
-            {
-                PreExecute(connections, varDispenser, events, log);
-                PerformAction();
-                return DTSExecResult.Success;
-            }
-            catch (Exception ex)
-            {
-                FireErrorWithArgs(-1073548540, LogLevel >= LogDetailLevel.Debug ? ex.ToString() : ex.Message);
-                return DTSExecResult.Failure;
-            }
-            finally
-            {
-                Release();
-            }
-        }
-
-        public SqlStatementSourceTypeGeneric GetSqlStatementSourceTypeGeneric() { return EnumHelper.ConvertEnumTypeByName<SqlStatementSourceType, SqlStatementSourceTypeGeneric>(SqlStatementSourceType); }
-        public ExecuteSqlResultsetTypeGeneric GetResultsetTypeGeneric() { return EnumHelper.ConvertEnumTypeByName<ExecuteSqlResultsetType, ExecuteSqlResultsetTypeGeneric>(ResultsetType); }
-        public void SetSqlStatementSourceTypeGeneric(SqlStatementSourceTypeGeneric value) { SqlStatementSourceType = EnumHelper.ConvertEnumTypeByName<SqlStatementSourceTypeGeneric, SqlStatementSourceType>(value); }
-        public void SetResultsetTypeGeneric(ExecuteSqlResultsetTypeGeneric value) { ResultsetType = EnumHelper.ConvertEnumTypeByName<ExecuteSqlResultsetTypeGeneric, ExecuteSqlResultsetType>(value); }
+        protected override List<LicenseType> LicenseTypes => GetLicenseTypes(LicenseType.Standard, LicenseType.SSIS_AWS, LicenseType.Professional, LicenseType.Unlimited);
 
         public object AquireConnection(Microsoft.SqlServer.Dts.Runtime.ConnectionManager connMgr)
         {

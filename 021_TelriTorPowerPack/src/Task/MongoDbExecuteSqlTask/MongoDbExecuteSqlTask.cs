@@ -13,7 +13,7 @@ namespace TelriTor.PowerPack.Task.MongoDbExecuteSqlTask
     /// <summary>
     /// Runs a MongoDB command (the JSON command of MongoDBConnection.RunCommand: a collection,
     /// database or server command) through the MongoDB connection manager and keeps its result.
-    /// Written on ExecuteSqlTaskBase as the Redshift Execute SQL Task is, from its editor and Consts.
+    /// Written on ExecuteSqlTaskBase (through NoSqlExecuteSqlTaskBase) as the Redshift Execute SQL Task is, from its editor and Consts.
     /// </summary>
     [DtsTask(
         TaskContact = Consts.CONTACT_INFO,
@@ -22,47 +22,9 @@ namespace TelriTor.PowerPack.Task.MongoDbExecuteSqlTask
         TaskType = "DTS150",
         IconResource = Consts.ICO_FILE)]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class MongoDbExecuteSqlTask : ExecuteSqlTaskBase, IExecuteSqlTask
+    public class MongoDbExecuteSqlTask : NoSqlExecuteSqlTaskBase<ExecuteSqlResultsetType, SqlStatementSourceType>, IExecuteSqlTask
     {
-        public MongoDbExecuteSqlTask() : base(AssemblyInfo.BaseName, AssemblyInfo.InformationalVersion) { SetDefaults(); }
-
-        [TaskProperty]
-        [Description(PROP_RESULTSETTYPE_DESC)]
-        [Category("Settings")]
-        public ExecuteSqlResultsetType ResultsetType { get; set; }
-
-        [TaskProperty]
-        [Description(PROP_SQLSOURCETYPE_DESC)]
-        [Category("Settings")]
-        public SqlStatementSourceType SqlStatementSourceType { get; set; }
-
-        public override DTSExecResult Execute(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log, object transaction)
-        {
-            DTSExecResult ret = base.Execute(connections, varDispenser, events, log, transaction);
-
-            CheckLicenseDts(false, GetLicenseTypes(LicenseType.SQL2012AndAbove, LicenseType.MongoDB, LicenseType.None, ProductInfo.LicenseOptions));
-
-            try
-            {
-                PreExecute(connections, varDispenser, events, log);
-                PerformAction();
-                return DTSExecResult.Success;
-            }
-            catch (Exception ex)
-            {
-                FireErrorWithArgs(-1073548540, LogLevel >= LogDetailLevel.Debug ? ex.ToString() : ex.Message);
-                return DTSExecResult.Failure;
-            }
-            finally
-            {
-                Release();
-            }
-        }
-
-        public SqlStatementSourceTypeGeneric GetSqlStatementSourceTypeGeneric() { return EnumHelper.ConvertEnumTypeByName<SqlStatementSourceType, SqlStatementSourceTypeGeneric>(SqlStatementSourceType); }
-        public ExecuteSqlResultsetTypeGeneric GetResultsetTypeGeneric() { return EnumHelper.ConvertEnumTypeByName<ExecuteSqlResultsetType, ExecuteSqlResultsetTypeGeneric>(ResultsetType); }
-        public void SetSqlStatementSourceTypeGeneric(SqlStatementSourceTypeGeneric value) { SqlStatementSourceType = EnumHelper.ConvertEnumTypeByName<SqlStatementSourceTypeGeneric, SqlStatementSourceType>(value); }
-        public void SetResultsetTypeGeneric(ExecuteSqlResultsetTypeGeneric value) { ResultsetType = EnumHelper.ConvertEnumTypeByName<ExecuteSqlResultsetTypeGeneric, ExecuteSqlResultsetType>(value); }
+        protected override List<LicenseType> LicenseTypes => GetLicenseTypes(LicenseType.SQL2012AndAbove, LicenseType.MongoDB, LicenseType.None, ProductInfo.LicenseOptions);
 
         public object AquireConnection(Microsoft.SqlServer.Dts.Runtime.ConnectionManager connMgr)
         {
