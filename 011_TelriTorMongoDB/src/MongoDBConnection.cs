@@ -36,6 +36,7 @@ namespace TelriTor.MongoDB
             : base(null, null)
         {
             ClientCertificateInfo = new ClientCertificateInfo();
+            MaxParallelThreads = 4; // the NoSQL helper's default; the editor takes 1 to 20
             InitDelegates();
         }
 

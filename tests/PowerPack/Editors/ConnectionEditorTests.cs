@@ -31,7 +31,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData(typeof(ExcelConnectionManager), "Path=/tmp/a.xlsx", "textBoxPath", "/tmp/b.xlsx", "Path=/tmp/b.xlsx", true)]
         [InlineData(typeof(DynamicsCrmConnectionManager), "AuthType=OAuth;ServiceUrl=https://127.0.0.1:8451/XRMServices/2011/Organization.svc;ClientId=app-id", "txtClientID", "app-2", "ClientId=app-2", true)]
         [InlineData(typeof(SMTPConnectionManager), "SmtpServer=127.0.0.1;Port=2525", "textServer", "127.0.0.2", "SmtpServer=127.0.0.2", true)]
-        [InlineData(typeof(TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager.MongoDBConnectionManager), "Host=127.0.0.1:27017;Database=shop;MaxParallelThreads=4", "tbDatabase", "sales", "Database=sales", true)]
+        [InlineData(typeof(TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager.MongoDBConnectionManager), "Host=127.0.0.1:27017;Database=shop", "tbDatabase", "sales", "Database=sales", true)]
         public void Editor_SavesAChangedSettingIntoTheConnectionString_OnlyOnOk(Type type, string connectionString, string setting, string value, string expected, bool ok)
         {
             var cm = new ConnectionManager("") { Name = "Conn", InnerObject = Activator.CreateInstance(type), ConnectionString = connectionString };
