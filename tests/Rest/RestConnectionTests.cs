@@ -20,7 +20,8 @@ namespace TelriTor.Tests.Rest
 {
     /// <summary>
     /// A small API on 127.0.0.1 (ephemeral port): GET categories/{c}/items gives two pages of
-    /// ?size= items (page 1 links to page 2 in "next"), POST items echoes the body with an id,
+    /// ?size= items (page 1 links to page 2 in "next" and sends a "locator" header that the
+    /// ?locator= of page 2 gives back; a POST there takes the page as its body), POST items echoes the body with an id,
     /// GET fail answers 500. Every request is recorded as "METHOD path?query|auth|body".
     /// </summary>
     sealed class ItemsApi : IDisposable
@@ -60,16 +61,17 @@ namespace TelriTor.Tests.Rest
                     status = 500;
                     reply = "{\"error\":\"down\"}";
                 }
-                else if (req.HttpMethod == "POST")
+                else if (req.HttpMethod == "POST" && !path.Contains("/categories/"))
                     reply = "{\"id\":99,\"sent\":" + body + "}";
                 else
                 {
-                    int page = int.Parse(req.QueryString["page"] ?? "1"), size = int.Parse(req.QueryString["size"] ?? "2");
+                    int page = int.Parse(req.QueryString["page"] ?? req.QueryString["locator"]?.TrimStart('L') ?? (body.Length > 0 ? body : "1")), size = int.Parse(req.QueryString["size"] ?? "2");
                     string cat = path.Split('/')[3];
                     var items = Enumerable.Range((page - 1) * size + 1, page <= 2 ? size : 0)
                         .Select(i => "{\"id\":" + i + ",\"name\":\"" + cat + "-" + i + "\",\"owner\":{\"login\":\"u" + i + "\"}}");
                     string next = page < 2 ? ",\"next\":\"" + BaseUrl + "categories/" + cat + "/items?size=" + size + "&page=" + (page + 1) + "\"" : "";
                     reply = "{\"items\":[" + string.Join(",", items) + "]" + next + "}";
+                    if (page < 2) ctx.Response.Headers["locator"] = "L" + (page + 1);
                 }
                 byte[] b = Encoding.UTF8.GetBytes(reply);
                 ctx.Response.StatusCode = status;
@@ -104,6 +106,12 @@ namespace TelriTor.Tests.Rest
       <Params>
         <Param Name='PagingMode' Value='ByPageParameter' Type='Property' />
         <Param Name='PagingByUrlAttributeName' Value='page' Type='Property' />
+      </Params>
+    </EndPoint>
+    <EndPoint Name='searched_items' Method='POST' Url='categories/[$category$]/items' Body='{page}' Filter='$.items[*]'>
+      <Params>
+        <Param Name='PagingMode' Value='ByPostData' Type='Property' />
+        <Param Name='PagingByUrlAttributeName' Value='{page}' Type='Property' />
       </Params>
     </EndPoint>
     <EndPoint Name='create_item' Method='POST' Url='items?category=[$category$]' ContentType='ApplicationJson' Filter='$' UseRawCache='False' CacheClearFor='*' />
@@ -141,16 +149,18 @@ namespace TelriTor.Tests.Rest
         }
 
         [Theory]
-        [InlineData("ByPageParameter")]
-        [InlineData("UrlFindPage")]
-        public void PageNumberPagingReadsUntilAnEmptyPage(string mode)
+        [InlineData("numbered_items", "PagingMode=ByPageParameter", 3)]
+        [InlineData("numbered_items", "PagingMode=UrlFindPage", 3)]
+        [InlineData("numbered_items", "PagingMode=ByResponseHeader;PagingByUrlAttributeName=locator", 2)]
+        [InlineData("searched_items", "", 3)]
+        public void PagingReadsUntilAnEmptyPageOrNoNextPageValue(string endPoint, string paging, int requests)
         {
             using (var api = new ItemsApi())
             {
-                var rows = Connect(api, "category=pens;PagingMode=" + mode).GetRows(new ApiDataRequest { TableName = "numbered_items" }).ToList();
+                var rows = Connect(api, "category=pens;" + paging).GetRows(new ApiDataRequest { TableName = endPoint }).ToList();
 
                 Assert.Equal(new object[] { 1L, 2L, 3L, 4L }, rows.Select(r => r["id"]).ToArray());
-                Assert.Equal(3, api.Seen.Count);
+                Assert.Equal(requests, api.Seen.Count);
             }
         }
 

@@ -1656,8 +1656,9 @@ namespace TelriTor.Json
 
             string fullUrl;
 
-            if (PagingMode == RestApiPagingMode.ByPageTag_PageNumber || PagingMode == RestApiPagingMode.ByPageTag_RecordNumber)
+            if (PagingMode == RestApiPagingMode.ByPageTag_PageNumber || PagingMode == RestApiPagingMode.ByPageTag_RecordNumber || PagingMode == RestApiPagingMode.ByPostData)
             {
+                // Post-data paging keeps the URL: the request puts the new page number in its body.
                 _pagingInfo.IncrementPageCounter();
                 fullUrl = _pagingInfo.ReplacePathPlaceholders(OriginalUrl);
             }
@@ -1696,6 +1697,11 @@ namespace TelriTor.Json
             {
                 _pagingInfo.IncrementPageCounter();
                 fullUrl = WebUtil.SetUrlParameter(OriginalUrl, PagingByUrlAttributeName, PagingByUrlCurrentPage.ToString());
+            }
+            else if (PagingMode == RestApiPagingMode.ByResponseHeader)
+            {
+                _pagingInfo.IncrementPageCounter();
+                fullUrl = WebUtil.SetUrlParameter(OriginalUrl, PagingByUrlAttributeName, _pagingInfo.PagingNextLinkToken);
             }
             else if (PagingMode == RestApiPagingMode.ByDoubleRecordParameter)
             {

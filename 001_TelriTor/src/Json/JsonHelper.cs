@@ -4213,6 +4213,11 @@ namespace TelriTor.Json
                     UpdateNextUrlForPathMode(docInput, filterInfo);
                     break;
                 case RestApiPagingMode.HeaderKeyValue:
+                    // The response header named by the page attribute holds the value that asks
+                    // for the next page; a response without it is the last page.
+                    filterInfo.PagingInfo.PagingNextLinkToken = httpRequestInfo?.ResponseHeaders?[filterInfo.PagingByUrlAttributeName];
+                    filterInfo.LastPageFound = string.IsNullOrEmpty(filterInfo.PagingInfo.PagingNextLinkToken);
+                    break;
                 case RestApiPagingMode.HeaderLinks:
                     UpdateNextUrlForHeaderMode(filterInfo);
                     break;

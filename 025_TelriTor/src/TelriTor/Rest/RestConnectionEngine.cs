@@ -741,6 +741,8 @@ namespace TelriTor.Rest
             jsonFilter.IsXmlMode = endPoint.ResponseFormat == ApiDataFormat.Xml || endPoint.ResponseFormat == ApiDataFormat.AnyTextXml;
             jsonFilter.IsCsvMode = endPoint.ResponseFormat == ApiDataFormat.Csv;
             endPoint.ApplyProperties(listProps, jsonFilter);
+            // The request fills page numbers into its body from the same paging state the reader moves.
+            info.PagingInfo = jsonFilter.PagingInfo;
 
             int maxRows = request.MaxRows > 0 ? request.MaxRows : endPoint.MaxRows;
             Action<string> fireInfo = msg => request.Logger.FireInfo(msg);
