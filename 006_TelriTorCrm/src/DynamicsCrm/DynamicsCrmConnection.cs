@@ -1022,6 +1022,7 @@ namespace TelriTor.Crm.DynamicsCrm
             AddPair(ref constr, "Domain", this.Domain);
             AddPair(ref constr, "UseIntegratedAuth", this.UseIntegratedAuth);
             AddPair(ref constr, PROP_ORGID, this.OrganizationId);
+            AddPair(ref constr, PROP_APITYPE, this.ApiType);
 
             return constr.TrimEnd(';');
         }

@@ -144,16 +144,19 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
         }
 
         [Fact]
-        public void ConnectionManager_SavesSecretsApartFromConnectionString()
+        public void ConnectionManager_SaveAndLoad_KeepsSettingsAndSecretsApartFromConnectionString()
         {
             var doc = new XmlDocument();
-            new DynamicsCrmConnectionManager { ServiceUrl = _server.OrganizationServiceUrl, ClientId = "app-id", ClientSecret = "app-secret" }.SaveToXML(doc, null);
+            var saved = new DynamicsCrmConnectionManager { ServiceUrl = _server.OrganizationServiceUrl, ClientId = "app-id", ClientSecret = "app-secret" };
+            saved.InnerConnection.ApiType = DynamicsCrmApiType.Soap2011;
+            saved.SaveToXML(doc, null);
 
             Assert.DoesNotContain("app-secret", doc.DocumentElement.GetAttribute("ConnectionString"));
             var loaded = new DynamicsCrmConnectionManager();
             loaded.LoadFromXML(doc.DocumentElement, null);
             Assert.Equal("app-secret", loaded.InnerConnection.ClientSecret);
             Assert.Equal(_server.OrganizationServiceUrl, loaded.ServiceUrl);
+            Assert.Equal(DynamicsCrmApiType.Soap2011, loaded.InnerConnection.ApiType);
         }
     }
 }
