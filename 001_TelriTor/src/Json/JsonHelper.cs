@@ -2410,6 +2410,8 @@ namespace TelriTor.Json
         private static bool AddNoSQLRecordToList(HttpRequestInfo httpRequestInfo, JsonFilterInfo filterInfo, int maxrecords, JToken docToken, JToken innerToken, List<INoSQLEntity> list, ref bool maxLimitReached)
         {
             INoSQLEntity doc = null;
+            // The parent columns as the JSON Source's scan adds them (after the pivot, for a pivot).
+            if (!filterInfo.EnablePivot) innerToken = AddParentProps(innerToken, GetParentPropsOfToken(filterInfo, innerToken));
 
             if (docToken is JValue)
             {
@@ -2502,9 +2504,10 @@ namespace TelriTor.Json
         private static bool AddNoSQLRecordToListForPivot(JsonFilterInfo filterInfo, int maxrecords, JToken tokenBeforePivot, List<INoSQLEntity> list, out bool maxLimitReached)
         {
             maxLimitReached = false;
+            var parentProps = GetParentPropsOfToken(filterInfo, tokenBeforePivot);
             foreach (JObject doc in PivotJObject((JObject)tokenBeforePivot, filterInfo))
             {
-                INoSQLEntity entity = NoSQLEntityFromJsonDoc(doc, filterInfo,tokenBeforePivot);
+                INoSQLEntity entity = NoSQLEntityFromJsonDoc((JObject)AddParentProps(doc, parentProps), filterInfo,tokenBeforePivot);
 
                 list.Add(entity);
                 if (maxrecords > 0 && list.Count >= maxrecords)

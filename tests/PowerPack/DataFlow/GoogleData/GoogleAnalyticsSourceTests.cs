@@ -48,6 +48,16 @@ namespace TelriTor.Tests.PowerPack.DataFlow.GoogleData
             Assert.Equal(DataType.DT_I8, source.ComponentMetaData.OutputCollection[0].OutputColumnCollection["sessions"].DataType);
         }
 
+        [Fact]
+        public void Source_BareProfileId_ReadsTheAccountsProfilesFromTheProfileList()
+        {
+            var source = Add("ProfileId", "11");
+
+            var rows = _flow.ReadBehindCheck(source, typeof(GoogleDataComponentBase));
+
+            Assert.Equal("Chile:5,Japan:7", string.Join(",", rows.Select(r => r["country"] + ":" + r["sessions"])));
+        }
+
         [Theory]
         [InlineData(GoogleServiceType.None, "refresh-1", "Select Service type first")]
         [InlineData(GoogleServiceType.GoogleAnalytics, "", "Please click on Authorize to get Refresh Token.")]
