@@ -1,5 +1,3 @@
-using TelriTor.Common.NoSql;
-
 namespace TelriTor.MongoDB
 {
     /// <summary>
@@ -23,8 +21,9 @@ namespace TelriTor.MongoDB
         public const string PrimaryKeyName = "->";
 
         /// <summary>
-        /// The column that carries a whole JSON document in raw load mode.
+        /// The column that carries a whole JSON document in raw load mode: the MongoDB
+        /// Destination's document port (its PortName).
         /// </summary>
-        public const string Json_Column_Name = NoSQLHelperBase.RAWDOC_COLUMN;
+        public const string Json_Column_Name = "MongoDBDestination";
     }
 }

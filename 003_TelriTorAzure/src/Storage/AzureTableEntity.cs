@@ -78,7 +78,7 @@ namespace TelriTor.Azure.Storage
             // Only hints starting with "Edm" use the Edm table; plain hints such as "String" or
             // "DateTime" go through the CLR type name.
             if (String.IsNullOrEmpty(type) || !type.StartsWith("Edm"))
-                return GetSsisTypeFromClrType(ClrType.Name, Value);
+                return GetSsisTypeFromClrType(ClrType.FullName, Value);
 
             return GetSsisTypeFromEdm(type);
 

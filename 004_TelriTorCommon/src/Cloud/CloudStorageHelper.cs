@@ -220,8 +220,8 @@ namespace TelriTor.Common.Cloud
             // Peeking sets visibility to 0, so messages stay visible to other readers and are not
             // claimed.
             request.VisibilityTimeout = pick
-                ? request.VisibilityTimeout
-                : 0; // If we want to PEAK, set visibility timeout to 0.
+                ? 0 // If we want to PEAK, set visibility timeout to 0.
+                : request.VisibilityTimeout;
             if (request.BatchSize <= 0)
             {
                 request.BatchSize = defaultBatchSize;

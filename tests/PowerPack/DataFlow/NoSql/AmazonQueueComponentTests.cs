@@ -46,6 +46,18 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         }
 
         [Fact]
+        public void Source_HidesTheReceivedMessagesForTheVisibilityTimeout()
+        {
+            _sqs.SendMessage(_url, "first");
+            var flow = new NoSqlFlow();
+            flow.Read(flow.Add<AmazonQueueSource>(_cm, "TableName", _queue, "VisibilityTimeout", 1));
+
+            System.Threading.Thread.Sleep(2000);
+
+            Assert.Equal(new[] { "first" }, Bodies());
+        }
+
+        [Fact]
         public void Destination_SendsEachRowAsAMessage()
         {
             var flow = new NoSqlFlow();

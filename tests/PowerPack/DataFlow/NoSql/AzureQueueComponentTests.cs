@@ -41,6 +41,18 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         }
 
         [Fact]
+        public void Source_HidesTheReceivedMessagesForTheVisibilityTimeout()
+        {
+            _queue.AddMessage(new CloudQueueMessage("first"));
+            var flow = new NoSqlFlow();
+            flow.Read(flow.Add<AzureQueueSource>(_cm, "TableName", _queue.Name, "VisibilityTimeout", 1));
+
+            System.Threading.Thread.Sleep(2000);
+
+            Assert.Equal("first 2", _queue.GetMessage() is CloudQueueMessage m ? m.AsString + " " + m.DequeueCount : null);
+        }
+
+        [Fact]
         public void ReceivedMessages_AreDeletedByTheDestinationsDeleteOperation()
         {
             _queue.AddMessage(new CloudQueueMessage("first"));

@@ -42,6 +42,19 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         }
 
         [Fact]
+        public void Source_GivesTypedPropertiesTheirTypes()
+        {
+            var table = NewTable();
+            table.Execute(TableOperation.Insert(new DynamicTableEntity("p1", "1") { Properties = { ["Age"] = new EntityProperty(35), ["Score"] = new EntityProperty(2.5), ["Active"] = new EntityProperty(true) } }));
+            var flow = new NoSqlFlow();
+            var source = flow.Add<AzureTableStorageSource>(_cm, "TableName", table.Name);
+
+            var row = flow.Read(source).Single();
+
+            Assert.Equal(new object[] { 35, 2.5, true }, new[] { row["Age"], row["Score"], row["Active"] });
+        }
+
+        [Fact]
         public void Destination_WritesTheRowsAsEntities()
         {
             var to = NewTable();

@@ -76,6 +76,19 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         }
 
         [Fact]
+        public void Destination_StoresAJsonMappedToTheDocumentPortAsTheDocument()
+        {
+            _db.CreateCollection("copy");
+            var flow = new NoSqlFlow();
+            var dest = flow.Add<MongoDBDestination>(_cm, "TableName", "copy");
+
+            flow.Write(dest, "[ { \"MongoDBDestination\": \"{ \\\"name\\\": \\\"ann\\\", \\\"age\\\": 35 }\" } ]");
+
+            var doc = _server.GetDocuments("shop", "copy").Single();
+            Assert.Equal("ann 35 False", doc["name"] + " " + doc["age"] + " " + doc.Contains("MongoDBDestination"));
+        }
+
+        [Fact]
         public void Destination_UpsertFindsTheDocumentsByTheLookupColumn()
         {
             _db.GetCollection<BsonDocument>("target").InsertOne(new BsonDocument { { "name", "ann" }, { "age", 1 } });
