@@ -305,6 +305,7 @@ namespace TelriTor.AWS.Storage
                 var meta = client.GetObjectMetadata(bucket, key);
                 switch (propName)
                 {
+                    case "BinarySize":
                     case FileHelper.GetFileProps.Size: return meta.ContentLength;
                     case FileHelper.GetFileProps.MD5: return (meta.ETag ?? "").Trim('"');
                     case FileHelper.GetFileProps.ModifiedDate: return meta.LastModified.ToUniversalTime();

@@ -19,6 +19,7 @@ namespace TelriTor.AWS.Storage
         private string _bucket;
         private string _key;
         private string _uploadId;
+        private MemoryStream _head;
         private readonly List<PartETag> _parts = new List<PartETag>();
 
         public S3MultiPartUploader()
@@ -43,6 +44,11 @@ namespace TelriTor.AWS.Storage
             _bucket = tgtSpecs.RootFolder;
             _key = tgtSpecs.FullPathWithoutRoot();
             _parts.Clear();
+            // Append: the object's present content goes before the first part (S3 takes an object whole).
+            _head = null;
+            if (tgtSpecs.Append)
+                using (var old = new AmazonStorageHelper().GetReadStream(conn, tgtSpecs, true))
+                    if (old != null) old.CopyTo(_head = new MemoryStream());
             _uploadId = _client.InitiateMultipartUpload(new InitiateMultipartUploadRequest { BucketName = _bucket, Key = _key }).UploadId;
         }
 
@@ -52,6 +58,13 @@ namespace TelriTor.AWS.Storage
         public void UploadPartAsStream(Stream stream)
         {
             stream.Position = 0;
+            if (_head != null)
+            {
+                stream.CopyTo(_head);
+                stream = _head;
+                _head = null;
+                stream.Position = 0;
+            }
             var resp = _client.UploadPart(new UploadPartRequest
             {
                 BucketName = _bucket, Key = _key, UploadId = _uploadId, PartNumber = _parts.Count + 1,

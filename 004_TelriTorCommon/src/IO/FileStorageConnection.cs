@@ -76,7 +76,7 @@ namespace TelriTor.Common.IO
 
             if (propName == "FILECOUNT")
                 return FileHelper.GetFileProperty(srcSpecs, FileProperty.FileCount, safe);
-            else if (propName == "SIZE")
+            else if (propName == "SIZE" || propName == "BINARYSIZE")
                 return FileHelper.GetFileProperty(srcSpecs, FileProperty.Size, safe);
             else if (propName == "EXISTS")
                 return FileHelper.GetFileProperty(srcSpecs, FileProperty.Exists, safe);

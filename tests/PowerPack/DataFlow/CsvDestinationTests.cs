@@ -52,6 +52,14 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         }
 
         [Fact]
+        public void Append_AddsTheRowsToTheExistingFileWithNoSecondHeader()
+        {
+            Write("Append", true);
+            Write("Append", true);
+            Assert.Equal(new[] { "OrderID,Name", "1001,\"Ada, Byron\"", "1002,\"Alan Kay\"", "1001,\"Ada, Byron\"", "1002,\"Alan Kay\"" }, File.ReadAllLines(Path.Combine(_dir, "out.csv")));
+        }
+
+        [Fact]
         public void SplitByRowCount_StartsANewFileWithItsOwnHeader()
         {
             Write("FileSplitOption", true, "RecordLimit", 1);

@@ -97,6 +97,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
 
         [Theory]
         [InlineData("Azure", typeof(AzureCsvDestination))]
+        [InlineData("Amazon", typeof(AmazonCsvDestination))]
         [InlineData("SecureFtp", typeof(SecureFtpCsvDestination))]
         public void Append_AddsTheRowsAndWritesTheHeaderOnlyIntoANewFile(string service, Type destinationType)
         {
