@@ -86,16 +86,5 @@ namespace TelriTor.Common
             FileHelper.ChangeEncoding(srcFileSpecs, safe);
         }
 
-        // No task action sets file properties or permissions (FilePermission has no member yet).
-        public void SetFileProperties(FileSpecs srcFileSpecs, bool isFolder)
-        {
-            throw new NotSupportedException("FileOperationManager.SetFileProperties is not available yet.");
-        }
-
-        public void SetFilePermission(FileSpecs srcFileSpecs, bool isFolder)
-        {
-            throw new NotSupportedException("FileOperationManager.SetFilePermission is not available yet.");
-        }
-
     }
 }

@@ -590,22 +590,6 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
 
 
 
-        private void PerformStorageAction_SetFileProperties(string path, FileOperationManager fileExtra,bool isFolder)
-        {
-            FileSpecs fileInfoSrc = GetFileSpecsFromInput(false, false, path, Recursive, OverwriteAction.Overwrite, true);
-
-            fileExtra.SetFileProperties(fileInfoSrc, isFolder);
-
-        }
-
-        private void PerformStorageAction_SetFilenDirPermission(string path, FileOperationManager fileExtra,bool isFolder)
-        {
-            FileSpecs fileInfoSrc = GetFileSpecsFromInput(false, false, path, Recursive, OverwriteAction.Overwrite, true);
-
-            fileExtra.SetFilePermission(fileInfoSrc,isFolder);
-            
-        }
-
         private bool CreateNewFile(string path,string text,FileOperationManager helper,bool overwrite=false  )
         {
             FileSpecs fileInfoPath = GetFileSpecsFromInput(false, false, path, false, OverWriteOption, true);
