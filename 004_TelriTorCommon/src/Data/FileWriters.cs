@@ -97,7 +97,8 @@ namespace TelriTor.Common.Data
     /// Text writer of JSON rows in the layout of CsvGenArgs.JsonOutputFormat, e.g. Default gives
     /// [{"id":1,"name":"AA"},{"id":2,"name":"BB"}]. Values come already formatted as JSON
     /// (strings quoted, null as null) from DataExportHelper. With a map, each row is shaped by
-    /// the map's column maps instead (see WriteMapDocument).
+    /// the map's column maps instead (see WriteMapDocument); XmlFileWriter shapes its rows by the
+    /// same walk through the Member, Members, Items, Text and Quoted overrides.
     /// </summary>
     internal class JsonFileWriter : CsvWriter
     {
@@ -146,11 +147,7 @@ namespace TelriTor.Common.Data
             MapInfo map = _arg.MapInfo;
             if (map != null && map.ColumnMaps.Count > 0)
             {
-                doc = WriteMapDocument(map.ColumnMaps, name =>
-                {
-                    int i = Array.FindIndex(columns, c => string.Equals(c, name, StringComparison.OrdinalIgnoreCase));
-                    return i < 0 ? null : rawvalues[i];
-                }, map.MainDataset);
+                doc = MapDocument(map, columns, rawvalues);
             }
             else if (f == JsonOutputFormat.Default || f == JsonOutputFormat.Multicontent)
             {
@@ -187,6 +184,21 @@ namespace TelriTor.Common.Data
             return "\"" + DataExportHelper.GetJsonEscapedString(name) + "\"";
         }
 
+        protected virtual string Member(string name, string v) { return Name(name) + ":" + v; }
+        protected virtual string Members(IEnumerable<string> parts) { return "{" + string.Join(",", parts) + "}"; }
+        protected virtual string Items(ColumnMapInfo cm, List<string> items) { return "[" + string.Join(",", items) + "]"; }
+        protected virtual string Text(object val, ColumnMapInfo cm) { return DataExportHelper.GetEscapedValue(_arg, val, cm); }
+        protected virtual string Quoted(string s) { return "\"" + DataExportHelper.GetJsonEscapedString(s) + "\""; }
+
+        protected string MapDocument(MapInfo map, string[] columns, object[] rawvalues)
+        {
+            return WriteMapDocument(map.ColumnMaps, name =>
+            {
+                int i = Array.FindIndex(columns, c => string.Equals(c, name, StringComparison.OrdinalIgnoreCase));
+                return i < 0 ? null : rawvalues[i];
+            }, map.MainDataset);
+        }
+
         /// <summary>
         /// One JSON object per column map list: a bound map gives "OutputAs": value of its source
         /// column, a static map its Value, a map with children a nested object, "*" every column
@@ -202,15 +214,14 @@ namespace TelriTor.Common.Data
                 if (cm.Hidden) continue;
                 string v = MapValue(cm, get, ds);
                 if (v == null || (v == "null" && _arg.DoNotOutputNullProperty)) continue;
-                parts.Add(cm.HideName || string.IsNullOrEmpty(cm.OutputAs) ? v : Name(cm.OutputAs) + ":" + v);
+                parts.Add(cm.HideName || string.IsNullOrEmpty(cm.OutputAs) ? v : Member(cm.OutputAs, v));
             }
-            return "{" + string.Join(",", parts) + "}";
+            return Members(parts);
         }
 
         private string RowDocument(DataRow row)
         {
-            return "{" + string.Join(",", row.Table.Columns.Cast<DataColumn>()
-                .Select(c => Name(c.ColumnName) + ":" + DataExportHelper.GetEscapedValue(_arg, row[c], null))) + "}";
+            return Members(row.Table.Columns.Cast<DataColumn>().Select(c => Member(c.ColumnName, Text(row[c], null))));
         }
 
         private string MapValue(ColumnMapInfo cm, Func<string, object> get, DatasetInfo ds)
@@ -222,30 +233,30 @@ namespace TelriTor.Common.Data
                 foreach (DataRow row in ChildRows(cm, get))
                 {
                     if (cm.MapType == MapType.ValueArray)
-                        items.Add(DataExportHelper.GetEscapedValue(_arg, row[cm.SourceColumn], cm));
+                        items.Add(Text(row[cm.SourceColumn], cm));
                     else if (cm.IncludeAll || cm.ColumnMaps.Count == 0)
                         items.Add(RowDocument(row));
                     else
                         items.Add(WriteMapDocument(cm.ColumnMaps, name => row.Table.Columns.Contains(name) ? row[name] : null, cm.SourceDataset));
                 }
                 if (items.Count == 0 && _arg.DoNotOutputEmptyArrayProperty) return null;
-                return "[" + string.Join(",", items) + "]";
+                return Items(cm, items);
             }
 
             if (cm.ColumnMaps.Count > 0)
                 v = WriteMapDocument(cm.ColumnMaps, get, ds);
             else if (cm.IsBound)
-                v = DataExportHelper.GetEscapedValue(_arg, get(cm.SourceColumn), cm);
+                v = Text(get(cm.SourceColumn), cm);
             else if (cm.DataType == MappingDatatype.Null)
-                v = "null";
+                v = Text(null, cm);
             else if (cm.Value == null)
                 return null;
             else if (cm.Fragment || cm.DataType == MappingDatatype.Number || cm.DataType == MappingDatatype.Bool)
                 v = cm.Value;
             else
-                v = "\"" + DataExportHelper.GetJsonEscapedString(cm.Value) + "\"";
+                v = Quoted(cm.Value);
 
-            return cm.TreatAsArray ? "[" + v + "]" : v;
+            return cm.TreatAsArray ? Items(cm, new List<string> { v }) : v;
         }
 
         /// <summary>
@@ -284,9 +295,11 @@ namespace TelriTor.Common.Data
     /// <summary>
     /// Text writer of XML rows: &lt;root&gt;&lt;row&gt;&lt;col&gt;value&lt;/col&gt;...&lt;/row&gt;...&lt;/root&gt;, with
     /// the values as attributes when XmlOutputAsAttribute is set. The root element (from the map
-    /// or XmlRootElement) and the row element (XmlRowElement) default to "root" and "row".
+    /// or XmlRootElement) and the row element (XmlRowElement) default to "root" and "row". With a
+    /// map, each row holds the elements of the map's column maps, walked as JsonFileWriter does:
+    /// an element per map named by OutputAs, nested maps nested, array items in row elements.
     /// </summary>
-    internal class XmlFileWriter : CsvWriter
+    internal class XmlFileWriter : JsonFileWriter
     {
         private const string DefaultRoot = "root";
         private const string DefaultRow = "row";
@@ -311,6 +324,26 @@ namespace TelriTor.Common.Data
             s = s.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
             return attribute ? s.Replace("\"", "&quot;") : s;
         }
+
+        protected override string Member(string name, string v)
+        {
+            string n = Prefixed(XmlConvert.EncodeLocalName(name));
+            return "<" + n + ">" + v + "</" + n + ">";
+        }
+
+        protected override string Members(IEnumerable<string> parts) { return string.Concat(parts); }
+        protected override string Items(ColumnMapInfo cm, List<string> items)
+        {
+            string row = cm.DefaultRowElementNameIfNotSet;
+            return string.Concat(items.Select(i => string.IsNullOrEmpty(row) ? i : Member(row, i)));
+        }
+
+        protected override string Text(object val, ColumnMapInfo cm)
+        {
+            return _arg.DoNotOutputNullProperty && (val == null || val is DBNull) ? null : Encode(base.Text(val, cm), false);
+        }
+
+        protected override string Quoted(string s) { return Encode(s, false); }
 
         public override void WriteHeader(string[] columns)
         {
@@ -341,7 +374,13 @@ namespace TelriTor.Common.Data
         {
             string row = Prefixed(string.IsNullOrEmpty(_arg.XmlRowElement) ? DefaultRow : _arg.XmlRowElement);
             var sb = new StringBuilder();
-            if (_arg.XmlOutputAsAttribute)
+            MapInfo map = _arg.MapInfo;
+            if (map != null && map.ColumnMaps.Count > 0)
+            {
+                string doc = MapDocument(map, columns, rawvalues);
+                sb.Append(isSingleTableOrViewMode ? doc : "<" + row + ">" + doc + "</" + row + ">");
+            }
+            else if (_arg.XmlOutputAsAttribute)
             {
                 sb.Append('<').Append(row);
                 for (int i = 0; i < values.Length; i++)

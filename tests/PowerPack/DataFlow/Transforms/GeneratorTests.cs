@@ -24,6 +24,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Transforms
         static readonly string NL = Environment.NewLine;
         const string Ada = "{\"id\":1001,\"customer\":{\"name\":\"Ada Byron\"}}";
         const string Alan = "{\"id\":1002,\"customer\":{\"name\":\"Alan <Kay>\"}}";
+        const string XmlRows = "<row><id>1001</id><customer><name>Ada Byron</name></customer></row><row><id>1002</id><customer><name>Alan &lt;Kay&gt;</name></customer></row>";
 
         // The JSON Source's orders through the generator behind its licence check: the generated
         // documents (one per output row), or for a file destination the text of the file it wrote.
@@ -81,9 +82,9 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Transforms
         }
 
         [Fact]
-        public void XmlGenerator_OneDocumentUnderTheRootElement_EscapesText()
+        public void XmlGenerator_OneDocumentUnderTheRootElement_ShapedByTheLayout_EscapesText()
         {
-            Assert.Equal(new[] { "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + NL + "<Orders><row><OrderID>1001</OrderID><Customer.Name>Ada Byron</Customer.Name><Total>120.5</Total></row><row><OrderID>1002</OrderID><Customer.Name>Alan &lt;Kay&gt;</Customer.Name><Total>99.25</Total></row></Orders>" },
+            Assert.Equal(new[] { "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + NL + "<Orders>" + XmlRows + "</Orders>" },
                 Generate<XmlGeneratorTransform>("Xml", Orders, null, "Output Mode", XmlOutputMode.SingleFileFormat, "RootElementName", "Orders"));
         }
 
@@ -102,12 +103,12 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Transforms
         }
 
         [Fact]
-        public void XmlFileDestination_WritesAllRowsIntoOneDocument()
+        public void XmlFileDestination_WritesAllRowsIntoOneDocument_ShapedByTheLayout()
         {
             string file = Path.GetTempFileName();
             try
             {
-                Assert.Equal(new[] { "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + NL + "<Root><row><OrderID>1001</OrderID><Customer.Name>Ada Byron</Customer.Name><Total>120.5</Total></row><row><OrderID>1002</OrderID><Customer.Name>Alan &lt;Kay&gt;</Customer.Name><Total>99.25</Total></row></Root>" },
+                Assert.Equal(new[] { "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + NL + "<Root>" + XmlRows + "</Root>" },
                     Generate<XmlFileDestination>("Xml", Orders, file, "Overwrite If Exists", true));
             }
             finally
