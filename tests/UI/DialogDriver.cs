@@ -16,7 +16,8 @@ namespace TelriTor.Tests.UI
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                Form dlg = Application.OpenForms.Cast<Form>().LastOrDefault(f => !before.Contains(f) && f.Visible);
+                // The "loading" window that shows while a dialog loads is no dialog.
+                Form dlg = Application.OpenForms.Cast<Form>().LastOrDefault(f => !before.Contains(f) && f.Visible && !(f is TelriTor.PowerPack.Common.LoadingForm));
                 if (dlg == null) return;
                 timer.Stop();
                 onDialog(dlg);

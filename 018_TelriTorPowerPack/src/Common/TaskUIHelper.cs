@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 using TelriTor.Common.UI.Controls;
+using TelriTor.IO.UI;
 using TelriTor.PowerPack.Controls;
 
 namespace TelriTor.PowerPack.Common
@@ -58,33 +59,43 @@ namespace TelriTor.PowerPack.Common
         }
 
         /// <summary>
-        /// The FTP page's paths for an action (which side is local: FtpStorageHelper.ParseStorageAction):
-        /// the labels, the recursive and create-folder options, the target group, and the dialog
-        /// (with its input, for example the remote connection) each browse button opens.
+        /// The FTP page's paths for an action (which side uses the FTP connection:
+        /// FtpStorageHelper.ParseStorageAction): the labels, the recursive and create-folder options,
+        /// the target group, and the dialog each browse button opens (the remote side's browses the
+        /// connection with its input, the local side's the file system).
         /// </summary>
-        public static void SetBrowseOptions(PathSelection source, bool sourceIsLocal, PathSelection target, bool targetIsLocal,
+        public static void SetBrowseOptions(PathSelection source, bool sourceUsesFtp, PathSelection target, bool targetUsesFtp,
             bool isCreateFolder, bool isRename, string localLabel, string remoteLabel, bool sourceRecursive, bool showTarget,
             Func<BrowseFormInputArg> sourceBrowse, Func<BrowseFormInputArg> targetBrowse, bool sourceCreateFolder, bool sourceShowRecursive,
             bool targetCreateFolder, bool targetShowRecursive, Control targetGroup, bool recursive, BrowseDialogType sourceDialog, BrowseDialogType targetDialog)
         {
-            source.DirectLabel = sourceIsLocal ? localLabel : remoteLabel;
-            target.DirectLabel = targetIsLocal ? localLabel : remoteLabel;
+            source.DirectLabel = sourceUsesFtp ? remoteLabel : localLabel;
+            target.DirectLabel = targetUsesFtp ? remoteLabel : localLabel;
             source.SupportRecursiveOption = sourceRecursive;
             target.SupportCreateTargetFolder = targetCreateFolder;
             targetGroup.Visible = showTarget;
-            source.PathTextBoxControl.SetBrowseDialog(sourceDialog, getInput: sourceBrowse);
-            target.PathTextBoxControl.SetBrowseDialog(targetDialog, getInput: targetBrowse);
+            SetBrowseDialog(source, sourceUsesFtp, sourceDialog, sourceBrowse);
+            SetBrowseDialog(target, targetUsesFtp, targetDialog, targetBrowse);
+        }
+
+        static void SetBrowseDialog(PathSelection path, bool usesFtp, BrowseDialogType dialog, Func<BrowseFormInputArg> ftpBrowse)
+        {
+            if (usesFtp)
+                path.PathTextBoxControl.SetBrowseDialog(dialog, getInput: ftpBrowse,
+                    createDialog: () => new BrowseFtpFile(dialog == BrowseDialogType.Folder ? BrowseDialogType.Directory : BrowseDialogType.FtpFile));
+            else
+                path.PathTextBoxControl.SetBrowseDialog(dialog);
         }
 
         /// <summary>
-        /// The FTP page: the remote side (not local) takes the main (FTP) connection, with its label.
+        /// The FTP page: the remote side takes the main (FTP) connection, with its label.
         /// </summary>
-        public static void SetCtrlValue(PathSelection source, PathSelection target, bool sourceIsLocal, bool targetIsLocal,
+        public static void SetCtrlValue(PathSelection source, PathSelection target, bool sourceUsesFtp, bool targetUsesFtp,
             bool recursive, bool sourceCreateFolder, bool targetCreateFolder, object cloudTerms, bool isRename, bool isCreateFolder, bool isGetInfo,
             string sourceConnectionLabel, string targetConnectionLabel, bool f1, bool isListDirectory)
         {
-            source.SupportMainConnection = !sourceIsLocal;
-            target.SupportMainConnection = !targetIsLocal;
+            source.SupportMainConnection = sourceUsesFtp;
+            target.SupportMainConnection = targetUsesFtp;
             source.MainConnectionLabel = sourceConnectionLabel;
             target.MainConnectionLabel = targetConnectionLabel;
         }

@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Runtime;
+using TelriTor.Common.UI.Dialogs;
+using TelriTor.IO.Ftp;
+using TelriTor.PowerPack.ConnectionManager.SecureFtpConnectionManager;
+using TelriTor.PowerPack.Controls;
 using TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask;
 using TelriTor.PowerPack.Task.CompressionTask;
 using TelriTor.PowerPack.Task.DownloadFileTask;
@@ -10,6 +15,7 @@ using TelriTor.PowerPack.Task.SecureFtpTask;
 using TelriTor.PowerPack.Task.TimerTask;
 using TelriTor.PowerPack.Task.ValidationTask;
 using TelriTor.PowerPack.Task.XmlParserTask;
+using TelriTor.Tests.UI;
 using Xunit;
 
 namespace TelriTor.Tests.PowerPack.Editors
@@ -54,6 +60,42 @@ namespace TelriTor.Tests.PowerPack.Editors
             Assert.Contains(saved, Convert.ToString(taskType.GetProperty(property).GetValue(task)));
         }
     
+        /// <summary>
+        /// The Secure FTP Task editor on a transfer shows both sides: the local one labelled and
+        /// browsed as a local path, the remote one through the FTP connection (sshd as .ci/run
+        /// starts it).
+        /// </summary>
+        [Theory]
+        [InlineData(FtpStorageAction.UploadFile, "Local Path: local", "Remote Path: remote")]
+        [InlineData(FtpStorageAction.DownloadFile, "Remote Path: remote", "Local Path: local")]
+        public void SecureFtpEditor_ShowsTheLocalAndTheRemoteSideOfATransfer(FtpStorageAction action, string source, string target)
+        {
+            var task = new SecureFtpTask { StorageAction = action, SourceStorageConnection = "Ftp", TargetStorageConnection = "Ftp" };
+            var host = new EditorHost(task);
+            host.Connections.Add(TelriTor.Tests.PowerPack.Cloud.CloudTaskHarness.Connection("Ftp", new SecureFtpConnectionManager(),
+                "Server=127.0.0.1;Port=2222;User=telritorsftp;Password=TelriTor-Sftp1"));
+            bool targetShown = false;
+            var shown = new List<string>();
+
+            host.Show(form =>
+            {
+                targetShown = DialogDriver.Find<GroupBox>(form, "grpTarget").Visible;
+                foreach (string name in new[] { "pathSelectionSource", "pathSelectionTarget" })
+                {
+                    var side = DialogDriver.Find<PathSelection>(form, name);
+                    DialogDriver.Run(() => { side.PathTextBoxControl.BrowseButton.PerformClick(); return 0; }, dlg =>
+                    {
+                        shown.Add(side.PathAccessModeLable + ": " + (dlg is BrowseCloudStorageForm ? "remote" : "local"));
+                        DialogDriver.Cancel(dlg);
+                    });
+                }
+                EditorHost.Ok(form, false);
+            });
+
+            Assert.True(targetShown);
+            Assert.Equal(new[] { source, target }, shown);
+        }
+
         /// <summary>
         /// The NoSQL Execute SQL Task editors: the connection picked among the connections of the
         /// task's type and the statement typed are in the task after OK.

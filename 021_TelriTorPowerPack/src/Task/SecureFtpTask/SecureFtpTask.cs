@@ -165,7 +165,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 			try
 			{
 				// Check specific properties
-				bool sourceIsLocal, targetIsLocal, downloadFilesToDir;
+				bool loadMainConnS, loadMainConnT, loadRecursive;
 				bool posBasedFilterUsed=false;
 				bool usePartialExtWhileTransferTmp = false;
 				bool deleteSourceWhenDoneTmp = false;
@@ -174,7 +174,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 				// One call turns the action into the flags that decide below which connections and
 				// paths are checked.
 				FtpStorageHelper.ParseStorageAction
-				(StorageAction, out sourceIsLocal, out targetIsLocal, out downloadFilesToDir, out posBasedFilterUsed, out usePartialExtWhileTransferTmp, out matchAndRenameUsingRegX
+				(StorageAction, out loadMainConnS, out loadMainConnT, out loadRecursive, out posBasedFilterUsed, out usePartialExtWhileTransferTmp, out matchAndRenameUsingRegX
 				, out deleteSourceWhenDoneTmp, out setFileTimeAsCurrentTmp, out recursiveDelete);
 
 				// Some actions write into a result variable, so the base check must know whether
@@ -185,7 +185,7 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 					hasErrors = true;
 				}
 
-				if (!sourceIsLocal)
+				if (loadMainConnS)
 				{
 					if (ValidateConnection(connections, varDispenser, events, log, SourceStorageConnection, "Source Connection") == DTSExecResult.Failure)
 					{
@@ -195,13 +195,13 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 
 				// The destination connection is checked only when the earlier checks passed, the
 				// target is remote and the action writes files to a folder.
-				if (!hasErrors && !targetIsLocal && downloadFilesToDir)
+				if (!hasErrors && loadMainConnT && !loadRecursive)
 				{
 					if (ValidateConnection(connections, varDispenser, events, log, TargetStorageConnection, "Destination Connection") == DTSExecResult.Failure)
 						hasErrors = true;
 				}
 
-				if (sourceIsLocal)
+				if (!loadMainConnS)
 				{
 					// For CreateNewFile the source value is the file content, so the path is also
 					// validated as an output.
@@ -216,9 +216,9 @@ namespace TelriTor.PowerPack.Task.SecureFtpTask
 						hasErrors = true;
 				}
 
-				if (downloadFilesToDir)
+				if (!loadRecursive)
 				{
-					if (targetIsLocal)
+					if (!loadMainConnT)
 					{
 						if (ValidatePathSelection
 						(connections, varDispenser, events, log

@@ -113,15 +113,16 @@ namespace TelriTor.Common.UI.Controls
         /// The browse button opens the dialog of the type (from BrowseDialogFactory; a file or
         /// folder, or a file to create, is picked with the file dialog) on the current text; OK puts
         /// the dialog's value in the box. getInput gives the dialog's input (for example a remote
-        /// path with its connection).
+        /// path with its connection); createDialog gives the dialog in place of BrowseDialogFactory's
+        /// (for example a remote browser).
         /// </summary>
-        public void SetBrowseDialog(BrowseDialogType type, string title = "Select", Action<IBrowserDialog> setup = null, Func<BrowseFormInputArg> getInput = null)
+        public void SetBrowseDialog(BrowseDialogType type, string title = "Select", Action<IBrowserDialog> setup = null, Func<BrowseFormInputArg> getInput = null, Func<IBrowserDialog> createDialog = null)
         {
             if (type == BrowseDialogType.FileOrFolder || type == BrowseDialogType.FileCreate)
                 type = type == BrowseDialogType.FileCreate ? BrowseDialogType.SaveFile : BrowseDialogType.File;
             SetBrowseAction(() =>
             {
-                var dlg = BrowseDialogFactory.CreateBrowseDialog(type);
+                var dlg = createDialog?.Invoke() ?? BrowseDialogFactory.CreateBrowseDialog(type);
                 setup?.Invoke(dlg);
                 BrowseFormInputArg input = getInput?.Invoke() ?? new BrowseFormInputArg(Text);
                 input.Owner = FindForm();

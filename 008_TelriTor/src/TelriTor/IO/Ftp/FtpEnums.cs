@@ -73,8 +73,8 @@ namespace TelriTor.IO.Ftp
 
     /// <summary>
     /// What the Secure FTP task does; FtpStorageHelper.ParseStorageAction tells which side of each
-    /// is local. Actions numbered above 1000 write their result into the task's result variable
-    /// (CloudStorageHelper.ActionRequiresResultVariable).
+    /// uses the connection. Actions numbered above 1000 write their result into the task's result
+    /// variable (CloudStorageHelper.ActionRequiresResultVariable).
     /// </summary>
     public enum FtpStorageAction
     {

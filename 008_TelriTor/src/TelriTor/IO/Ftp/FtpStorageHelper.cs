@@ -35,25 +35,28 @@ namespace TelriTor.IO.Ftp
 
         #region Task support
         /// <summary>
-        /// Which side of an action is local and what the task checks for it. Only the transfer
-        /// actions move files to or from a folder, keep partial files, or can delete their source;
-        /// only the folder deletes are recursive.
+        /// Which side of an action uses the FTP connection (loadMainConnS, loadMainConnT; the other
+        /// side is local), whether it works on its source alone with no target (loadRecursive: the
+        /// deletes, listings, properties, folders), and which options each side shows. The transfers
+        /// and CreateNewFile (its source is the content) write to a target that may need its folder
+        /// made and may exist; RenameFile's target is the new remote name.
         /// </summary>
-        public static void ParseStorageAction(FtpStorageAction action, out bool sourceIsLocal, out bool targetIsLocal, out bool downloadFilesToDir,
-            out bool posBasedFilterUsed, out bool usePartialExtWhileTransfer, out bool matchAndRenameUsingRegX,
-            out bool deleteSourceWhenDone, out bool setFileTimeAsCurrent, out bool recursiveDelete)
+        public static void ParseStorageAction(FtpStorageAction action, out bool loadMainConnS, out bool loadMainConnT, out bool loadRecursive,
+            out bool srcShowCreateTargetFolder, out bool srcShowRecursive, out bool srcShowOverwrite,
+            out bool tgtShowCreateTargetFolder, out bool tgtShowRecursive, out bool tgtShowOverwrite)
         {
             bool upload = action.ToString().StartsWith("Upload");
             bool download = action.ToString().StartsWith("Download");
-            sourceIsLocal = upload || action == FtpStorageAction.CreateNewFile;
-            targetIsLocal = download;
-            downloadFilesToDir = upload || download || action == FtpStorageAction.CopyFile || action == FtpStorageAction.CreateNewFile;
-            posBasedFilterUsed = false;
-            usePartialExtWhileTransfer = upload || download;
-            matchAndRenameUsingRegX = false;
-            deleteSourceWhenDone = action == FtpStorageAction.DownloadFile || action == FtpStorageAction.UploadFile;
-            setFileTimeAsCurrent = false;
-            recursiveDelete = action == FtpStorageAction.DeleteFolder || action == FtpStorageAction.DeleteContainer;
+            bool hasTarget = upload || download || action == FtpStorageAction.CopyFile || action == FtpStorageAction.CreateNewFile;
+            loadMainConnS = !(upload || action == FtpStorageAction.CreateNewFile);
+            loadMainConnT = (hasTarget && !download) || action == FtpStorageAction.RenameFile;
+            loadRecursive = !hasTarget;
+            srcShowCreateTargetFolder = false;
+            srcShowRecursive = false;
+            srcShowOverwrite = false;
+            tgtShowCreateTargetFolder = hasTarget;
+            tgtShowRecursive = false;
+            tgtShowOverwrite = hasTarget;
         }
 
         /// <summary>
