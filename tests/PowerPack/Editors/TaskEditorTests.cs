@@ -37,6 +37,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData(typeof(FileOperationTask), "ContinueOnError", false, "chkOnError", true, "True")]
         [InlineData(typeof(AmazonRedshiftExecuteSqlTask), "Timeout", 30, "numericTimeout", 60, "60", "Connection=Redshift;SqlStatementSource=select 1")]
         [InlineData(typeof(XmlParserTask), "TargetSettings", null, "txtPath", "/Orders/Order", "<Path>/Orders/Order</Path>")]
+        [InlineData(typeof(TelriTor.PowerPack.Task.RegXParserTask.RegXParserTask), "TargetSettings", null, "txtPath", "order=", "<Path>order=</Path>")]
         public void Editor_ShowsTheTasksSetting_AndOkSavesAChangedOne(Type taskType, string property, object initial, string control, object value, string saved, string required = "")
         {
             var task = Activator.CreateInstance(taskType);

@@ -21,7 +21,21 @@ namespace TelriTor.PowerPack.Task.RegXParserTask
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class RegXParserTask : ParserTaskBase, IParserTask
     {
-        public RegXParserTask() : base(Consts.DISPLAY_NAME_BASE, Consts.CLASSNAME) { }
+        public RegXParserTask() : base(Consts.DISPLAY_NAME_BASE, Consts.CLASSNAME) { SetDefaultParserConfig(); }
+
+        /// <summary>
+        /// Builds the preset shown for a new task: a source direct value and two sample patterns;
+        /// "{{VarName}}" is a placeholder the user replaces.
+        /// </summary>
+        void SetDefaultParserConfig()
+        {
+            RegXParserSetting setting = new RegXParserSetting();
+            setting.Mappings.Add(new RegXParserMapping { Path = @"(?<=order=)\d+", Target = "{{VarName}}" });
+            setting.Mappings.Add(new RegXParserMapping { Path = @"[\w.]+@[\w.]+", Target = "{{VarName}}" });
+
+            SourceDirectValue = "order=1001 email=ada@example.com";
+            TargetSettings = XmlHelper.Serialize(setting);
+        }
 
         public IParserSetting DeserializeParserSetting(string tgtSettings)
         {
