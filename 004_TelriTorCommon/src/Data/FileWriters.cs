@@ -179,12 +179,7 @@ namespace TelriTor.Common.Data
             WriteDocumentFooter();
         }
 
-        private static string Name(string name)
-        {
-            return "\"" + DataExportHelper.GetJsonEscapedString(name) + "\"";
-        }
-
-        protected virtual string Member(string name, string v) { return Name(name) + ":" + v; }
+        protected virtual string Member(string name, string v) { return Quoted(name) + ":" + v; }
         protected virtual string Members(IEnumerable<string> parts) { return "{" + string.Join(",", parts) + "}"; }
         protected virtual string Items(ColumnMapInfo cm, List<string> items) { return "[" + string.Join(",", items) + "]"; }
         protected virtual string Text(object val, ColumnMapInfo cm) { return DataExportHelper.GetEscapedValue(_arg, val, cm); }
@@ -396,8 +391,7 @@ namespace TelriTor.Common.Data
                 for (int i = 0; i < values.Length; i++)
                 {
                     if (_arg.DoNotOutputNullProperty && (rawvalues[i] == null || rawvalues[i] is DBNull)) continue;
-                    string col = Prefixed(XmlConvert.EncodeLocalName(columns[i]));
-                    sb.Append('<').Append(col).Append('>').Append(Encode(values[i], false)).Append("</").Append(col).Append('>');
+                    sb.Append(Member(columns[i], Encode(values[i], false)));
                 }
                 if (!isSingleTableOrViewMode) sb.Append("</").Append(row).Append('>');
             }
