@@ -20,6 +20,13 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
         readonly ConnectionManager _cm = NoSqlFlow.Connection(new AzureStorageConnectionManager(), NoSqlFlow.AzureConnStr);
         readonly CloudQueue _queue = CloudStorageAccount.DevelopmentStorageAccount.CreateCloudQueueClient().GetQueueReference("q" + Guid.NewGuid().ToString("N").Substring(0, 12));
 
+        static AzureQueueComponentTests()
+        {
+            // Mono's HttpWebRequest now and then fails a DELETE that has no Content-Length after Azurite
+            // ran it ("Error writing headers"), and the SDK's retry then gets 404; a length of 0 avoids it.
+            OperationContext.GlobalSendingRequest += (s, e) => { if (e.Request.Method == "DELETE") e.Request.ContentLength = 0; };
+        }
+
         public AzureQueueComponentTests()
         {
             _queue.Create();
