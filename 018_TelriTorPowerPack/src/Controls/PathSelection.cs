@@ -19,8 +19,8 @@ namespace TelriTor.PowerPack.Controls
     /// connection (for a file connection, its path). The top row chooses the mode, the row below
     /// edits the value of that mode. ValueChanged fires on every change of mode or value.
     /// The file tasks' options (recursive, overwrite, create the target folder) show in a row
-    /// below when the page supports them; the main connection and secure edit are kept but not
-    /// acted on here.
+    /// below when the page supports them; the main connection (where SupportMainConnection is set
+    /// after PopulateData) is picked in a row below them; secure edit is kept but not acted on here.
     /// </summary>
     public partial class PathSelection : UserControl
     {
@@ -37,13 +37,15 @@ namespace TelriTor.PowerPack.Controls
         readonly ComboBox cmbOverwrite = new ComboBox { Name = "cmbOverwrite", DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
         readonly ComboBox cmbVariable = new ComboBox { Name = "cmbVariable", DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(104, 30) };
         readonly ComboBox cmbConnection = new ComboBox { Name = "cmbConnection", DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(104, 30) };
+        readonly Label lblMainConnection = new Label { Name = "lblMainConnection", Size = new Size(100, 13), AutoEllipsis = true, Visible = false };
+        readonly ComboBox cmbMainConnection = new ComboBox { Name = "cmbMainConnection", DropDownStyle = ComboBoxStyle.DropDownList, Visible = false };
 
         Variables _variables;
         Connections _connections;
         bool _filling;
         string _mainConnectionId;
         FileOverwriteAction _fileOverwriteOption;
-        bool _supportOverwrite, _supportRecursive, _supportCreateTargetFolder;
+        bool _supportOverwrite, _supportRecursive, _supportCreateTargetFolder, _supportMainConnection;
 
         public PathSelection()
         {
@@ -53,9 +55,9 @@ namespace TelriTor.PowerPack.Controls
             UIHelper.LoadComboFromEnum(cmbOverwrite, typeof(OverwriteAction), OverwriteAction.Overwrite);
             pnlOptions.Controls.AddRange(new Control[] { chkRecursive, chkCreateTargetFolder, cmbOverwrite });
             mnuPlaceholders.Items.Add(mnuPlaceholderItem);
-            foreach (Control c in new Control[] { lblMode, cmbMode, mnuPlaceholders, lblValue, ptbValue, cmbVariable, cmbConnection, pnlOptions })
+            foreach (Control c in new Control[] { lblMode, cmbMode, mnuPlaceholders, lblValue, ptbValue, cmbVariable, cmbConnection, pnlOptions, lblMainConnection, cmbMainConnection })
                 Controls.Add(c);
-            foreach (Control c in new Control[] { ptbValue, cmbVariable, cmbConnection })
+            foreach (Control c in new Control[] { ptbValue, cmbVariable, cmbConnection, cmbMainConnection })
                 c.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             ptbValue.Anchor |= AnchorStyles.Bottom;
             cmbMode.SelectedIndexChanged += (s, e) => { ShowMode(); OnValueChanged(); };
@@ -75,7 +77,7 @@ namespace TelriTor.PowerPack.Controls
         public string DirectLabel { get; set; }
         public string VariableLabel { get; set; }
         public string ConnectionLabel { get; set; }
-        public string MainConnectionLabel { get; set; }
+        public string MainConnectionLabel { get { return lblMainConnection.Text; } set { lblMainConnection.Text = value; } }
 
         /// <summary>
         /// Comma-separated creation names (e.g. "FILE,FLATFILE") of the connections offered; empty
@@ -86,7 +88,7 @@ namespace TelriTor.PowerPack.Controls
         public bool SupportDirect { get; set; } = true;
         public bool SupportVariable { get; set; } = true;
         public bool SupportPathConnection { get; set; }
-        public bool SupportMainConnection { get; set; }
+        public bool SupportMainConnection { get { return _supportMainConnection; } set { _supportMainConnection = value; ShowOptions(); } }
         public bool SupportPathPlaceholder { get; set; }
         public bool SupportSecureEdit { get; set; }
         public bool SupportOverwriteOption { get { return _supportOverwrite; } set { _supportOverwrite = value; ShowOptions(); } }
@@ -124,15 +126,15 @@ namespace TelriTor.PowerPack.Controls
         public string SelectedPathConnectionId => (cmbConnection.SelectedItem as ListItem)?.Value as string ?? "";
 
         /// <summary>
-        /// The main connection given to PopulateData (kept, not edited here).
+        /// The main connection chosen in its picker; the one given to PopulateData while none is.
         /// </summary>
-        public string SelectedMainConnectionId => _mainConnectionId;
+        public string SelectedMainConnectionId => (cmbMainConnection.SelectedItem as ListItem)?.Value as string ?? _mainConnectionId;
 
         /// <summary>
         /// The connection manager of the main connection; null when none is chosen.
         /// </summary>
         public Microsoft.SqlServer.Dts.Runtime.ConnectionManager SelectedMainConnectionManager =>
-            string.IsNullOrEmpty(_mainConnectionId) || _connections == null || !_connections.Contains(_mainConnectionId) ? null : _connections[_mainConnectionId];
+            string.IsNullOrEmpty(SelectedMainConnectionId) || _connections == null || !_connections.Contains(SelectedMainConnectionId) ? null : _connections[SelectedMainConnectionId];
 
         public bool SelectedRecursive => chkRecursive.Checked;
 
@@ -186,6 +188,12 @@ namespace TelriTor.PowerPack.Controls
                 sourceConnection, sourceValue, "", false, overwrite, false, dataType, varService, conService, task, builtInAutoCompleteTypes,
                 CurrentConnectionTypes, supportsShowPath);
             _mainConnectionId = mainConnection;
+            cmbMainConnection.Items.Clear();
+            if (connections != null)
+                foreach (ConnectionManager cm in connections)
+                    cmbMainConnection.Items.Add(new ListItem(cm.Name, cm.ID));
+            cmbMainConnection.SelectedItem = cmbMainConnection.Items.Cast<ListItem>().FirstOrDefault(li =>
+                string.Equals((string)li.Value, mainConnection, StringComparison.OrdinalIgnoreCase) || li.Text == mainConnection);
             _fileOverwriteOption = fileOverwriteOption;
             chkRecursive.Checked = recursive;
             chkCreateTargetFolder.Checked = createTargetFolder;
@@ -300,11 +308,13 @@ namespace TelriTor.PowerPack.Controls
         void LayoutEditors()
         {
             int width = Math.Max(60, ClientSize.Width - ptbValue.Left - 3);
-            int options = pnlOptions.Visible ? pnlOptions.Height + 3 : 0;
-            cmbVariable.Width = cmbConnection.Width = width;
+            int options = (pnlOptions.Visible ? pnlOptions.Height + 3 : 0) + (_supportMainConnection ? cmbMainConnection.Height + 3 : 0);
+            cmbVariable.Width = cmbConnection.Width = cmbMainConnection.Width = width;
             ptbValue.Width = width;
             ptbValue.Height = txtValue.Multiline ? Math.Max(20, ClientSize.Height - ptbValue.Top - 3 - options) : 20;
             pnlOptions.Location = new Point(ptbValue.Left, (txtValue.Multiline ? ptbValue.Bottom : 52) + 3);
+            cmbMainConnection.Location = new Point(ptbValue.Left, pnlOptions.Top + (_supportRecursive || _supportCreateTargetFolder || _supportOverwrite ? pnlOptions.Height + 3 : 0));
+            lblMainConnection.Location = new Point(3, cmbMainConnection.Top + 3);
         }
 
         void ShowOptions()
@@ -313,6 +323,7 @@ namespace TelriTor.PowerPack.Controls
             chkCreateTargetFolder.Visible = _supportCreateTargetFolder;
             cmbOverwrite.Visible = _supportOverwrite;
             pnlOptions.Visible = _supportRecursive || _supportCreateTargetFolder || _supportOverwrite;
+            lblMainConnection.Visible = cmbMainConnection.Visible = _supportMainConnection;
             LayoutEditors();
         }
 

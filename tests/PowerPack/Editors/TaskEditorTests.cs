@@ -98,6 +98,35 @@ namespace TelriTor.Tests.PowerPack.Editors
         }
 
         /// <summary>
+        /// The Secure FTP Task editor on a new upload: the remote side's picker offers the package's
+        /// connections; the one chosen is the task's target connection after OK, and it validates.
+        /// </summary>
+        [Fact]
+        public void SecureFtpEditor_SavesTheConnectionChosenOnTheRemoteSide()
+        {
+            var task = new SecureFtpTask { StorageAction = FtpStorageAction.UploadFile,
+                SourcePathValue = System.IO.Path.Combine(TelriTor.Tests.PowerPack.Cloud.CloudTaskHarness.LocalFolder("a.txt"), "*.txt"), TargetPathValue = "/home/telritorsftp/" };
+            var host = new EditorHost(task);
+            var sftp = new ConnectionManager("ZS-SFTP") { Name = "Sftp", InnerObject = new SecureFtpConnectionManager(),
+                ConnectionString = "Server=127.0.0.1;Port=2222;User=telritorsftp;Password=TelriTor-Sftp1" };
+            host.Connections.Add(sftp);
+
+            DialogResult result = host.Show(form =>
+            {
+                var target = DialogDriver.Find<PathSelection>(form, "pathSelectionTarget");
+                var picker = DialogDriver.Find<ComboBox>(target, "cmbMainConnection");
+                Assert.True(picker.Visible);
+                picker.SelectedIndex = picker.FindStringExact("Sftp");
+                EditorHost.Ok(form);
+            });
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(sftp.ID, task.TargetStorageConnection);
+            var events = new TelriTor.Tests.PowerPack.Cloud.Events();
+            Assert.Equal(DTSExecResult.Success, task.Validate(host.Connections, new VariableDispenser(new Variables()), events, null));
+        }
+
+        /// <summary>
         /// The NoSQL Execute SQL Task editors: the connection picked among the connections of the
         /// task's type and the statement typed are in the task after OK.
         /// </summary>
