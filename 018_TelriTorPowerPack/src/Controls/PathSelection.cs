@@ -133,8 +133,14 @@ namespace TelriTor.PowerPack.Controls
         /// <summary>
         /// The connection manager of the main connection; null when none is chosen.
         /// </summary>
-        public Microsoft.SqlServer.Dts.Runtime.ConnectionManager SelectedMainConnectionManager =>
-            string.IsNullOrEmpty(SelectedMainConnectionId) || _connections == null || !_connections.Contains(SelectedMainConnectionId) ? null : _connections[SelectedMainConnectionId];
+        public Microsoft.SqlServer.Dts.Runtime.ConnectionManager SelectedMainConnectionManager
+        {
+            get
+            {
+                string id = SelectedMainConnectionId;
+                return string.IsNullOrEmpty(id) || _connections == null || !_connections.Contains(id) ? null : _connections[id];
+            }
+        }
 
         public bool SelectedRecursive => chkRecursive.Checked;
 
@@ -188,12 +194,7 @@ namespace TelriTor.PowerPack.Controls
                 sourceConnection, sourceValue, "", false, overwrite, false, dataType, varService, conService, task, builtInAutoCompleteTypes,
                 CurrentConnectionTypes, supportsShowPath);
             _mainConnectionId = mainConnection;
-            cmbMainConnection.Items.Clear();
-            if (connections != null)
-                foreach (ConnectionManager cm in connections)
-                    cmbMainConnection.Items.Add(new ListItem(cm.Name, cm.ID));
-            cmbMainConnection.SelectedItem = cmbMainConnection.Items.Cast<ListItem>().FirstOrDefault(li =>
-                string.Equals((string)li.Value, mainConnection, StringComparison.OrdinalIgnoreCase) || li.Text == mainConnection);
+            LoadConnections(cmbMainConnection, connections, null, mainConnection);
             _fileOverwriteOption = fileOverwriteOption;
             chkRecursive.Checked = recursive;
             chkCreateTargetFolder.Checked = createTargetFolder;
@@ -242,19 +243,12 @@ namespace TelriTor.PowerPack.Controls
                 if (vars != null)
                     cmbVariable.Items.AddRange(SsisHelper.GetVariables(vars, true, true).Cast<object>().ToArray());
 
-                cmbConnection.Items.Clear();
-                var types = (connectionTypes ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Trim()).ToList();
-                if (connections != null)
-                    foreach (ConnectionManager cm in connections)
-                        if (types.Count == 0 || types.Contains(cm.CreationName, StringComparer.OrdinalIgnoreCase))
-                            cmbConnection.Items.Add(new ListItem(cm.Name, cm.ID));
+                LoadConnections(cmbConnection, connections, connectionTypes, sourceConnection);
 
                 txtValue.AutoCompleteMode = txtValue.Multiline ? AutoCompleteMode.None : AutoCompleteMode.SuggestAppend;
                 txtValue.AutoCompleteSource = txtValue.Multiline ? AutoCompleteSource.None : autoCompleteMode;
                 txtValue.Text = string.IsNullOrEmpty(sourceValue) ? defaultValue ?? "" : sourceValue;
                 cmbVariable.SelectedItem = cmbVariable.Items.Contains(sourceVariable ?? "") ? sourceVariable : null;
-                cmbConnection.SelectedItem = cmbConnection.Items.Cast<ListItem>().FirstOrDefault(li =>
-                    string.Equals((string)li.Value, sourceConnection, StringComparison.OrdinalIgnoreCase) || li.Text == sourceConnection);
                 SelectMode(sourceAccessMode);
             }
             finally
@@ -287,6 +281,22 @@ namespace TelriTor.PowerPack.Controls
             if (mode == ValueAccessMode.Connection && SelectedPathConnectionId.Length == 0)
                 return "";
             return Convert.ToString(SsisHelper.GetValueForSelectedAccessMode(mode, SelectedPathDirectValue, SelectedPathVariable, SelectedPathConnectionId, _variables, _connections, null));
+        }
+
+        /// <summary>
+        /// Lists the connections of the given creation names (all when none is given) and selects
+        /// the one whose ID or name is given.
+        /// </summary>
+        static void LoadConnections(ComboBox combo, Connections connections, string connectionTypes, string selected)
+        {
+            combo.Items.Clear();
+            var types = (connectionTypes ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Trim()).ToList();
+            if (connections != null)
+                foreach (ConnectionManager cm in connections)
+                    if (types.Count == 0 || types.Contains(cm.CreationName, StringComparer.OrdinalIgnoreCase))
+                        combo.Items.Add(new ListItem(cm.Name, cm.ID));
+            combo.SelectedItem = combo.Items.Cast<ListItem>().FirstOrDefault(li =>
+                string.Equals((string)li.Value, selected, StringComparison.OrdinalIgnoreCase) || li.Text == selected);
         }
 
         void SelectMode(ValueAccessMode mode)
