@@ -31,7 +31,7 @@ namespace TelriTor.PowerPack.Controls
         readonly Label lblValue = new Label { Name = "lblValue", Location = new Point(3, 33), AutoSize = true };
         readonly PathTextBox ptbValue = new PathTextBox { Name = "ptbValue", Location = new Point(104, 30) };
         readonly TextBox txtValue;
-        readonly FlowLayoutPanel pnlOptions = new FlowLayoutPanel { Name = "pnlOptions", AutoSize = true, WrapContents = false, Visible = false };
+        readonly FlowLayoutPanel pnlOptions = new FlowLayoutPanel { Name = "pnlOptions", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false, Visible = false };
         readonly CheckBox chkRecursive = new CheckBox { Name = "chkRecursive", Text = "Include subfolders", AutoSize = true };
         readonly CheckBox chkCreateTargetFolder = new CheckBox { Name = "chkCreateTargetFolder", Text = "Create missing folder", AutoSize = true };
         readonly ComboBox cmbOverwrite = new ComboBox { Name = "cmbOverwrite", DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
@@ -324,7 +324,7 @@ namespace TelriTor.PowerPack.Controls
             ptbValue.Height = txtValue.Multiline ? Math.Max(20, ClientSize.Height - ptbValue.Top - 3 - options) : 20;
             pnlOptions.Location = new Point(ptbValue.Left, (txtValue.Multiline ? ptbValue.Bottom : 52) + 3);
             cmbMainConnection.Location = new Point(ptbValue.Left, pnlOptions.Top + (_supportRecursive || _supportCreateTargetFolder || _supportOverwrite ? pnlOptions.Height + 3 : 0));
-            lblMainConnection.Location = new Point(3, cmbMainConnection.Top + 3);
+            lblMainConnection.Bounds = new Rectangle(3, cmbMainConnection.Top + 3, lblMainConnection.Width, lblMainConnection.PreferredHeight);
         }
 
         void ShowOptions()

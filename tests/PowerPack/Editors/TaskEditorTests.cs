@@ -99,7 +99,8 @@ namespace TelriTor.Tests.PowerPack.Editors
 
         /// <summary>
         /// The Secure FTP Task editor on a new upload: the remote side's picker offers the package's
-        /// connections; the one chosen is the task's target connection after OK, and it validates.
+        /// connections in sight (picker and label inside the control); the one chosen is the task's
+        /// target connection after OK, and it validates.
         /// </summary>
         [Fact]
         public void SecureFtpEditor_SavesTheConnectionChosenOnTheRemoteSide()
@@ -115,7 +116,9 @@ namespace TelriTor.Tests.PowerPack.Editors
             {
                 var target = DialogDriver.Find<PathSelection>(form, "pathSelectionTarget");
                 var picker = DialogDriver.Find<ComboBox>(target, "cmbMainConnection");
-                Assert.True(picker.Visible);
+                var label = DialogDriver.Find<Label>(target, "lblMainConnection");
+                Assert.True(picker.Visible && target.ClientRectangle.Contains(picker.Bounds) && target.ClientRectangle.Contains(label.Bounds));
+                Assert.True(label.Height >= TextRenderer.MeasureText(label.Text, label.Font).Height);
                 picker.SelectedIndex = picker.FindStringExact("Sftp");
                 EditorHost.Ok(form);
             });
