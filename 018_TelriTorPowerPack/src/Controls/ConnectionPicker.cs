@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -19,12 +20,26 @@ namespace TelriTor.PowerPack.Controls
         /// No type given: every connection is listed.
         /// </summary>
         public const string All = "";
+
+        /// <summary>
+        /// The other names the editors give a kind of connection (a task's GetConnectionList, a
+        /// page title), with the creation names of the connections of that kind.
+        /// </summary>
+        public static readonly Dictionary<string, string> Aliases = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "WEBREQUEST", "ZS-HTTP" },
+            { "SalesforceConnection", "ZS-SALESFORCE" },
+            { "Microsoft DynamicsCRM", "ZS-DYNAMICS-CRM" },
+            { "Excel", "ZS-EXCEL" },
+            { "GOOGLEDATA", "ZS-GOOGLE-DATA" },
+        };
     }
 
     /// <summary>
     /// Written from its callers: a drop-down of the package's connection managers of the given
     /// types (comma separated; a connection matches when its CreationName is one of them or
-    /// starts with one and a colon, as "ADO.NET:..."; no types lists all). AddCreateNew is kept
+    /// starts with one and a colon, as "ADO.NET:..."; a name of ConnectionTypes.Aliases stands for
+    /// its creation name; no types lists all). AddCreateNew is kept
     /// but not acted on: the designer's create-new entry needs a connection service that creates
     /// connections, which the host has not.
     /// </summary>
@@ -65,7 +80,8 @@ namespace TelriTor.PowerPack.Controls
             ConnectionTypes = connectionTypes;
             AddCreateNew = addCreateNew;
             _connections = connections ?? connectionService?.GetConnections();
-            var types = (connectionTypes ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Trim()).ToList();
+            var types = (connectionTypes ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Trim())
+                .Select(t => PowerPack.Controls.ConnectionTypes.Aliases.TryGetValue(t, out var creationName) ? creationName : t).ToList();
             cboConnection.Items.Clear();
             if (_connections != null)
                 foreach (ConnectionManager cm in _connections)
