@@ -10,6 +10,7 @@ namespace TelriTor.Azure.UI
 	//Browse Dialog wrapper for Azure Blob
 	public class BrowseAzureBlob : IBrowserDialog
 	{
+		public string FilePath { get; set; }
 
 		public BrowseAzureBlob(BrowseDialogType dialogType)
 		{

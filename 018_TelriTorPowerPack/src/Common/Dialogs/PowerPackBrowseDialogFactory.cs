@@ -51,7 +51,7 @@ namespace TelriTor.PowerPack.Common.Dialogs
         }
 
         /// <summary>
-        /// S3 folder and file share one dialog class, as do FTP and SFTP; the type is passed on so
+        /// S3 folder and file (and the Amazon storage path) share one dialog class, as do FTP and SFTP; the type is passed on so
         /// the dialog can tell them apart. Other types fall through to the shared factory.
         /// </summary>
         public static IBrowserDialog CreateBrowseDialog(BrowseDialogType type)
@@ -63,7 +63,13 @@ namespace TelriTor.PowerPack.Common.Dialogs
 
                 case BrowseDialogType.S3File:
                 case BrowseDialogType.S3Folder:
+                case BrowseDialogType.AmazonStorage:
                     return new BrowseAmazonBlob(type);
+
+                // The Redshift table list is the run-script form (a table picked, or created by
+                // the script the argument holds).
+                case BrowseDialogType.RedshiftTable:
+                    return new BrowseRunScript(type);
 
                 case BrowseDialogType.FtpFile:
                 case BrowseDialogType.SftpFile:

@@ -46,6 +46,9 @@ namespace TelriTor.Common.UI.Controls
         public object Tag1;
         public object Tag2;
         public object Tag3;
+        public bool UseAsyncLoading;
+        public IBrowserDialog BrowserDialog;
+        public TelriTor.Common.Connectivity.IStreamConnection Connection;
 
         public BrowseFormInputArg()
         {

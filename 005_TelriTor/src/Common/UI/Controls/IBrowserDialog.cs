@@ -6,6 +6,10 @@ namespace TelriTor.Common.UI.Controls
     {
         BrowseDialogType DialogType { get; }
         /// <summary>
+        /// The path the dialog starts from, where its caller sets one.
+        /// </summary>
+        string FilePath { get; set; }
+        /// <summary>
         /// Because returnValue is an out parameter, every normal return must assign it, including a
         /// cancelled dialog.
         /// </summary>

@@ -9,6 +9,7 @@ namespace TelriTor.Common.UI.Dialogs
     /// </summary>
     public class BrowseFormGeneric : IBrowserDialog
     {
+        public string FilePath { get; set; }
 
         /// <summary>
         /// Dialog Type

@@ -10,6 +10,7 @@ namespace TelriTor.Common.UI.Dialogs
     /// </summary>
     public class BrowseGridEdit : IBrowserDialog
     {
+        public string FilePath { get; set; }
         /// <summary>
         /// Dialog Type
         /// </summary>

@@ -6,6 +6,7 @@ namespace TelriTor.Common.UI.Dialogs
 {
     public class BrowseItemSelectionTree : IBrowserDialog
     {
+        public string FilePath { get; set; }
         /// <summary>
         /// Dialog Type
         /// </summary>

@@ -9,6 +9,7 @@ namespace TelriTor.Common.UI.Dialogs
     /// </summary>
     public class BrowseRunScript : IBrowserDialog
     {
+        public string FilePath { get; set; }
         /// <summary>
         /// Dialog Type
         /// </summary>

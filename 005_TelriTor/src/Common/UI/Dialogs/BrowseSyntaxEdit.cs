@@ -9,6 +9,7 @@ namespace TelriTor.Common.UI.Dialogs
     /// </summary>
     public class BrowseSyntaxEdit : IBrowserDialog
     {
+        public string FilePath { get; set; }
         /// <summary>
         /// Dialog Type
         /// </summary>

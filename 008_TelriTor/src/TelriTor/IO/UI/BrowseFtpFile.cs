@@ -13,6 +13,7 @@ namespace TelriTor.IO.UI
 	/// </summary>
 	public class BrowseFtpFile : IBrowserDialog
 	{
+		public string FilePath { get; set; }
 		/// <summary>
 		/// Gets or sets the type of the dialog.
 		/// </summary>
