@@ -113,6 +113,10 @@ namespace TelriTor.AWS.Redshift
 
         public bool IsTargetRedshift => TargetType == RedshiftDataTransferEndPointType.Redshift;
 
+        public bool IsTargetFile => TargetType == RedshiftDataTransferEndPointType.LocalFileSystem;
+
+        public bool IsSourceRedshift => SourceType == RedshiftDataTransferEndPointType.Redshift;
+
         #region Connections
         public string SourceConnectionId { get; set; }
         public string TargetConnectionId { get; set; }

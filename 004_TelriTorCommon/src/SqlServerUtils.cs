@@ -217,6 +217,24 @@ namespace TelriTor.Common
                     conn.Close();
             }
         }
+
+        /// <summary>
+        /// As above, for the callers that name these options (the Redshift transfer page): the
+        /// names are schema and table joined by includeDotWithSch, else seperator, else "."; the
+        /// SQL joins them with "+" where the quotes are SQL Server's brackets and with "||" (the
+        /// standard operator of PostgreSQL and Redshift) otherwise. removeEmptyEntries drops blank
+        /// names. requestFullDetails and tableOrderByClause are not acted on: the list holds the
+        /// names only, in the server's order. (The options come after the strings here, so that
+        /// the two methods differ in their types; callers name them.)
+        /// </summary>
+        public static IEnumerable<string> GetDatabaseTables(IDbConnection conn, string columnNameToCheck1, string columnNameToCheck2, string quoteStart, string quoteEnd, string seperator, string schemaToInclude,
+            string tableOrderByClause, string includeDotWithSch, bool removeEmptyEntries, bool requestFullDetails)
+        {
+            string schemaSeparator = !string.IsNullOrEmpty(includeDotWithSch) ? includeDotWithSch : !string.IsNullOrEmpty(seperator) ? seperator : ".";
+            string concat = quoteStart == "[" ? "+" : "||";
+            var tables = GetDatabaseTables(conn, columnNameToCheck1, columnNameToCheck2, quoteStart, quoteEnd, schemaSeparator, schemaToInclude, false, false, concat, "");
+            return removeEmptyEntries ? ((List<string>)tables).FindAll(t => !string.IsNullOrWhiteSpace(t)) : tables;
+        }
     }
 
 }

@@ -32,6 +32,11 @@ namespace TelriTor.PowerPack.Controls
             { "Microsoft DynamicsCRM", "ZS-DYNAMICS-CRM" },
             { "Excel", "ZS-EXCEL" },
             { "GOOGLEDATA", "ZS-GOOGLE-DATA" },
+            // The captions of the Redshift transfer page's pickers: the source database, the
+            // Redshift target, the S3 stage.
+            { "Source Connection", "ADO.NET,ZS-POSTGRESQL,ZS-AWS-REDSHIFT" },
+            { "Source File/Folder Connection", "ZS-AWS-REDSHIFT" },
+            { "Source Or Destination Table", "ZS-AWS-STORAGE" },
         };
     }
 
@@ -39,7 +44,7 @@ namespace TelriTor.PowerPack.Controls
     /// Written from its callers: a drop-down of the package's connection managers of the given
     /// types (comma separated; a connection matches when its CreationName is one of them or
     /// starts with one and a colon, as "ADO.NET:..."; a name of ConnectionTypes.Aliases stands for
-    /// its creation name; no types lists all). AddCreateNew is kept
+    /// its creation names; no types lists all). AddCreateNew is kept
     /// but not acted on: the designer's create-new entry needs a connection service that creates
     /// connections, which the host has not.
     /// </summary>
@@ -81,7 +86,7 @@ namespace TelriTor.PowerPack.Controls
             AddCreateNew = addCreateNew;
             _connections = connections ?? connectionService?.GetConnections();
             var types = (connectionTypes ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Trim())
-                .Select(t => PowerPack.Controls.ConnectionTypes.Aliases.TryGetValue(t, out var creationName) ? creationName : t).ToList();
+                .SelectMany(t => (PowerPack.Controls.ConnectionTypes.Aliases.TryGetValue(t, out var creationNames) ? creationNames : t).Split(',')).ToList();
             cboConnection.Items.Clear();
             if (_connections != null)
                 foreach (ConnectionManager cm in _connections)
@@ -105,6 +110,15 @@ namespace TelriTor.PowerPack.Controls
                 string id = SelectedConnectionId;
                 return id.Length > 0 && _connections != null && _connections.Contains(id) ? _connections[id] : null;
             }
+        }
+
+        /// <summary>
+        /// An open-able database connection of the selected connection manager (see
+        /// SsisHelper.GetDBConnectionFromSsisConnectionMgr); null when none is selected.
+        /// </summary>
+        public System.Data.IDbConnection GetActiveConnection()
+        {
+            return TelriTor.PowerPack.Common.SsisHelper.GetDBConnectionFromSsisConnectionMgr(SelectedConnectionManager);
         }
 
         /// <summary>

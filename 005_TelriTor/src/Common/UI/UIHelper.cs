@@ -346,6 +346,11 @@ namespace TelriTor.Common.UI
             cmb.SelectedIndex = i >= 0 ? i : defaultIndex;
         }
 
+        public static void LoadComboFromEnum<T>(ComboBox cmb, T selected)
+        {
+            LoadComboFromEnum(cmb, typeof(T), selected);
+        }
+
         public static void LoadComboFromEnum<T>(ComboBox cmb, T selected, int defaultIndex)
         {
             LoadComboFromEnum(cmb, typeof(T), selected, defaultIndex);

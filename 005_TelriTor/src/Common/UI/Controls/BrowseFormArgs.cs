@@ -136,6 +136,16 @@ namespace TelriTor.Common.UI.Controls
             SchemaName = schemaName;
             UseQuoteName = useQuoteName;
         }
+
+        /// <summary>
+        /// As the Redshift transfer page builds it: the form's title, the script and the schema it
+        /// starts with. The name, the hint and the last flag are not acted on.
+        /// </summary>
+        public BrowseFormInputArgRunScript(IDbConnection connection, string name, string title, string hint, string script, string schemaName, bool useQuoteName, bool allowRun)
+            : this(connection, script, "", schemaName, useQuoteName)
+        {
+            Title = title;
+        }
     }
 
     public class BrowseFormReturnArgRunScript : BrowseFormReturnArg

@@ -68,7 +68,7 @@ namespace TelriTor.Common.UI.Controls
             try
             {
                 Items.Clear();
-                if (innerModeDefaultItem && !string.IsNullOrEmpty(_defaultItemText))
+                if ((innerModeDefaultItem || ShowCreateNew) && !string.IsNullOrEmpty(_defaultItemText))
                     Items.Add(new ImageComboBoxItem(_defaultItemText));
                 var list = data as IEnumerable;
                 if (list != null)
@@ -110,6 +110,42 @@ namespace TelriTor.Common.UI.Controls
         /// </summary>
         [System.ComponentModel.DefaultValue(false)]
         public bool ShowCreateNew { get; set; }
+
+        /// <summary>
+        /// The dialog that the "create new" entry (with ShowCreateNew, the default item) opens,
+        /// with the input ActionGetInputArg gives; OK puts the name it returns in the box
+        /// (schema.name when it returns a schema, as the run-script form does).
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public IBrowserDialog BrowseDialog { get; set; }
+
+        [System.ComponentModel.Browsable(false)]
+        public Func<BrowseFormInputArg> ActionGetInputArg { get; set; }
+
+        protected override void OnSelectionChangeCommitted(EventArgs e)
+        {
+            base.OnSelectionChangeCommitted(e);
+            if (!ShowCreateNew || BrowseDialog == null || SelectedItem == null || SelectedItem.ToString() != _defaultItemText)
+                return;
+            try
+            {
+                BrowseFormInputArg arg = ActionGetInputArg?.Invoke() ?? new BrowseFormInputArg(Text);
+                arg.Owner = FindForm();
+                BrowseFormReturnArg ret;
+                string name = "";
+                if (BrowseDialog.ShowDialog(_defaultItemText, arg, out ret) == DialogResult.OK)
+                {
+                    var script = ret as BrowseFormReturnArgRunScript;
+                    name = script != null && !string.IsNullOrEmpty(script.SchemaName) ? script.SchemaName + "." + script.ObjectName : ret?.Value as string ?? "";
+                }
+                SelectedIndex = -1;
+                Text = name;
+            }
+            catch (Exception ex)
+            {
+                _onError?.Invoke(ex.Message);
+            }
+        }
 
         /// <summary>
         /// Empties the list; the next drop-down loads again.

@@ -133,6 +133,15 @@ namespace TelriTor.Common.UI.Controls
         }
 
         /// <summary>
+        /// The browse button opens the dialog of the type, the storage browsers too (see
+        /// PowerPackBrowseDialogFactory), with the input getInput gives (none: the current text).
+        /// </summary>
+        public void InitBrowseButton(BrowseDialogType type, Func<BrowseFormInputArg> getInput)
+        {
+            SetBrowseDialog(type, "Select", null, getInput, () => TelriTor.PowerPack.Common.Dialogs.PowerPackBrowseDialogFactory.CreateBrowseDialog(type));
+        }
+
+        /// <summary>
         /// The variable placeholders (for example &lt;#=User::X#&gt;) offered in the box's context
         /// menu, which inserts them at the caret. readVariable reads a variable's value (the box
         /// shows none). More placeholders (for example of columns) follow the variables.
