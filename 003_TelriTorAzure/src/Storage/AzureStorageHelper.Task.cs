@@ -50,6 +50,14 @@ namespace TelriTor.Azure.Storage
             isMaskApplicable = isFinderApplicable && action != AzureStorageAction.CopyExtBlob;
         }
 
+        /// <summary>
+        /// The columns of a blob or folder list (GetBlobListAsDataTable, GetFolderListAsDataTable).
+        /// </summary>
+        public static DataTable CreateFileInfoTable()
+        {
+            return CreateAmazonFileInfoDataTable(false);
+        }
+
         private static BlobContainerPublicAccessType PublicAccess(AzureStoragePermission permission)
         {
             switch (permission)

@@ -1413,7 +1413,7 @@ namespace TelriTor.Common.Cloud
 
         // The table has the columns GetFileInfoDataTable fills, under the names it fills them with
         // (FileHelper's local file table names its columns otherwise).
-        private static DataTable CreateAmazonFileInfoDataTable(bool retFilteredList)
+        protected static DataTable CreateAmazonFileInfoDataTable(bool retFilteredList)
         {
             var table = new DataTable("FileInfo");
             table.Columns.Add(FileProperty.FileName.ToString(), typeof(string));

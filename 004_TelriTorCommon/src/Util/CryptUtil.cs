@@ -141,6 +141,22 @@ namespace TelriTor.Common.Util
             }
         }
 
+        /// <summary>
+        /// A new AES key of keySize bits, lower-case hex or Base64: random, or derived from the
+        /// passphrase as Encrypt derives its key (SHA-256) when one is given.
+        /// </summary>
+        public static string CreateAESEncryptionKey(string passphrase, int keySize, bool hex)
+        {
+            byte[] key = new byte[keySize / 8];
+            if (string.IsNullOrEmpty(passphrase))
+                using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+                    rng.GetBytes(key);
+            else
+                using (SHA256 sha = SHA256.Create())
+                    Array.Copy(sha.ComputeHash(Encoding.UTF8.GetBytes(passphrase)), key, Math.Min(32, key.Length));
+            return Format(key, hex, false);
+        }
+
         public static X509Certificate2 LoadX509Cert(string filePath, string password, X509KeyStorageFlags flags)
         {
             return new X509Certificate2(filePath, password, flags);

@@ -43,7 +43,7 @@ namespace TelriTor.PowerPack.Controls
         Variables _variables;
         Connections _connections;
         bool _filling;
-        string _mainConnectionId;
+        string _mainConnectionId, _directLabel;
         FileOverwriteAction _fileOverwriteOption;
         bool _supportOverwrite, _supportRecursive, _supportCreateTargetFolder, _supportMainConnection;
 
@@ -74,7 +74,10 @@ namespace TelriTor.PowerPack.Controls
         public string DirectAccessModeLabel { get; set; }
         public string VariableAccessModeLabel { get; set; }
         public string ConnectionAccessModeLabel { get; set; }
-        public string DirectLabel { get; set; }
+        /// <summary>
+        /// The label of the typed value, shown at once (a page may set it after PopulateData).
+        /// </summary>
+        public string DirectLabel { get { return _directLabel; } set { _directLabel = value; ShowMode(); } }
         public string VariableLabel { get; set; }
         public string ConnectionLabel { get; set; }
         public string MainConnectionLabel { get { return lblMainConnection.Text; } set { lblMainConnection.Text = value; } }
@@ -161,6 +164,20 @@ namespace TelriTor.PowerPack.Controls
         public void SetWaterMark(string text)
         {
             ptbValue.WaterMarkText = text;
+        }
+
+        /// <summary>
+        /// The browse button opens the dialog with the input getInput gives (the storage pages'
+        /// form); the flags are not acted on here.
+        /// </summary>
+        public void SetBrowseDialog(bool f1, Func<BrowseFormInputArg> getInput, IBrowserDialog dialog, bool f2, bool f3)
+        {
+            ptbValue.SetBrowseDialog(dialog.DialogType, getInput: getInput, createDialog: () => dialog);
+        }
+
+        public void SetSelectedPathDirectValue(string value)
+        {
+            txtValue.Text = value ?? "";
         }
 
         /// <summary>

@@ -9,6 +9,10 @@ namespace TelriTor.IO
         ThrowException,
         SkipAll,
         OverwriteAll,
-        OverWrite = OverwriteAll
+        OverWrite = OverwriteAll,
+        /// <summary>
+        /// The file is deleted before the new one is saved (the Amazon Storage Task's key file).
+        /// </summary>
+        DeleteFileBeforeSaving
     }
 }

@@ -4,6 +4,7 @@ using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.AWS.Storage;
 using TelriTor.Common;
 using TelriTor.Common.UI;
+using TelriTor.Common.UI.Controls;
 using TelriTor.Common.Util;
 using TelriTor.IO;
 using TelriTor.PowerPack.Common;
@@ -12,6 +13,8 @@ using TelriTor.PowerPack.Controls;
 
 namespace TelriTor.PowerPack.Task.AmazonStorageTask
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
+
     public partial class AmazonStorageTaskAdvancedPage : BaseTaskPage, IDTSPersistSupport
     {
         private bool _loadingUI;
@@ -124,28 +127,10 @@ namespace TelriTor.PowerPack.Task.AmazonStorageTask
 
         private void FillEncryptionView()
         {
-            AmazonStorageEncryptionMode mode = GetSelectedEncryptionMethod();
-            // Only the non-file-based mode takes a plain key; the file-based mode expects the key
-            // as Base64 and offers browsing and key generation. Any other mode hides the whole key
-            // group.
-            bool isNonFileBasedKey = mode == AmazonStorageEncryptionMode.EncryptWithNonFileBasedKeyWithAES256;
-            gbEncryptiondata.Visible = mode == AmazonStorageEncryptionMode.EncryptWithFileBasedKeyWithAES256 || isNonFileBasedKey;
-
-            if (isNonFileBasedKey)
-            {
-                PathSelection1.DirectLabel = "Encryption Key";
-            }
-            else
-            {
-                PathSelection1.DirectLabel = "Encryption Key (Base64)";
-            }
-
-            // Browse, key creation and key length are shown only for the file-based mode, matching
-            // the Base64 label set above.
-            PathSelection1.PathTextBoxControl.BrowseButton.Visible = !isNonFileBasedKey;
-            btnCreateNewKey.Visible = !isNonFileBasedKey;
-            lblKeyLength.Visible = !isNonFileBasedKey;
-            nudKeyLength.Visible = !isNonFileBasedKey;
+            // The key group served the two key modes that the task has no counterpart for; no mode
+            // of the task takes a key of its own (server-side encryption uses the service's), so
+            // it stays hidden.
+            gbEncryptiondata.Visible = false;
         }
 
         private void lnlPermissionHelp_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -123,12 +123,9 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
                 task.SourcePathConnection = _pathSelSource.SelectedPathConnectionId;
                 task.Recursive = _pathSelSource.SelectedRecursive;
 
-                // These four actions are always stored as recursive, regardless of the checkbox,
-                // so the flag read back by LoadUI stays consistent for them.
-                if (task.StorageAction == AzureStorageAction.DeleteFolder
-                    || task.StorageAction == AzureStorageAction.GetBlobProperties
-                    || task.StorageAction == AzureStorageAction.GetBlobServiceStats
-                    || task.StorageAction == AzureStorageAction.GetJob)
+                // This action is always stored as recursive, regardless of the checkbox, so the
+                // flag read back by LoadUI stays consistent for it.
+                if (task.StorageAction == AzureStorageAction.GetBlobServiceStats)
                 {
                     task.Recursive = true;
                 }
@@ -155,7 +152,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             }
             catch (Exception ex)
             {
-                ex.ShowErrorMessage(this);
+                ex.ShowError(this);
             }
             return false;
         }
@@ -203,7 +200,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
 
                 // The action decides which side is local; a local side has no storage connection,
                 // so SupportMainConnection is switched off for it.
-                AzureStorageHelper.ParseStorageAction(task.StorageAction, out sourceIsLocal, out targetIsLocal, out showTarget, out sourceRecursiveOption, out sourceOverwriteOption, out sourceCreateFolderOption, out targetRecursiveOption, out targetOverwriteOption, out targetCreateFolderOption);
+                ParseStorageAction(task.StorageAction, out sourceIsLocal, out targetIsLocal, out showTarget, out sourceRecursiveOption, out sourceOverwriteOption, out sourceCreateFolderOption, out targetRecursiveOption, out targetOverwriteOption, out targetCreateFolderOption);
 
                 _pathSelSource.SupportMainConnection = !sourceIsLocal;
                 _pathSelDestination.SupportMainConnection = !targetIsLocal;
@@ -213,12 +210,9 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
 
                 Dictionary<string, string> placeholders = SsisHelper.GetVariablePlaceholders(Variables, true, null, null);
 
-                // These four actions always load with the recursive box set, whatever was stored,
+                // This action always loads with the recursive box set, whatever was stored,
                 // matching the override that SaveUI applies on save.
-                bool recursive = task.StorageAction == AzureStorageAction.DeleteFolder
-                    || task.StorageAction == AzureStorageAction.GetBlobProperties
-                    || task.StorageAction == AzureStorageAction.GetBlobServiceStats
-                    || task.StorageAction == AzureStorageAction.GetJob
+                bool recursive = task.StorageAction == AzureStorageAction.GetBlobServiceStats
                     || task.Recursive;
 
                 InitPathField(_pathSelSource, task.SourcePathAccessMode, sourceIsLocal, task.SourcePathVariable, task.SourcePathConnection, task.SourcePathValue, task.SourceStorageConnection, recursive, task.OverWriteOption, task.CreateMissingTargetFolder, sourceRecursiveOption, sourceOverwriteOption, sourceCreateFolderOption, placeholders);
@@ -238,7 +232,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             }
             catch (Exception ex)
             {
-                ex.ShowErrorMessage(this);
+                ex.ShowError(this);
             }
             finally
             {
@@ -253,29 +247,28 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             AzureStorageAction actionSelected = azureActionSelected;
 
             // The output description link only makes sense for list actions, which return a table.
-            lnkDescribeOutput.Visible = actionSelected == AzureStorageAction.ListContainer || actionSelected == AzureStorageAction.ListFolder;
+            lnkDescribeOutput.Visible = actionSelected == AzureStorageAction.ListOfBlobFolders;
 
             SetGroupVisibility(actionSelected);
 
-            chkDelSrcWhenDone.Visible = actionSelected == AzureStorageAction.MoveToContainer || actionSelected == AzureStorageAction.MoveToFolder;
+            // The task deletes the source of an upload or a download when asked (a move always
+            // does).
+            bool deleteSourceOption, scansStorage;
+            ParseFinder(actionSelected, out deleteSourceOption, out scansStorage);
+            chkDelSrcWhenDone.Visible = deleteSourceOption;
 
 
-            // Shown only for copy, download and bulk transfer actions, where a missing source can
-            // happen.
-            chkThrowErrorIfSrcNotFound.Visible = actionSelected == AzureStorageAction.CopyToContainer
-                ||actionSelected == AzureStorageAction.CopyToFolder
-                || actionSelected == AzureStorageAction.CopyToUrl
-                || actionSelected == AzureStorageAction.DownloadToFolder
-                || actionSelected == AzureStorageAction.BulkUploadBlob
-                || actionSelected == AzureStorageAction.BulkDownloadBlob
-                || actionSelected == AzureStorageAction.DownloadFile;
-
-
-            // Bulk upload and cancel job each get special path layout handling in the helper.
-            bool showTargetForCase1 = actionSelected == AzureStorageAction.BulkUploadBlob;
-            bool showTargetForCase2 = actionSelected == AzureStorageAction.CancelJob;
-
-            TaskUIHelper.SetPathVisibility(showTargetForCase1, showTargetForCase2, _pathSelSource, _pathSelDestination);
+            // Shown for the actions whose run reads it: those that copy, move, change or read
+            // existing blobs, where a missing source can happen.
+            chkThrowErrorIfSrcNotFound.Visible = actionSelected == AzureStorageAction.CopyBlob
+                || actionSelected == AzureStorageAction.CopyExtBlob
+                || actionSelected == AzureStorageAction.MoveBlob
+                || actionSelected == AzureStorageAction.DeleteBlob
+                || actionSelected == AzureStorageAction.RenameBlob
+                || actionSelected == AzureStorageAction.DeleteBucket
+                || actionSelected == AzureStorageAction.SetFileMetaProperties
+                || actionSelected == AzureStorageAction.SetBucketPermission
+                || (actionSelected >= AzureStorageAction.GetBlobSize && actionSelected <= AzureStorageAction.GetBlobServiceStats);
 
 
             // The tab is added or removed before the filter control refreshes, so the refresh
@@ -297,22 +290,15 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             // have changed the action without saving.
             AzureStorageAction actionSelected = azureActionSelected;
 
-            AzureStorageHelper.ParseStorageAction(actionSelected, out sourceIsLocal, out targetIsLocal, out showTarget, out sourceRecursiveOption, out sourceOverwriteOption, out sourceCreateFolderOption, out targetRecursiveOption, out targetOverwriteOption, out targetCreateFolderOption);
+            ParseStorageAction(actionSelected, out sourceIsLocal, out targetIsLocal, out showTarget, out sourceRecursiveOption, out sourceOverwriteOption, out sourceCreateFolderOption, out targetRecursiveOption, out targetOverwriteOption, out targetCreateFolderOption);
 
-            bool isCreateFolder = actionSelected == AzureStorageAction.CreateFolder;
-            bool isContainerCreateOrDelete = actionSelected == AzureStorageAction.CreateContainer || actionSelected == AzureStorageAction.DeleteContainer;
-            bool isBulkUpload = actionSelected == AzureStorageAction.BulkUploadBlob;
-            bool isCancelJob = actionSelected == AzureStorageAction.CancelJob;
-            bool isJobAction = actionSelected == AzureStorageAction.CancelAllJobs || actionSelected == AzureStorageAction.QueryJobs;
+            bool isContainerCreateOrDelete = actionSelected == AzureStorageAction.CreateBucket || actionSelected == AzureStorageAction.DeleteBucket;
 
-            TaskUIHelper.ApplyCloudTerms(_pathSelSource, _pathSelDestination, sourceIsLocal, targetIsLocal, showTarget, sourceRecursiveOption, targetRecursiveOption, _cloudFileFolderTerms, isBulkUpload, isCancelJob, isJobAction, "Azure Storage", "Azure Storage", isCreateFolder, isContainerCreateOrDelete);
+            TaskUIHelper.ApplyCloudTerms(_pathSelSource, _pathSelDestination, sourceIsLocal, targetIsLocal, showTarget, sourceRecursiveOption, targetRecursiveOption, _cloudFileFolderTerms, "Azure Storage", "Azure Storage", isContainerCreateOrDelete);
         }
 
         private void SetGroupVisibility(AzureStorageAction actionSelected)
         {
-            bool isBulkUpload = actionSelected == AzureStorageAction.BulkUploadBlob;
-            bool isCancelJob = actionSelected == AzureStorageAction.CancelJob;
-
             AzureStorageTask task = InnerTask;
 
             bool sourceFixed = IsPathFixed(actionSelected, _pathSelSource);
@@ -333,21 +319,19 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
 
             // The action's name and numeric value are both handed over so the helper can decide
             // whether this action produces a result.
-            TaskUIHelper.SetupResultVariable(pnlResultVariable, varPickerRes, resultVariable, actionSelected.ToString(), (int)actionSelected, VariableService, this.Task, Variables);
+            TaskUIHelper.SetResultVariablePicker(pnlResultVariable, varPickerRes, resultVariable, actionSelected.ToString(), (int)actionSelected, VariableService, this.Task, Variables);
 
             bool sourceIsLocal, targetIsLocal, showTarget;
             bool sourceRecursiveOption, sourceOverwriteOption, sourceCreateFolderOption;
             bool targetRecursiveOption, targetOverwriteOption, targetCreateFolderOption;
 
-            AzureStorageHelper.ParseStorageAction(actionSelected, out sourceIsLocal, out targetIsLocal, out showTarget, out sourceRecursiveOption, out sourceOverwriteOption, out sourceCreateFolderOption, out targetRecursiveOption, out targetOverwriteOption, out targetCreateFolderOption);
+            ParseStorageAction(actionSelected, out sourceIsLocal, out targetIsLocal, out showTarget, out sourceRecursiveOption, out sourceOverwriteOption, out sourceCreateFolderOption, out targetRecursiveOption, out targetOverwriteOption, out targetCreateFolderOption);
 
             TaskUIHelper.ConfigurePathSelections(
                 _pathSelSource
                 , sourceIsLocal
                 , _pathSelDestination
                 , targetIsLocal
-                , isCancelJob
-                , isBulkUpload
                 , Res.AzureStorageTask_LBL_Source
                 , Res.AzureStorageTask_LBL_Dest
                 , sourceFixed
@@ -360,8 +344,8 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
                 , targetOverwriteOption
                 , gpTarget
                 , showTarget
-                , BrowseDialogType.Custom
-                , BrowseDialogType.Custom
+                , BrowseDialogType.AzureBlob
+                , BrowseDialogType.AzureBlob
                 );
         }
 
@@ -418,6 +402,34 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             }
         }
 
+        /// <summary>
+        /// What the built task reads for an action (AzureStorageHelper.ParseStorageAction): which
+        /// side is a local path, whether there is a target (a rename reads one too), whether the
+        /// source is scanned recursively, and the target's overwrite and create-folder options.
+        /// </summary>
+        static void ParseStorageAction(AzureStorageAction action, out bool sourceIsLocal, out bool targetIsLocal, out bool showTarget,
+            out bool sourceRecursiveOption, out bool sourceOverwriteOption, out bool sourceCreateFolderOption,
+            out bool targetRecursiveOption, out bool targetOverwriteOption, out bool targetCreateFolderOption)
+        {
+            bool deleteSource, targetConnection, container, finder, mask;
+            AzureStorageHelper.ParseStorageAction(action, out sourceIsLocal, out targetIsLocal, out showTarget, out deleteSource, out targetConnection,
+                out container, out finder, out sourceRecursiveOption, out mask);
+            showTarget |= action == AzureStorageAction.RenameBlob;
+            sourceOverwriteOption = sourceCreateFolderOption = targetRecursiveOption = false;
+            targetOverwriteOption = targetCreateFolderOption = showTarget;
+        }
+
+        /// <summary>
+        /// Whether the built task deletes the source when asked, and whether it scans the storage
+        /// (the blobs or folders the filter finds).
+        /// </summary>
+        static void ParseFinder(AzureStorageAction action, out bool deleteSourceOption, out bool scansStorage)
+        {
+            bool sourceIsLocal, targetIsLocal, hasTarget, targetConnection, container, finder, mask;
+            AzureStorageHelper.ParseStorageAction(action, out sourceIsLocal, out targetIsLocal, out hasTarget, out deleteSourceOption, out targetConnection,
+                out container, out finder, out scansStorage, out mask);
+        }
+
         private bool IsPathFixed(AzureStorageAction action, PathSelection pathSel)
         {
             return false;
@@ -451,7 +463,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             }
             catch (Exception ex)
             {
-                ex.ShowErrorMessage(this);
+                ex.ShowError(this);
             }
         }
 
@@ -460,35 +472,14 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
         #region "Tab Filter"
 
         /// <summary>
-        /// Lists the actions for which the Filter tab is shown; every other action hides it.
+        /// The Filter tab is shown for the actions that scan the storage (the blobs or folders the
+        /// filter finds); every other action hides it.
         /// </summary>
         private bool TabPageFilter()
         {
-            switch (azureActionSelected)
-            {
-                case AzureStorageAction.MoveToFolder:
-                case AzureStorageAction.MoveToContainer:
-                case AzureStorageAction.DeleteBlob:
-                case AzureStorageAction.SetBlobProperties:
-                case AzureStorageAction.DeleteFolder:
-                case AzureStorageAction.GetBlobProperties:
-                case AzureStorageAction.DeleteBlobProps:
-                case AzureStorageAction.GetBlobServiceStats:
-                case AzureStorageAction.BulkDeleteBlob:
-                case AzureStorageAction.GetJob:
-                case AzureStorageAction.CopyToUrl:
-                case AzureStorageAction.DownloadToFolder:
-                case AzureStorageAction.CopyToContainer:
-                case AzureStorageAction.SetContainerPermissions:
-                case AzureStorageAction.SetContainerProperties:
-                case AzureStorageAction.ListFolder:
-                case AzureStorageAction.GetContainerProperties:
-                case AzureStorageAction.CreateContainer:
-                case AzureStorageAction.DeleteContainer:
-                    return true;
-            }
-
-            return false;
+            bool deleteSourceOption, scansStorage;
+            ParseFinder(azureActionSelected, out deleteSourceOption, out scansStorage);
+            return scansStorage;
         }
 
         /// <summary>
@@ -519,20 +510,12 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
             try
             {
                 DataTable returnTable = null;
-                // Only the two list actions yield a describable table; CreateFolder explains that
-                // no table is returned, and any other action does nothing.
+                // Only the folder list yields a describable table; any other action does nothing.
                 switch (azureActionSelected)
                 {
-                    case AzureStorageAction.ListFolder:
+                    case AzureStorageAction.ListOfBlobFolders:
                         returnTable = AzureStorageHelper.CreateFileInfoTable();
                         break;
-                    case AzureStorageAction.ListContainer:
-                        returnTable = AzureStorageHelper.CreateContainerInfoTable();
-                        break;
-
-                    case AzureStorageAction.CreateFolder:
-                        UIHelper.ShowInformation(Res.AzureStorageTask_InfoMsg_ReturnTableIsNotSupported, this);
-                        return;
                 }
 
                 if (returnTable == null)

@@ -26,6 +26,7 @@ namespace TelriTor.Common.UI.Dialogs
                     case BrowseDialogType.Folder:
                         return new BrowseFolderName(type);
                     case BrowseDialogType.File:
+                    case BrowseDialogType.LocalFile:
                         return new BrowseFileName(false, type);
                     case BrowseDialogType.SaveFile:
                         return new BrowseFileName(true, type);
