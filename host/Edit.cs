@@ -83,7 +83,17 @@ namespace TelriTor.Host
             Program.ReadVariables(root, variables);
             var components = Flow.Design(root, designer.Connections);
             foreach (var c in components)
-                Flow.Reinitialize(c);
+                try
+                {
+                    Flow.Reinitialize(c);
+                }
+                catch (Exception ex)
+                {
+                    // The designer still opens the editor of a component whose metadata it could
+                    // not build (a source that reads its columns from its service stops at the
+                    // connection manager's licence check).
+                    Console.WriteLine(c.ComponentMetaData.Name + ": ReinitializeMetaData stopped: " + ex.GetType().Name + ": " + ex.Message);
+                }
             var found = components.Where(c => c.GetType() == type && (name == null || c.ComponentMetaData.Name == name)).ToList();
             if (found.Count != 1)
             {
