@@ -23,5 +23,6 @@ namespace TelriTor.Common.Data
     , AlwaysUseAllVirtualInputColumns = Auto // the Excel Source's default
     , SmartScan = Auto // the HTML Table Source's guess from cell text
     , SkipAllRecords = Auto // the NoSQL components' default
+    , MetaDataProvider = Auto // the Excel Source editor's default
     }
 }

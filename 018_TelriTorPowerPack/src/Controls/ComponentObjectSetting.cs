@@ -21,7 +21,10 @@ namespace TelriTor.PowerPack.Controls
         readonly HashSet<string> _edited = new HashSet<string>();
         readonly PropertyDescriptorCollection _properties;
 
-        public ComponentObjectSetting(IDTSComponentMetaData100 metadata)
+        /// <summary>
+        /// The custom properties named in hidden are not shown (a page that edits them otherwise).
+        /// </summary>
+        public ComponentObjectSetting(IDTSComponentMetaData100 metadata, ICollection<string> hidden = null)
         {
             _metadata = metadata;
             var list = new List<PropertyDescriptor>
@@ -30,7 +33,8 @@ namespace TelriTor.PowerPack.Controls
                 Add("Description", metadata.Description, typeof(string), CatGeneral, "What the component does.")
             };
             foreach (IDTSCustomProperty100 p in metadata.CustomPropertyCollection)
-                list.Add(Add(p.Name, p.Value, p.Value?.GetType() ?? typeof(string), CatCustom, p.Description));
+                if (hidden == null || !hidden.Contains(p.Name))
+                    list.Add(Add(p.Name, p.Value, p.Value?.GetType() ?? typeof(string), CatCustom, p.Description));
             _properties = new PropertyDescriptorCollection(list.ToArray(), true);
         }
 

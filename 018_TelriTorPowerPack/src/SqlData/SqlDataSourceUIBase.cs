@@ -11,6 +11,7 @@ using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.SqlServer.Dts.Runtime.Design;
 namespace TelriTor.PowerPack.SqlData
 {
+    using ConnectionManager = Microsoft.SqlServer.Dts.Runtime.ConnectionManager;
     public class SqlDataSourceUIBase:ComponentUIBase
     {
         /// <summary>

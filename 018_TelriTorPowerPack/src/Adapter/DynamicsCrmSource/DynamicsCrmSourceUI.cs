@@ -5,7 +5,7 @@ using Microsoft.SqlServer.Dts.Pipeline.Design;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
-using TelriTor.Common.UI.Logging;
+using TelriTor.Common.Log;
 using TelriTor.Crm;
 using TelriTor.Crm.DynamicsCrm;
 using TelriTor.PowerPack.Common;
@@ -58,7 +58,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmSource {
             // Named locals document the positional arguments to the base GetPages call.
             var pageTitle = "Microsoft DynamicsCRM";
             // New components open in SQL query mode.
-            var defaultMode = DynamicsCrmDataAccessMode.SQL;
+            var defaultMode = DynamicsCrmDataAccessMode.Query;
             var defaultPageSize = 2000;
             // Paging starts enabled with 2000 records per page, and the preview limit option is
             // hidden.

@@ -7,7 +7,7 @@ using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
 using TelriTor.Common.Data;
-using TelriTor.Common.UI.Logging;
+using TelriTor.Common.Log;
 using TelriTor.Office.Excel;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Controls;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Microsoft.SqlServer.Dts.Pipeline.Design;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
-using TelriTor.Common.UI.Logging;
+using TelriTor.Common.Log;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Controls;
 using Connections = Microsoft.SqlServer.Dts.Runtime.Connections;

@@ -829,13 +829,12 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
             ConsoleLogger log = new ConsoleLogger();
             HtmlDataExtractArgs args = new HtmlDataExtractArgs(settings, log, null);
 
-            // Adds the row being filled, then starts a new one. SetMetadata must have run first,
-            // because it creates the first row.
+            // The extractor calls this before it sets a row's values: a new row of the table,
+            // which the values then fill.
             args.BufferAddRow=() =>
             {
-                outputTable.Rows.Add(tmpRow);
                 tmpRow = outputTable.NewRow();
-                
+                outputTable.Rows.Add(tmpRow);
             };
             args.SetMetadata = (columnInfoList) =>
             {

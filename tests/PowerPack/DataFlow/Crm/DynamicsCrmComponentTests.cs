@@ -46,7 +46,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Crm
         /// The connection manager's own AcquireConnection checks the licence first; this one hands
         /// out the connection as its code after the check does.
         /// </summary>
-        class BehindCheck : DynamicsCrmConnectionManager
+        internal class BehindCheck : DynamicsCrmConnectionManager
         {
             DynamicsCrmConnection _con;
 
