@@ -9,6 +9,13 @@ namespace TelriTor.PowerPack.Task.RestApiTask
 {
     public class RestApiTaskUI : TaskUIBase, IDtsTaskUI
     {
+        // The editor's name and header (title, icon, description, help link): the task's Consts.
+        const string TASK_CMD_INFO_NAME = Consts.CLASSNAME;
+        const string PRODUCT_PAGE_HEADER_TITLE = Consts.DISPLAY_NAME_BASE;
+        const string PRODUCT_PAGE_HEADER_IMG = Consts.ICO_FILE;
+        const string TASK_PAGE_HEADER_IMG = Consts.DESCRIPTION;
+        const string TASK_PAGE_WHITE_IMG = Consts.HELP_URL;
+
         public RestApiTaskUI()
         {
         }
