@@ -43,7 +43,7 @@ namespace TelriTor.PowerPack.Task
                     .ToDictionary(p => p, p => p.GetValue(task, null));
                 foreach (var pair in _loaded)
                     pair.Key.SetValue(Settings, pair.Value, null);
-                gridSettings.SelectedObject = new SettingsView(Settings);
+                gridSettings.SelectedObject = new SettingsView(Settings, InGrid);
                 return true;
             }
             catch (Exception ex)
@@ -58,10 +58,26 @@ namespace TelriTor.PowerPack.Task
             return ShowError("");
         }
 
+        /// <summary>
+        /// The settings the grid shows: the task's own ones.
+        /// </summary>
+        protected virtual bool InGrid(PropertyDescriptor property)
+        {
+            return property.Attributes[typeof(TaskPropertyAttribute)] != null;
+        }
+
+        /// <summary>
+        /// Writes what the page's other controls hold into the copy.
+        /// </summary>
+        protected virtual void SaveControls()
+        {
+        }
+
         public bool SaveUI()
         {
             try
             {
+                SaveControls();
                 // Only changed values are written: some setters record that a value was set.
                 foreach (var pair in _loaded)
                 {
@@ -79,18 +95,21 @@ namespace TelriTor.PowerPack.Task
         }
 
         /// <summary>
-        /// The copy as the grid shows it: its settings alone, not the task's other members.
+        /// The copy as the grid shows it: its settings alone (InGrid), not the task's other members.
         /// </summary>
         class SettingsView : CustomTypeDescriptor
         {
-            public SettingsView(object settings) : base(TypeDescriptor.GetProvider(settings).GetTypeDescriptor(settings))
+            readonly Func<PropertyDescriptor, bool> _inGrid;
+
+            public SettingsView(object settings, Func<PropertyDescriptor, bool> inGrid) : base(TypeDescriptor.GetProvider(settings).GetTypeDescriptor(settings))
             {
+                _inGrid = inGrid;
             }
 
             public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
             {
                 return new PropertyDescriptorCollection(base.GetProperties(attributes).Cast<PropertyDescriptor>()
-                    .Where(p => p.Attributes[typeof(TaskPropertyAttribute)] != null).ToArray());
+                    .Where(_inGrid).ToArray());
             }
 
             public override PropertyDescriptorCollection GetProperties()

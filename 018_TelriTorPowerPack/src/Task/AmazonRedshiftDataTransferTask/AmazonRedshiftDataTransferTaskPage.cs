@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using TelriTor.AWS.Redshift;
 using TelriTor.AWS.Storage;
@@ -17,13 +16,12 @@ using UIHelper = TelriTor.Common.UI.UIHelper;
 namespace TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask
 {
     /// <summary>
-    /// Written from its caller (AmazonRedshiftDataTransferTaskUI), as Task/ExportTaskPageBase.cs
-    /// is: the task's one page. The action, the source and target sides (RedshiftDataSourceOptions)
-    /// and the three archive settings (ArchiveMethodSelection) in their controls; the rest of the
-    /// task's settings in a property grid. It edits a copy of the task: LoadUI copies the task's
-    /// values in, SaveUI writes the changed ones back, so Cancel leaves the task as it was.
+    /// Written from its caller (AmazonRedshiftDataTransferTaskUI), on TaskSettingsPage (a copy of
+    /// the task; OK writes back the changed settings): the task's one page. The action, the source
+    /// and target sides (RedshiftDataSourceOptions) and the three archive settings
+    /// (ArchiveMethodSelection) in their controls; the rest of the task's settings in the grid.
     /// </summary>
-    public class AmazonRedshiftDataTransferTaskPage : BaseTaskPage, IDTSPersistSupport
+    public class AmazonRedshiftDataTransferTaskPage : TaskSettingsPage
     {
         /// <summary>
         /// The task's settings that the page's controls edit; the grid shows the others.
@@ -44,13 +42,12 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask
         readonly ArchiveMethodSelection sourceArchive = new ArchiveMethodSelection { Name = "sourceArchive" };
         readonly ArchiveMethodSelection sourceStageArchive = new ArchiveMethodSelection { Name = "sourceStageArchive" };
         readonly ArchiveMethodSelection targetStageArchive = new ArchiveMethodSelection { Name = "targetStageArchive" };
-        readonly PropertyGrid gridSettings = new PropertyGrid { Name = "gridSettings", Dock = DockStyle.Fill, ToolbarVisible = false };
         DataTransferTaskBase _edit;
-        Dictionary<string, object> _loaded;
         bool _loading;
 
-        public AmazonRedshiftDataTransferTaskPage(UIBase ui) : base(ui, "Settings")
+        public AmazonRedshiftDataTransferTaskPage(UIBase ui) : base(ui)
         {
+            Controls.Remove(gridSettings);
             var tabs = new TabControl { Dock = DockStyle.Fill };
             tabs.TabPages.Add(Tab("Source", sourceOptions, Group("Source Archive", sourceArchive), Group("Source Stage Archive", sourceStageArchive)));
             tabs.TabPages.Add(Tab("Target", targetOptions, Group("Target Stage Archive (S3)", targetStageArchive)));
@@ -86,31 +83,14 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask
             return tab;
         }
 
-        DataTransferTaskBase InnerTask => Task != null ? (DataTransferTaskBase)Task.InnerObject : null;
-
-        /// <summary>
-        /// The task's stored settings (read and write).
-        /// </summary>
-        IEnumerable<PropertyInfo> TaskProperties()
-        {
-            return InnerTask.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.CanWrite && p.IsDefined(typeof(TaskPropertyAttribute), true));
-        }
-
-        public bool LoadUI()
+        public override bool LoadUI()
         {
             _loading = true;
             try
             {
-                var task = InnerTask;
-                _edit = (DataTransferTaskBase)Activator.CreateInstance(task.GetType());
-                _loaded = new Dictionary<string, object>();
-                foreach (PropertyInfo p in TaskProperties())
-                {
-                    object value = p.GetValue(task, null);
-                    _loaded[p.Name] = value;
-                    p.SetValue(_edit, value, null);
-                }
+                if (!base.LoadUI())
+                    return false;
+                _edit = (DataTransferTaskBase)Settings;
                 UIHelper.LoadComboFromEnum(cboAction, _edit.Action);
                 sourceOptions.LoadData(UIInst, _edit.Args, true);
                 targetOptions.LoadData(UIInst, _edit.Args, false);
@@ -119,7 +99,6 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask
                 sourceStageArchive.LoadData(_edit.Args.SourceStageArchiveSettings, BrowseDialogType.Folder, null);
                 targetStageArchive.LoadData(_edit.Args.TargetStageArchiveSettings, BrowseDialogType.AmazonStorage,
                     () => new BrowseFormInputArgAmazon((AmazonStorageConnection)targetOptions.SelectedStageConnectionManager?.AcquireConnection(null), targetStageArchive.FolderPath));
-                gridSettings.SelectedObject = new SettingsView(_edit);
                 return true;
             }
             catch (Exception ex)
@@ -156,7 +135,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask
         /// The controls' values into the copy; the target side last, as it owns the target's
         /// settings that both sides write.
         /// </summary>
-        void SaveControls()
+        protected override void SaveControls()
         {
             sourceOptions.SaveData();
             targetOptions.SaveData();
@@ -168,57 +147,20 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftDataTransferTask
         /// <summary>
         /// What the task's own Validate asks of its settings (RedshiftTransferArgs.Validate).
         /// </summary>
-        public bool ValidateUI()
+        public override bool ValidateUI()
         {
             SaveControls();
             string error;
             _edit.Args.Validate(out error);
-            SetError(error);
-            return error.Length == 0;
-        }
-
-        public bool SaveUI()
-        {
-            try
-            {
-                SaveControls();
-                var task = InnerTask;
-                foreach (PropertyInfo p in TaskProperties())
-                {
-                    object value = p.GetValue(_edit, null);
-                    object loaded;
-                    if (_loaded.TryGetValue(p.Name, out loaded) && Equals(loaded, value))
-                        continue;
-                    p.SetValue(task, value, null);
-                }
-                return true;
-            }
-            catch (Exception ex)
-            {
-                ShowException(ex);
-            }
-            return false;
+            return ShowError(error);
         }
 
         /// <summary>
-        /// The copy's settings that no control of the page edits, for the property grid.
+        /// The copy's settings that no control of the page edits.
         /// </summary>
-        class SettingsView : CustomTypeDescriptor
+        protected override bool InGrid(PropertyDescriptor p)
         {
-            public SettingsView(object task) : base(TypeDescriptor.GetProvider(task).GetTypeDescriptor(task))
-            {
-            }
-
-            public override PropertyDescriptorCollection GetProperties()
-            {
-                return GetProperties(null);
-            }
-
-            public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
-            {
-                return new PropertyDescriptorCollection(base.GetProperties(attributes).Cast<PropertyDescriptor>()
-                    .Where(p => !p.IsReadOnly && GridCategories.Contains(p.Category) && !EditedByControls.Contains(p.Name)).ToArray());
-            }
+            return !p.IsReadOnly && GridCategories.Contains(p.Category) && !EditedByControls.Contains(p.Name);
         }
     }
 }
