@@ -130,7 +130,12 @@ namespace TelriTor.Host
                 foreach (XmlElement p in c.SelectNodes("Property"))
                     SetProperty(component.ComponentMetaData.CustomPropertyCollection[p.GetAttribute("Name")], p.InnerText);
                 foreach (XmlElement rc in c.SelectNodes("RuntimeConnection"))
-                    component.ComponentMetaData.RuntimeConnectionCollection[rc.GetAttribute("Name")].ConnectionManager = connections[rc.GetAttribute("ConnectionManager")];
+                {
+                    // A package holds the connection's ID (which the editors read); the run, the object.
+                    var runtimeConnection = component.ComponentMetaData.RuntimeConnectionCollection[rc.GetAttribute("Name")];
+                    runtimeConnection.ConnectionManager = connections[rc.GetAttribute("ConnectionManager")];
+                    runtimeConnection.ConnectionManagerID = connections[rc.GetAttribute("ConnectionManager")].ID;
+                }
                 components.Add(component);
                 byName.Add(component.ComponentMetaData.Name, component);
             }

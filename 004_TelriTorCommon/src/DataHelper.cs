@@ -2968,6 +2968,14 @@ END");
 
         }
 
+        /// <summary>
+        /// Keeps the value on the table itself, under the name (replacing one kept there).
+        /// </summary>
+        public static void SetExtendedPropForDataColumn(DataTable dt, string propName, object data)
+        {
+            dt.ExtendedProperties[propName] = data;
+        }
+
 
         public static object GetSafeValueForDataTable(object val)
         {

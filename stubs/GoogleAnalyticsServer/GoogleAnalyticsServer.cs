@@ -2,12 +2,15 @@
 // the OAuth token endpoint (/token, refresh-token grant), the profile list
 // (/management/accounts/~all/webproperties/~all/profiles), the column metadata
 // (/metadata/ga/columns) and report queries (/data/ga). Reports are computed from the rows it
-// keeps: rows in the date range are grouped by the asked dimensions and their metrics summed.
+// keeps: rows in the date range are grouped by the asked dimensions and their metrics summed;
+// the v3 filters (";" AND, "," OR; ==, !=, =@, !@, =~, !~, >, <, >=, <=) keep the rows whose
+// dimensions match before they are grouped, and the groups whose metrics match.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using Newtonsoft.Json;
 
@@ -104,12 +107,17 @@ namespace TelriTor.Stubs.Servers
                     return Json(400, new { error = new { code = 400, message = "Invalid value '" + c + "' for metrics or dimensions parameter." } });
 
             string start = Date(query["start-date"]), end = Date(query["end-date"]);
+            ILookup<bool, string[]> filters = (query["filters"] ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(f => f.Split(',')).ToLookup(f => Columns.TryGetValue(Condition(f[0]).Groups[1].Value, out string type) && type == "METRIC");
+            List<string> names = dims.Concat(metrics).ToList();
             List<List<string>> rows = profile.Rows
                 .Where(r => string.CompareOrdinal(r["ga:date"], start) >= 0 && string.CompareOrdinal(r["ga:date"], end) <= 0)
+                .Where(r => filters[false].All(f => f.Any(c => Matches(c, r.TryGetValue(Condition(c).Groups[1].Value, out string v) ? v : ""))))
                 .GroupBy(r => string.Join("\u0001", dims.Select(d => r.ContainsKey(d) ? r[d] : "")))
                 .OrderBy(g => g.Key, StringComparer.Ordinal)
                 .Select(g => dims.Select(d => g.First().ContainsKey(d) ? g.First()[d] : "")
                     .Concat(metrics.Select(m => g.Sum(r => r.ContainsKey(m) ? decimal.Parse(r[m], CultureInfo.InvariantCulture) : 0).ToString(CultureInfo.InvariantCulture))).ToList())
+                .Where(row => filters[true].All(f => f.Any(c => { int i = names.IndexOf(Condition(c).Groups[1].Value); return Matches(c, i < 0 ? "0" : row[i]); })))
                 .ToList();
 
             int startIndex = Math.Max(1, int.Parse(query["start-index"] ?? "1"));
@@ -134,6 +142,31 @@ namespace TelriTor.Stubs.Servers
                     .Concat(metrics.Select(m => new { name = m, columnType = "METRIC", dataType = "INTEGER" })),
                 rows = page
             });
+        }
+
+        static Match Condition(string text)
+        {
+            return Regex.Match(text, "^(.+?)(==|!=|=@|!@|=~|!~|>=|<=|>|<)(.*)$");
+        }
+
+        /// <summary>
+        /// Whether the value meets the condition (column, operator, value).
+        /// </summary>
+        static bool Matches(string condition, string value)
+        {
+            Match m = Condition(condition);
+            string op = m.Groups[2].Value, x = m.Groups[3].Value;
+            switch (op)
+            {
+                case "==": return value == x;
+                case "!=": return value != x;
+                case "=@": return value.Contains(x);
+                case "!@": return !value.Contains(x);
+                case "=~": return Regex.IsMatch(value, x);
+                case "!~": return !Regex.IsMatch(value, x);
+            }
+            int cmp = decimal.Parse(value, CultureInfo.InvariantCulture).CompareTo(decimal.Parse(x, CultureInfo.InvariantCulture));
+            return op == ">" ? cmp > 0 : op == "<" ? cmp < 0 : op == ">=" ? cmp >= 0 : cmp <= 0;
         }
 
         /// <summary>

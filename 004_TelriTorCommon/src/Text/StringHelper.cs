@@ -437,6 +437,14 @@ namespace TelriTor.Common
         /// <summary>
         /// The text with the prefix in front unless it starts with it already; null stays null.
         /// </summary>
+        /// <summary>
+        /// The values that are not empty, in their order.
+        /// </summary>
+        public static string[] ToArray(params string[] values)
+        {
+            return Array.FindAll(values, v => !string.IsNullOrEmpty(v));
+        }
+
         public static string EnsureStartWith(string text, string prefix)
         {
             if (text == null || text.StartsWith(prefix, StringComparison.Ordinal)) return text;

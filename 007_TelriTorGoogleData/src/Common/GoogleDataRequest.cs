@@ -503,7 +503,8 @@ namespace TelriTor.GoogleData.Common
             AppendParamToQueryString(querystring, "dimensions", Dimensions);
             AppendParamToQueryString(querystring, "metrics", Metrics, true);
             AppendParamToQueryString(querystring, "sort", Sort);
-            AppendParamToQueryString(querystring, "filters", Filters);
+            // The filter dialog's JSON goes as the filter text it stands for.
+            AppendParamToQueryString(querystring, "filters", GaFilter.IsJson(Filters) ? GaFilter.CreateFilterInfo(Filters, PropertyType).ToString() : Filters);
             AppendParamToQueryString(querystring, "segment", Segment);
             AppendParamToQueryString(querystring, "samplingLevel", SamplingLevel);
             // Asserts only apply to ids, dates and metrics; empty optional values are skipped

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using TelriTor.Json;
 
 namespace TelriTor.GoogleData.GoogleAnalytics
@@ -35,6 +36,27 @@ namespace TelriTor.GoogleData.GoogleAnalytics
         public virtual DataTable GetDataTable()
         {
             return JsonHelper.GetJsonDataTableFromString(RawData, new JsonFilterInfo(FilterPath ?? "$") { IncludeParentColumns = true });
+        }
+
+        /// <summary>
+        /// The page's rows, each as a JSON object of its column names and typed values.
+        /// </summary>
+        public virtual List<string> GetJsonTable()
+        {
+            DataTable dt = GetDataTable();
+            return dt.Rows.Cast<DataRow>()
+                .Select(r => JsonHelper.SerializeToString(dt.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => r.IsNull(c) ? null : r[c])))
+                .ToList();
+        }
+
+        /// <summary>
+        /// Empties the page: its data and paging are gone.
+        /// </summary>
+        public virtual void Reset()
+        {
+            RawData = null;
+            nextLink = null;
+            totalResults = rowCount = 0;
         }
     }
 
@@ -87,6 +109,12 @@ namespace TelriTor.GoogleData.GoogleAnalytics
             return dt;
         }
 
+        public override void Reset()
+        {
+            base.Reset();
+            rows = null;
+        }
+
         private static Type GetColumnType(string dataType)
         {
             switch (dataType)
@@ -106,11 +134,54 @@ namespace TelriTor.GoogleData.GoogleAnalytics
     /// </summary>
     public class GoogleDataResponse4 : GoogleResponseBase
     {
+        public List<ColumnHeader> dimensionHeaders;
+        public List<ColumnHeader> metricHeaders;
+        public List<Ga4Row> rows;
+
         public override DataTable GetDataTable()
         {
             FilterPath = "$.rows[*]";
             return base.GetDataTable();
         }
+
+        /// <summary>
+        /// The rows as JSON objects of the headers' names and the values; a whole-number or
+        /// decimal metric as a number.
+        /// </summary>
+        public override List<string> GetJsonTable()
+        {
+            List<string> list = new List<string>();
+            foreach (Ga4Row row in rows ?? new List<Ga4Row>())
+            {
+                Dictionary<string, object> values = new Dictionary<string, object>();
+                for (int i = 0; i < (dimensionHeaders?.Count ?? 0) && i < row.dimensionValues.Count; i++)
+                    values[dimensionHeaders[i].name] = row.dimensionValues[i].value;
+                for (int i = 0; i < (metricHeaders?.Count ?? 0) && i < row.metricValues.Count; i++)
+                {
+                    string v = row.metricValues[i].value;
+                    long l;
+                    double d;
+                    values[metricHeaders[i].name] = long.TryParse(v, out l) ? l
+                        : double.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d) ? d : (object)v;
+                }
+                list.Add(JsonHelper.SerializeToString(values));
+            }
+            return list;
+        }
+    }
+
+    /// <summary>
+    /// A GA4 report row: its dimension and metric values in the order of the headers.
+    /// </summary>
+    public class Ga4Row
+    {
+        public List<Ga4Value> dimensionValues = new List<Ga4Value>();
+        public List<Ga4Value> metricValues = new List<Ga4Value>();
+    }
+
+    public class Ga4Value
+    {
+        public string value;
     }
 
     public class GoogleColumnResponse : GoogleResponseBase

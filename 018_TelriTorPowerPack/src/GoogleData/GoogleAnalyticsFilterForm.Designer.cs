@@ -100,13 +100,13 @@ namespace TelriTor.PowerPack.GoogleData
 			{
 				if (rdoMetricsOpGroup.Checked)
 				{
-					return GaBool.NotSet;
+					return GaBool.None;
 				}
 				if (rdoMetricsOpAnd.Checked)
 				{
-					return GaBool.True;
+					return GaBool.Yes;
 				}
-				return GaBool.False;
+				return GaBool.No;
 			}
 		}
 
@@ -124,11 +124,11 @@ namespace TelriTor.PowerPack.GoogleData
 			List<GaCondition> metricConditions = new List<GaCondition>();
 			if (dimensionTable != null)
 			{
-				conditions = ReadConditions(dimensionTable, GaColumnType.Dimension);
+				conditions = ReadConditions(dimensionTable, GaColumnType.DIMENSION);
 			}
 			if (metricTable != null)
 			{
-				metricConditions = ReadConditions(metricTable, GaColumnType.Metric);
+				metricConditions = ReadConditions(metricTable, GaColumnType.METRIC);
 			}
 			conditions.AddRange(metricConditions);
 
@@ -178,9 +178,9 @@ namespace TelriTor.PowerPack.GoogleData
 
 			rdoAnd.Checked = filter.UseAnd;
 			rdoOr.Checked = !filter.UseAnd;
-			rdoMetricsOpGroup.Checked = filter.UseAndForMetric == GaBool.NotSet;
-			rdoMetricsOpAnd.Checked = filter.UseAndForMetric == GaBool.True;
-			rdoMetricsOpOr.Checked = filter.UseAndForMetric == GaBool.False;
+			rdoMetricsOpGroup.Checked = filter.UseAndForMetric == GaBool.None;
+			rdoMetricsOpAnd.Checked = filter.UseAndForMetric == GaBool.Yes;
+			rdoMetricsOpOr.Checked = filter.UseAndForMetric == GaBool.No;
 
 			if (input.Placeholders != null)
 			{
@@ -191,7 +191,7 @@ namespace TelriTor.PowerPack.GoogleData
 			if (IsGa4)
 			{
 				chkCaseSenstive.Checked = filter.CaseSensitive;
-				UIHelper.LoadComboFromEnum(cboOp, typeof(GaFilterType), filter.FilterType, -1, null, new List<object>() { GaFilterType.NotExpression }, false, 0);
+				UIHelper.LoadComboFromEnum(cboOp, typeof(GaFilterType), filter.FilterType, -1, null, new List<object>() { GaFilterType.Not }, false, 0);
 				UIHelper.LoadComboFromEnum(cboMetricsOp, typeof(GaFilterType), filter.FilterTypeForMetric, -1, null, null, false, 0);
 			}
 			panel1.Visible = IsGa4;
@@ -220,7 +220,7 @@ namespace TelriTor.PowerPack.GoogleData
 		{
 			columns.Insert(0, new GoogleAnalyticsColumn());
 			List<object> columnItems = columns.Cast<object>().ToList();
-			grid.AddDropDownColumn("Column", columnItems, null, null, true, false, false, true, false, 280, null, "Id", "Name");
+			grid.AddDropDownColumn("Column", columnItems, null, null, true, false, false, true, false, 280, null, "id", "text");
 
 			List<object> operatorItems = operators.Cast<object>().ToList();
 			grid.AddDropDownColumn("Operator", operatorItems, null, null, true, false, false, true, false, 150, null, "Key", "Value");
@@ -249,21 +249,14 @@ namespace TelriTor.PowerPack.GoogleData
 			List<KeyValuePair<string, string>> operators = new List<KeyValuePair<string, string>>();
 			if (IsGa4)
 			{
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.None.ToString(), ""));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.Exact.ToString(), "Exact match"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.NotExact.ToString(), "Does not exactly match"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.BeginsWith.ToString(), "Begins with"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.NotBeginsWith.ToString(), "Does not begin with"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.EndsWith.ToString(), "Ends with"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.NotEndsWith.ToString(), "Does not end with"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.Contains.ToString(), "Contains"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.NotContains.ToString(), "Does not contain"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.PartialRegexp.ToString(), "Partially matches regular expression"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.NotPartialRegexp.ToString(), "Does not partially match regular expression"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.InList.ToString(), "In list"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.NotInList.ToString(), "Not in list"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.FullRegexp.ToString(), "Fully matches regular expression"));
-				operators.Add(new KeyValuePair<string, string>(StringOpGa4.NotFullRegexp.ToString(), "Does not fully match regular expression"));
+				operators.Add(new KeyValuePair<string, string>("", ""));
+				operators.Add(new KeyValuePair<string, string>(StringOpGa4.EXACT.ToString(), "Exact match"));
+				operators.Add(new KeyValuePair<string, string>(StringOpGa4.BEGINS_WITH.ToString(), "Begins with"));
+				operators.Add(new KeyValuePair<string, string>(StringOpGa4.ENDS_WITH.ToString(), "Ends with"));
+				operators.Add(new KeyValuePair<string, string>(StringOpGa4.CONTAINS.ToString(), "Contains"));
+				operators.Add(new KeyValuePair<string, string>(StringOpGa4.PARTIAL_REGEXP.ToString(), "Partially matches regular expression"));
+				operators.Add(new KeyValuePair<string, string>(StringOpGa4.IN.ToString(), "In list"));
+				operators.Add(new KeyValuePair<string, string>(StringOpGa4.FULL_REGEXP.ToString(), "Fully matches regular expression"));
 			}
 			else
 			{
@@ -283,13 +276,13 @@ namespace TelriTor.PowerPack.GoogleData
 			List<KeyValuePair<string, string>> operators = new List<KeyValuePair<string, string>>();
 			if (IsGa4)
 			{
-				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.Unspecified.ToString(), ""));
-				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.Equal.ToString(), "Equals"));
-				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.GreaterThan.ToString(), "Greater than"));
-				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.GreaterThanOrEqual.ToString(), "Greater than or equal to"));
-				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.LessThan.ToString(), "Less than"));
-				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.LessThanOrEqual.ToString(), "Less than or equal to"));
-				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.Between.ToString(), "Between"));
+				operators.Add(new KeyValuePair<string, string>("", ""));
+				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.EQUAL.ToString(), "Equals"));
+				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.GREATER_THAN.ToString(), "Greater than"));
+				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.GREATER_THAN_OR_EQUAL.ToString(), "Greater than or equal to"));
+				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.LESS_THAN.ToString(), "Less than"));
+				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.LESS_THAN_OR_EQUAL.ToString(), "Less than or equal to"));
+				operators.Add(new KeyValuePair<string, string>(NumericOpGa4.BETWEEN.ToString(), "Between"));
 			}
 			else
 			{

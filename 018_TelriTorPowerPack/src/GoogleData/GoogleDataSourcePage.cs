@@ -6,8 +6,6 @@ using TelriTor.GoogleData.GoogleAnalytics;
 using TelriTor.Common;
 using TelriTor.Common.Data;
 using TelriTor.Common.UI;
-using TelriTor.Common.UI.Forms;
-using TelriTor.Common.UI.Forms.MDI;
 using TelriTor.GoogleData.Common;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Controls;
@@ -20,7 +18,6 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Microsoft.DataTransformationServices.UI;
 using GaColumnHeader = TelriTor.GoogleData.GoogleAnalytics.ColumnHeader;
 
 namespace TelriTor.PowerPack.GoogleData
@@ -532,15 +529,15 @@ namespace TelriTor.PowerPack.GoogleData
 
         private void UpdateForm()
        {
-            // Parameters are shown for Template and Custom modes and the tab control only for
-            // Custom. A template whose name starts with "Real" hides the parameters panel again.
+            // Parameters are shown for FromTemplate and Guided modes and the tab control only for
+            // Guided. A template whose name starts with "Real" hides the parameters panel again.
             GoogleDataQueryMode queryMode = QueryMode;
-            panParameters.Visible = queryMode == GoogleDataQueryMode.Template || queryMode == GoogleDataQueryMode.Custom;
-            panQueryTemplate.Visible = queryMode == GoogleDataQueryMode.Template;
-            panManualQuery.Visible = queryMode == GoogleDataQueryMode.Manual;
-            tabControl1.Visible = queryMode == GoogleDataQueryMode.Custom;
+            panParameters.Visible = queryMode == GoogleDataQueryMode.FromTemplate || queryMode == GoogleDataQueryMode.Guided;
+            panQueryTemplate.Visible = queryMode == GoogleDataQueryMode.FromTemplate;
+            panManualQuery.Visible = queryMode == GoogleDataQueryMode.DirectUrl;
+            tabControl1.Visible = queryMode == GoogleDataQueryMode.Guided;
 
-            if (queryMode == GoogleDataQueryMode.Template)
+            if (queryMode == GoogleDataQueryMode.FromTemplate)
             {
                 if ((QueryTemplate.ToString()).StartsWith("Real"))
                     panParameters.Visible = false;
@@ -550,7 +547,7 @@ namespace TelriTor.PowerPack.GoogleData
 
             //==== date range 
 
-            panDateRangeSettings.Visible = DateRangeType == DateRangeType.User_Defined;
+            panDateRangeSettings.Visible = DateRangeType == DateRangeType.None;
 
             //Which tab to enable/disable
             bool hasProfile = txtProfileId.Text.Trim().Length > 0;
@@ -610,7 +607,7 @@ namespace TelriTor.PowerPack.GoogleData
                             // The JSON body editor appears only for GA4 connections in Manual
                             // mode. GA4 also disables segment and sampling, which the UI only
                             // offers for the older API.
-                            grpManual.Visible = myConnection.IsGa4 && QueryMode == GoogleDataQueryMode.Manual;
+                            grpManual.Visible = myConnection.IsGa4 && QueryMode == GoogleDataQueryMode.DirectUrl;
                             txtSegment.Enabled = !myConnection.IsGa4;
                             cmbSamplingLevel.Enabled = !myConnection.IsGa4;
                         }
@@ -645,22 +642,22 @@ namespace TelriTor.PowerPack.GoogleData
                                                        true, true);
 
                 // Each combo falls back to a default when its property is missing. Date range
-                // defaults to ThisMonth and query mode to Custom.
-                UIHelper.LoadComboFromEnum(cmbQueryMode, typeof(GoogleDataQueryMode), GetProperty("QueryMode", GoogleDataQueryMode.Custom));
-                UIHelper.LoadComboFromEnum(cmbQueryTemplate, typeof(GoogleDataQueryTemplate), GetProperty("QueryTemplate", GoogleDataQueryTemplate.Top_Audience_Sessions));
+                // defaults to ThisMonth and query mode to Guided.
+                UIHelper.LoadComboFromEnum(cmbQueryMode, typeof(GoogleDataQueryMode), GetProperty("QueryMode", GoogleDataQueryMode.Guided));
+                UIHelper.LoadComboFromEnum(cmbQueryTemplate, typeof(GoogleDataQueryTemplate), GetProperty("QueryTemplate", Consts.PROP_QUERY_TEMPLATE_DEFAULT));
                 UIHelper.LoadComboFromEnum(cmbSamplingLevel, typeof(GoogleDataSamplingLevel), GetProperty("SamplingLevel", GoogleDataSamplingLevel.DEFAULT));
-                UIHelper.LoadComboFromEnum(cmbDateRange, typeof(DateRangeType), GetProperty("DateRange", DateRangeType.ThisMonth));
+                UIHelper.LoadComboFromEnum(cmbDateRange, typeof(DateRangeType), GetProperty("DateRangeType", DateRangeType.ThisMonth));
 
                 txtProfileId.Text = GetProperty("ProfileId", "");
-                txtStartDate.Text = GetProperty("StartDate", "30DaysAgo");
-                txtEndDate.Text = GetProperty("EndDate", "Yesterday");
-                txtQueryManual.Text = GetProperty("QueryManual", "");
+                txtStartDate.Text = GetProperty("ReportStartDate", "30DaysAgo");
+                txtEndDate.Text = GetProperty("ReportEndDate", "Yesterday");
+                txtQueryManual.Text = GetProperty("QueryUrl", "");
                 txtBody.Text = GetProperty("QueryBody", "");
                 txtMetrics.Text = GetProperty("Metrics", "ga:sessions,ga:users");
                 txtDimensions.Text = GetProperty("Dimensions", "");
                 txtFilters.Text = GetProperty("Filters", "");
                 txtSegment.Text = GetProperty("Segment", "");
-                txtSorting.Text = GetProperty("Sorting", "");
+                txtSorting.Text = GetProperty("SortBy", "");
                 
                 txtMaximumThreadCount.Value = GetProperty("MaxResults", 10000);
                 // A max rows value of 0 means no limit, as the label next to the box says.
@@ -708,16 +705,16 @@ namespace TelriTor.PowerPack.GoogleData
             SetProperty("QueryMode", QueryMode);
             SetProperty("QueryTemplate", QueryTemplate);
 
-            SetProperty("QueryManual", txtQueryManual.Text.Trim());
+            SetProperty("QueryUrl", txtQueryManual.Text.Trim());
             SetProperty("QueryBody", txtBody.Text.Trim());
             
-            SetProperty("DateRange", DateRangeType);
+            SetProperty("DateRangeType", DateRangeType);
 
-            SetProperty("StartDate", txtStartDate.Text.Trim());
-            SetProperty("EndDate", txtEndDate.Text.Trim());
+            SetProperty("ReportStartDate", txtStartDate.Text.Trim());
+            SetProperty("ReportEndDate", txtEndDate.Text.Trim());
             SetProperty("Dimensions", txtDimensions.Text.Trim());
             SetProperty("Metrics", txtMetrics.Text.Trim());
-            SetProperty("Sorting", txtSorting.Text.Trim());
+            SetProperty("SortBy", txtSorting.Text.Trim());
             SetProperty("Filters", txtFilters.Text.Trim());
             SetProperty("Segment", txtSegment.Text.Trim());
 
@@ -742,7 +739,7 @@ namespace TelriTor.PowerPack.GoogleData
 
         /// <summary>
         /// Each failing check sets an error and clears propagate. The error is cleared only when
-        /// every check passes, and Custom mode needs dimensions or metrics.
+        /// every check passes, and Guided mode needs dimensions or metrics.
         /// </summary>
         public bool ValidateUI()
         {
@@ -751,7 +748,7 @@ namespace TelriTor.PowerPack.GoogleData
                 UIInst.SetErrorAndFlag("Service Account Connection must be selected", out propagate);
             if (txtProfileId.Text.Trim().Length <= 0)
                 UIInst.SetErrorAndFlag("Analytics View (Profile) must be entered", out propagate);
-            if (QueryMode == GoogleDataQueryMode.Custom)
+            if (QueryMode == GoogleDataQueryMode.Guided)
             {
                 if (txtDimensions.Text.Trim().Length <= 0 && txtMetrics.Text.Trim().Length <= 0)
                     UIInst.SetErrorAndFlag("Dimensions or Metrics is required for to continue", out propagate);
@@ -1044,8 +1041,8 @@ namespace TelriTor.PowerPack.GoogleData
         {
             get
             {
-                // Without a resolved connection, filters are built as Universal.
-                GoogleAnalyticsPropertyType propertyType = GoogleAnalyticsPropertyType.Universal;
+                // Without a resolved connection, filters are built as UA.
+                GoogleAnalyticsPropertyType propertyType = GoogleAnalyticsPropertyType.UA_ALL;
                 if (mConn != null)
                 {
                     propertyType = mConn.PropertyType;
@@ -1270,14 +1267,14 @@ namespace TelriTor.PowerPack.GoogleData
           try
           {
               SetDirtyFlag(true);
-              // Both prompts apply only to GA4 connections. Template mode warns about the profile
-              // id format, and Manual mode shows a sample endpoint with a placeholder property id
+              // Both prompts apply only to GA4 connections. FromTemplate mode warns about the profile
+              // id format, and DirectUrl mode shows a sample endpoint with a placeholder property id
               // and a body example.
               if (mConn != null)
               {
                   if (mConn.IsGa4)
                   {
-                      if (QueryMode == GoogleDataQueryMode.Template)
+                      if (QueryMode == GoogleDataQueryMode.FromTemplate)
                       {
                           var wip = UIHelper.ShowWarning("As you selected GA4 - Please make sure Profile Id contains Property Id (with or without prefix). Or create connection manager string as 4/12345678 where 4 is GA4 and any id after / must be Property Id.");
                       }
@@ -1288,7 +1285,7 @@ namespace TelriTor.PowerPack.GoogleData
               {
                   if (mConn.IsGa4)
                   {
-                      if (QueryMode == GoogleDataQueryMode.Manual)
+                      if (QueryMode == GoogleDataQueryMode.DirectUrl)
                       {
                           // The {property_id} token is swapped for a sample number only for
                           // display. The saved query is not changed.

@@ -53,6 +53,16 @@ namespace TelriTor.PowerPack.GoogleData
             base.CreateDefaultProperties();
         }
 
+        /// <summary>
+        /// The length and type each output column read from a report's rows is held to at least,
+        /// by column name: none, each column takes the type of its values as in
+        /// ReinitializeMetaData.
+        /// </summary>
+        public static Dictionary<string, IColumnInfo> GetDataTypeListPreset()
+        {
+            return new Dictionary<string, IColumnInfo>();
+        }
+
         protected void CreateRuntimeConnections()
         {
             CreateRuntimeConnections(true, Consts.PROP_RUNTIMECONNECTION, Consts.PROP_RUNTIMECONNECTION_DESC);

@@ -4,7 +4,6 @@ using Microsoft.SqlServer.Dts.Pipeline.Design;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using TelriTor.Common;
-using TelriTor.Common.UI.Logging;
 using TelriTor.PowerPack.Common;
 using TelriTor.PowerPack.Controls;
 using TelriTor.PowerPack.GoogleData;

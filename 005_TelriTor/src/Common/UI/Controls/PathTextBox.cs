@@ -110,6 +110,24 @@ namespace TelriTor.Common.UI.Controls
         }
 
         /// <summary>
+        /// The browse button opens the item selection tree on the nodes and settings getInput
+        /// gives; OK puts the checked items, as the settings join them, in the box.
+        /// </summary>
+        public void SetBrowseActionForTreeViewSelect(Func<BrowseFormInputArgItemSelectionTree> getInput)
+        {
+            SetBrowseDialog(BrowseDialogType.ItemSelectionTreeForm, "Select", null, getInput);
+        }
+
+        /// <summary>
+        /// The browse button opens the settings form getInput names on its value; OK puts the
+        /// form's value in the box.
+        /// </summary>
+        public void SetBrowseActionForGeneric(Func<BrowseFormInputArgGeneric> getInput)
+        {
+            SetBrowseDialog(BrowseDialogType.GenericForm, "Edit", null, getInput);
+        }
+
+        /// <summary>
         /// The browse button opens the dialog of the type (from BrowseDialogFactory; a file or
         /// folder, or a file to create, is picked with the file dialog) on the current text; OK puts
         /// the dialog's value in the box. getInput gives the dialog's input (for example a remote

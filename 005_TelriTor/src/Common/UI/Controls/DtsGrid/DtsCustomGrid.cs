@@ -89,13 +89,14 @@ namespace TelriTor.Common.UI.Controls.DtsGrid
         public bool SupportColumnMetadataLock { get; set; }
 
         /// <summary>
-        /// The bound table, with the edit in progress committed to it.
+        /// The bound table, with the edit in progress committed to it (in a DataChanged handler
+        /// the table holds the change already).
         /// </summary>
         public object DataSource
         {
             get
             {
-                if (_grid.DataSource != null)
+                if (_grid.DataSource != null && !_raisingDataChanged)
                 {
                     _grid.EndEdit();
                     BindingContext?[_grid.DataSource].EndCurrentEdit();
@@ -236,6 +237,30 @@ namespace TelriTor.Common.UI.Controls.DtsGrid
         }
 
         /// <summary>
+        /// Raised when a row of the bound table is added, changed or deleted.
+        /// </summary>
+        public event EventHandler DataChanged;
+
+        /// <summary>
+        /// The variable placeholders offered in the context menu of a cell's text editor, which
+        /// inserts them at the caret (as PathTextBox.SetPlaceholders does in its box).
+        /// </summary>
+        public void SetPlaceHoldersForEdit(Dictionary<string, string> placeholders, Func<string, object> readVariable = null, Dictionary<string, string> morePlaceholders = null)
+        {
+            if (morePlaceholders != null)
+                placeholders = placeholders.Concat(morePlaceholders).ToDictionary(p => p.Key, p => p.Value);
+            _grid.EditingControlShowing += (s, e) =>
+            {
+                if (!(e.Control is TextBox txt))
+                    return;
+                var item = new ToolStripMenuItem();
+                new PlaceholderLoader().LoadPlaceholders(placeholders, item, txt);
+                txt.ContextMenuStrip = new ContextMenuStrip();
+                txt.ContextMenuStrip.Items.Add(item);
+            };
+        }
+
+        /// <summary>
         /// Binds the table. A drop-down column that lacks a value the table holds gets it added,
         /// so every row shows its own value.
         /// </summary>
@@ -255,6 +280,30 @@ namespace TelriTor.Common.UI.Controls.DtsGrid
                 }
             }
             _grid.DataSource = dt;
+            if (dt != null)
+            {
+                dt.ColumnChanged += (s, e) => OnDataChanged();
+                dt.RowChanged += (s, e) => OnDataChanged();
+                dt.RowDeleted += (s, e) => OnDataChanged();
+            }
+        }
+
+        bool _raisingDataChanged;
+
+        // Not again while a handler runs (a commit of the edited cell changes the table once more).
+        void OnDataChanged()
+        {
+            if (_raisingDataChanged)
+                return;
+            _raisingDataChanged = true;
+            try
+            {
+                DataChanged?.Invoke(this, EventArgs.Empty);
+            }
+            finally
+            {
+                _raisingDataChanged = false;
+            }
         }
     }
 }
