@@ -34,6 +34,10 @@ namespace TelriTor.PowerPack.Properties
         internal static string DynamicsCrmConnectionManager_Logo48 => "";
         internal static string DynamicsCrmConnectionManager_Edit_Title => "Dynamics CRM (PowerPack)";
         internal static string ConnectionManagerExt_New_Title => "New Connection";
+        internal static string GoogleDataConnectionManager_Logo1 => "";
+        internal static string GoogleDataConnectionManager_Logo48 => "";
+        internal static string GoogleDataConnectionManager_Edit_Title => "Google Data (PowerPack)";
+        internal static string GoogleDataConnectionManager_New_Title => "New Connection";
 
         // The File Operation Task editor's texts; their resource text is in no file.
         internal static string CnmgSMSTask_TaskUI_Title => "";

@@ -7,6 +7,7 @@ using TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.ExcelConnectionManager;
+using TelriTor.PowerPack.ConnectionManager.GoogleDataConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.HttpConnectionManager;
 using TelriTor.PowerPack.ConnectionManager.SMTPConnectionManager;
 using TelriTor.Tests.UI;
@@ -30,6 +31,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData(typeof(AmazonRedshiftConnectionManager), "Host=127.0.0.1;Port=5432;Database=postgres;Username=postgres;Password=postgres", "txtDBName", "dev", "Database=dev", true)]
         [InlineData(typeof(ExcelConnectionManager), "Path=/tmp/a.xlsx", "textBoxPath", "/tmp/b.xlsx", "Path=/tmp/b.xlsx", true)]
         [InlineData(typeof(DynamicsCrmConnectionManager), "AuthType=OAuth;ServiceUrl=https://127.0.0.1:8451/XRMServices/2011/Organization.svc;ClientId=app-id", "txtClientID", "app-2", "ClientId=app-2", true)]
+        [InlineData(typeof(GoogleDataConnectionManager), "ServiceType=GoogleAnalytics;AuthType=ServiceAccount;ServiceAccountEmail=etl@example.com;CertificatePath=/tmp/key.json;DefaultProfileId=101", "txtDefaultProfileId", "202", "DefaultProfileId=202", true)]
         [InlineData(typeof(SMTPConnectionManager), "SmtpServer=127.0.0.1;Port=2525", "textServer", "127.0.0.2", "SmtpServer=127.0.0.2", true)]
         [InlineData(typeof(TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager.MongoDBConnectionManager), "Host=127.0.0.1:27017;Database=shop", "tbDatabase", "sales", "Database=sales", true)]
         public void Editor_SavesAChangedSettingIntoTheConnectionString_OnlyOnOk(Type type, string connectionString, string setting, string value, string expected, bool ok)

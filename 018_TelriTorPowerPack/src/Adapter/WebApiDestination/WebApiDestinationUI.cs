@@ -45,11 +45,11 @@ namespace TelriTor.PowerPack.Adapter.WebApiDestination
 		}
 
 		/// <summary>
-		/// Delegates to EditInternal with GetForm as the factory for the settings window.
+		/// Delegates to the base's Edit with GetForm as the factory for the settings window.
 		/// </summary>
 		public bool Edit(System.Windows.Forms.IWin32Window parentWindow, Variables variables, Connections connections)
 		{
-			return EditInternal(parentWindow, variables, connections, GetForm);
+			return Edit(parentWindow, variables, connections, GetForm);
 		}
 
 		private List<IDTSPage> GetPages()

@@ -44,11 +44,11 @@ namespace TelriTor.PowerPack.ConnectionManager.GoogleDataConnectionManager
 		{
 			// When the host asks for the connection to be created internally, no dialog is shown
 			// and creation is reported as done.
-			if (TryCreateAsInternalConnection(connections, Resources.GoogleDataConnectionManager_Edit_Title, connectionUIArg)) return true;
+			if (MyInitForm(connections, Resources.GoogleDataConnectionManager_Edit_Title, connectionUIArg)) return true;
 
 			// Otherwise the dialog opens, and its result is what the host sees as created or
 			// cancelled.
-			return CreateNormal(parentWindow,p=>InitForm(p));
+			return MyInitForm(parentWindow,p=>InitForm(p));
 		}
 
 		public void Delete(IWin32Window parentWindow)
@@ -60,7 +60,7 @@ namespace TelriTor.PowerPack.ConnectionManager.GoogleDataConnectionManager
 		/// </summary>
 		public bool Edit(IWin32Window parentWindow, Connections connections, ConnectionManagerUIArgs connectionUIArg)
 		{
-			return CreateNormal(parentWindow,p=>InitForm(p));
+			return MyInitForm(parentWindow,p=>InitForm(p));
 		}
 		#endregion
 	}
