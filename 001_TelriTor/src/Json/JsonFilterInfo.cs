@@ -1745,7 +1745,8 @@ namespace TelriTor.Json
                     }
                     else
                     {
-                        val += PagingByUrlCurrentPage;
+                        if (isFound) //Defaults already include the current page
+                            val += PagingByUrlCurrentPage;
                     }
 
                     fullUrl = WebUtil.SetUrlParameter(fullUrl, part2, val.ToString());
