@@ -52,7 +52,7 @@ namespace TelriTor.Json
         /// 12345678901234567890} becomes {"id": "12345678901234567890"}. The prefix class also
         /// matches ',' so array items after the first are caught.
         /// </summary>
-        private const string PatternForLargeNumber = @"(\s*[:\[,]\s*)(?<number>(\-?)(\d{19,}))(\s*[,\}\]])";
+        private const string PatternForLargeNumber = @"(\s*[:\[,]\s*)(?<number>(\-?)(\d{19,}))(?=\s*[,\}\]])";
         /// <summary>
         /// Same as the large-number pattern, but the prefix class has no ',' so only the first
         /// array item or a property value matches.
@@ -552,8 +552,8 @@ namespace TelriTor.Json
 
         /// <summary>
         /// Selects the array items with the first part of the filter, then the value inside each
-        /// item with the second part. Item i goes to column i. More items than columns will
-        /// overflow the array, which is sized to the column count.
+        /// item with the second part. Item i goes to column i. Items beyond the column count are
+        /// ignored, since the array is sized to the column count.
         /// </summary>
         internal static JToken[] GetTokenArrayFor2D(JToken jsonDoc, JsonFilterInfo filterInfo, JToken[] tokenArr)
         {
@@ -572,6 +572,7 @@ namespace TelriTor.Json
 
             foreach (var token in arrTokens)
             {
+                if (x >= tokenArr.Length) break;
                 if (filter2 != null)
                 {
                     var selTkn = token.SelectToken(filter2);
@@ -1530,7 +1531,7 @@ namespace TelriTor.Json
                 string txt= stream.ReadToEnd();
                 if (RegxHelper.IsMatch(txt, PatternForLargeNumber))
                 {
-                    txt=RegxHelper.Replace(txt, PatternForLargeNumber,"$1\"$2$3\"$4");
+                    txt=RegxHelper.Replace(txt, PatternForLargeNumber,"$1\"$2$3\"");
                 }
 
                 stream = new StringReader(txt);
@@ -3053,8 +3054,8 @@ namespace TelriTor.Json
 
         /// <summary>
         /// Row window, where value is the 0-based row index. Rows before StartIndex are skipped,
-        /// EndIndex stops the read, and with Step &gt; 0 rows at multiples of Step are skipped
-        /// (e.g. Step 2 skips rows 0, 2, 4).
+        /// EndIndex stops the read, and with Step &gt; 0 only rows at multiples of Step are kept
+        /// (e.g. Step 2 keeps rows 0, 2, 4).
         /// </summary>
         public static bool ShouldSkipJsonRow(JsonReader reader, JsonFilterInfo filterInfo, long currentRow, ref bool endRowReached)
         {
@@ -3073,7 +3074,7 @@ namespace TelriTor.Json
                 }
 
             if (filterInfo.Step > 0)
-                if (value % filterInfo.Step == 0)
+                if (value % filterInfo.Step != 0)
                 {
                     return true;
                 }
@@ -4051,7 +4052,7 @@ namespace TelriTor.Json
                         {
                             currentDoc = reader.ToString();
                         }
-                        currentDoc = RegxHelper.Replace(currentDoc, PatternForLargeNumber, "$1\"$2$3\"$4");
+                        currentDoc = RegxHelper.Replace(currentDoc, PatternForLargeNumber, "$1\"$2$3\"");
 
 
                         JsonTextReader jsonTextReader = new JsonTextReader(new StringReader(currentDoc));
@@ -4554,11 +4555,11 @@ namespace TelriTor.Json
                 // path is moved under "$.data".
                 wrapped = true;
                 content = "{ data: " + content + "}";
-                filterExpression = "$.data" + filterExpression;
+                if (filterExpression.StartsWith("$"))
+                    filterExpression = "$.data" + filterExpression.Substring(1);
             }
 
-            // Skipped on array input, because the earlier step already prefixed the path with
-            // "$.data", which no longer starts with '['.
+            // On array input, a path that starts with '[' is moved under "$.data" here.
             if (wrapped && filterExpression.StartsWith("[") && !filterExpression.StartsWith("['"))
             {
                 filterExpression = "$.data" + filterExpression;
@@ -5017,9 +5018,8 @@ namespace TelriTor.Json
         {
             var columns = row.Columns;
             JObject jo = new JObject();
-            // Stops one column short of the end, so the last column is never written. Values are
-            // stored as strings.
-            for (int i = 0; i < row.Columns.Count-1; i++)
+            // Every column is written. Values are stored as strings.
+            for (int i = 0; i < row.Columns.Count; i++)
             {
                 object val = row.Values[i];
 
