@@ -192,6 +192,13 @@ namespace TelriTor.Json
                 do
                 {
                     res = ProcessNode(_n);
+                    // A node outside the rows is written with the end tags read before it, so the
+                    // end tags read after it close its parents after it.
+                    if (res == Result.NotRow && _n.nodes.Count > 0)
+                    {
+                        _n.WriteJson(_jw);
+                        _n.Clear();
+                    }
                 }
                 while (res != Result.Row && res != Result.Finished);
 
@@ -290,7 +297,13 @@ namespace TelriTor.Json
                         // Special case for nil (ex. <mins_used xsi:nil="true" />)
                         if (_xr.Name.EndsWith(":nil") && _xr.Value == "true")
                         {
-                            _jw.WriteNull();
+                            if (writeObj)
+                                _jw.WriteNull();
+                            else
+                            {
+                                _jw.WriteEndObject();
+                                _open--;
+                            }
                             _xr.Skip();
                             isNil = true;
                             break;
@@ -310,7 +323,10 @@ namespace TelriTor.Json
                     readNext = false;
 
                     if (isNil)
+                    {
+                        isEmptyElement = false;
                         continue;
+                    }
 
                     if (isEmptyElement)
                     {
@@ -322,6 +338,7 @@ namespace TelriTor.Json
                             _jw.WriteEndObject();
                             _open--;
                         }
+                        readNext = true;
                         continue;
                     }
 
@@ -636,6 +653,9 @@ namespace TelriTor.Json
             /// </summary>
             internal void WriteJson(JsonTextWriter jw)
             {
+                // The first end tag closes the rows' array left open, if any, before the object.
+                if (CC > 1 && jw.WriteState == Newtonsoft.Json.WriteState.Array)
+                    jw.WriteEnd();
                 while (CC-- > 1)
                     jw.WriteEnd();
 
