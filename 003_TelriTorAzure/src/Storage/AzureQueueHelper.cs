@@ -124,12 +124,12 @@ namespace TelriTor.Azure.Storage
         public void CreateQueue(QueueDataRequest queue, bool safe)
         {
             QueueSpecs specs = queue.Queue;
-            // The safe argument is not passed on; the specs' ContinueOnError flag ends up as the
-            // safe flag of CreateQueueInternal.
+            // Either the safe argument or the specs' ContinueOnError flag makes CreateQueueInternal
+            // use its safe path.
             base.ExecuteAzureAction(
                   (continueOnErr) =>
                   {
-                      CreateQueueInternal(specs, continueOnErr);
+                      CreateQueueInternal(specs, safe || continueOnErr);
                       return;
                   },
                   specs.ContinueOnError);
