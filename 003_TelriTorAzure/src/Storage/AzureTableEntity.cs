@@ -128,7 +128,7 @@ namespace TelriTor.Azure.Storage
             }
             else if (val is bool)
             {
-                return "Edm.Int32";
+                return "Edm.Boolean";
             }
             else if (val is long)
             {
@@ -357,7 +357,7 @@ namespace TelriTor.Azure.Storage
                 {
                     if (col.ColumnName == "PartitionKey") base.PartitionKey = col.ValueForSsis.ToString();
                     else if (col.ColumnName == "RowKey") base.RowKey = col.ValueForSsis.ToString();
-                    else if (col.ColumnName == "Timestamp") base.Timestamp = (DateTimeOffset)col.ValueForSsis;
+                    else if (col.ColumnName == "Timestamp") base.Timestamp = col.ValueForSsis is DateTime ? new DateTimeOffset((DateTime)col.ValueForSsis) : (DateTimeOffset)col.ValueForSsis;
                 }
             }
         }
