@@ -18,6 +18,7 @@ namespace TelriTor.Azure.Storage
         IDictionary<string, string> _headersKV = null;
          string _metadataXml = null;
         string _headersXml = null;
+        long? _size = null;
         internal CopyState CopyState { get; set; }
 
         public BlobProperties Properties { get; internal set; }
@@ -82,8 +83,8 @@ namespace TelriTor.Azure.Storage
 
         public override long Size
         {
-            get { return Properties.Length; }
-            set { throw new NotImplementedException(); }
+            get { return _size ?? Properties.Length; }
+            set { _size = value; }
         }
 
         public string LeaseStatusStr
@@ -133,8 +134,7 @@ namespace TelriTor.Azure.Storage
         }
 
         /// <summary>
-        /// Assigning Size goes through its setter, which always throws NotImplementedException, so
-        /// this constructor never completes.
+        /// The given size is kept and reported by Size.
         /// </summary>
         public BlobInfo(string bucketName, string key, long size, DateTime lastmodifiedon, string blobtype) : base(bucketName, key)
         {
