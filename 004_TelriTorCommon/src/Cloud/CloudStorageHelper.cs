@@ -1802,7 +1802,7 @@ namespace TelriTor.Common.Cloud
 
                         if (!isTargetCloud)
                         {
-                            if (HasInvalidCharInFileName(tgtFile))
+                            if (HasInvalidCharInFileName(srcFilePathTmp))
                             {
                                 srcFilePathTmp = RemoveInvalidCharInFileName(srcFilePathTmp); //Remove invalid chars ony where chars are badly placed
                             }
