@@ -60,7 +60,7 @@ namespace TelriTor.Common.Connectivity
         }
         /// <summary>
         /// Only a 401 challenge leads to a retry; any other WebException propagates. Two challenges
-        /// without an OK or Accepted response end in the ERR_DIGEST_REQUEST_FAILED exception.
+        /// without a success (2xx) response end in the ERR_DIGEST_REQUEST_FAILED exception.
         /// </summary>
         public HttpWebResponse GetResponse(Uri uri)
         {
@@ -93,7 +93,7 @@ namespace TelriTor.Common.Connectivity
                         _realm = ExtractQuotedValueFromHeader("realm", authenticateHeader);
                         _nonce = ExtractQuotedValueFromHeader("nonce", authenticateHeader);
                         _qop = ExtractQuotedValueFromHeader("qop", authenticateHeader);
-                        _opaque = ExtractQuotedValueFromHeader("opaque", authenticateHeader);
+                        _opaque = authenticateHeader.Contains("opaque=\"") ? ExtractQuotedValueFromHeader("opaque", authenticateHeader) : null;
 
                         // Reset before the new header is computed, so the first answer to this
                         // nonce carries nc=00000001.
@@ -105,10 +105,11 @@ namespace TelriTor.Common.Connectivity
                         // only once. Building it also writes PostData again.
                         req = CreateWebRequestInternal(uri,true);
 
-                        retryCount++;
                         // Second request with own username/password
                         resp = (HttpWebResponse)req.GetResponse();
                     }
+
+                    retryCount++;
 
                     // test next for status code
                     switch (resp.StatusCode)
@@ -123,6 +124,13 @@ namespace TelriTor.Common.Connectivity
                             // Gives back one count so that following a redirect does not use up a
                             // challenge attempt.
                             retryCount--;
+                            break;
+
+                        default:
+                            // Any other success status, such as Created or NoContent, is an
+                            // answer too, so the request is not sent again.
+                            if ((int)resp.StatusCode >= 200 && (int)resp.StatusCode < 300)
+                                return resp;
                             break;
                     }
                 }
@@ -190,13 +198,14 @@ namespace TelriTor.Common.Connectivity
             // method and PathAndQuery hashed here must match the request actually sent.
             string digestResponse = GetMd5HashBinHex(String.Format("{0}:{1}:{2:x8}:{3}:{4}:{5}", ha1, _nonce, _nc, _cnonce, _qop, ha2));
 
-            return String.Format("Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", response=\"{4}\", qop={5}, nc={6:x8}, cnonce=\"{7}\", opaque=\"{8}\"", _user, _realm, _nonce, uri.PathAndQuery, digestResponse, _qop, _nc, _cnonce, _opaque);
+            return String.Format("Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", response=\"{4}\", qop={5}, nc={6:x8}, cnonce=\"{7}\"", _user, _realm, _nonce, uri.PathAndQuery, digestResponse, _qop, _nc, _cnonce)
+                + (_opaque != null ? String.Format(", opaque=\"{0}\"", _opaque) : "");
         }
 
         string ExtractQuotedValueFromHeader(string variable, string header)
         {
             // Matches only quoted values. It throws ApplicationException when the name is absent,
-            // so a challenge without a quoted qop or opaque fails.
+            // so a challenge without a quoted qop fails.
             var reVariableHeader = new Regex(string.Format(@"{0}=\""([^\""]*)\""", variable), RegexOptions.CultureInvariant);
 
             var reMatch = reVariableHeader.Match(header);
