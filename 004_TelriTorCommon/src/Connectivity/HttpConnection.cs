@@ -1176,7 +1176,7 @@ namespace TelriTor.Common.Connectivity
             }
             else if (!skipSignature && headers.Contains(PLACEHOLDER_SIGNATURE_HEX))
             {
-                replaceWithSecret = GetSignature(url, method, body, contenttype, true, null, isBodyFromFile);
+                replaceWithSecret = GetSignature(url, method, body, contenttype, true, sigFormat, isBodyFromFile);
                 headers = ReplaceSignaturePlaceholder(headers, PLACEHOLDER_SIGNATURE_HEX, replaceWithSecret, false, true);
             }
 
