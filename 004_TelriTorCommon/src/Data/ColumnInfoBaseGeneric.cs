@@ -49,10 +49,11 @@ namespace TelriTor.Common.Data
 			this.DataType = dt;
 			// Length is left at 0 for types that ignore length; a code page of 0 or less falls
 			// back to the system default when the type uses one.
-			if (!SsisCommonUtil.DataTypeLengthIgnored(dt))
+			if (!SsisCommonUtil.DataTypeLengthIgnored(dt) && length != 0)
 				this.Length = length;
 
-			this.Precision = prec;
+			if (prec != 0)
+				this.Precision = prec;
 			this.Scale = scale;
 
 			if (!SsisCommonUtil.CodePageIgnored(dt) && codepage <= 0) //Try to default to System Codepage if 0 is provided
