@@ -629,9 +629,9 @@ namespace TelriTor.Common.Data
         {
             if (Columndelimiter != null && Columndelimiter.Length > 0)
             {
-                // Only the first character of the raw delimiter text is used here, not the
-                // compiled form, so a keyword such as "tab" gives 't' rather than a tab character.
-                ColumndelimiterAsChar = Columndelimiter.ToCharArray()[0];
+                // Only the first character of the compiled delimiter is used here, so a keyword
+                // such as "tab" gives a tab character.
+                ColumndelimiterAsChar = ColumndelimiterCompiled.ToCharArray()[0];
                 EscapeChrs = new char[] { '\n', '\r', '\\', '"', ColumndelimiterAsChar };
             }
             else
