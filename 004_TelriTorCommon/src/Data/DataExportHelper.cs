@@ -554,6 +554,8 @@ namespace TelriTor.Common.Data
 
 
                         bool forceQuitIfLimitReached = false;
+                        string docHeaderTemplate = arg.DocumentHeader;
+                        string docFooterTemplate = arg.DocumentFooter;
 
                         if (!dr.HasRows && (!arg.FirstRowHasColumnNames)) //If no row and ColNames not enabled then simply quit!
                         {
@@ -680,8 +682,8 @@ namespace TelriTor.Common.Data
 
                                         // Placeholders in the document header and footer are
                                         // filled from the first row of each file.
-                                        arg.DocumentHeader = SetPlaceHolders(arg.DocumentHeader, dr, arg);
-                                        arg.DocumentFooter = SetPlaceHolders(arg.DocumentFooter, dr, arg);
+                                        arg.DocumentHeader = SetPlaceHolders(docHeaderTemplate, dr, arg);
+                                        arg.DocumentFooter = SetPlaceHolders(docFooterTemplate, dr, arg);
                                     }
 
 
@@ -1166,12 +1168,12 @@ namespace TelriTor.Common.Data
             if (!string.IsNullOrEmpty(s))
             {
                 if (s.IndexOfAny(jsonSpecialChars) >= 0)
-                    s = s.Replace(@"""", @"\""").Replace("\n", @"\n").Replace("\r", @"\r").Replace("\t", @"\t");
+                    s = s.Replace(@"\", @"\\").Replace(@"""", @"\""").Replace("\n", @"\n").Replace("\r", @"\r").Replace("\t", @"\t");
             }
             return s;
         }
 
-        static readonly char[] jsonSpecialChars = new[] { '\"', '\t', '\r', '\n' };
+        static readonly char[] jsonSpecialChars = new[] { '\\', '\"', '\t', '\r', '\n' };
 
         private static string GetCsvString(Type t, CsvGenArgs a, object val, ColumnMapInfo colMap)
         {
@@ -1253,7 +1255,7 @@ namespace TelriTor.Common.Data
                              .Replace("\"", a.QuotecharEscapeSeq)
                              .Replace("\n", a.LfEscapeSeq)
                              .Replace("\r", a.CrEscapeSeq)
-                             .Replace(a.Columndelimiter, a.ColumndelimiterEscapeSeq);
+                             .Replace(a.ColumndelimiterCompiled, a.ColumndelimiterEscapeSeq);
 
                     return s;
                 }
