@@ -32,8 +32,8 @@ namespace TelriTor.Common.Data {
             }
             var tmp = arg.Encoding;
             var enc = tmp; //Default.
-            // Replaces the configured encoding with UTF-8 without a byte order mark.
-            if (arg.NoBOMForUTF8)
+            // Drops the byte order mark when the configured encoding is UTF-8.
+            if (arg.NoBOMForUTF8 && (tmp == null || tmp is UTF8Encoding))
                 enc = (new UTF8Encoding(false));
             if (inMemoryMode) {
                 sb = new StringBuilder();
