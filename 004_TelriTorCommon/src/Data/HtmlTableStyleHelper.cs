@@ -196,7 +196,7 @@ namespace TelriTor.Common.Data
             if (tablePos >= 0 && bracketPos >= 0)
             {
                 string stylesDef = SetTableStyle(style.Style);
-                bodyText = bodyText.Insert(tablePos, stylesDef);
+                bodyText = bodyText.Insert(tablePos + "<table".Length, " " + stylesDef);
             }
             else
             {
@@ -361,7 +361,7 @@ namespace TelriTor.Common.Data
             if (string.IsNullOrEmpty(tableAttrs))
             {
                 if (tempTheme == null)
-                    tableAttrs = string.Format("style='{0}'", theme);
+                    tableAttrs = " " + theme.Trim();
                 else
                     tableAttrs = SetStyle(tempTheme.TableStyle);
             }
@@ -538,6 +538,7 @@ namespace TelriTor.Common.Data
                     }
 
                     bool hiddenCol = false;
+                    string cellAttrs = tdAttrs;
 
                     if (tdStyles != null)
                     {
@@ -547,7 +548,7 @@ namespace TelriTor.Common.Data
                         if (!hiddenCol)
                         {
                             if (!string.IsNullOrEmpty(test))
-                                tdAttrs = " " + test; // style='background: #999;color: red;'
+                                cellAttrs = " " + test; // style='background: #999;color: red;'
                         }
                     }
 
@@ -559,13 +560,13 @@ namespace TelriTor.Common.Data
 
                         if (tempTheme != null)
                         {
-                            if (string.IsNullOrEmpty(tdAttrs))
+                            if (string.IsNullOrEmpty(cellAttrs))
                             {
-                                tdAttrs = SetStyle(tempTheme.BodyCellStyle);
+                                cellAttrs = SetStyle(tempTheme.BodyCellStyle);
                             }
                         }
 
-                        sb.AppendFormat("<td {0}>{1}</td>", tdAttrs, colText); // Do not encode here table data user content column may contains user HTML
+                        sb.AppendFormat("<td {0}>{1}</td>", cellAttrs, colText); // Do not encode here table data user content column may contains user HTML
                     }
                 }
 
@@ -700,6 +701,10 @@ namespace TelriTor.Common.Data
                 else if (dt.Columns[colNum].DataType == typeof(string))
                 {
                     fn = FN_COUNT_DISTINCT; // Just return Distinct Count for String Columns Don't try to sum it
+                }
+                else if (dt.Columns[colNum].DataType == typeof(DateTime))
+                {
+                    return null;
                 }
             }
 
