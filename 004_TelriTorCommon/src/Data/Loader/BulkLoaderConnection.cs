@@ -165,7 +165,7 @@ namespace TelriTor.Common.Data.Loader
         /// </summary>
         public void Disconnect()
         {
-            if (_loader.Arg.Connection.State != System.Data.ConnectionState.Open)
+            if (_loader.Arg.Connection.State == System.Data.ConnectionState.Open)
                 _loader.Arg.Connection.Close();
         }
         #endregion
