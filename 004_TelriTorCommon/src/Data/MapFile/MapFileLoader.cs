@@ -484,9 +484,10 @@ namespace TelriTor.Common.Data.MapFile{
 
             if (!string.IsNullOrEmpty(parDataSetId))
             {
-                // Unlike the detail dataset, an unknown parent id is not reported here, and Find
-                // returns null for it.
+                // As with the detail dataset, an unknown parent id is a hard error here.
                 info.ParentDataset = map.Datasets.Find(ds => ds.Id == parDataSetId);
+                if (info.ParentDataset == null)
+                    throw new Exception(string.Format(@"ParentDatasetId '{0}' on Colum '{1}' element is wrong. ParentDatasetId not Found!", parDataSetId, info.OutputAs));
                 info.ParentDatasetId = parDataSetId;
                 info.ParentDataset.Used = true;
             }
