@@ -120,11 +120,11 @@ namespace TelriTor.Common.Data.MapFile
 
             if (!datasetInfo.AdonetCommandInitialized)
             {
-                // A query is wrapped by appending WHERE directly; a plain table name becomes
-                // SELECT * FROM that table.
+                // A query is wrapped as a derived table and filtered with WHERE; a plain table name
+                // becomes SELECT * FROM that table.
                 if (DataHelper.IsQuery(datasetInfo.TableOrSqlCommand))
                 {
-                    datasetInfo.TableOrSqlCommand = string.Format("{0} WHERE {1}", datasetInfo.TableOrSqlCommand, _paraStringBegin.ToString());
+                    datasetInfo.TableOrSqlCommand = string.Format("SELECT * FROM ({0}) ChildQuery WHERE {1}", datasetInfo.TableOrSqlCommand, _paraStringBegin.ToString());
                 }
                 else
                 {
