@@ -33,8 +33,11 @@ namespace TelriTor.Common.Data
 
         public void Reload(IEnumerable<Record> rows, bool resetLookup = false)
         {
+            Rows = rows;
             m_enumerator = rows.GetEnumerator();
             m_current = m_enumerator.Current;
+            if (resetLookup)
+                m_lookup = null;
         }
 
         public void Dispose()
