@@ -994,7 +994,7 @@ END");
                 qSchema = "";
 
             string str = $@"select a.attname as column_name, 
-                               tp.typname as data_type
+                               c_idx.relname as index_name
                         from pg_class c
                         
                           join pg_namespace nsp
@@ -1010,7 +1010,7 @@ END");
                         where i.indisprimary
                             and c.relname = '{tmp}' {qSchema}
                         order by a.attnum";
-            // Each result row holds a column name and a type name. CheckIndexFoundGeneric groups
+            // Each result row holds a column name and an index name. CheckIndexFoundGeneric groups
             // rows by the second column.
             return CheckIndexFoundGeneric(conn, tableName, pkList, str);
         }
@@ -1024,7 +1024,7 @@ END");
         {
             string tableLiteral = tableName == null ? null : tableName.Replace("'", "''");
             string str = $@"select c.name COLUMN_NAME, 
-                            tp.name DATA_TYPE
+                            ic.index_id INDEX_ID
                             from {tableName}.sys.index_columns ic
                             join {tableName}.sys.columns c on c.column_id=ic.column_id
                             join {tableName}.sys.types as tp on tp.system_type_id = c.system_type_id
@@ -1832,7 +1832,7 @@ END");
                             DataColumn col = tbl.Columns[0];
                             if (col.ColumnName.StartsWith("\ufeff")) //this char is added to start of file when it is Unicode with BOM
                             {
-                                col.ColumnName = col.ColumnName.Remove(0, 3);
+                                col.ColumnName = col.ColumnName.Remove(0, 1);
                             }
                             return tbl;
                         }
@@ -2012,7 +2012,7 @@ END");
             if (idText.StartsWith("["))
             {
                 idText = idText.Trim('[', ']');
-                idText = idText.Replace("][", " ");
+                idText = idText.Replace("].[", "\n");
                 parts = idText.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             }
             else if (idText.EndsWith("]"))
@@ -3009,7 +3009,7 @@ END");
 
         #region DDL
         /// <summary>
-        /// The CREATE is followed by the DROP (when asked) in the same batch, after preExecSql.
+        /// The DROP (when asked) comes before the CREATE in the same batch, after preExecSql.
         /// useQuotes swaps every [ and ] in the whole batch for double quotes, including brackets
         /// inside cols and preExecSql.
         /// </summary>
@@ -3019,11 +3019,12 @@ END");
             string dropSql = string.Format(@"DROP TABLE {0}",
                 GetQualifiedName(schema, tbl));
             string sql = preExecSql + string.Format(@"
+{2}
 CREATE TABLE {0}
 (
 {1}
 )
-{2}", GetQualifiedName(schema, tbl), cols,
+", GetQualifiedName(schema, tbl), cols,
             (dropIfExists? dropSql:""));
 
             if (useQuotes)
@@ -3040,7 +3041,7 @@ CREATE TABLE {0}
         /// </summary>
         public static string GetQualifiedName(string schema, string table)
         {
-            if (schema != null)
+            if (!string.IsNullOrEmpty(schema))
             {
                 if (!schema.EndsWith("]"))
                 {
@@ -3608,7 +3609,7 @@ order by TableName, AttName
                 }
                 else if (type.Equals(typeof(byte)))
                 {
-                    dataType = SsisDataType.DT_I1;
+                    dataType = SsisDataType.DT_UI1;
                 }
                 else if (type.Equals(typeof(decimal)))
                 {
