@@ -40,8 +40,8 @@ namespace TelriTor.Common
         }
 
         /// <summary>
-        /// The epoch and special formats use dt.DateTime, which drops the offset, while the final
-        /// fallback formats the full offset value.
+        /// The epoch formats use dt.UtcDateTime and the special formats use dt.DateTime, which drops
+        /// the offset, while the final fallback formats the full offset value.
         /// </summary>
         public static string ToStringInvariant(this DateTimeOffset dt, string format)
         {
@@ -54,11 +54,11 @@ namespace TelriTor.Common
             //{epoch} to Epoch format {epochms} for Epoch with millisceonds
             if (format != null && format.Length == epochFmtLen)
                 if (format == EPOCH_TIMESTAMP_FORMAT)
-                    return WebUtil.DateTimeToUnixEpochTimestamp(dt.DateTime).ToString();
+                    return WebUtil.DateTimeToUnixEpochTimestamp(dt.UtcDateTime).ToString();
 
             if (format != null && format.Length == epochMsFmtLen)
                 if (format == EPOCH_MILLSECOND_TIMESTAMP_FORMAT)
-                    return WebUtil.DateTimeToUnixEpochTimestamp(dt.DateTime, true).ToString();
+                    return WebUtil.DateTimeToUnixEpochTimestamp(dt.UtcDateTime, true).ToString();
 
             if (format != null)
             {
