@@ -186,11 +186,12 @@ namespace TelriTor.Common
 
             if (sr != null)
             {
-                // Only seekable streams are rewound. Rewinding does not clear any data
+                // Only seekable streams are rewound. Rewinding also discards any data
                 // StreamReader has already buffered.
                 if (sr.BaseStream.CanSeek)
                 {
                     sr.BaseStream.Position = 0;
+                    sr.DiscardBufferedData();
                     return true;
                 }
             }
@@ -2016,8 +2017,15 @@ namespace TelriTor.Common
             int skip = srcSpecs.SkipItems;
             bool needWhere = !string.IsNullOrEmpty(srcSpecs.WhereClause);
 
+            int rowCnt = 0;
             foreach (FileSystemInfo f in list)
             {
+                if (!delayReadingFilesCount && skip > 0 && rowCnt < skip)
+                {
+                    rowCnt++;
+                    continue;
+                }
+
                 FileInfo file = f as FileInfo;
 
                 DataRow dr = dt.NewRow();
@@ -2626,13 +2634,14 @@ namespace TelriTor.Common
             if (expectedString.StartsWith(A.af.aew(127421)))
             {
                 expectedString = expectedString.Replace(A.af.aew(127421), "");
+                useRegex = true;
                 var matches = TelriTor.Common.Text.RegxHelper.GetRegxMatchAll(str, expectedString, false);
                 if (matches.Count > 0) index = matches.Count;
             }
             else
                 index = str.IndexOf(expectedString, StringComparison.Ordinal);
 
-            if (throwIfFound && index >= 0 && minOccur < 0)
+            if (throwIfFound && index >= 0 && minOccur <= 0)
             {
                 throw new Exception(string.Format(
                     A.af.aew(127436), expectedString, str));
@@ -3479,7 +3488,10 @@ namespace TelriTor.Common
 
         public static void WriteToFile(FileSpecs specs, string content, bool append = false)
         {
-            WriteToFile(specs.OriginalPath, content, specs.Encoding, specs.CreateTargetFolder);
+            if (append)
+                WriteToFile(specs.OriginalPath, content, true, specs.Encoding, specs.CreateTargetFolder);
+            else
+                WriteToFile(specs.OriginalPath, content, specs.Encoding, specs.CreateTargetFolder);
             specs.LogInfo(string.Format(A.af.aew(129211),
                 specs.OriginalPath, specs.Encoding.EncodingName));
         }
