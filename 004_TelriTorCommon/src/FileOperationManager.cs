@@ -70,11 +70,11 @@ namespace TelriTor.Common
         {
             if (srcFileSpecs.HasPattern)
             {
-                return FileHelper.GetDirectoryProperty(srcFileSpecs.FolderPath, prop, srcFileSpecs.PatternText, false);
+                return safe ? FileHelper.GetDirectoryPropertySafe(srcFileSpecs.FolderPath, prop, srcFileSpecs.PatternText) : FileHelper.GetDirectoryProperty(srcFileSpecs.FolderPath, prop, srcFileSpecs.PatternText, false);
             }
             else
             {
-                return FileHelper.GetDirectoryProperty(srcFileSpecs.FolderPath, prop, "", false);
+                return safe ? FileHelper.GetDirectoryPropertySafe(srcFileSpecs.FolderPath, prop) : FileHelper.GetDirectoryProperty(srcFileSpecs.FolderPath, prop, "", false);
             }
         }
         public void SearchReplace(FileSpecs srcFileSpecs, SearchReplaceSpecs searchReplaceSpecs, bool safe)
