@@ -766,9 +766,8 @@ namespace TelriTor.Common
                 var dir = FolderPath;
                 if (string.IsNullOrEmpty(dir)) return string.Empty;
 
-                // The trailing backslash makes the last FolderPath segment read as a file name for
-                // the helper.
-                return GetFileNameWithoutExtension(TrimEndSlash(dir) + @"\");
+                // The name is the last FolderPath segment, ignoring trailing slashes.
+                return GetLastPart(TrimEndSlash(dir));
 
             }
         }
