@@ -15,11 +15,11 @@ namespace TelriTor.Common
     {
         static Regex cookieMatcher = new Regex(@"([\w\d-_.]+)=([^;]+)", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
         /// <summary>
-        /// Matches commas that do not follow "=" plus three capital letters or "Fri" and are not
-        /// followed by " GMT", so commas inside dates are skipped and only the commas between
-        /// cookies match.
+        /// Matches commas that do not follow "=" plus three capital letters or a day name such as
+        /// "Fri" and are not followed by " GMT", so commas inside dates are skipped and only the
+        /// commas between cookies match.
         /// </summary>
-        static Regex cookiesMatcher = new Regex(@"(?<!(=[A-Z]{3}|Fri)),(?! GMT)", RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
+        static Regex cookiesMatcher = new Regex(@"(?<!(=[A-Z]{3}|Mon|Tue|Wed|Thu|Fri|Sat|Sun)),(?! GMT)", RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
 
         /// <summary>
         /// Returns false without throwing when the key at index is not Set-Cookie or any cookie
@@ -36,10 +36,10 @@ namespace TelriTor.Common
             try
             {
                 var rawCookies = collection[index];
-                //Replace commas which are not part of date format so that we do not split by them
+                //Replace commas which are not part of date format so that we split only at them
                 rawCookies = cookiesMatcher.Replace(rawCookies, MessageEvaluator);
                 //Split multiple cookies 
-                string[] rawCookieCollection = rawCookies.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] rawCookieCollection = rawCookies.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
 
                 foreach (var rc in rawCookieCollection)
@@ -140,6 +140,16 @@ namespace TelriTor.Common
                 }
             }
 
+            if (HasFlag(rawCookie, "secure"))
+            {
+                cookie.Secure = true;
+            }
+
+            if (HasFlag(rawCookie, "httponly"))
+            {
+                cookie.HttpOnly = true;
+            }
+
             return cookie;
         }
 
@@ -178,7 +188,30 @@ namespace TelriTor.Common
                 }
             }
 
+            if (HasFlag(rawCookie, "secure"))
+            {
+                cookie.Secure = true;
+            }
+
+            if (HasFlag(rawCookie, "httponly"))
+            {
+                cookie.HttpOnly = true;
+            }
+
             return cookie;
+        }
+
+        private static bool HasFlag(string rawCookie, string flag)
+        {
+            foreach (var part in rawCookie.Split(';'))
+            {
+                if (string.Equals(part.Trim(), flag, StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         private static KeyValuePair<string, string> ToKVP(this string input)
@@ -187,11 +220,11 @@ namespace TelriTor.Common
             return new KeyValuePair<string, string>(split[0], split[1]);
         }
         /// <summary>
-        /// Used by cookiesMatcher; replaces the matched comma with a space.
+        /// Used by cookiesMatcher; replaces the matched comma with a newline.
         /// </summary>
         static string MessageEvaluator(Match m)
         {
-            return m.Value.Replace(',', ' ');
+            return m.Value.Replace(',', '\n');
         }
     }
 }
