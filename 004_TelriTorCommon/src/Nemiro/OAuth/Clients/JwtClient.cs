@@ -420,6 +420,8 @@ namespace Nemiro.OAuth.Clients
         private X509Certificate2 GetCertificate(out string keyErrorMsg)
         {
             X509Certificate2 cert = null;
+            keyErrorMsg = null;
+            if (_certificateInfo == null) return null;
 
             // An empty password is passed as null rather than as an empty string.
             cert = _certificateInfo.Load(out keyErrorMsg, _certificateInfo.CertificatePassword.IsNullOrEmpty()?null:_certificateInfo.CertificatePassword, X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.Exportable);
