@@ -30,8 +30,9 @@ namespace TelriTor.Common.OAuth.Clients
         {
             get
             {
-                // A private app reports its ApplicationId, a partner app its consumer key.
-                return _privateApp ? ApplicationId : Authorization.ConsumerKey;
+                // A private app reports its ApplicationId, a partner app its obtained access token.
+                if (_privateApp) return ApplicationId;
+                return base.AccessToken;
             }
             protected set
             {
