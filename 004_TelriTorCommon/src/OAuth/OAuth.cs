@@ -327,14 +327,14 @@ namespace TelriTor.Common.OAuth
             {
                 tokenRequestBody = string.Format(
                     StringLookup.aew(357620)
-                    , code, Uri.EscapeDataString(redirectUrl), _param.ClientID, _param.ClientSecret
+                    , Uri.EscapeDataString(code), Uri.EscapeDataString(redirectUrl), _param.ClientID, Uri.EscapeDataString(_param.ClientSecret ?? "")
                 );
             }
             else
             {
                 tokenRequestBody = string.Format(
                     StringLookup.aew(357810)
-                    , code, Uri.EscapeDataString(redirectUrl), _param.ClientID, verifier, _param.ClientSecret
+                    , Uri.EscapeDataString(code), Uri.EscapeDataString(redirectUrl), _param.ClientID, verifier, Uri.EscapeDataString(_param.ClientSecret ?? "")
                 );
             }
 
