@@ -16,10 +16,11 @@ namespace TelriTor.Common.Parser.Query
             if (token == null)
                 return;
             var name = InnerValue.Symbol.Name;
-            // DateTimeLiteral and GuidLiteral are not in this list, so they are classed as
-            // keywords here even though QueryToken.IsLiteral counts DateTimeLiteral as a literal.
+            // DateTimeLiteral and GuidLiteral are classed as literals here, as QueryToken.IsLiteral
+            // counts DateTimeLiteral as a literal.
             if (name == ParserConsts.IntegerLiteral || name == ParserConsts.StringLiteral ||
-                name == ParserConsts.RealLiteral || name == ParserConsts.BoolLiteral)
+                name == ParserConsts.RealLiteral || name == ParserConsts.BoolLiteral ||
+                name == ParserConsts.DateTimeLiteral || name == ParserConsts.GuidLiteral)
                 TokenType = TokenType.Literal;
             else if (name == ParserConsts.IdToken)
                 TokenType = TokenType.Id;
@@ -73,10 +74,9 @@ namespace TelriTor.Common.Parser.Query
         {
             get
             {
-                // Quotes are stripped only when the text starts with a quote and is longer than
-                // two characters, so an empty literal such as '' comes back with its quotes, and a
-                // closing character is dropped without checking it matches.
-                if (LiteralType == LiteralType.String && InnerValue.Text != null && InnerValue.Text.Length > 2 &&
+                // Quotes are stripped only when the text starts with a quote and is at least
+                // two characters long, and a closing character is dropped without checking it matches.
+                if (LiteralType == LiteralType.String && InnerValue.Text != null && InnerValue.Text.Length >= 2 &&
                     InnerValue.Text.IndexOfAny(new[] { '\'', '"' }) == 0)
                     return InnerValue.Text.Substring(1, InnerValue.Text.Length - 2);
                 return InnerValue.Text;
@@ -88,7 +88,7 @@ namespace TelriTor.Common.Parser.Query
             get
             {
                 if (LiteralType == LiteralType.Numeric)
-                    return System.Convert.ToDouble(Text);
+                    return System.Convert.ToDouble(Text, System.Globalization.CultureInfo.InvariantCulture);
                 else if (LiteralType == LiteralType.Bool)
                     return System.Convert.ToBoolean(Text);
                 return TextNoQuotes;
