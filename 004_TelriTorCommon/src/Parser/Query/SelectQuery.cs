@@ -280,7 +280,10 @@ namespace TelriTor.Common.Parser.Query
             
             //Custom column handler exist?
             if(ParseColumnHandler!=null)
+            {
                 ParseColumnHandler(reader,token);
+                return;
+            }
 
             if (_parserType == ParserType.SQL || _parserType == ParserType.OdbcSQL) //Treat it as SQL
             {
@@ -1053,7 +1056,7 @@ namespace TelriTor.Common.Parser.Query
                 {
                     currentCondition.Tokens.Add(tok);
                     var lieke = ReadTokenWithCommentSkip(reader);
-                    currentCondition.Tokens.Add(tok);
+                    currentCondition.Tokens.Add(lieke);
                 }
                 else
                     currentCondition.Tokens.Add(tok);
