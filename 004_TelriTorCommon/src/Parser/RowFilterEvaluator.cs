@@ -19,9 +19,9 @@ namespace TelriTor.Common.Parser
             if (o is int i) { result = i; return true; }
             if (o is long l) { result = l; return true; }
             // Casting float or double to decimal throws OverflowException for NaN, infinity or
-            // magnitudes beyond decimal's range; this cast is not inside the try.
-            if (o is float f) { result = (decimal)f; return true; }
-            if (o is double db) { result = (decimal)db; return true; }
+            // magnitudes beyond decimal's range; such values are reported as false.
+            if (o is float f) { try { result = (decimal)f; return true; } catch (OverflowException) { result = 0m; return false; } }
+            if (o is double db) { try { result = (decimal)db; return true; } catch (OverflowException) { result = 0m; return false; } }
             // Types not matched above fall back to IConvertible; a failed conversion (overflow,
             // unparsable string, NaN) is swallowed and reported as false rather than thrown.
             if (o is System.IConvertible) // fallback for other types that support IConvertible
