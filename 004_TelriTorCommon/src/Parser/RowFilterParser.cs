@@ -483,6 +483,14 @@ namespace TelriTor.Common.Parser
                     continue;
                 }
 
+                if (c != '(' && c != ')' && c != ',' && !char.IsWhiteSpace(c))
+                {
+                    int st = i;
+                    while (i < raw.Length && raw[i] != ',' && raw[i] != ')') i++;
+                    results.Add(raw.Substring(st, i - st).Trim());
+                    continue;
+                }
+
                 i++;
             }
 
@@ -680,6 +688,7 @@ namespace TelriTor.Common.Parser
 
             if (s == "=") return MatchOperator.Eq;
             if (s == "!=") return MatchOperator.NotEq;
+            if (s == "<>") return MatchOperator.NotEq;
             if (s == ">") return MatchOperator.Gt;
             if (s == "<") return MatchOperator.Lt;
             if (s == ">=") return MatchOperator.GtEq;
