@@ -147,7 +147,7 @@ namespace Parsing.Gold
 			get
 			{
 				// One-based, so a position equal to lineStart is column 1.
-				return this.Position - this.lineStart + 1;
+				return this.bufferPosition - this.lineStart + 1;
 			}
 		}
 
