@@ -156,7 +156,7 @@ namespace TelriTor.Common
         {
             if (asm == null)
             {
-                asm = Assembly.GetExecutingAssembly();
+                asm = Assembly.GetCallingAssembly();
             }
 
             // The name is built as AssemblyName.Folder.File, or AssemblyName.File when no folder
@@ -894,9 +894,9 @@ namespace TelriTor.Common
         public static string GetFileVersion(Assembly assembly)
         {
 
-            // The assembly parameter is not used; the version read is that of the assembly holding
-            // this code.
-            Assembly executingAssembly = Assembly.GetExecutingAssembly();
+            // The version read is that of the given assembly, or of the assembly holding this code
+            // when none is given.
+            Assembly executingAssembly = assembly ?? Assembly.GetExecutingAssembly();
             string filePath = "";
             if (executingAssembly != null)
             {
@@ -949,11 +949,11 @@ namespace TelriTor.Common
 
             if (!string.IsNullOrEmpty(assemblyName))
             {
-                if (LoadAssembly(assemblyName) != null)
+                Assembly loadedAsm = LoadAssembly(assemblyName);
+                if (loadedAsm != null)
                 {
-                    // Type.GetType is called without the assembly name, so it does not look in the
-                    // assembly just loaded.
-                    foundType = Type.GetType(typeName, false);
+                    // The type is looked up in the assembly just loaded.
+                    foundType = loadedAsm.GetType(typeName, false);
                     if (foundType != null)
                     {
                         return foundType;
@@ -1039,11 +1039,11 @@ namespace TelriTor.Common
 
             var propInfoArray = targetObj.GetType().GetProperties();
             var propsWithTheSameName = propInfoArray.Where(pInfo => pInfo.Name == propertyName);
-            // When several properties share the name, the one whose ReflectedType name contains
+            // When several properties share the name, the one whose DeclaringType name contains
             // preferredNameOnDup is used, and First throws if none does.
             if (propsWithTheSameName.Count() > 1 && !string.IsNullOrEmpty(preferredNameOnDup))
             {
-                targetProperty = propInfoArray.First(pInfo => pInfo.Name == propertyName && pInfo.ReflectedType != null && pInfo.ReflectedType != null && pInfo.ReflectedType.FullName.Contains(preferredNameOnDup));
+                targetProperty = propInfoArray.First(pInfo => pInfo.Name == propertyName && pInfo.DeclaringType != null && pInfo.DeclaringType != null && pInfo.DeclaringType.FullName.Contains(preferredNameOnDup));
             }
             else
             {
