@@ -119,9 +119,9 @@ namespace TelriTor.Common
                 // The format slots are: {0} and {1} are the quotes, {2} is the extra WHERE, {3} is
                 // the table types, {4} is the concat operator, and {5} is the extra ORDER BY tail.
                 string strSQL = @"
-                    SELECT '{0}' {4} TABLE_NAME {4} '{1}' AS NEW_COLUMN_FORMWAT {5}
+                    SELECT '{0}' {4} TABLE_NAME {4} '{1}' AS NEW_COLUMN_FORMWAT
                     FROM INFORMATION_SCHEMA.TABLES t 
-                    WHERE t.TABLE_TYPE IN ({3}) {2} ";
+                    WHERE t.TABLE_TYPE IN ({3}) {2} {5} ";
 
                 string whr = "";
                 if (!string.IsNullOrEmpty(schemaToInclude))
@@ -136,12 +136,11 @@ namespace TelriTor.Common
 
                 string strOrderBy = "";
                 string strSpecialOrderBy = "";
-                // The extra ORDER BY text has a leading comma, so it only makes sense after an
-                // existing ORDER BY. The template shown has none.
+                // The extra ORDER BY text is a whole ORDER BY clause placed at the end of the query.
                 if (!string.IsNullOrEmpty(schemaToShowAtTop))
                 {
-                    strOrderBy = string.Format(" ,case when TABLE_SCHEMA='{0}' then 1 else 2  end ", schemaToShowAtTop.Replace("'", "''"));
-                    strSpecialOrderBy = string.Format(" ,case when TABLE_SCHEMA='{0}' then -1 else TABLE_SCHEMA  end ", schemaToShowAtTop.Replace("'", "''"));
+                    strOrderBy = string.Format(" ORDER BY case when TABLE_SCHEMA='{0}' then 1 else 2  end ", schemaToShowAtTop.Replace("'", "''"));
+                    strSpecialOrderBy = string.Format(" ORDER BY case when TABLE_SCHEMA='{0}' then '' else TABLE_SCHEMA  end ", schemaToShowAtTop.Replace("'", "''"));
                 }
 
 
@@ -155,15 +154,15 @@ namespace TelriTor.Common
                 {
                     // The quote, separator and concat values are placed into the SQL text without
                     // escaping, so they must not contain a single quote.
-                    viewWhr = string.Format("SELECT '{0}' {4} TABLE_SCHEMA {4} '{1}' {4} '" + seperator + "' {4} '{0}' {4} TABLE_NAME {4} '{1}' AS NEW_COLUMN_FORMWAT {5} FROM INFORMATION_SCHEMA.TABLES t WHERE t.TABLE_TYPE IN ({3}) {2} ", quoteStart, quoteEnd, whr, inClause, concat, strOrderBy);
+                    viewWhr = string.Format("SELECT '{0}' {4} TABLE_SCHEMA {4} '{1}' {4} '" + seperator + "' {4} '{0}' {4} TABLE_NAME {4} '{1}' AS NEW_COLUMN_FORMWAT FROM INFORMATION_SCHEMA.TABLES t WHERE t.TABLE_TYPE IN ({3}) {2} {5} ", quoteStart, quoteEnd, whr, inClause, concat, strOrderBy);
                     if (!string.IsNullOrEmpty(schemaToShowAtTop))
-                        specialViewWhr = string.Format("SELECT '{0}' {4} TABLE_SCHEMA {4} '{1}' {4} '" + seperator + "' {4} '{0}' {4} TABLE_NAME {4} '{1}' AS NEW_COLUMN_FORMWAT {5} FROM INFORMATION_SCHEMA.TABLES t WHERE t.TABLE_TYPE IN ({3}) {2} ", quoteStart, quoteEnd, whr, inClause, concat, strSpecialOrderBy);
+                        specialViewWhr = string.Format("SELECT '{0}' {4} TABLE_SCHEMA {4} '{1}' {4} '" + seperator + "' {4} '{0}' {4} TABLE_NAME {4} '{1}' AS NEW_COLUMN_FORMWAT FROM INFORMATION_SCHEMA.TABLES t WHERE t.TABLE_TYPE IN ({3}) {2} {5} ", quoteStart, quoteEnd, whr, inClause, concat, strSpecialOrderBy);
 
                 }
 
 
-                // When the schema to show first is set, a second query runs and its rows are
-                // appended, so names can appear twice.
+                // When the schema to show first is set, a second query runs and its rows
+                // replace those of the first.
                 cmd.CommandText = viewWhr;
                 try
                 {
@@ -180,6 +179,7 @@ namespace TelriTor.Common
                     if (!string.IsNullOrEmpty(specialViewWhr))
                     {
                         cmd.CommandText = specialViewWhr;
+                        tableList.Clear();
                         using (var dr = cmd.ExecuteReader())
                         {
                             while (dr.Read())
