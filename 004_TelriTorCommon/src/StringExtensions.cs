@@ -86,7 +86,7 @@ namespace TelriTor.Common
         /// <summary>
         /// replaced is false only when no start or end marker is found for the requested instance.
         /// The start marker is searched from the beginning, and the end marker is searched
-        /// independently of it.
+        /// independently of it, then again after the start marker if it would precede it.
         /// </summary>
         private static string ReplaceBetween(this string s, string startStr, string endStr, string newText, bool keepStartEnd,bool useLastEnd, int instance,out bool replaced)
         {
@@ -139,6 +139,11 @@ namespace TelriTor.Common
                         endIndex = s.IndexOf(endStr, endIndex + startStrLen, StringComparison.Ordinal);
                     }
                 }
+            }
+
+            if (endIndex >= 0 && endIndex < startIndex + startStr.Length)
+            {
+                endIndex = s.IndexOf(endStr, startIndex + startStr.Length, StringComparison.Ordinal);
             }
 
             if (startIndex < 0 || endIndex < 0)
