@@ -166,7 +166,7 @@ namespace TelriTor.Common
                                     startIndex = IndexOf(buf, Encoding.BigEndianUnicode.GetPreamble());
                             }
 
-                            if (info.IsCsv && info.HasHeader && i > 1 && buf.Length > 0) //Remove CSV Header (not file header) - varies per aggtregates though
+                            if (info != null && info.IsCsv && info.HasHeader && i > 1 && buf.Length > 0) //Remove CSV Header (not file header) - varies per aggtregates though
                             {
                                 char ch;
                                 do
@@ -175,7 +175,8 @@ namespace TelriTor.Common
                                     startIndex++;
                                 } while (ch != '\n');
                             }
-                            info.Stream.Write(buf, startIndex, buf.Length - startIndex);
+                            if (info != null && info.Stream != null)
+                                info.Stream.Write(buf, startIndex, buf.Length - startIndex);
                         }
                         else
                         {
