@@ -132,7 +132,7 @@ namespace TelriTor.OAuth
                 return _client.TokenNotSupported;
 
             OAuthBase clientTmp = GetClient();
-            return true;
+            return clientTmp == null || clientTmp.TokenNotSupported;
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace TelriTor.OAuth
 
             if (HasServiceAccountSupport(cli) && ClientCertificateInfo != null && UseCustomApp && ClientCertificateInfo.EnableCertificate)
                 ClientCertificateInfo.IsServiceAccount = true;
-            else
+            else if (ClientCertificateInfo != null)
                 ClientCertificateInfo.IsServiceAccount = false;
 
             // For XeroPrivateApp the client id is also used as the access token.
@@ -1080,7 +1080,7 @@ namespace TelriTor.OAuth
                         if(extraData.StartsWith("--NoCheckEmpty"))
                             oAuthClient.Authorization.DoNotUseEmptyPairs = true;
 
-                        extraData = extraData.TrimStart("--NoCheckEmpty".ToCharArray());
+                        extraData = extraData.StartsWith("--NoCheckEmpty") ? extraData.Substring("--NoCheckEmpty".Length) : extraData;
 
                         if (!string.IsNullOrEmpty(extraData))
                         {
