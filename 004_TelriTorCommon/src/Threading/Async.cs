@@ -62,6 +62,11 @@ namespace TelriTor.Common.Threading
 						else
 							b();
 					}
+					catch (Exception ex)
+					{
+						res.result = AsyncAction.Failed;
+						Console.WriteLine("Async Do: " + label + " " + ex);
+					}
 					finally
 					{
 						Invoke(res);
@@ -84,12 +89,13 @@ namespace TelriTor.Common.Threading
                     // otherwise a dedicated background thread is started.
                     if (availWTVal > minWTVal)
                     {
+                        // Set before queueing, so a delegate that fails at once keeps its Failed.
+                        res.result = AsyncAction.ThreadPool;
                         if (ThreadPool.QueueUserWorkItem(new WaitCallback(o =>
                         {
                             dlg();
                         })))
                         {   //queued
-                            res.result = AsyncAction.ThreadPool;
                             return res;
                         }
                         else
@@ -134,30 +140,28 @@ namespace TelriTor.Common.Threading
 			if (res.reenteranceMode != ReenteranceMode.Allow)
 			{
 				// The dictionary lock makes adding and looking up the per-method lock object
-				// atomic. In the waiting mode, Monitor.Enter is called while that lock is still
-				// held.
+				// atomic. In the waiting mode, Monitor.Enter is called after that lock is released.
+				object gate;
 				lock (couples)
 				{
 					if (!couples.ContainsKey(res.Method)) //if not already waiting
 						couples.Add(res.Method, new object());
+					gate = couples[res.Method];
 					if (res.reenteranceMode == ReenteranceMode.Bypass)
 					{
-						if (!Monitor.TryEnter(couples[res.Method])) //ping pong
+						if (!Monitor.TryEnter(gate)) //ping pong
 						{
 							res.result = AsyncAction.Reenterant;
 							return false;
 						}
 					}
-					else
-					{
-						Monitor.Enter(couples[res.Method]);
-					}
-
-					res.isStarted = true;
-					res.timeStarted = DateTime.Now;
-					res.thread = Thread.CurrentThread;
-
 				}
+				if (res.reenteranceMode != ReenteranceMode.Bypass)
+					Monitor.Enter(gate);
+
+				res.isStarted = true;
+				res.timeStarted = DateTime.Now;
+				res.thread = Thread.CurrentThread;
 			}
 			return true;
 		}
