@@ -65,14 +65,22 @@ namespace TelriTor.Common.Threading
             if (HandlingCancelKeyPress)
             {
                 EventWaitHandle ewh = new EventWaitHandle(false, EventResetMode.ManualReset);
+                bool wait;
 
                 lock (_cancelledLock)
                 {
-                    _waitHandles.Add(ewh);
+                    wait = this.HandlingCancelKeyPress && !_cancelled;
+                    if (wait)
+                    {
+                        _waitHandles.Add(ewh);
+                    }
                 }
                 // The wait happens outside the lock so that Signal can take the lock and release
                 // this handle.
-                ewh.WaitOne();
+                if (wait)
+                {
+                    ewh.WaitOne();
+                }
             }
 
             lock (_cancelledLock)
@@ -97,15 +105,15 @@ namespace TelriTor.Common.Threading
             }
         }
         /// <summary>
-        /// Releases the waiting threads before clearing the flag. A caller that reads the flag in
-        /// between can register a new handle after this Signal has run and then stay blocked.
+        /// Clears the flag and releases the waiting threads under the same lock, so no caller can
+        /// register a new handle after this Signal has run.
         /// </summary>
         public void Reset()
         {
-            this.Signal();
             lock (_cancelledLock)
             {
                 this.HandlingCancelKeyPress = false;
+                this.Signal();
             }
         }
         void Signal()
