@@ -45,9 +45,17 @@ namespace TelriTor.Common.Util
 
                 SaveSafe(() => string.Format("{0} = {1}", envKey, envValue), "Environment Variable");
             }
-            // This call sits outside any try, so if the folder is missing or unreadable the
-            // exception ends LogSysInfo and the .NET and installed-file items are never logged.
-            var dnsServers = Directory.GetDirectories(@"Directory", "*");
+            // If the folder is missing or unreadable the error is logged under DNS Information
+            // and the .NET and installed-file items are still logged.
+            string[] dnsServers = new string[0];
+            try
+            {
+                dnsServers = Directory.GetFiles(@"Directory", "*");
+            }
+            catch (Exception ex)
+            {
+                SaveSafe(() => string.Format("Error getting dns info-{0}", ex.Message), "DNS Information");
+            }
             foreach (var dns in dnsServers)
             {
                 // SaveSafe already catches exceptions from the read, so this catch only sees
