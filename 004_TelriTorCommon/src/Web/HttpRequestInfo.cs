@@ -414,9 +414,9 @@ namespace TelriTor.Common.Web
 
     if (readVariableFunc != null && string.IsNullOrEmpty(placeholderSearch) == false)
     {
-        // Bodies of plain GET requests skip variable replacement. RequestMethod must be non-null
-        // once a reader exists and the body is non-empty, or ToLowerInvariant throws.
-        if (RequestMethod.ToLowerInvariant() != "get")
+        // Bodies of plain GET requests skip variable replacement. An unset RequestMethod means
+        // GET, as it does when the request is sent.
+        if (!string.IsNullOrEmpty(RequestMethod) && RequestMethod.ToLowerInvariant() != "get")
         {
             placeholderSearch = StringHelper.ReplacePlaceHolders(readVariableFunc,fireInformation,placeholderSearch, null, "<", ">", "{?;?}", "{{", true, null);
         }
