@@ -86,8 +86,9 @@ namespace TelriTor.Tests.Common
         {
             var paging = new PagingInfo { PagingByUrlMaxPages = 3, PagingByUrlCurrentPage = 1 };
             Assert.True(paging.IncrementPageCounter());
+            Assert.True(paging.IncrementPageCounter());
             Assert.False(paging.IncrementPageCounter());
-            Assert.Equal(2, paging.CurrentPageCounter);
+            Assert.Equal(3, paging.CurrentPageCounter);
         }
 
         [Theory]

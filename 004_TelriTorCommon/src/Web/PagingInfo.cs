@@ -437,10 +437,10 @@ namespace TelriTor.Common.Web
             }
 
 
-            // Returns false once the page reaches the limit, so with max 5 starting at 1 the pages
-            // fetched end after page 4 is reached by increment. A max of 0 or less means no page
+            // Returns false once the page passes the limit, so with max 5 starting at 1 the pages
+            // fetched end after page 5. A max of 0 or less means no page
             // limit.
-            if (PagingByUrlMaxPages > 0 && PagingByUrlCurrentPage >= PagingByUrlMaxPages)
+            if (PagingByUrlMaxPages > 0 && PagingByUrlCurrentPage > PagingByUrlMaxPages)
                 return false;
 
             return true;
