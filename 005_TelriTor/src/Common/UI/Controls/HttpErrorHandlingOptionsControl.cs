@@ -147,17 +147,17 @@ namespace TelriTor.Common.UI.Controls
         {
             if (isLoadingUI) return;
 
-            // The user's change is reported before the flag is raised. The automatic uncheck below
+            // The user's change is reported before the flag is raised. The automatic check below
             // is then silent.
             OnAnyValueChanged();
             try
             {
-                // While raised, the Consume handler's own OnAnyValueChanged returns at once. Its
-                // prompt cannot show here because it only asks when Consume is checked.
+                // While raised, the Consume handler returns at once, so its prompt cannot show
+                // here.
                 isLoadingUI = true;
 
                 if (chkContinueOnErrorMsg.Checked)
-                    chkConsumeResponseOnError.Checked = false;
+                    chkConsumeResponseOnError.Checked = true;
             }
             catch (Exception)
             {
@@ -171,6 +171,7 @@ namespace TelriTor.Common.UI.Controls
 
         private void chkConsumeResponseOnError_CheckedChanged(object sender, EventArgs e)
         {
+            if (isLoadingUI) return;
             // The user's change is reported first. Setting Continue on Any Error below happens
             // under the flag, so that handler does nothing.
             OnAnyValueChanged();
