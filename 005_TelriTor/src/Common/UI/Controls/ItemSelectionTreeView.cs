@@ -93,8 +93,8 @@ namespace TelriTor.Common.UI.Controls
                         }
                     }
 
-                    var nodes = CheckedItems;
-                    return GetCheckedItemsString(nodes).ToString();
+                    var nodes = CheckedItems ?? new List<TreeNode>();
+                    return (GetCheckedItemsString(nodes) ?? new StringBuilder()).ToString();
                 }
                 catch (Exception exc)
                 {
@@ -1083,7 +1083,8 @@ namespace TelriTor.Common.UI.Controls
                             // The node is inserted before its children are recursed into, so
                             // newTreeNode.TreeView and the Parent chain are set for the selection
                             // and ExpandParents calls below.
-                            InsertItemIntoCollection(targetCol, newTreeNode, inf.Key, mergeMode);
+                            if (itemCreated || newTreeNode.TreeView == null)
+                                InsertItemIntoCollection(targetCol, newTreeNode, inf.Key, mergeMode);
 
                             // While searching, the parent of every added node is expanded so
                             // matches are visible. Because of the else, IsSelected is honoured
@@ -1315,6 +1316,7 @@ namespace TelriTor.Common.UI.Controls
             try
             {
                 OnItemSelectionChanged(e);
+                OnItemChecked(e);
                 UpdateCheckedFooter();
                 RefreshInsertButton();
 
