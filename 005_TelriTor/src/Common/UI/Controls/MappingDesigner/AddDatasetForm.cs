@@ -59,9 +59,9 @@ namespace TelriTor.Common.UI.Controls.MappingDesigner
             this.pnlInputs.Visible = _mapInfo.EnableInputSupport;
             this.pnlConnections.Visible = !this.pnlInputs.Visible;
 
-            if (_mapInfo.EnableInputSupport && ds != null)
+            if (_mapInfo.EnableInputSupport)
             {
-                UIHelper.LoadComboFromListItem(this.cmbInputs, inputs, ds.InputId);
+                UIHelper.LoadComboFromListItem(this.cmbInputs, inputs, (ds ?? new DatasetInfo(_mapInfo, "", false)).InputId);
             }
 
             if (IsFixedFormat)
