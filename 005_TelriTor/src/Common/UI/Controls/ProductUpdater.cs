@@ -212,7 +212,7 @@ namespace TelriTor.Common.UI.Controls
                 string t1 = WebUtil.GetResponseText(new HttpRequestInfo {RequestUrl = u});
                 string result = t1;
 
-                if (!result.Contains("Error:"))
+                if (result.Contains("Error:"))
                 {
                     WriteLastNewVerToRegistry(prdName.ToString(), "");
                     return;
@@ -220,7 +220,7 @@ namespace TelriTor.Common.UI.Controls
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                // Only a response containing "Error:" reaches this point. The available_ver
+                // Only a response without "Error:" reaches this point. The available_ver
                 // attribute is read from the first child of the document's first node. Any other
                 // shape throws, and the outer catch swallows it.
                 xmlDoc.LoadXml(result);
