@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
@@ -42,9 +43,17 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
             if (wfEditorService != null)
             {
                 if (value == null) _originalValue = DateTime.Now.ToStringInvariant(dtEditor.CustomFormat);
+                DateTime incoming;
+                if (value is DateTime)
+                    incoming = (DateTime)value;
+                else if (value == null || (!DateTime.TryParseExact(value.ToString(), dtEditor.CustomFormat, CultureInfo.CurrentCulture, DateTimeStyles.None, out incoming)
+                    && !DateTime.TryParse(value.ToString(), out incoming)))
+                    incoming = dtEditor.Value;
+                if (incoming >= dtEditor.MinDate && incoming <= dtEditor.MaxDate)
+                    dtEditor.Value = incoming;
                 this.wfEditorService.DropDownControl(dtEditor);
-                // The picker's current value is used whatever the incoming value was, so the
-                // picker keeps the last date chosen between edits.
+                // The picker starts from the incoming value when it can be read as a date;
+                // otherwise it keeps the last date chosen between edits.
                 editedValue = dtEditor.Value;
                 // The result is a string, not a DateTime, so the property value must accept text.
                 value = editedValue.ToString(dtEditor.CustomFormat);
