@@ -456,6 +456,8 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
             // item.
             if (isCustomEntryAllowed && value != null && isTextBoxEmpty) { txt.Text = isMultiSelect ? strExtra : value.ToString(); }
 
+            string[] liveParts = valueParts;
+
             if (this.hasSearch)
             {
                 if (values != null)
@@ -472,10 +474,15 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
                         searchBox.Dock = DockStyle.Fill;
                         searchBox.TextChanged += (sender, args) => 
                         {
-                            int tmpIndex = listBox.SelectedIndex;
-                            // Rebuilds the filtered list and restores the old index by position,
-                            // which may point to a different item after filtering.
-                            listBox.Items.Clear(); ResetListBoxDataSource(value, listBox, chkListBox, checkedValues, valueParts, searchText: searchBox.Text); listBox.SelectedIndex = tmpIndex;
+                            object tmpItem = listBox.SelectedItem;
+                            // Rebuilds the filtered list, keeping the current checks, and restores
+                            // the selected item if it is still shown.
+                            changingInProgress = true;
+                            if (isMultiSelect) liveParts = GetLiveCheckedParts(liveParts);
+                            listBox.Items.Clear(); ResetListBoxDataSource(value, listBox, chkListBox, new List<string>(), liveParts, searchText: searchBox.Text);
+                            changingInProgress = true;
+                            listBox.SelectedIndex = tmpItem == null ? -1 : listBox.Items.IndexOf(tmpItem);
+                            changingInProgress = false;
                         };
 
                         pnl.Controls.Add(pnlSearch);
@@ -492,6 +499,8 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
             // Blocks until the drop-down closes, so every read below sees the final state of the
             // controls.
             editorService.DropDownControl(pnl);
+
+            if (isMultiSelect && liveParts != valueParts) ResetListBoxDataSource(value, listBox, chkListBox, new List<string>(), GetLiveCheckedParts(liveParts));
 
 
             if (isMultiSelect)
@@ -627,6 +636,14 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
         {
             if (string.IsNullOrEmpty(value1)) return customValue;
             return value1 + multiSelectEditSep + customValue;
+        }
+
+        private string[] GetLiveCheckedParts(string[] previousParts)
+        {
+            var visible = chkListBox.Items.Cast<ListItem>().Select(c => c.Value.ToString()).ToList();
+            var parts = previousParts == null ? new List<string>() : previousParts.Where(p => !visible.Contains(p)).ToList();
+            parts.AddRange(chkListBox.CheckedItems.Cast<ListItem>().Select(c => c.Value.ToString()));
+            return parts.ToArray();
         }
 
         private void OnDropDownClose(object sender, EventArgs e)
