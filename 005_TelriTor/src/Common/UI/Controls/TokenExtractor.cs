@@ -146,7 +146,7 @@ namespace TelriTor.Common.UI.Controls
                 // messages are pumped here to repaint the disabled button.
                 if (!async) UIHelper.DoEvents();
 
-                param.ProgressCallback = (elapsedSeconds, ex) =>
+                param.ProgressCallback = (elapsedSeconds, ex) => RunOnUi(() =>
                 {
                     if (ex == null)
                     {
@@ -158,7 +158,7 @@ namespace TelriTor.Common.UI.Controls
                     }
 
                     if (!async) UIHelper.DoEvents();
-                };
+                });
             }
 
             // A null or unsuccessful result leaves c.AccessToken as it was.
@@ -171,7 +171,20 @@ namespace TelriTor.Common.UI.Controls
                 if (res.IsSuccessfully)
                 {
                     c.AccessToken = res;
+                    success = true;
                 }
+            };
+
+            Action finishAction = () =>
+            {
+                if (ButtonGetToken != null && origButtonText != null)
+                {
+                    ButtonGetToken.Enabled = true;
+                    ButtonGetToken.Text = origButtonText;
+                }
+
+                if (ProcessTokenCallback != null)
+                    ProcessTokenCallback(frmGen, success ? c.AccessToken.ToNameValueCollection() : null);
             };
 
             if (async)
@@ -184,14 +197,21 @@ namespace TelriTor.Common.UI.Controls
                     }
                     catch (Exception invalidSignInException)
                     {
-                        UIHelper.ShowError(
-                            "EMLviXRQG/v1GYvSZwQaVsbV/+UlI2h89dFQnEY2rIM4B/LoSH2Mmt4EfY0J8wr8f/nU7e2N/XiTekGWXdssLfW+i+4rtXMW" + invalidSignInException.Message,
-                            null);
-                        if (ButtonGetToken != null && origButtonText != null)
+                        RunOnUi(() =>
                         {
-                            ButtonGetToken.Enabled = true;
-                            ButtonGetToken.Text = origButtonText;
-                        }
+                            UIHelper.ShowError(
+                                "EMLviXRQG/v1GYvSZwQaVsbV/+UlI2h89dFQnEY2rIM4B/LoSH2Mmt4EfY0J8wr8f/nU7e2N/XiTekGWXdssLfW+i+4rtXMW" + invalidSignInException.Message,
+                                null);
+                            if (ButtonGetToken != null && origButtonText != null)
+                            {
+                                ButtonGetToken.Enabled = true;
+                                ButtonGetToken.Text = origButtonText;
+                            }
+                        });
+                    }
+                    finally
+                    {
+                        RunOnUi(finishAction);
                     }
                 });
             }
@@ -211,6 +231,10 @@ namespace TelriTor.Common.UI.Controls
                         ButtonGetToken.Enabled = true;
                         ButtonGetToken.Text = origButtonText;
                     }
+                }
+                finally
+                {
+                    finishAction();
                 }
 
                 UIHelper.DoEvents();
@@ -344,6 +368,14 @@ namespace TelriTor.Common.UI.Controls
             }
         }
 
+        private void RunOnUi(Action action)
+        {
+            if (_parentCtrl.InvokeRequired)
+                _parentCtrl.BeginInvoke(action);
+            else
+                action();
+        }
+
         /// <summary>
         /// Returns the first match in process-list order. Only titles holding the marker,
         /// "localhost" and a " - " separator are considered, and "localhost:80" titles are skipped.
@@ -379,8 +411,8 @@ namespace TelriTor.Common.UI.Controls
 
                                 if (posOfUrlStart >= 0)
                                 {
-                                    var posOfFirstQSeparator = url.IndexOf("?");
-                                    var posOfSecondQSeparator = uriAndMore.IndexOf("?", posOfUrlStart);
+                                    var posOfFirstQSeparator = url.IndexOf("?", url.IndexOf("?") + 1);
+                                    var posOfSecondQSeparator = uriAndMore.IndexOf("?", uriAndMore.IndexOf("?", posOfUrlStart) + 1);
 
                                     if (posOfFirstQSeparator > 0)
                                         url = url.Substring(0, posOfFirstQSeparator);
