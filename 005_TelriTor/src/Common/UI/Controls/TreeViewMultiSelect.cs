@@ -30,7 +30,8 @@ namespace TelriTor.Common.UI.Controls
             set
             {
                 UnselectNodes();
-                _affectedNodes.Clear();
+                if (!ReferenceEquals(_affectedNodes, value))
+                    _affectedNodes.Clear();
                 _affectedNodes = value;
                 SelectNodes();
             }
