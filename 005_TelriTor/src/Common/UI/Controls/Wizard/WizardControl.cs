@@ -93,6 +93,17 @@ namespace TelriTor.Common.UI.Controls.Wizard
             }
             base.Dispose(disposing);
         }
+
+        /// <summary>
+        /// Raises the initialize event once the control is created, after the host has attached its handlers.
+        /// </summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+
+            if (this.Event_Initialize != null)
+                this.Event_Initialize(this);
+        }
         #endregion
 
         private void InitializeComponent()
