@@ -133,7 +133,7 @@ namespace TelriTor.Crm
             try
             {
                 XmlDocument doc = QueryAsXmlDocument;
-                XmlNodeList attrNodes = doc.SelectNodes("//fetch/entity/attribute");
+                XmlNodeList attrNodes = doc.SelectNodes("//fetch/entity//attribute");
                 XmlNodeList linkNodes = doc.SelectNodes("//link-entity");
 
                 if (attrNodes != null)
@@ -169,7 +169,7 @@ namespace TelriTor.Crm
             }
         }
         /// <summary>
-        /// Walks up from an attribute's parent until an "entity" element is reached. The walk then
+        /// Walks up from an attribute's parent until an "entity" or "link-entity" element is reached. The walk then
         /// searches linkNodes for that element, so for a root entity (not a link-entity) it yields
         /// an empty string.
         /// </summary>
@@ -177,7 +177,7 @@ namespace TelriTor.Crm
         {
             if (node == null) return String.Empty;
 
-            if (node.Name.ToLowerInvariant() == "entity")
+            if (node.Name.ToLowerInvariant() == "entity" || node.Name.ToLowerInvariant() == "link-entity")
             {
                 // k is the one-based position in linkNodes, used when a link-entity has no alias;
                 // the third link-entity named "contact" gives "contact3.attr".
