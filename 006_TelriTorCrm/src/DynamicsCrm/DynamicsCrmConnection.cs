@@ -117,6 +117,7 @@ namespace TelriTor.Crm.DynamicsCrm
         private DynamicsCrmDisc2011.RetrieveOrganizationsResponse _retrieveOrganizationsResponse;
         private string _crmVersion;
         private Dictionary<string, Dictionary<string, int?>> _optionSetValueCache;
+        private object _optionSetLock = new object();
         private static object _lookupLock = new object();
         private Dictionary<string, Dictionary<string, BasicEntity>> _lookupEntityCache;
         private Dictionary<string, TableMetadataInfo> _tableMetadataLookup = new Dictionary<string, TableMetadataInfo>();
@@ -920,6 +921,8 @@ namespace TelriTor.Crm.DynamicsCrm
             }
             // The scope must wrap the call: the headers added below apply only to messages sent
             // while it is active.
+            try
+            {
             using (OperationContextScope scope = new OperationContextScope(proxyService.InnerChannel))
             {
                 addHeaders(scope);
@@ -927,6 +930,21 @@ namespace TelriTor.Crm.DynamicsCrm
                 // Retries run inside the same scope, so every attempt carries the same
                 // authorization and user-agent headers.
                 return TelriTor.Common.WebUtil.GetResponseWithRetry<T2>(() => { return (T2)proxyService.Execute(orgReq); }, this.RetryInfo, this.Logger);
+            }
+            }
+            finally
+            {
+                if (executeNewInstance)
+                {
+                    if (proxyService.State == CommunicationState.Faulted)
+                        proxyService.Abort();
+                    else
+                    {
+                        // A failed close must not replace the call's own result.
+                        try { proxyService.Close(); }
+                        catch (Exception) { proxyService.Abort(); }
+                    }
+                }
             }
         }
 
@@ -1708,7 +1726,7 @@ namespace TelriTor.Crm.DynamicsCrm
 
         /// <summary>
         /// The column-to-formatted-value index is built once per request, from the first record
-        /// seen. Later records are assumed to have their formatted values in the same positions.
+        /// seen. The cached position is checked against each record and found again when it differs.
         /// </summary>
         private static int getFormattedOrgColIndex(CrmDataRequest request, Entity recordEntry, string key)
         {
@@ -1726,7 +1744,11 @@ namespace TelriTor.Crm.DynamicsCrm
             // Keys that were not in the first record are reported as unformatted.
             if (!request.FormattedColumnIndexLookup.ContainsKey(key)) return -1;
 
-            return request.FormattedColumnIndexLookup[key];
+            int cachedIdx = request.FormattedColumnIndexLookup[key];
+            if (cachedIdx >= 0 && (cachedIdx >= recordEntry.FormattedValues.Count || recordEntry.FormattedValues[cachedIdx].Key != key))
+                return recordEntry.FormattedValues.FindIndex(e => e.Key == key);
+
+            return cachedIdx;
         }
 
         private static object formatVal(CrmDataRequest request, Entity recordEntry, string key, object val)
@@ -2217,9 +2239,8 @@ namespace TelriTor.Crm.DynamicsCrm
                 else
                     columnValueAsResourceTypePlural = cache.ErDefaultType;
 
-                // This check is on the default type even when a type column supplied the value, so
-                // a mapping without a default type always fails here.
-                if (string.IsNullOrEmpty(cache.ErDefaultType))
+                // The resolved entity type, from the type column or the default, must not be empty.
+                if (string.IsNullOrEmpty(columnValueAsResourceTypePlural))
                 {
                     throw new Exception(string.Format("Cannot Live Cache Value for '{0}'. Lookup EntityLogicalName is empty in  columns '{1}'",
                         cache.ErIdColumnName, cache.ErTypeColumnName));
@@ -2768,6 +2789,8 @@ namespace TelriTor.Crm.DynamicsCrm
 
         private int? getOptionSetValue(string label, string attributeName, string tableName, CrmDataRequest request)
         {
+            lock (_optionSetLock)
+            {
             if (_optionSetValueCache == null)
                 _optionSetValueCache = new Dictionary<string, Dictionary<string, int?>>();
 
@@ -2826,6 +2849,7 @@ namespace TelriTor.Crm.DynamicsCrm
                     return null;
 
                 throwLookupFailed(label, tableName, attributeName, ex);
+            }
             }
 
             return null;
