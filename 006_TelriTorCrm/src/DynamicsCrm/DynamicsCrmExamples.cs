@@ -227,7 +227,7 @@ https://msdn.microsoft.com/en-us/library/gg309405.aspx
             var sqlStatement = @"select top 10  * from account where name like '%E'
  ";
             var argumentValues = @"<Query xmlns=""http://telritor.com/contract/queryinfo"">
-  <Statement><![CDATA[select top 10  * from account where name like '%E]]></Statement>
+  <Statement><![CDATA[select top 10  * from account where name like '%E']]></Statement>
 </Query>";
             return new ExampleInfo(title, sqlStatement, argumentValues)
             {
@@ -243,7 +243,7 @@ https://msdn.microsoft.com/en-us/library/gg309405.aspx
             var title = "Select top 10 where column contains match the value first few characters";
             var sqlStatement = @"select top 10  * from account where name like 'E%'";
             var argumentValues = @"<Query xmlns=""http://telritor.com/contract/queryinfo"">
-  <Statement><![CDATA[select top 10  * from account where name like 'E]]></Statement>
+  <Statement><![CDATA[select top 10  * from account where name like 'E%']]></Statement>
 </Query>";
             return new ExampleInfo(title, sqlStatement, argumentValues)
             {
@@ -414,7 +414,7 @@ sql
             var sqlStatement = @"select * from contact";
             var argumentValues = @"<Query xmlns=""http://telritor.com/contract/queryinfo"">
   <Top>10</Top>
-  <Statement><![CDATA[select * from cms_contact_promo_vw]]></Statement>
+  <Statement><![CDATA[select * from contact]]></Statement>
 </Query>";
             return new ExampleInfo(title, sqlStatement, argumentValues)
             {
