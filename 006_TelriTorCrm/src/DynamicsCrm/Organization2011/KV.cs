@@ -3,7 +3,7 @@ using System.CodeDom.Compiler;
 
 namespace TelriTor.Crm.DynamicsCrm.Organization2011
 {
-    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/System.Collections.Generic")]
+    [DataContract(Name = "KeyValuePairOf{0}{1}", Namespace = "http://schemas.datacontract.org/2004/07/System.Collections.Generic")]
     [KnownType(typeof(Relationship))]
     [KnownType(typeof(EntityCollection))]
     [KnownType(typeof(QueryBase))]
