@@ -304,14 +304,14 @@ namespace TelriTor.Crm.Salesforce
 				var opts = LcHelper.ToList(typeof(OwnerChangeOptionType), "", null);
 				var valUsr = val.ToLower().Replace(" ", "");
 				var execAllow = "," + valUsr + ",";
-				// The matching string has "new" and "existing" removed, so a qualified entry still
-				// matches its bare enum name. The ":false" test below looks at the unreduced
-				// string.
-				var execDeny = "," + valUsr.Replace("new", "").Replace("existing", "") + ",";
+				// The matching string has ":false", "new" and "existing" removed, and each enum name
+				// is reduced the same way, so a qualified entry still matches its bare enum name.
+				// The ":false" test below looks at the unreduced string.
+				var execDeny = "," + valUsr.Replace(":false", "").Replace("new", "").Replace("existing", "") + ",";
 				List<OwnerChangeOption> lst = new List<OwnerChangeOption>();
 				foreach (var i in opts)
 				{
-					if (execDeny.Contains("," + i.Key.ToString().ToLower() + ","))
+					if (execDeny.Contains("," + i.Key.ToString().ToLower().Replace("new", "").Replace("existing", "") + ","))
 					{
 						OwnerChangeOption option = new OwnerChangeOption() { type = (OwnerChangeOptionType)i.Key, execute = true };
 						if (execAllow.Contains("," + i.Key.ToString().ToLower() + ":false,"))
@@ -2665,7 +2665,7 @@ namespace TelriTor.Crm.Salesforce
 			if (request == null)
 				return;
 
-			if (String.IsNullOrEmpty(request.AssignmentRuleId)
+			if (!String.IsNullOrEmpty(request.AssignmentRuleId)
 				|| request.UseDefaultAssignmentRule == true)
 			{
 				_service.AssignmentRuleHeaderValue = new AssignmentRuleHeader();
