@@ -258,14 +258,11 @@ namespace TelriTor.Crm.UI
                 }
                 catch (Exception ex)
                 {
-                    // Any discovery failure is treated as the SDK being absent and offers a help
-                    // link instead of rethrowing. If the failure comes before the list is created,
-                    // the method returns whatever _discoverOrgList held, which is null after a
-                    // refresh.
-                    if (UIHelper.ShowYesNoWarning(InfoMessages.InstalSdkMsg))
-                    {
-                        ProcessHelper.OpenZappyLink(ZappyLinks.Provider_CrmSdkNotInstalled);
-                    }
+                    // A discovery failure shows the actual error instead of rethrowing. The list
+                    // is left empty so that no partial result is cached and the next call fetches
+                    // again.
+                    _discoverOrgList = new List<ListItem>();
+                    OnExceptionThrown(ex);
                 }
                 finally
                 {
