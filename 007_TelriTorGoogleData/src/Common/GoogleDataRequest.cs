@@ -60,8 +60,8 @@ namespace TelriTor.GoogleData.Common
         public TelriTor.Common.ILogger Logger = new TelriTor.Common.ConsoleLogger();
 
         /// <summary>
-        /// Values of zero or below fall back to 10000 in GetMaxResults, but GenQueryString and
-        /// GetBody read this field directly.
+        /// Values of zero or below fall back to 10000 in GetMaxResults, but GenQueryString reads
+        /// this field directly.
         /// </summary>
         public int MaxResults = 10000;
 
@@ -445,9 +445,9 @@ namespace TelriTor.GoogleData.Common
                 if (c == "")
                     continue;
 
-                // The separator is written before the prefix check, so an entry without dim: or
-                // met: still adds a comma.
-                if (cnt > 0) sb.Append(",");
+                // The separator is written only for an entry with a dim: or met: prefix that
+                // follows an entry already written.
+                if (sb.Length > 0 && (c.TrimStart('-').StartsWith(PREFIX_DIMENSION_ORDER_BY) || c.TrimStart('-').StartsWith(PREFIX_METRIC_ORDER_BY))) sb.Append(",");
 
                 string dir = "false";
                 if (c.StartsWith("-"))
@@ -530,10 +530,10 @@ namespace TelriTor.GoogleData.Common
                     return QueryBody;
 
                 // This regex replaces the text from the "startIndex" key up to and including the
-                // first comma after it with "startIndex": "N, with no closing quote.
+                // first comma after it with "startIndex": "N",.
                 if (StartIndex > 0)
                     return RegxHelper.Replace(QueryBody, "\"startIndex\"\\s*:\\s*.*?,",
-                        "\"startIndex\": \"" + StartIndex, false);
+                        "\"startIndex\": \"" + StartIndex + "\",", false);
 
                 return QueryBody;
             }
@@ -634,7 +634,7 @@ namespace TelriTor.GoogleData.Common
             if (prevSection)
                 body.AppendLine(psf1 + ",");
 
-            body.AppendLine(psf1 + "\"pageSize\": " + MaxResults + ",");
+            body.AppendLine(psf1 + "\"pageSize\": " + GetMaxResults() + ",");
             // StartIndex is written as a bare number under pageToken.
             body.AppendLine(psf1 + "\"pageToken\": " + StartIndex);
             body.AppendLine("}");
