@@ -702,6 +702,10 @@ namespace TelriTor.MongoDB
                     {
                         r = tmp.CommandResult;
                     }
+                    else
+                    {
+                        r = new CommandResult(new BsonDocument { { "ok", 0 }, { "errmsg", ex.Message } });
+                    }
                 }
                 else
                 {
@@ -738,7 +742,7 @@ namespace TelriTor.MongoDB
             switch (command.command)
             {
                 case MongoTableCommandType.Find:
-                    knownJsonPath = "$.Documents";
+                    knownJsonPath = "$.Results";
                     return GetCursorJSONResult(coll, command);
                 case MongoTableCommandType.Remove:
                     return GetRemoveJSONResult(coll, command);
