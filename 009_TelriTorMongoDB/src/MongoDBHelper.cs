@@ -1181,14 +1181,13 @@ namespace TelriTor.MongoDB
             {
                 var args = new AggregateArgs();
                
-                // Args are rebuilt for each top-level element of the query, so only the last
-                // element decides the pipeline. If the last element is not the pipeline, the
-                // pipeline ends up empty.
+                // Args are rebuilt for each top-level element of the query, but the pipeline
+                // list is kept across elements, so later elements do not empty it.
+                List<BsonDocument> pipeline = new List<BsonDocument>();
                 foreach (BsonElement elm in query.ToBsonDocument().Elements)
                 {
                     string elmName = elm.Name.ToLowerInvariant();
 
-                    List<BsonDocument> pipeline = new List<BsonDocument>();
                     if (elmName == Constants.SPECIAL_OPTION_COLUMN_PIPELINE)
                     {
                         BsonArray stages = elm.Value as BsonArray;
@@ -1235,9 +1234,7 @@ namespace TelriTor.MongoDB
 
             if (cmdMode == Constants.MONGO_OPTION_VALUE_DISTINCT)
             {
-                // Distinct ends the token at once, so the caller does not ask for another page.
-                // The whole result comes back in a single call.
-                continuationTokenObj = null;
+                // Distinct keeps the token, so the caller reads the result page by page.
                 if (specs.Columns == null || specs.Columns.Count == 0)
                 {
                     throw new Exception("You must specify at lease 1 column in SELECT statement in order to use DISTINCT. Example: {s:'my_tab',cols:['city']}");
@@ -1401,7 +1398,9 @@ namespace TelriTor.MongoDB
                     // When an option line was read, the search starts at index 1 so the opening
                     // brace of the option block is skipped and the filter starts at the second
                     // "{". With no option line the whole text is the filter.
-                    query = query.Substring(query.IndexOf("{", hasOptionLine ? 1 : 0, System.StringComparison.Ordinal));
+                    int filterStart = query.IndexOf("{", hasOptionLine ? 1 : 0, System.StringComparison.Ordinal);
+                    if (filterStart < 0) return true;
+                    query = query.Substring(filterStart);
                     filterAssert = new JsonQuery(query);
 
                     return true;
@@ -1683,9 +1682,8 @@ namespace TelriTor.MongoDB
 
                 if (ignoreCase)
                 {
-                    // With ignoreCase, "/i" is added to the end of the pattern text, not to the
-                    // options.
-                    reg_pattern += "/i";
+                    // With ignoreCase, "i" is added to the options.
+                    reg_pattern_options += "i";
                 }
             }
             return new BsonRegularExpression(reg_pattern, reg_pattern_options);
