@@ -25,9 +25,9 @@ namespace TelriTor.MongoDB
 
             //If user has provided any options or TXT record contain options dont use seedlist settings
             if ((options != null && options.Contains("replicaSet=")) || (txtOptsMerged != null && txtOptsMerged.Contains("replicaSet=")))
-                seedOptsMerged = null; // Let users or TXT record decide about replicaSet=X
+                seedOptsMerged = txtOptsMerged; // Let users or TXT record decide about replicaSet=X
             else
-                seedOptsMerged = options + "&" + txtOptsMerged;
+                seedOptsMerged = MergeQueryStrings(seedOptsMerged, txtOptsMerged);
 
             if (string.IsNullOrEmpty(options))
                 options = seedOptsMerged;
