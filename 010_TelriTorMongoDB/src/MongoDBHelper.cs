@@ -925,8 +925,6 @@ namespace TelriTor.MongoDB
                     }
                     else
                     {
-                        // RunDataLoadMethod may set the token to null (distinct does this), but
-                        // the local pageInfo still holds the cursor for the first fetch.
                         pageInfo.Cursor = RunDataLoadMethod(specs, query, coll, ref continuationTokenObj);
                         pageInfo.Enumrator = pageInfo.Cursor.GetEnumerator();
                         batch5 = DataHelper.Fetch(pageInfo.Enumrator, out cancel, specs);
@@ -1218,8 +1216,6 @@ namespace TelriTor.MongoDB
                     break;
                 case "distinct":
                     {
-                        // Distinct returns everything in one go, so paging ends here.
-                        continuationTokenObj = null;
                         if (specs.Columns == null || specs.Columns.Count <= 0)
                             throw new Exception("Distinct query requires Column list which are unique to pass as first one. e.g. Select unique _id from products -filter \"qty > 10\" ");
                         if (specs.Columns.Count > 1)
@@ -1227,20 +1223,20 @@ namespace TelriTor.MongoDB
 
                         if (query == null)
                         {
-                            // Each distinct value must be a document; AsBsonDocument throws for
-                            // scalar values.
-                            queryResult = coll.Distinct(specs.Columns[0]).Select(v => v.AsBsonDocument);
+                            // A document value is returned as it is; a scalar value is wrapped
+                            // under the column name.
+                            queryResult = coll.Distinct(specs.Columns[0]).Select(v => v.IsBsonDocument ? v.AsBsonDocument : new BsonDocument(specs.Columns[0], v));
                             break;
                         }
 
                         if (specs.MaxRows > 0)
                         {
-                            queryResult = coll.Distinct(specs.Columns[0], query).Take((int)specs.MaxRows).Select(v => v.AsBsonDocument);
+                            queryResult = coll.Distinct(specs.Columns[0], query).Take((int)specs.MaxRows).Select(v => v.IsBsonDocument ? v.AsBsonDocument : new BsonDocument(specs.Columns[0], v));
                             break;
 
                         }
 
-                        queryResult = coll.Distinct(specs.Columns[0], query).Select(v => v.AsBsonDocument);
+                        queryResult = coll.Distinct(specs.Columns[0], query).Select(v => v.IsBsonDocument ? v.AsBsonDocument : new BsonDocument(specs.Columns[0], v));
                     }
                     break;
                 default:
@@ -1363,11 +1359,12 @@ namespace TelriTor.MongoDB
                     }
                 }
 
-                // Skips the leading option block when options are allowed: searching from index 1
-                // finds the second '{', so "{collection:x, limit:5}{...}" keeps only the filter
-                // object for parsing. Without options the search starts at 0 and keeps the whole
-                // text.
-                fullQuery = fullQuery.Substring(fullQuery.IndexOf("{", hasOptionLine ? 1 : 0, StringComparison.Ordinal));
+                // Skips the leading option block when options are allowed and another object
+                // follows it, so "{collection:x, limit:5}{...}" keeps only the filter object for
+                // parsing. Otherwise the whole text is kept.
+                var optEnd = fullQuery.IndexOf("}", StringComparison.Ordinal);
+                if (hasOptionLine && fullQuery.Substring(optEnd + 1).TrimStart(" \t\r\n".ToCharArray()).StartsWith("{"))
+                    fullQuery = fullQuery.Substring(fullQuery.IndexOf("{", optEnd, StringComparison.Ordinal));
 
                 var bsonDoc = BsonDocument.Parse(fullQuery);
                 var bsonQuery = QueryWrapper.Create(bsonDoc);
@@ -1471,7 +1468,7 @@ namespace TelriTor.MongoDB
             }
             else if (aCondition.Operator == OperatorType.Contains)
             {
-                query = Query.Matches(attrName, CreateRegex(aCondition.GetValue(), true));
+                query = Query.Matches(attrName, CreateRegex(aCondition.GetValue()));
             }
             else if (aCondition.Operator == OperatorType.IContains)
             {
@@ -1630,9 +1627,9 @@ namespace TelriTor.MongoDB
             string prefix = "new date";
             if (valStr.StartsWith(prefix) && valStr.EndsWith(")"))
             {
-                // The cut keeps what comes after "new date" and before the closing bracket, so the
-                // opening bracket is still in the text given to DateTime.Parse.
-                var dateVal = value.ToString().Substring(prefix.Length, valStr.Length - prefix.Length - 1).Trim();
+                // The cut keeps what comes after "new date" and before the closing bracket, and the
+                // opening bracket is removed before the text is given to DateTime.Parse.
+                var dateVal = value.ToString().Substring(prefix.Length, valStr.Length - prefix.Length - 1).Trim().TrimStart('(').Trim();
                 value = DateTime.Parse(dateVal);
             }
             else
