@@ -58,12 +58,12 @@ namespace TelriTor.Office.Excel
 
         /// <summary>
         /// FlexCel indexes are 1-based. Any sheet number of zero or less, including the default of
-        /// -1, reads sheet 1. The cell's format index is fetched but discarded.
+        /// -1, reads the sheet chosen at construction. The cell's format index is fetched but discarded.
         /// </summary>
         public object GetCellValue(int rowNumber, int colNumber, int sheetNumber=-1)
         {
             if (sheetNumber <= 0)
-                sheetNumber = 1;
+                sheetNumber = sheetNameMatchIdx;
             int style = 0;
             object value = xls.GetCellValue(sheetNumber, rowNumber, colNumber, ref style);
             return value;
