@@ -14,14 +14,14 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
        CurrentVersion = Consts.CUR_VERSION,
        DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
        Description = Consts.DESCRIPTION,
-       ComponentType = ComponentType.Transform,
+       ComponentType = ComponentType.SourceAdapter,
        IconResource = GlobalResConsts.API_ADAPTER_BASE + "AmazonSPSource.ico")
    ]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class AmazonSPSource : ApiSource.ApiSource
     {
         public AmazonSPSource()
-            : base(Consts.CLASSNAME, Consts.DESCRIPTION, Consts.CONTACT_INFO)
+            : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // The default provider decides which preconfigured API definition the generic source
             // loads.
