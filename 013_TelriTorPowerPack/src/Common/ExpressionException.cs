@@ -157,8 +157,8 @@ namespace TelriTor.PowerPack.Common
         public int ErrorCount
         {
             // Only the constructor taking a list sets the field; after any other constructor, or
-            // after deserialization, it stays null and this line throws NullReferenceException.
-            get { return this.errors.Count; }
+            // after deserialization, it stays null and the count is reported as zero.
+            get { return this.errors == null ? 0 : this.errors.Count; }
         }
 
         /// <value>
