@@ -395,7 +395,7 @@ textarea")]
 
                 if (String.IsNullOrEmpty(InnerConnection.Password))
                 {
-                  bool firehide=  infoEvents.FireError(0, ComponentMetaData.Name, "'Password' cannot be empty for 'UserName / Password' authentication method.", string.Empty, 0);
+                    infoEvents.FireError(0, ComponentMetaData.Name, "'Password' cannot be empty for 'UserName / Password' authentication method.", string.Empty, 0);
                     return DTSExecResult.Failure;
                 }
             }
