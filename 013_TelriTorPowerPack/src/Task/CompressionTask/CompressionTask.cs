@@ -215,7 +215,7 @@ namespace TelriTor.PowerPack.Task.CompressionTask
         {
             DTSExecResult result = base.Validate(connections, varDispenser, events, log);
             ValidateMode = true;
-            bool hasErr = false;
+            bool hasErr = result == DTSExecResult.Failure;
 
             try
             {
