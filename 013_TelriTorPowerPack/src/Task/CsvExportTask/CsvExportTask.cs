@@ -134,15 +134,15 @@ namespace TelriTor.PowerPack.Task.CsvExportTask
                                                IDTSComponentEvents events,
                                                IDTSLogging log)
         {
-            // A base failure is overwritten: the try block always returns Success, because hasErr
-            // is never set to true. The base result is returned only when an exception is thrown.
+            // The try block returns the base result, because hasErr is never set to true. An
+            // exception turns the result into Failure.
             DTSExecResult result = base.Validate(connections, varDispenser, events, log);
             ValidateMode = true;
             bool hasErr = false;
             try
             {
-                // hasErr stays false at this point, so only Success is returned from here.
-                if (hasErr) return DTSExecResult.Failure; else return DTSExecResult.Success;
+                // hasErr stays false at this point, so the base result is returned from here.
+                if (hasErr) return DTSExecResult.Failure; else return result;
             }
             catch (Exception ex)
             {
