@@ -225,7 +225,7 @@ UITypeName = "TelriTor.PowerPack.Task.DownloadFileTask.DownloadFileTaskUI,TelriT
             {
                 ConnectionManager cm = Connections[Connection];
                 // Only a connection whose creation name is "HTTP" is handled. Any other connection
-                // type downloads nothing and reports no message.
+                // type raises an error.
                 if (cm.CreationName == "HTTP")
                 {
                     object nativeObject = cm.AcquireConnection(null);
@@ -257,12 +257,16 @@ UITypeName = "TelriTor.PowerPack.Task.DownloadFileTask.DownloadFileTaskUI,TelriT
                     }
                     FireInfo("File saved successfully > " + targetPath);
                 }
+                else
+                    throw new Exception("Connection " + Connection + " is not an HTTP connection.");
             }
             else
             {
                 // In Direct and Variable modes the already resolved url is used. Only Connection
                 // mode goes through the connection manager.
                 FireInfo("Downloading file FROM > " + url);
+                if (!OverwriteTarget && System.IO.File.Exists(targetPath))
+                    throw new System.IO.IOException("Target file already exists > " + targetPath);
                 TelriTor.Common.WebUtil.DownloadFile(url, targetPath);
                 FireInfo("File saved successfully > " + targetPath);
             }
