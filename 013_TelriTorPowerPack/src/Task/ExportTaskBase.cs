@@ -500,6 +500,16 @@ namespace TelriTor.PowerPack.Task
             map.Map.IsSingleDataset = _singleDatasetArray;
         }
 
+        string _docHeaderTemplate, _docHeaderExpanded, _docFooterTemplate, _docFooterExpanded;
+        string _rowHeaderTemplate, _rowHeaderExpanded, _rowFooterTemplate, _rowFooterExpanded;
+
+        private string ExpandTemplate(string current, ref string template, ref string expanded)
+        {
+            if (expanded == null || current != expanded) template = current;
+            expanded = ReplacePlaceHolders(template);
+            return expanded;
+        }
+
         void PrepareFormatSettings()
         {
             ISupportHeaderFooter task = this as ISupportHeaderFooter;
@@ -509,26 +519,26 @@ namespace TelriTor.PowerPack.Task
                 // any rows are written.
                 if (_gen.UseDocLevelHeaderFooter)
                 {
-                    _gen.DocumentHeader = ReplacePlaceHolders(_gen.DocumentHeader);
-                    _gen.DocumentFooter = ReplacePlaceHolders(_gen.DocumentFooter);
+                    _gen.DocumentHeader = ExpandTemplate(_gen.DocumentHeader, ref _docHeaderTemplate, ref _docHeaderExpanded);
+                    _gen.DocumentFooter = ExpandTemplate(_gen.DocumentFooter, ref _docFooterTemplate, ref _docFooterExpanded);
                 }
             }
 
             if (task != null && _gen.UseRowLevelHeaderFooter)
             {
-                _gen.RowHeader = ReplacePlaceHolders(_gen.RowHeader);
-                _gen.RowFooter = ReplacePlaceHolders(_gen.RowFooter);
+                _gen.RowHeader = ExpandTemplate(_gen.RowHeader, ref _rowHeaderTemplate, ref _rowHeaderExpanded);
+                _gen.RowFooter = ExpandTemplate(_gen.RowFooter, ref _rowFooterTemplate, ref _rowFooterExpanded);
             }
 
 
-            // A detected format does not fall through to the branches below in this same call, so
-            // the JSON, Raw, XML and custom-writer setups are skipped for it.
+            // A detected format then goes through the branches below in this same call, so the
+            // JSON, Raw, XML and custom-writer setups run for it.
             if (_gen.Format == FileFormat.Default)
             {
                 _gen.Format = FileHelper.DetectFormat(Target);
             }
 
-            else if (_gen.Format == FileFormat.Json)
+            if (_gen.Format == FileFormat.Json)
             {
                 _gen.EscapeFun = x => TelriTor.Json.JsonHelper.EscapeForJson(x);
                 // The cast throws InvalidCastException when the task does not derive from
