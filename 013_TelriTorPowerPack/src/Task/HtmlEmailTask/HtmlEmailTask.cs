@@ -373,7 +373,7 @@ namespace TelriTor.PowerPack.Task.HtmlEmailTask
 
 
 
-                result = pass ? DTSExecResult.Success : DTSExecResult.Failure;
+                if (!pass) result = DTSExecResult.Failure;
 
             }
             catch (Exception)
@@ -403,9 +403,9 @@ namespace TelriTor.PowerPack.Task.HtmlEmailTask
 
                 SendEmail();
 
-                // This message names only the To recipients after placeholder-free formatting. Cc
+                // This message names only the To recipients as configured. Cc
                 // and Bcc are not listed.
-                FireInformation(string.Format("Email Sent successfully to " + To));
+                FireInformation("Email Sent successfully to " + To);
                 return DTSExecResult.Success;
             }
             catch (Exception ex)
