@@ -112,7 +112,7 @@ namespace TelriTor.PowerPack.Task.JsonExportTask
 
         /// <summary>
         /// Beyond the base validation, this check adds no conditions of its own and returns
-        /// Success.
+        /// the base result.
         /// </summary>
         public override DTSExecResult Validate(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log)
         {
@@ -126,7 +126,7 @@ namespace TelriTor.PowerPack.Task.JsonExportTask
                 if (_dataIsOk)
                     return DTSExecResult.Failure;
                 else
-                    return DTSExecResult.Success;
+                    return result;
             }
             catch (Exception ex)
             {
