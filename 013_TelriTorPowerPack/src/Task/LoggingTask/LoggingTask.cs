@@ -269,6 +269,12 @@ namespace TelriTor.PowerPack.Task.LoggingTask
 
          
                
+                if (MessageType == LogMessageType.Error && (LogMode == LogMode.File || LogMode == LogMode.Variable))
+                {
+                    FireError(message);
+                    return DTSExecResult.Failure;
+                }
+
                 return DTSExecResult.Success;
             }
             catch (Exception ex)
