@@ -315,7 +315,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
                     dtsValidationStatus = false;
                 }
 
-                isValid = (dtsValidationStatus ? DTSExecResult.Success : DTSExecResult.Failure);
+                if (!dtsValidationStatus) isValid = DTSExecResult.Failure;
             }
             catch (Exception ex)
             {
@@ -530,7 +530,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             ExpressionEvaluator ee = new ExpressionEvaluator { Expression = m_Expression };
             // The evaluated value, of whatever type, goes to the base comparison. A mismatch is
             // reported with the fixed message below unless a custom message is set.
-            object actual = ee.Validate(m_Vars);
+            object actual = ee.Evaluate(m_Vars);
 
             Validate(actual, "Expression Condition failed.");
         }
