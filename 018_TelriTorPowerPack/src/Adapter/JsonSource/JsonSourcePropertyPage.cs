@@ -612,7 +612,7 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
             // 
             // din
             // 
-            din.AutomaticDelay = 50000;
+            din.AutomaticDelay = 500;
             din.IsBalloon = true;
             // ShowAlways lets the tips appear even when the containing form is not active, for
             // example when the page is hosted in another window.
