@@ -351,7 +351,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager
             this.lblHost.Name = "lblHost";
             this.lblHost.Size = new System.Drawing.Size(60, 13);
             this.lblHost.TabIndex = 18;
-            this.lblHost.Text = "Server";
+            this.lblHost.Text = "User Name";
             // 
             // lblUserName
             // 
@@ -360,7 +360,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager
             this.lblUserName.Name = "lblUserName";
             this.lblUserName.Size = new System.Drawing.Size(53, 13);
             this.lblUserName.TabIndex = 20;
-            this.lblUserName.Text = "User Name";
+            this.lblUserName.Text = "Password";
             // 
             // txtPassword
             // 
@@ -393,7 +393,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager
             this.lblPort.Name = "lblPort";
             this.lblPort.Size = new System.Drawing.Size(29, 13);
             this.lblPort.TabIndex = 29;
-            this.lblPort.Text = "Port";
+            this.lblPort.Text = "Server";
             // 
             // txtHost
             // 
@@ -767,6 +767,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager
             // 
             this.txtGreenplumCredPwd.Location = new System.Drawing.Point(140, 41);
             this.txtGreenplumCredPwd.Name = "txtGreenplumCredPwd";
+            this.txtGreenplumCredPwd.PasswordChar = '*';
             this.txtGreenplumCredPwd.Size = new System.Drawing.Size(121, 20);
             this.txtGreenplumCredPwd.TabIndex = 1;
             // 
