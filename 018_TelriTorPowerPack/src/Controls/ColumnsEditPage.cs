@@ -202,7 +202,7 @@ namespace TelriTor.PowerPack.Controls
             IDTSOutput100 output = GetOutput();
             if (_baseInfo.ExternalColumns == null || _baseInfo.ExternalColumns.Count==0) //If External Metadata Not set retrun ouput columns
             {
-                if (output.OutputColumnCollection.Count <= 0)
+                if (output == null || output.OutputColumnCollection.Count <= 0)
                 {
                     return null;
                 }
@@ -318,10 +318,12 @@ namespace TelriTor.PowerPack.Controls
                     if (_baseInfo.ExternalColumns.Count > 0)
                     {
                         if (TelriTor.Common.UI.UIHelper.ShowYesNoWarning(
-                            "Component Output Columns might not be set. Do you want to scan columns else remaining columns will be dropped?")
-                            == false)
+                            "Component Output Columns might not be set. Do you want to scan columns else remaining columns will be dropped?"))
                         {
-                            return false;
+                            if (ScanColumns()) //can close page if mapping fixed
+                                return true;
+
+                            resultCols = _baseInfo.OutputColumns;
                         }
                     }
 
@@ -481,7 +483,8 @@ namespace TelriTor.PowerPack.Controls
             {
                 if (ci.IsManuallyAdded) //Save locked (Overridden) Metadata
                 {
-                    lockedColumns.Add(ci.ExternalColumnName,ci);
+                    string key = string.IsNullOrEmpty(ci.ExternalColumnName) ? ci.Name : ci.ExternalColumnName;
+                    lockedColumns[key ?? string.Empty] = ci;
                 }
 
             }
