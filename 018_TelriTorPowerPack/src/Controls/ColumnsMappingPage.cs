@@ -229,7 +229,7 @@ namespace TelriTor.PowerPack.Controls
                 try
                 {
 
-                    if (args.PopulateExternalColumns(inf))
+                    if (args.PopulateExternalColumns != null && args.PopulateExternalColumns(inf))
                     {
                         return true;
                     }
