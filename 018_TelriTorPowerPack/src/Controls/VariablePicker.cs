@@ -167,6 +167,7 @@ namespace TelriTor.PowerPack.Controls
             }
 
             cboVariable.AddItem(CONST_DEFAULT_TEXT, "");
+            string selectedId = selectedVariableId;
             foreach (Variable var in variables)
             {
                 // System variables are skipped unless asked for; shown ones are tagged "sys" as
@@ -200,7 +201,7 @@ namespace TelriTor.PowerPack.Controls
 
                     // Matches on either ID or qualified name, ignoring case. If several match, the
                     // last one is selected; with no match the selection from Clear stays in place.
-                    if (selectedVariableId.Equals(var.ID, StringComparison.InvariantCultureIgnoreCase) || selectedVariableId.Equals(var.QualifiedName, StringComparison.InvariantCultureIgnoreCase))
+                    if (selectedId.Equals(var.ID, StringComparison.InvariantCultureIgnoreCase) || selectedVariableId.Equals(var.QualifiedName, StringComparison.InvariantCultureIgnoreCase))
                     {
                         cboVariable.SelectedIndex = cboVariable.Items.Count - 1;
                         _previouslySelectedIndex = cboVariable.SelectedIndex;
@@ -347,11 +348,13 @@ namespace TelriTor.PowerPack.Controls
             }
             finally
             {
-                // _previouslySelectedIndex changes only when a preselected variable is matched
-                // during loading, so this compares against that match and not against the last
-                // user choice.
+                // _previouslySelectedIndex holds the last seen selection, so this compares against
+                // the last choice.
                 if (_previouslySelectedIndex != cboVariable.SelectedIndex)
+                {
+                    _previouslySelectedIndex = cboVariable.SelectedIndex;
                     OnSelectionChanged();
+                }
             }
         }
 
