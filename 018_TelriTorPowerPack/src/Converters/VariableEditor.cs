@@ -61,15 +61,10 @@ namespace TelriTor.PowerPack.Converters
                 return obj;
             }
 
-            // Picking the "INS" entry clears the property rather than storing the entry text.
-            if (value.Equals("INS - Insert New Variable"))
+            // Picking the "INS" entry prompts for a new variable rather than storing the entry text.
+            if (value.Equals("INS - Insert New Variable") || value.Equals("Insert New Variable..."))
             {
-                obj = string.Empty;
-            }
-            else if (value.Equals("Insert New Variable..."))
-            {
-                // This label differs from the one inserted by GetVariables, so it is reached only
-                // if that exact text is passed in.
+                // The first label is the one inserted by GetVariables; the second is also accepted.
                 var compHelper = (DTSComponentHelper.ContainerComponentHelper)DTSComponentHelper.GetComponentHelper(context);
                 object instance = compHelper.PropertyDescriptor_GetInstance(context.PropertyDescriptor);
                 IDtsVariableService dtsVariableService = ((DtsContainer)compHelper.Component).Site.GetService(typeof(IDtsVariableService)) as IDtsVariableService;
