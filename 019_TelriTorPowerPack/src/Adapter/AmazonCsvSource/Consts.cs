@@ -16,7 +16,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonCsvSource
         public static readonly bool SupportErrorOut = true;
         public static readonly bool SupportExternalMetadata = true;
         public static readonly bool IsAsyncTransform = false;
-        public const ComponentType COMP_TYPE = ComponentType.Transform;
+        public const ComponentType COMP_TYPE = ComponentType.SourceAdapter;
 
         public const string HELP_URL = "https://telritor.example/links/?id=ssis_powerpack_help&src=AmazonCsvSource";
         public const string CLASSNAME = "AmazonCsvSource";
