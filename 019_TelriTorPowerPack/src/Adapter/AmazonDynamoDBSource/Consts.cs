@@ -26,7 +26,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBSource
         /// The pipeline reads this as the component type, which sets how the designer places and
         /// wires the component.
         /// </summary>
-        public const ComponentType COMP_TYPE = ComponentType.Transform;
+        public const ComponentType COMP_TYPE = ComponentType.SourceAdapter;
 
         public const string HELP_URL = "https://telritor.example/links/?id=ssis_powerpack_help&src=AmazonDynamoDBSource";
         public const string CLASSNAME = "AmazonDynamoDBSource";
