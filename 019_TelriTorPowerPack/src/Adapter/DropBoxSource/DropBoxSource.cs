@@ -25,7 +25,7 @@ namespace TelriTor.PowerPack.Adapter.DropBoxSource
             : base("DropBoxSource", "Read data from Dropbox.", "https://telritor.com/links/?id=ssis_powerpack_help&src=DropBoxSource")
         {
             // New components start with the Dropbox provider selected.
-            DefaultProvider = ApiProvider.Dropbox;
+            DefaultProvider = ApiProvider.DropBox;
         }
 
     }
