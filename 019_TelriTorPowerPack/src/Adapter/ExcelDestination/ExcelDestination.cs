@@ -15,7 +15,7 @@ namespace TelriTor.PowerPack.Adapter.ExcelDestination
 {
     [DtsPipelineComponent(
         /* CAUTION:Do not change ComponentType,Name and CurrentVersion - Initiall used while creating the component - This may break existing pacakges using the component*/
-        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX, Description = Consts.DESCRIPTION, ComponentType = Consts.COMP_TYPE, IconResource = Consts.ICO_FILE)]
+        CurrentVersion = Consts.CUR_VERSION, DisplayName = Consts.DISPLAY_NAME_TOOLBOX, Description = Consts.DESCRIPTION, ComponentType = Consts.COMP_TYPE, IconResource = Consts.ICO_FILE, UITypeName = Consts.UI_TYPE_NAME)]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class ExcelDestination : ExcelComponentBase
     {
