@@ -8,7 +8,7 @@ using TelriTor.Common.Connectivity.Api;
 namespace TelriTor.PowerPack.Adapter.OutlookMailSource
 {
     /// <summary>
-    /// The display text says Outlook Mail, while the provider value set below is MSOutlook.
+    /// The display text says Outlook Mail, while the provider value set below is Outlook.
     /// </summary>
     [DtsPipelineComponent(
         DisplayName = "ZS Outlook Mail Source", Description = "Read data from Microsoft Outlook Mail.",
@@ -23,8 +23,8 @@ namespace TelriTor.PowerPack.Adapter.OutlookMailSource
         public OutlookMailSource()
             : base("OutlookMailSource", "Read data from Microsoft Outlook Mail.", "https://telritor.com/links/?id=ssis_powerpack_help&src=OutlookMailSource")
         {
-            // New components default to the MSOutlook provider.
-            DefaultProvider = ApiProvider.MSOutlook;
+            // New components default to the Outlook provider.
+            DefaultProvider = ApiProvider.Outlook;
         }
 
     }
