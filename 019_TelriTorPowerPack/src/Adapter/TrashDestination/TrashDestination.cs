@@ -515,12 +515,12 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
 
         /// <summary>
         /// Values go out in input-column order; the separator is skipped only once the position
-        /// reaches nColCount - 1, the buffer's last column index.
+        /// reaches the last input column.
         /// </summary>
         void WriteOutputRowPP(PipelineBuffer e)
         {
             int from = 0;
-            int to = nColCount - 1;
+            int to = this.FirstInputColInfos.Count - 1;
             int c = from;
             foreach (IColumnInfo ci in this.FirstInputColInfos)
             {
@@ -533,6 +533,8 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
                     switch (useByteString[ci.BufferColumnIndex])
                     {
                         case true:
+                            if (data is string)
+                                data = ((string)data).Replace("\"", "\"\"");
                             sw.Write('"');
                             WriteValue(sw, data, isci);
                             sw.Write('"');
