@@ -110,9 +110,8 @@ namespace TelriTor.PowerPack.Common
             {
                 DbColumnInfo dbColInfo = colInfo as DbColumnInfo;
 
-                // The lookup uses the external name (or the default name), while the removal check
-                // below uses colInfo.Name. If the two differ, an external column created here can
-                // be removed again in the loop that follows.
+                // The lookup uses the external name (or the default name). The removal check below
+                // keeps an existing external column matching either this name or colInfo.Name.
                 var extColName = colInfo.GetExternalOrDefaultColumnName();
 
                 IDTSExternalMetadataColumn100 newOrExistingExtCol = null;
@@ -147,7 +146,7 @@ namespace TelriTor.PowerPack.Common
             // call are never removed here.
             foreach (var existingExtCol in dicExtCols)
             {
-                if (!dicCols.ContainsKey(existingExtCol.Key))
+                if (!dicCols.ContainsKey(existingExtCol.Key) && !columns.Any(c => comparisonType.Equals(c.GetExternalOrDefaultColumnName(), existingExtCol.Key)))
                 {
                     dic.RemoveObjectByID(existingExtCol.Value.ID);
                 }
