@@ -67,7 +67,7 @@ namespace TelriTor.PowerPack.Task
             try
             {
 
-                return retval ? DTSExecResult.Success : DTSExecResult.Failure;
+                return retval ? tmp : DTSExecResult.Failure;
 
             }
             catch (Exception)
