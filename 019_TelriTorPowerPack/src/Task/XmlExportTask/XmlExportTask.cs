@@ -104,7 +104,7 @@ namespace TelriTor.PowerPack.Task.XmlExportTask
             try
             {
 
-                return hasError ? DTSExecResult.Failure : DTSExecResult.Success;
+                return hasError ? DTSExecResult.Failure : tmp;
 
             }
             catch (Exception ex)
