@@ -825,7 +825,7 @@ namespace TelriTor.PowerPack.Adapter
         private void WriteRow(PipelineBuffer buffer)
         {
             // Holds the last column index: a delimiter follows every column except the last one.
-            int columnCount = this.columnCount - 1;
+            int columnCount = this.FirstInputColInfos.Count - 1;
             int colWriteIdx = 0;
 
             bool doEscape = this.EnableCustomEscapeSequence;
@@ -838,10 +838,12 @@ namespace TelriTor.PowerPack.Adapter
                 if (QuoteDataIfNeeded)
                 {
                     // The quote character is written around every text and date column, whether or
-                    // not the value contains a delimiter. Quote characters inside the value are
-                    // not doubled here.
+                    // not the value contains a delimiter. Quote characters inside a text value are
+                    // doubled here.
                     if (isTextField[column.BufferColumnIndex])
                     {
+                        if (value is string && !string.IsNullOrEmpty(this.QuoteChar))
+                            value = ((string)value).Replace(this.QuoteChar, this.QuoteChar + this.QuoteChar);
                         WriteAsDetectedDataType(this.csvWriter, this.QuoteChar, false);
                         this.WriteAsDetectedDataType(this.csvWriter, value, (TelriTor.PowerPack.Common.ColumnInfoBase)column, doEscape);
                         WriteAsDetectedDataType(this.csvWriter, this.QuoteChar, false);
