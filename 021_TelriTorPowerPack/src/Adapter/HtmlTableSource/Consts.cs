@@ -15,7 +15,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
         /// this reruns the property upgrade.
         /// </summary>
         public const int CUR_VERSION = 6;
-        public const ComponentType COMP_TYPE = ComponentType.Source;
+        public const ComponentType COMP_TYPE = ComponentType.SourceAdapter;
 
         public const string HELP_URL = "https://help.example/links/?id=ssis_powerpack_help&src=HtmlTableSource";
         // [Class Name] = The name of your class as does not have to match the name of the class
