@@ -69,6 +69,8 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                 {
                     args.AvailableColuInfos = newCols;
                 }
+                _availColInfosLookup = null;
+                _availColInfosLookupRebuildDone = false;
 
 
                 ProcessRows(args, rowData, ref isOutputFailed);
@@ -216,8 +218,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
         Dictionary<string, int> _availColInfosLookup = null;
         bool _availColInfosLookupRebuildDone = false;
         /// <summary>
-        /// Built once per extractor instance, from the columns seen first; later addresses with a
-        /// different layout reuse this lookup.
+        /// Built once per address, from the columns available for that address.
         /// </summary>
         private void RebuildAvailColuInfoNameLookupIfRequired(HtmlDataExtractArgs e)
         {
