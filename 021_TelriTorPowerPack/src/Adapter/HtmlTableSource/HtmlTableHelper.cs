@@ -88,7 +88,7 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
 
 
             if (settings.TreatInputAsHtmlString) { html = url; }
-            else if (!string.IsNullOrEmpty(url) && url.Length > 3 && (url.StartsWith("http://") || url.StartsWith("https://") || url.Substring(0, 3).EndsWith(":\\") || url.Substring(0, 3).EndsWith(":/")))
+            else if (!string.IsNullOrEmpty(url) && url.Length > 3 && (url.Substring(0, 3).EndsWith(":\\") || url.Substring(0, 3).EndsWith(":/")))
             {
                 
                 // Wildcard paths expand to a file list, and each file is parsed separately below.
@@ -557,10 +557,10 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
                     {
                         if (settings.ExtractLinks)
                         {
-                            // Every anchor must carry href, and every image below must carry src.
+                            // Anchors without href are skipped, and every image below must carry src.
                             // Several values are joined with ";" and cut to the per-column maximum
                             // when that maximum is positive.
-                            var foundLinks = cellNode.Descendants("a").Select(e => e.Attributes["href"].Value)
+                            var foundLinks = cellNode.Descendants("a").Where(e => e.Attributes["href"] != null).Select(e => e.Attributes["href"].Value)
                                 .ToArray();
                             if (foundLinks.Any())
                             {
