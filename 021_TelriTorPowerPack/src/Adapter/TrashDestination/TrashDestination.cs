@@ -450,8 +450,8 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
 
         /// <summary>
         /// Writes one row in input column order, with a separator between values but not after the
-        /// last. Quotable columns are wrapped in double quotes, and the value is written as is
-        /// between them.
+        /// last. Quotable columns are wrapped in double quotes, and double quotes inside a text
+        /// value are doubled.
         /// </summary>
         private void writeDataRow(PipelineBuffer buffer)
         {
@@ -469,6 +469,8 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
                     if (colIsString[ci.BufferColumnIndex])
                     {
                         _file.Write('"');
+                        if (val is string)
+                            val = ((string)val).Replace("\"", "\"\"");
                         WriteValue(_file, val, colInfo);
                         _file.Write('"');
                     }
