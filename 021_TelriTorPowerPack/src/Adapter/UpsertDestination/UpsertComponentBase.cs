@@ -868,6 +868,8 @@ namespace TelriTor.PowerPack.Adapter.UpsertDestination
 
                         // buff is null if the output for this action was not found in PrimeOutput,
                         // for example when that action is disabled.
+                        if (buff == null)
+                            continue;
                         buff.AddRow();
 
                         int colCount = buffIdxLookup.Count;
