@@ -830,11 +830,12 @@ namespace TelriTor.PowerPack.Adapter.WebApiDestination
                 {
                     string url = GetUrlFromPlaceholders(lastRow, tmpRI);
                     string headers = "";
+                    GetRecordValue(lastRow, ref _headerTokenCIPosDone, ref _headerTokenPos, Consts.PropHttpHeaderXml, null);
 
                     // Headers are built per batch only when a placeholder or a header column
                     // exists. Otherwise the request info keeps the headers parsed from the
                     // property.
-                    if (HasPlaceholders || _headerTokenPos > 0)
+                    if (HasPlaceholders || _headerTokenPos >= 0)
                     {
                         headers = GetHeadersFromPlaceholders(lastRow, tmpRI);
                     }
