@@ -40,7 +40,7 @@ namespace TelriTor.PowerPack.Common
 				IDTSExternalMetadataColumn100 extMetaCol=null;
                 if (method == MappingMethod.MapByName)
 				{
-                    extMetaCol = externalCols[col.Name];
+                    extMetaCol = externalCols.Cast<IDTSExternalMetadataColumn100>().FirstOrDefault(p => p.Name == col.Name);
 				}
 				else if (method == MappingMethod.Custom)
 				{
