@@ -499,7 +499,7 @@ namespace TelriTor.PowerPack.Common
             }
 
             string msg = "Unable to Open Connection. ErrorCode=9C4A14E7. ConnectionManager=" + connMgrName + ". " + reason + "  " +
-                         connStr + ".";
+                         ".";
             if (FireError != null)
             {
                 FireError.Invoke(msg);
