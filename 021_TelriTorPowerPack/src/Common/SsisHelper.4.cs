@@ -327,10 +327,10 @@ namespace TelriTor.PowerPack.Common
 
             // The new instance starts from ProvideComponentProperties, so its properties hold the
             // component's default values.
-            CreateComponentInstance(template, out var instance);
+            var instanceMeta = CreateComponentInstance(template, out var instance);
 
             var templateCustomPropLookup = GetMetaCustomPropertyLookup(template);
-            var instanceCustomPropLookup = GetMetaCustomPropertyLookup(template);
+            var instanceCustomPropLookup = GetMetaCustomPropertyLookup(instanceMeta);
 
             foreach (var pair in templateCustomPropLookup)
             {
@@ -339,9 +339,8 @@ namespace TelriTor.PowerPack.Common
 
                 if (!instanceCustomPropLookup.ContainsKey(propName)) continue;
 
-                // The values compared here are property objects, so this compares references, not
-                // the stored values.
-                if (instanceCustomPropLookup[propName] != propVal)
+                // The stored values of the two property objects are compared.
+                if (!object.Equals(instanceCustomPropLookup[propName].Value, propVal.Value))
                     customProps.Add(propName, propVal);
             }
 
