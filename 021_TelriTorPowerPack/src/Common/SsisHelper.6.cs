@@ -577,9 +577,9 @@ namespace TelriTor.PowerPack.Common
 				//Scale is between 0 and 28
 				if (colDataType == DataType.DT_DECIMAL)
 				{
-					// For DT_DECIMAL, a scale of 0 is rejected here even though the message says
-					// "between 0 and 28".
-					if (colScale <= 0 || colScale > 28)
+					// For DT_DECIMAL, a scale from 0 to 28 is accepted here, as the message
+					// "between 0 and 28" says.
+					if (colScale < 0 || colScale > 28)
 					{
 						validateErrorMsg = "Scale must be between 0 and 28";
 						error = true;
@@ -776,7 +776,7 @@ namespace TelriTor.PowerPack.Common
 				//Scale is between 0 and 28
 				if (colDataType == DataType.DT_DECIMAL)
 				{
-					if (colScale <= 0 || colScale > 28)
+					if (colScale < 0 || colScale > 28)
 					{
 						validateErrorMsg = "Scale must be between 0 and 28";
 						error = true;
