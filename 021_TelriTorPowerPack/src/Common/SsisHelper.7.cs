@@ -179,8 +179,8 @@ namespace TelriTor.PowerPack.Common
 
         /// <summary>
         /// Reads the Variable object under a read lock, and the lock is always released again. The
-        /// data-flow dispenser path always returns null, and ProcessReplaceAction dereferences the
-        /// result of this method without a null check.
+        /// data-flow dispenser path always returns null, and ProcessReplaceAction treats a null
+        /// result as a variable that is not Object typed.
         /// </summary>
         private static Variable GetVariableAndHandleException(VariableDispenser varsDisp, Variables vars, IDTSVariableDispenser100 varsIDTSDisp, string var)
         {
@@ -312,15 +312,15 @@ namespace TelriTor.PowerPack.Common
         /// <summary>
         /// Turns a recordset (Object typed) variable into an HTML table. When the name is "User::"
         /// plus FakeObjectVariableName, the sample table is rendered in its place. For any other
-        /// variable changeTo is returned as passed in. getVariable is dereferenced without a null
-        /// check, so it must return a variable for every valid name.
+        /// variable changeTo is returned as passed in. A null result from getVariable is treated
+        /// as a variable that is not Object typed.
         /// </summary>
         private static string ProcessReplaceAction(bool applyTableFormat, TableStyle tableStyle, Func<string, Variable> getVariable, string varName, Func<string, object> readVariable, string changeTo, string replaceAction)
         {
             bool isSysVarDataset = varName == "User::" + FakeObjectVariableName;
             if (applyTableFormat)
             {
-                if (isSysVarDataset || (getVariable != null && getVariable(varName).DataType == TypeCode.Object))
+                if (isSysVarDataset || (getVariable != null && getVariable(varName)?.DataType == TypeCode.Object))
                 {
                     DataSet ds = null;
 
