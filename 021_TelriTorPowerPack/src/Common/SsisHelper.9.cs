@@ -92,7 +92,7 @@ namespace TelriTor.PowerPack.Common
 
             // Throws if the column list holds two names that the comparer treats as equal. The set
             // is only used for membership tests in the stale-column pass.
-            Dictionary<string, IColumnInfo> couldCols = columns.ToDictionary(c => c.Name, comparer);
+            Dictionary<string, IColumnInfo> couldCols = columns.ToDictionary(c => c.GetExternalOrDefaultColumnName(), comparer);
 
 
 
@@ -132,8 +132,8 @@ namespace TelriTor.PowerPack.Common
             // Remove any cols from Destination that no longer exist in Source Query
             foreach (KeyValuePair<string, IDTSExternalMetadataColumn100> kv in currentExtCols)
             {
-                // Checks the column's own name against the list's names, while the sync loop above
-                // matched by external name.
+                // Checks the column's name against the list's external names, as the sync loop
+                // above matched by external name.
                 if (!couldCols.ContainsKey(kv.Key)) externalColumns.RemoveObjectByID(kv.Value.ID);
             }
             foreach (IDTSExternalMetadataColumn100 c in remNullNames)
