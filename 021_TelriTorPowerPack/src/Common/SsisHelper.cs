@@ -492,7 +492,7 @@ namespace TelriTor.PowerPack.Common
                 // The first input column is held back as the lineage reference for blob output, so
                 // it never gets a mirrored output column.
                 if (inputColumToUseForBlob == null) inputColumToUseForBlob = col;
-                if (!existntInputMappedCol.ContainsKey(col.ID)) inputColsNew.Add(col.ID, col);
+                inputColsNew.Add(col.ID, col);
             }
 
 
@@ -507,7 +507,7 @@ namespace TelriTor.PowerPack.Common
                 availVirtualInputCollection.Add(virtualInputCol.LineageID, virtualInputCol);
             }
 
-            // Remove the output columns whose mapped input column is excluded or not among the new input columns
+            // Remove the output columns whose mapped input column is excluded or not among the current input columns
             DeleteMappedColumns(output, existntInputMappedCol, inputColumToUseForBlob, inputColsNew);
 
             //Create a Output Col CallectionList for the output so that the new columns that are added can be 
@@ -626,7 +626,7 @@ namespace TelriTor.PowerPack.Common
                         output.OutputColumnCollection.RemoveObjectByID(col.Value.ID);
                     }
                     
-                    if (!inputCol.ContainsKey(mappedId))
+                    else if (!inputCol.ContainsKey(mappedId))
                     {
                         output.OutputColumnCollection.RemoveObjectByID(col.Value.ID);
                     }
