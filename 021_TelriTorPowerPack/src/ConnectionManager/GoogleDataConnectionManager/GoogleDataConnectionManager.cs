@@ -149,7 +149,8 @@ namespace TelriTor.PowerPack.ConnectionManager.GoogleDataConnectionManager
         }
         /// <summary>
         /// Mirrors AcquireConnection: the shared path goes through the base helper, the other path
-        /// disconnects the tracked clone and also the object passed back by the caller.
+        /// disconnects the object passed back by the caller, and the tracked clone only when it is
+        /// that object or none is passed.
         /// </summary>
         public override void ReleaseConnection(object txn)
         {
@@ -157,8 +158,11 @@ namespace TelriTor.PowerPack.ConnectionManager.GoogleDataConnectionManager
                 ReleaseConnection<GoogleDataConnection>(txn, ref _activeConn);
                 return;
             }
-            if (_activeConn != null) _activeConn.Disconnect();
-            _activeConn = null; 
+            if (txn == null || ReferenceEquals(txn, _activeConn))
+            {
+                if (_activeConn != null) _activeConn.Disconnect();
+                _activeConn = null;
+            }
 
             // The passed object may be the same instance as _activeConn, in which case Disconnect
             // runs on it twice.
