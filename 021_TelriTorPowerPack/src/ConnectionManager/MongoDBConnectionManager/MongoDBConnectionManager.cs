@@ -65,11 +65,11 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
         {
             get
             {
-                return InnerConnection.EnableCertificate;
+                return InnerConnection.EnableSsl;
             }
             set
             {
-                InnerConnection.EnableCertificate = value;
+                InnerConnection.EnableSsl = value;
             }
         }
 
