@@ -856,6 +856,10 @@ namespace TelriTor.PowerPack.CrmData
                     }
                 }
             }
+            else if (HasAsyncOutputs && buffer.EndOfRowset)
+            {
+                this.SetEndOfRowsetForAsyncOutputs();
+            }
         }
         /// <summary>
         /// Fires the crm destination progress.
@@ -992,27 +996,9 @@ namespace TelriTor.PowerPack.CrmData
 
                 // Asynchronous output buffers must be closed exactly once, after the last batch.
                 // An error buffer that is left open makes the pipeline keep waiting for more rows.
-                if (HasAsyncOutputs && setEndOfRowset)
+                if (HasAsyncOutputs && setEndOfRowset && buffer.EndOfRowset)
                 {
-
-                    if (this._errOutputUsed && this.BufferErr != null)
-                    {
-                        //Need to call other wise it will call infinite loop after this method when no more data for errorrow
-                        this.BufferErr.SetEndOfRowset();
-                    }
-
-                    if (this.newRecordOutputIsAttached)
-                    {
-                        this.newRows.SetEndOfRowset();
-                    }
-                    if (this.updatedRecordOutputIsAttached)
-                    {
-                        this.updatedRows.SetEndOfRowset();
-                    }
-                    if (this.deletedRecordOutputIsAttached)
-                    {
-                        this.deletedRows.SetEndOfRowset();
-                    }
+                    this.SetEndOfRowsetForAsyncOutputs();
                 }
 
 
@@ -1021,6 +1007,31 @@ namespace TelriTor.PowerPack.CrmData
 
 
 
+        }
+
+        /// <summary>
+        /// Sets end of rowset on the asynchronous error and record output buffers.
+        /// </summary>
+        private void SetEndOfRowsetForAsyncOutputs()
+        {
+            if (this._errOutputUsed && this.BufferErr != null)
+            {
+                //Need to call other wise it will call infinite loop after this method when no more data for errorrow
+                this.BufferErr.SetEndOfRowset();
+            }
+
+            if (this.newRecordOutputIsAttached)
+            {
+                this.newRows.SetEndOfRowset();
+            }
+            if (this.updatedRecordOutputIsAttached)
+            {
+                this.updatedRows.SetEndOfRowset();
+            }
+            if (this.deletedRecordOutputIsAttached)
+            {
+                this.deletedRows.SetEndOfRowset();
+            }
         }
 
         /// <summary>
