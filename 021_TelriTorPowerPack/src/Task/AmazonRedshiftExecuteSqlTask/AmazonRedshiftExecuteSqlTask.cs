@@ -199,13 +199,11 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask
 			RedshiftTransferManager redshiftMgr = (RedshiftTransferManager)conn;
 			var result = redshiftMgr.QueryAsDataTable(sql, timeout, this);
 
-			// When the query returns no rows the whole empty DataTable is returned instead of a
-			// converted value, so callers get a DataTable rather than null or a value of
-			// targetType.
+			// When the query returns no rows null is returned instead of a converted value.
 			if (result.Rows.Count > 0)
 				return Convert.ChangeType(result.Rows[0][0], targetType);
 			else
-				return result;
+				return null;
 		}
 		public string GetConnectionType() { return "ZS-AWS-REDSHIFT"; }
 
