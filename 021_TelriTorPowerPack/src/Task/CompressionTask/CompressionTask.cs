@@ -192,13 +192,15 @@ namespace TelriTor.PowerPack.Task.CompressionTask
 			IDTSComponentEvents events,
 			IDTSLogging log)
 		{
-			// The base result is kept only for the catch path; the error flag decides the normal
+			// A failed base result sets the error flag; the error flag decides the normal
 			// return.
 			var result = base.Validate(connections, varDispenser, events, log);
 			AutoAdjustBufferSize = true;
 
             
             bool error = false;
+            if (result == DTSExecResult.Failure)
+                error = true;
 
 			try
 			{
