@@ -180,13 +180,12 @@ namespace TelriTor.PowerPack.Task.CsvExportTask
 
             try
             {
-                // No CSV-specific checks set the error flag yet, so this returns Success even when
-                // the base validation failed; the base result is only returned from the catch
-                // path.
+                // No CSV-specific checks set the error flag yet, so this returns the base
+                // validation result.
                 if (error)
                     return DTSExecResult.Failure;
                 else
-                    return DTSExecResult.Success;
+                    return result;
 			}
             catch (Exception ex)
             {
