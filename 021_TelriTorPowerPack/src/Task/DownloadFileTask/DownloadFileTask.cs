@@ -227,7 +227,7 @@ namespace TelriTor.PowerPack.Task.DownloadFileTask
             }
 
             // Only an HTTP connection manager is used in connection mode; for any other connection
-            // type nothing is downloaded and no error is raised.
+            // type an error is raised.
             if (this.UrlAccessMode == ValueAccessMode.DirectValueFromConnection)
             {
                 ConnectionManager cmgr = Connections[Connection];
@@ -239,8 +239,8 @@ namespace TelriTor.PowerPack.Task.DownloadFileTask
 
                     try
                     {
-                        // OverwriteTarget is passed only on this path; the direct download further
-                        // below does not receive it.
+                        // OverwriteTarget is passed here; the direct download further below
+                        // checks it before writing.
                         httpConn.DownloadFile(targetFileValue, OverwriteTarget);
 
                     }
@@ -267,6 +267,8 @@ namespace TelriTor.PowerPack.Task.DownloadFileTask
 
 
                 }
+                else
+                    throw new Exception("Connection " + Connection + " is not an HTTP connection.");
 
             }
             else
@@ -274,6 +276,8 @@ namespace TelriTor.PowerPack.Task.DownloadFileTask
                 // Direct value and variable modes both download straight from the resolved URL,
                 // without a connection manager.
                 FireInfo("Downloading url using http connection -/ (Server:" + urlValue);
+                if (!OverwriteTarget && File.Exists(targetFileValue))
+                    throw new IOException("Target file already exists: " + targetFileValue);
                 WebUtil.DownloadFile(urlValue, targetFileValue);
                 FireInfo("Finished downloading " + targetFileValue);
 
