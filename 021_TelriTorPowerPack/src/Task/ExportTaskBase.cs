@@ -579,9 +579,19 @@ namespace TelriTor.PowerPack.Task {
                                 MappingAccessMode.ToString());
         }
 
+        string _docHeaderTemplate, _docHeaderExpanded, _docFooterTemplate, _docFooterExpanded;
+        string _rowHeaderTemplate, _rowHeaderExpanded, _rowFooterTemplate, _rowFooterExpanded;
+
+        private string ExpandTemplate(string current, ref string template, ref string expanded) {
+            if (expanded == null || current != expanded) template = current;
+            expanded = ReplacePlaceHolders(template, false);
+            return expanded;
+        }
+
         /// <summary>
         /// This runs once per execution and rewrites _gen in place. Header and footer text with
-        /// placeholders is replaced by its resolved value.
+        /// placeholders is replaced by its resolved value; the text as set is kept, so each run
+        /// resolves it again.
         /// </summary>
         void DoBeforePerformAction() {
             ISupportHeaderFooter tskHdrFtr = this as ISupportHeaderFooter;
@@ -590,21 +600,21 @@ namespace TelriTor.PowerPack.Task {
             // ISupportHeaderFooter. The flags themselves are read from _gen.
             if (this is ISupportHeaderFooter) {
                 if (_gen.UseDocLevelHeaderFooter) {
-                    _gen.DocumentHeader = ReplacePlaceHolders(_gen.DocumentHeader, false);
-                    _gen.DocumentFooter = ReplacePlaceHolders(_gen.DocumentFooter, false);
+                    _gen.DocumentHeader = ExpandTemplate(_gen.DocumentHeader, ref _docHeaderTemplate, ref _docHeaderExpanded);
+                    _gen.DocumentFooter = ExpandTemplate(_gen.DocumentFooter, ref _docFooterTemplate, ref _docFooterExpanded);
                 }
             }
 
             if (tskHdrFtr != null && _gen.UseRowLevelHeaderFooter) {
-                _gen.RowHeader = ReplacePlaceHolders(_gen.RowHeader, false);
-                _gen.RowFooter = ReplacePlaceHolders(_gen.RowFooter, false);
+                _gen.RowHeader = ExpandTemplate(_gen.RowHeader, ref _rowHeaderTemplate, ref _rowHeaderExpanded);
+                _gen.RowFooter = ExpandTemplate(_gen.RowFooter, ref _rowFooterTemplate, ref _rowFooterExpanded);
             }
 
             // Unknown means the format is detected from the Target path. Because it is overwritten
             // here, later runs use the detected format instead of detecting it again.
             if (_gen.Format == FileFormat.Unknown)
                 _gen.Format = FileHelper.DetectFormat(Target);
-            else if (_gen.Format == FileFormat.Json) {
+            if (_gen.Format == FileFormat.Json) {
                 _gen.EscapeFun = JsonHelper.EscapeForJson;
                 // The default date formatter is replaced only when no DateFormat is set, so a
                 // custom format takes priority. DateTimeOffset values are always escaped in this
