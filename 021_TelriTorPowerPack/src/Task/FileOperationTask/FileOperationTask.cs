@@ -254,6 +254,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             // The flag is reset on every validation so an earlier run does not carry over.
             IsReady = true;
             bool returnValue = false;
+            if (result == DTSExecResult.Failure) returnValue = true;
 
             try
             {
@@ -741,7 +742,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
 
         protected bool PerformStorageAction_GetFilePathLatestOrOldest(string srcpath, FileOperationManager helper, bool latest)
         {
-            FileSpecs fileInfoSrc = GetFileSpecsFromInput(srcpath, false, false);
+            FileSpecs fileInfoSrc = GetFileSpecsFromInput(srcpath, false, true);
             // A path without a pattern is taken as a folder and widened to all its items, so a
             // single latest or oldest file can be picked from it.
             if (!fileInfoSrc.HasPattern) fileInfoSrc = GetFileSpecsFromInput(FileSpecs.EnsureEndsWithSlash(srcpath) + "*", false, true);
