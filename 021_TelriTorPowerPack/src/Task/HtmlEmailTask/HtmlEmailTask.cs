@@ -522,7 +522,7 @@ Find package execution statistics.</p>
 
 
 
-                rs = result ? DTSExecResult.Success : DTSExecResult.Failure;
+                if (!result) rs = DTSExecResult.Failure;
 
 
             }
