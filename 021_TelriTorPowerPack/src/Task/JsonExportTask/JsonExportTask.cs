@@ -169,7 +169,7 @@ namespace TelriTor.PowerPack.Task.JsonExportTask
                 // checks beyond reporting exceptions.
                 if (bError) { return DTSExecResult.Failure; }
 
-                return DTSExecResult.Success;
+                return result;
             }
             catch (Exception ex) { FireError(ex); result = DTSExecResult.Failure; }
 
