@@ -207,7 +207,7 @@ namespace TelriTor.PowerPack.Task.LoggingTask
                     // it would block an unattended run, so the dated text goes to the log.
                     if (Convert.ToBoolean(ReadVariable("System::InteractiveMode")) == true)
                     {
-                        ReflectionHelper.CallMethod((object)"System.Windows.MessageBox", "Show", "System.Windows.Input",
+                        ReflectionHelper.CallMethod((object)"PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", "System.Windows.MessageBox", "Show",
                                                     new object[] { msg, MessageType.ToString() }, true, null, false, false);
                     }
                     else
@@ -231,6 +231,10 @@ namespace TelriTor.PowerPack.Task.LoggingTask
                     }
                     else WriteVariable(LogVariableName, type + logMsg);
                 }
+
+                // An Error written to a file or variable is raised as an error event too, so the
+                // task fails as MessageType says.
+                if (MessageType == LogMessageType.Error && (LogMode == LogMode.File || LogMode == LogMode.Variable)) FireError(msg);
         }
         #endregion
 
