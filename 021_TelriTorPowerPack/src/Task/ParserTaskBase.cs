@@ -67,7 +67,7 @@ namespace TelriTor.PowerPack.Task
             {
                 var isValid = true;
 
-                r = isValid ? Microsoft.SqlServer.Dts.Runtime.DTSExecResult.Success : Microsoft.SqlServer.Dts.Runtime.DTSExecResult.Failure;
+                r = isValid ? r : Microsoft.SqlServer.Dts.Runtime.DTSExecResult.Failure;
             }
             catch (Exception)
             {
