@@ -973,7 +973,7 @@ namespace TelriTor.PowerPack.Task.RestApiTask
                 // a large body.
                 if (sResponse != null && sResponse.Length > 2000) sResponse = sResponse.Left(2000);
                 FireError("Failed indicator found [" + StatusFailedValue + "] in filtered response: " + ResponseContentFilter + ". Response=" + sResponse);
-                break;
+                return DTSExecResult.Failure;
               }
             }
 
