@@ -99,12 +99,12 @@ namespace TelriTor.PowerPack.Task.XmlExportTask
         {
             var r = base.Validate(connections, varDispenser, events, log);
 
-            bool isValid = true;
+            bool isValid = r != Microsoft.SqlServer.Dts.Runtime.DTSExecResult.Failure;
 
             try
             {
-                // isValid is always true here, so this path always returns Success unless an
-                // exception is thrown.
+                // isValid reflects the base validation result, so this path returns Success only
+                // when base validation did not fail and no exception is thrown.
                 if (!isValid) { return Microsoft.SqlServer.Dts.Runtime.DTSExecResult.Failure; }
 
                 r = Microsoft.SqlServer.Dts.Runtime.DTSExecResult.Success;
