@@ -238,8 +238,8 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
                 DateTimeFormat = GetProperty<string>(Consts.DATE_TIME_FORMAT, Consts.DEF_DATE_TIME_FORMAT2);
 
 
-                // Named separators become the two-character escape text, not control characters:
-                // "CRLF" gives backslash, r, backslash, n in the file. Names are matched
+                // Named separators become their control characters: "CRLF" gives a carriage
+                // return and line feed in the file. Names are matched
                 // case-insensitively, and any other value is returned lowercased.
                 RowSeperator = ConvertNamedSeprators(RowSeperator);
                 ColumnSeperator = ConvertNamedSeprators(ColumnSeperator);
@@ -256,13 +256,13 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
             switch (str)
             {
                 case "crlf":
-                    return @"\r\n";
+                    return "\r\n";
                 case "cr":
-                    return @"\r";
+                    return "\r";
                 case "lf":
-                    return @"\n";
+                    return "\n";
                 case "tab":
-                    return @"\t";
+                    return "\t";
                 case "pipe":
                     return @"|";
                 case "semicolon":
@@ -483,9 +483,8 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
         void WriteCsvRow(PipelineBuffer buff)
         {
             int cnt = 0;
-            // The separator test uses the buffer's column count, while the loop walks the input
-            // columns; a trailing separator appears whenever these two counts differ.
-            int lastCol = _prevColCount - 1;
+            // The separator test uses the input column count, matching the columns the loop walks.
+            int lastCol = base.FirstInputColInfos.Count - 1;
 
             foreach (IColumnInfo ci in base.FirstInputColInfos)
             {
@@ -497,8 +496,10 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
                 {
                     if (_quoteableCols[ci.BufferColumnIndex])
                     {
-                        // Quoting only wraps the value; quote characters inside the value are
-                        // written unchanged.
+                        // Quoting wraps the value; quote characters inside a text value are
+                        // doubled.
+                        if (fieldValue is string sval)
+                            fieldValue = sval.Replace("\"", "\"\"");
                         _stw.Write('"');
                         SsisHelperWrite(_stw, fieldValue, ci2);
                         _stw.Write('"');
