@@ -27,6 +27,14 @@ namespace TelriTor.PowerPack.Common
 					buffer.SetNull(columnIndex);
 					return;
 				case DataType.DT_I2:
+					if (treatEmptyNumberAsNull && value is string)
+					{
+						if (value.ToString().Length == 0)
+						{
+							buffer.SetNull(columnIndex);
+							return;
+						}
+					}
 					buffer.SetInt16(columnIndex, System.Convert.ToInt16(value));
 					return;
 				case DataType.DT_I4:
@@ -67,9 +75,17 @@ namespace TelriTor.PowerPack.Common
 					}
 					buffer.SetDouble(columnIndex, TelriTor.Common.CommonUtil.ParseDouble(value, culture));
 					return;
-				// DT_CY has no empty-as-null check, so an empty string goes straight to
+				// DT_CY applies the same empty-as-null check before calling
 				// ParseDecimal.
 				case DataType.DT_CY:
+					if (treatEmptyNumberAsNull && value is string)
+					{
+						if (value.ToString().Length == 0)
+						{
+							buffer.SetNull(columnIndex);
+							return;
+						}
+					}
 					buffer.SetDecimal(columnIndex, TelriTor.Common.CommonUtil.ParseDecimal(value, culture));
 					return;
 				case DataType.DT_DATE:
@@ -106,15 +122,47 @@ namespace TelriTor.PowerPack.Common
 					buffer.SetDecimal(columnIndex, System.Convert.ToDecimal(value));
 					return;
 				case DataType.DT_I1:
+					if (treatEmptyNumberAsNull && value is string)
+					{
+						if (value.ToString().Length == 0)
+						{
+							buffer.SetNull(columnIndex);
+							return;
+						}
+					}
 					buffer.SetSByte(columnIndex, System.Convert.ToSByte(value));
 					return;
 				case DataType.DT_UI1:
+					if (treatEmptyNumberAsNull && value is string)
+					{
+						if (value.ToString().Length == 0)
+						{
+							buffer.SetNull(columnIndex);
+							return;
+						}
+					}
 					buffer.SetByte(columnIndex, System.Convert.ToByte(value));
 					return;
 				case DataType.DT_UI2:
+					if (treatEmptyNumberAsNull && value is string)
+					{
+						if (value.ToString().Length == 0)
+						{
+							buffer.SetNull(columnIndex);
+							return;
+						}
+					}
 					buffer.SetUInt16(columnIndex, System.Convert.ToUInt16(value));
 					return;
 				case DataType.DT_UI4:
+					if (treatEmptyNumberAsNull && value is string)
+					{
+						if (value.ToString().Length == 0)
+						{
+							buffer.SetNull(columnIndex);
+							return;
+						}
+					}
 					buffer.SetUInt32(columnIndex, System.Convert.ToUInt32(value));
 					return;
 				case DataType.DT_I8:
@@ -129,6 +177,14 @@ namespace TelriTor.PowerPack.Common
 					buffer.SetInt64(columnIndex, System.Convert.ToInt64(value));
 					return;
 				case DataType.DT_UI8:
+					if (treatEmptyNumberAsNull && value is string)
+					{
+						if (value.ToString().Length == 0)
+						{
+							buffer.SetNull(columnIndex);
+							return;
+						}
+					}
 					buffer.SetUInt64(columnIndex, System.Convert.ToUInt64(value));
 					return;
 				case DataType.DT_FILETIME:
