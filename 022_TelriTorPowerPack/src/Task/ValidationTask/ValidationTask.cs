@@ -139,7 +139,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
 
                 // Each check that fails only clears status and the remaining checks still run, so
                 // every problem is reported in one pass.
-                results = status ? DTSExecResult.Success : DTSExecResult.Failure;
+                results = (status && results == DTSExecResult.Success) ? DTSExecResult.Success : DTSExecResult.Failure;
             }
             catch (Exception ex)
             {
@@ -364,7 +364,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             {
                 Expression = expression
             };
-            object ret = eval.Validate(vars);
+            object ret = eval.Evaluate(vars);
 
             object value = ret;
 
