@@ -43,8 +43,8 @@ namespace TelriTor.Ssrs
         public RenderExtensions() : base()
         {
             Add("csv", new RenderExtension("csv", "text/plain; charset=utf-8", "Comma Separated Values File"));
-            Add("xlsx", new RenderExtension("xlsx", "application/vnd.openxmlformats-officedocument.spreadshee", "Excel 2007-2010 File"));
-            Add("pdf", new RenderExtension("pdf", "application/pdl", "Portable Document File (pdf)"));
+            Add("xlsx", new RenderExtension("xlsx", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", "Excel 2007-2010 File"));
+            Add("pdf", new RenderExtension("pdf", "application/pdf", "Portable Document File (pdf)"));
             Add("rpt", new RenderExtension("rpt", "application/octet-stream", "Crystal Reports File"));
             Add("rtf", new RenderExtension("rtf", "application/rtf", "Rich Text File (rtf)"));
             Add("mht", new RenderExtension("mht", "message/rfc822", "Web Archive (Single HTML) Report (mht)"));
@@ -53,7 +53,7 @@ namespace TelriTor.Ssrs
             Add("mhtml", new RenderExtension("mhtml", "message/rfc822", "Web Archive (Single HTML) Report (mht)"));
             Add("xml", new RenderExtension("xml", "application/xml", "XML File with Report Data"));
             Add("xls", new RenderExtension("xls", "application/vnd.ms-excel", "Excel (97-2003) Report"));
-            Add("docx", new RenderExtension("docx", "application/vnd.openxmlformats-officedocument.wordprocessi", "Word 2007-2010 Report"));
+            Add("docx", new RenderExtension("docx", "application/vnd.openxmlformats-officedocument.wordprocessingml.document", "Word 2007-2010 Report"));
         }
 
         /// <summary>
