@@ -127,9 +127,9 @@ namespace TelriTor.Ssrs
                     if (test.Contains("forcerunning="))
                     {
                         var rsParaPos = chkRsPath.IndexOf("forcerunning=", StringComparison.Ordinal);
-                        // A position of 0 leaves the whole query in place; the cut is made only
-                        // when forcerunning= comes after some other text.
-                        if (rsParaPos > 0) reportPath = reportPath.Substring(rsParaPos + "forcerunning=".Length);
+                        // The cut is made wherever forcerunning= is found in the query, including
+                        // at its start.
+                        if (rsParaPos >= 0) reportPath = reportPath.Substring(rsParaPos + "forcerunning=".Length);
                         // Only the first query argument after the marker is kept; for
                         // "forcerunning=/Sales&x=1" the path becomes "/Sales".
                         if (reportPath.Contains("&")) reportPath = reportPath.Substring(0, reportPath.IndexOf("&", StringComparison.Ordinal));
