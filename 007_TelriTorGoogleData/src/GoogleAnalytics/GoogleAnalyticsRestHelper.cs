@@ -1449,7 +1449,7 @@ namespace TelriTor.GoogleData.GoogleAnalytics
                         {
                             if (hasMoreData)
                             {
-                                request.StartIndex = request.StartIndex + request.MaxResults;
+                                request.StartIndex = request.StartIndex + request.GetMaxResults();
                             }
 
                         }
