@@ -32,6 +32,14 @@ namespace TelriTor.Tests.Rest
         }
 
         [Fact]
+        public void DoubleRecordParameterMissingFromTheUrlStartsAtTheCurrentPage()
+        {
+            var fi = Paged(RestApiPagingMode.ByDoubleRecordParameter, "http://127.0.0.1/api/rows", "from,to", 0, 50);
+
+            Assert.Equal("http://127.0.0.1/api/rows?from=50&to=100", fi.GetFullNextUrlWithWait(fi.OriginalUrl));
+        }
+
+        [Fact]
         public void DontEscapeMarkerStaysOnTheNextUrl()
         {
             var url = "http://127.0.0.1/api/items?page=1--dont-escape--";
