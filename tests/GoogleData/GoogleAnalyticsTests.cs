@@ -65,6 +65,18 @@ namespace TelriTor.Tests.GoogleData
         }
 
         [Fact]
+        public void Ga4Body_IsJsonWithDefaultPageSizeAndOnlyPrefixedSortEntries()
+        {
+            var request = Report("sessions", 0);
+            request.Sort = "country,-met:sessions";
+
+            var body = Newtonsoft.Json.Linq.JObject.Parse(request.GetBody());
+
+            Assert.Equal(10000, (int)body["pageSize"]);
+            Assert.Equal("sessions", (string)body["orderBys"].Single()["field"]);
+        }
+
+        [Fact]
         public void GetDataReader_UnknownMetric_Throws()
         {
             Assert.ThrowsAny<Exception>(() => GoogleAnalyticsRestHelper.GetDataReader(Connect(), Report("ga:nosuch")).ToArray());
