@@ -218,5 +218,26 @@ namespace TelriTor.Tests.Azure
             var names = ctx.GetRows(table).Select(e => e.GetValueSafe("Name")).OrderBy(n => n);
             Assert.Equal(new object[] { "Ann", "Bob" }, names);
         }
+
+        [Fact]
+        public void Table_RowsCarryingATimestampColumnAreSaved()
+        {
+            var c = Conn();
+            var h = new AzureTableStorageHelper(c, new AzureNoSQLFactory());
+            string table = NewName("t");
+            h.CreateTableIfNotExist(table, null);
+            var ctx = h.CreateContext(c);
+            var cols = new List<IColumnInfo>
+            {
+                new ColumnInfoBaseGeneric("PartitionKey", SsisDataType.DT_WSTR, 100) { ExternalColumn = new ColumnInfoBaseGeneric("PartitionKey", SsisDataType.DT_WSTR, 100) },
+                new ColumnInfoBaseGeneric("RowKey", SsisDataType.DT_WSTR, 100) { ExternalColumn = new ColumnInfoBaseGeneric("RowKey", SsisDataType.DT_WSTR, 100) },
+                new ColumnInfoBaseGeneric("Timestamp", SsisDataType.DT_DBTIMESTAMP, 0) { ExternalColumn = new ColumnInfoBaseGeneric("Timestamp", SsisDataType.DT_DBTIMESTAMP, 0) }
+            };
+            var rows = new List<TelriTor.Common.Data.Record> { new TelriTor.Common.Data.Record(cols, new List<object> { "p", "1", new DateTime(2024, 1, 2, 3, 4, 5, DateTimeKind.Utc) }) };
+
+            h.SaveRecords(new QuerySpecs(table) { DataLoadMode = DataLoadMode.Insert }, rows, ctx, new ErrorHandlingOptions());
+
+            Assert.Equal("1", ctx.GetRows(table).Single().GetValueSafe("RowKey"));
+        }
     }
 }
