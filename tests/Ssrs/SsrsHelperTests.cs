@@ -8,6 +8,7 @@ namespace TelriTor.Tests.Ssrs
         [Theory]
         [InlineData("http://127.0.0.1/ReportServer/Pages/ReportViewer.aspx?%2fSales%2fDaily&rs:Command=Render", true, "http://127.0.0.1/reportserver", "%2fSales%2fDaily")]
         [InlineData("http://127.0.0.1/sites/bi/_vti_bin/ReportServer?rv:x=1&forcerunning=/Sales/Daily&x=1", true, "http://127.0.0.1/_vti_bin/reportserver", "http://127.0.0.1/reportserver?/Sales/Daily")]
+        [InlineData("http://127.0.0.1/sites/bi/_vti_bin/ReportServer?forcerunning=/Sales/Daily&x=1", true, "http://127.0.0.1/_vti_bin/reportserver", "http://127.0.0.1/reportserver?/Sales/Daily")]
         [InlineData("http://127.0.0.1/reports/home", false, "", "")]
         public void ReportLinkGivesServiceUrlAndReportPath(string url, bool ok, string serviceUrl, string reportPath)
         {
