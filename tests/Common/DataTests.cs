@@ -207,5 +207,49 @@ namespace TelriTor.Tests.Common
         {
             Assert.Equal("[{\"id\":1,\"name\":\"AA\"},{\"id\":2,\"name\":\"BB\"}]", Export(FileFormat.Json));
         }
+
+        [Fact]
+        public void Export_CsvWithTabKeywordEscapesTabsOnly()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("name", typeof(string));
+            dt.Rows.Add("a\tb");
+            dt.Rows.Add("table");
+
+            string output = null;
+            DataExportHelper.DumpSqlQueryToFile(new CsvGenArgs
+            {
+                SQLQuery = "select * from t", Columndelimiter = "tab", EnableEscapeSequence = true, QuotesAroundValue = false,
+                DestinationFile = "", CustomDataReader = dt.CreateDataReader(), OutputSetter = s => output = s
+            });
+            Assert.Equal("name\na\\\tb\ntable", output);
+        }
+
+        [Fact]
+        public void QualifiedNames_BracketedPartsAndEmptySchema()
+        {
+            string db, schema;
+            Assert.Equal("Orders", DataHelper.ParseDbSchemaTable("[dbo].[Orders]", out db, out schema));
+            Assert.Equal("dbo", schema);
+            Assert.Equal("[Orders]", DataHelper.GetQualifiedName("", "Orders"));
+        }
+
+        [Fact]
+        public void JsonEscapedString_EscapesBackslash()
+        {
+            Assert.Equal(@"C:\\temp\\new", DataExportHelper.GetJsonEscapedString(@"C:\temp\new"));
+        }
+
+        [Fact]
+        public void HtmlTable_DefaultTagAndTotalRowWithDateColumn()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("name", typeof(string));
+            dt.Columns.Add("created", typeof(DateTime));
+            dt.Rows.Add("a", new DateTime(2024, 3, 5));
+
+            Assert.StartsWith("<table ", HtmlTableStyleHelper.GetHtmlTableFromDataTable(dt));
+            Assert.DoesNotContain("ERR", HtmlTableStyleHelper.GetHtmlTableFromDataTable(dt, true, new HtmlTableConfig { ShowTotalRow = true }));
+        }
     }
 }
