@@ -51,6 +51,12 @@ namespace TelriTor.Tests.Common
             Assert.Equal(expected, new DateTime(2024, 3, 5, 14, 7, 9, DateTimeKind.Utc).ToStringInvariant(format));
         }
 
+        [Fact]
+        public void DateFormat_EpochOfOffsetValueIsUtc()
+        {
+            Assert.Equal("1709647629", new DateTimeOffset(2024, 3, 5, 15, 7, 9, TimeSpan.FromHours(1)).ToStringInvariant("{epoch}"));
+        }
+
         [Theory]
         [InlineData("POST", "{_BodyHash_sha256~hex}", "ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad")]
         [InlineData("POST", "{_BodyHash_md5}", "kAFQmDzST7DWlj99KOF/cg==")]
