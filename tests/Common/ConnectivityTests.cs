@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using TelriTor.Common.Connectivity;
 using TelriTor.Common.Data;
 using TelriTor.Common.IO;
@@ -108,6 +110,18 @@ namespace TelriTor.Tests.Common
         public void ReplaceUrlPart_PicksSegments(string placeholder, string expected)
         {
             Assert.Equal("x=" + expected, HttpConnection.ReplaceUrlPart("x=" + placeholder, "http://abc.com/api/v1/customers?z=123&a=true"));
+        }
+
+        [Fact]
+        public void DigestRequest_CreatedAnswerIsReturnedWithoutPostingAgain()
+        {
+            int posts = 0;
+            using (var server = new LocalHttpServer(r => Tuple.Create(++posts == 1 ? 201 : 500, "")))
+            {
+                var req = new DigestHttpWebRequest("ann", "pw") { Method = "POST", PostData = new byte[] { 1 } };
+                Assert.Equal(HttpStatusCode.Created, req.GetResponse(new Uri(server.Url)).StatusCode);
+                Assert.Equal(1, posts);
+            }
         }
 
         [Fact]
