@@ -119,6 +119,25 @@ namespace TelriTor.Tests.Common
         }
 
         [Fact]
+        public void FileInfoTableSkipsItemsWithoutSort()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                foreach (var n in new[] { "a.txt", "b.txt", "c.txt" }) File.WriteAllText(Path.Combine(dir, n), n);
+                var list = new DirectoryInfo(dir).GetFiles().Cast<FileSystemInfo>().ToList();
+                List<FileSystemInfo> filtered = null;
+                var dt = FileHelper.GetFileInfoDataTable(list, new FileSpecs(dir + "/") { SkipItems = 1 }, ref filtered);
+                Assert.Equal(2, dt.Rows.Count);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void MultiThreadedActionRunsEveryItem()
         {
             var done = new ConcurrentBag<object>();
