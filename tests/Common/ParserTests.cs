@@ -89,6 +89,13 @@ namespace TelriTor.Tests.Common
         }
 
         [Fact]
+        public void Select_WhereEmptyStringLiteralLosesItsQuotes()
+        {
+            var q = Parse("SELECT * FROM t WHERE a = ''", ParserType.MongoDBSQL);
+            Assert.Equal("", q.FilterConditions[0].GetValue().Value);
+        }
+
+        [Fact]
         public void Select_OrderByAndLimit()
         {
             var q = Parse("SELECT * FROM t ORDER BY a DESC , b LIMIT 10", ParserType.MongoDBSQL);
@@ -261,6 +268,8 @@ namespace TelriTor.Tests.Common
         [InlineData("Name regx2 '^j.*n$'", 1, "john", true)]
         [InlineData("Name not regx2 '^j'", 1, "john", false)]
         [InlineData("Name = null", 1, null, true)]
+        [InlineData("Age in (1, 2, 3)", 2, "x", true)]
+        [InlineData("Name <> 'bob'", 1, "joe", true)]
         public void RowFilter_ParseAndEvaluate(string filter, int age, string name, bool expected)
         {
             var row = new Row(new Dictionary<string, object> { { "Age", age }, { "Name", name } });
