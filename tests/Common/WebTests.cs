@@ -66,6 +66,16 @@ namespace TelriTor.Tests.Common
             Assert.Equal("application/json", info.RequestContentType);
         }
 
+        [Fact]
+        public void ResponseCookies_SplitBetweenCookiesNotInsideTheirDates()
+        {
+            var info = new HttpRequestInfo { ResponseHeaders = new WebHeaderCollection() };
+            info.ResponseHeaders.Add("Set-Cookie", "a=1; expires=Wed, 21 Oct 2099 07:28:00 GMT; path=/, b=2; path=/");
+            object cookie = null;
+            WebUtil.ProcessResponseCookies(info, WebUtil.SerializeKeyValue("b", "v", true), null, (t, v) => cookie = v);
+            Assert.Equal("2", ((Cookie)cookie).Value);
+        }
+
         [Theory]
         [InlineData(RestApiPagingMode.ByUrlParameter, 1, 10, 0, new[] { 11, 21, 31 })]
         [InlineData(RestApiPagingMode.ByUrlParameterMulti, 1, 100, 0, new[] { 100, 200, 300 })]
