@@ -82,6 +82,12 @@ namespace TelriTor.Tests.Common
         }
 
         [Fact]
+        public void ReplaceBetween_EndMarkerBeforeStart_ReplacesOnlyTheSpanAfterStart()
+        {
+            Assert.Equal("a</b>c<b>Z</b>", "a</b>c<b>x</b>".ReplaceBetween("<b>", "</b>", "Z"));
+        }
+
+        [Fact]
         public void FormatJson_KeepsJson()
         {
             string pretty = JsonUtil.FormatJson("{\"a\":{\"b\":[1,2]},\"c\":\"x:y\"}");
