@@ -23,6 +23,7 @@ namespace TelriTor.Tests.Common
         [InlineData("POST", "x={{User::Missing}}&<root><a>1</a></root>", "x={{User::Missing}}&<root><a>1</a></root>")]
         [InlineData("POST", "auth=<<{{User::Id}}:pw,FUN_BASE64ENC>>", "auth=NDI6cHc=")]
         [InlineData("GET", "id={{User::Id}}", "id={{User::Id}}")]
+        [InlineData(null, "id={{User::Id}}", "id={{User::Id}}")]
         public void RequestBody_VariablePlaceholdersFilledExceptForGet(string method, string body, string expected)
         {
             var info = new HttpRequestInfo { RequestMethod = method, RequestData = body };
