@@ -77,6 +77,15 @@ namespace TelriTor.Tests.Crm
         }
 
         [Fact]
+        public void Query_ColumnsIncludeLinkEntityAttributes()
+        {
+            var request = new DynamicsCrmDataRequest { Query = "<fetch><entity name=\"account\"><attribute name=\"name\" />"
+                + "<link-entity name=\"contact\" from=\"parentcustomerid\" to=\"accountid\" alias=\"c\"><attribute name=\"fullname\" /></link-entity></entity></fetch>" };
+
+            Assert.Equal(new[] { "name", "c.fullname" }, request.QueryColumns.Keys.ToArray());
+        }
+
+        [Fact]
         public void SaveRecords_InsertsRecords()
         {
             var results = Connect().SaveRecords(WriteRequest(CrmDataWriteMode.Insert, new object[] { null, "Adatum", 3 }, new object[] { null, "Litware", 8 }), true).Cast<CrmSaveResult>().ToList();
