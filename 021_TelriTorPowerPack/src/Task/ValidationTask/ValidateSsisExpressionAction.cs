@@ -27,7 +27,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
             var actualValue = new ExpressionEvaluator
             {
                 Expression = m_expression
-            }.Validate(m_vars);
+            }.Evaluate(m_vars);
 
             object value = actualValue;
 
