@@ -305,7 +305,7 @@ namespace TelriTor.PowerPack.Task.ValidationTask
 
                 // The status collects every failed check, so several problems can be reported
                 // before Validate returns Failure.
-                result = status ? DTSExecResult.Success : DTSExecResult.Failure;
+                if (!status) result = DTSExecResult.Failure;
 
             }
             catch (Exception ex)
