@@ -141,8 +141,7 @@ namespace TelriTor.PowerPack.Task.RestApiTask
         public string StatusContinueValue { get { return _statusContinueValue; } set { _statusContinueValue = value; } }
 
         /// <summary>
-        /// Only consulted when StatusCheckForFailedValue is true. A match raises an error event but
-        /// still leaves the loop normally.
+        /// Only consulted when StatusCheckForFailedValue is true. A match fails the task.
         /// </summary>
         String _statusFailedValue;
         [TelriTor.Common.Ssis.TaskProperty]
@@ -813,7 +812,7 @@ namespace TelriTor.PowerPack.Task.RestApiTask
         /// <summary>
         /// Polls the endpoint until the response matches the success value, matches the failure
         /// value (when enabled), or StatusCheckMaxWaitSeconds passes. It returns the last response
-        /// text. A failure match only fires an error event and returns normally; it does not throw.
+        /// text. A failure match throws.
         /// </summary>
         private string GetResponseBodyAndCheckStatus(TelriTor.Common.Ssis.FileValueAccessMode srcType, string srcValue, HttpRequestInfo httpReqInfo)
         {
@@ -868,11 +867,9 @@ namespace TelriTor.PowerPack.Task.RestApiTask
                         {
                             respData = TelriTor.Common.CommonUtil.Left(respData, 2000);
                         }
-                        FireError("Failed value (" + StatusFailedValue + ") found for STATUS INDICATOR [RESPONSE CONTENT FILTER] (" + ResponseContentFilter + "). -->" + respData);
-                        // The loop is left and respData is returned, so Execute goes on to save
-                        // this failure response and still returns Success, unless the raised error
-                        // event fails the task elsewhere.
-                        break;
+                        // The exception ends the run, so Execute reports it and returns Failure
+                        // without saving this failure response.
+                        throw new Exception("Failed value (" + StatusFailedValue + ") found for STATUS INDICATOR [RESPONSE CONTENT FILTER] (" + ResponseContentFilter + "). -->" + respData);
                     }
                 }
 
