@@ -304,7 +304,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             DTSExecResult result = base.Validate(connections, varDispenser, events, log);
             _isPrepared = true;
 
-            bool hasError=false;
+            bool hasError=result == DTSExecResult.Failure;
 
             try
             {
