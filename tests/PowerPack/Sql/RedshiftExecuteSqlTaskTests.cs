@@ -52,6 +52,19 @@ namespace TelriTor.Tests.PowerPack.Sql
             Assert.Contains("Stored SQL Result to variable: User::Count", events.Infos);
         }
 
+        // No row: the variable keeps its value instead of receiving the empty table.
+        [Fact]
+        public void SingleValue_NoRow_LeavesTheResultVariable()
+        {
+            var vars = NewVariables();
+            var events = new Events();
+
+            Run(Task("DirectValue", "SingleValue", "select 1 where false", "User::Count"), vars, events);
+
+            Assert.Equal(0, vars["User::Count"].Value);
+            Assert.Contains("SQL result is NULL. Nothing to save.", events.Infos);
+        }
+
         [Fact]
         public void FullResultset_FromAStatementInAVariable_FillsAnObjectVariableWithItsPlaceholdersReplaced()
         {
