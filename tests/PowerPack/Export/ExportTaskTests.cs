@@ -129,6 +129,22 @@ namespace TelriTor.Tests.PowerPack.Export
             Assert.Equal("id;n\n2;b\n", File.ReadAllText(Path.Combine(_dir, "part2.csv")));
         }
 
+        // Run again (as in a loop) with a new variable value, the header shows the new value.
+        [Fact]
+        public void CsvExport_DocumentHeaderIsResolvedOnEachRun()
+        {
+            string file = Path.Combine(_dir, "run.csv");
+            var vars = new Variables();
+            vars.Add("Run", false, "User", "1");
+            var task = Load<CsvExportTask>(t => { Source(t, "select 1 as id", file); t.UseDocLevelHeaderFooter = true; t.DocumentHeader = "run {{User::Run}};"; });
+
+            Run(task, vars);
+            vars["User::Run"].Value = "2";
+            Run(task, vars);
+
+            Assert.StartsWith("run 2;", File.ReadAllText(file));
+        }
+
         [Fact]
         public void TargetVariable_ReceivesTheExportedText()
         {
