@@ -51,6 +51,18 @@ namespace TelriTor.Tests.PowerPack.Tasks
             Directory.Delete(dir, true);
         }
 
+        // A direct URL replaces an existing file only with OverwriteTarget, as a connection does.
+        [Fact]
+        public void DirectUrl_KeepsAnExistingFileWithoutOverwriteTarget()
+        {
+            string file = Path.Combine(NewFolder(), "report.csv");
+            File.WriteAllText(file, "old");
+
+            Assert.ThrowsAny<Exception>(() => RunBehindCheck(NewTask("DirectValue", _url + "files/report.csv", file, "False"), "DownloadFile", null, NewVariables(), new Events()));
+
+            Assert.Equal("old", File.ReadAllText(file));
+        }
+
         // Through an HTTP connection: its server URL is downloaded; an existing file is replaced only
         // with OverwriteTarget; a 400 Bad Request falls back to the plain download (which sends a
         // User-Agent) with a warning.
