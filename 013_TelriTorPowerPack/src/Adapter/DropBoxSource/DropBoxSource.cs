@@ -15,17 +15,17 @@ namespace TelriTor.PowerPack.Adapter.DropBoxSource
        CurrentVersion = Consts.CUR_VERSION,
        DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
        Description = Consts.DESCRIPTION,
-       ComponentType = ComponentType.Transform,
+       ComponentType = ComponentType.SourceAdapter,
        IconResource = GlobalResConsts.API_ADAPTER_BASE + "DropBoxSource.ico")
    ]
     public class DropBoxSource : ApiSource.ApiSource
     {
         public DropBoxSource()
-            : base(Consts.CLASSNAME, Consts.DESCRIPTION, Consts.CONTACT_INFO)
+            : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // The default provider decides which preconfigured API definition the generic source
             // loads.
-            DefaultProvider = TelriTor.Common.Connectivity.Api.ApiProvider.Dropbox;
+            DefaultProvider = TelriTor.Common.Connectivity.Api.ApiProvider.DropBox;
         }
     }
 }

@@ -18,9 +18,8 @@ namespace TelriTor.PowerPack.Adapter.DropBoxSource
         public DropBoxSource() :
             base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
-            // The enum name Dropbox differs in case from the class name DropBoxSource; only the
-            // enum value decides the provider.
-            DefaultProvider = ApiProvider.Dropbox;
+            // Only the enum value, not the class name DropBoxSource, decides the provider.
+            DefaultProvider = ApiProvider.DropBox;
         }
     }
 

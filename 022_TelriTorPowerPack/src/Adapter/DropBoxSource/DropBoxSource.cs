@@ -26,6 +26,6 @@ namespace TelriTor.PowerPack.Adapter.DropBoxSource
         /// <summary>
         /// DefaultProvider picks which connector this component uses by default.
         /// </summary>
-        public DropBoxSource() : base("Dropbox Source", "Read data from Dropbox.", "DropBoxSource") { DefaultProvider = ApiProvider.Dropbox; }
+        public DropBoxSource() : base("Dropbox Source", "Read data from Dropbox.", "DropBoxSource") { DefaultProvider = ApiProvider.DropBox; }
     }
 }

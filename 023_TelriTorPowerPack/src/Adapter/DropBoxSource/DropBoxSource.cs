@@ -25,7 +25,7 @@ namespace TelriTor.PowerPack.Adapter.DropBoxSource
         public DropBoxSource() : base(Consts.CLASSNAME, HelpLinks.DropBoxSource, ClassInfo.ICO_FILE)
         {
             // Overrides the base default provider, because this runs after base construction.
-            DefaultProvider = ApiProvider.Dropbox;
+            DefaultProvider = ApiProvider.DropBox;
         }
     }
 }
