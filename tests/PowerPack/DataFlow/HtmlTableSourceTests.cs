@@ -17,7 +17,10 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         const string Page = "<html><body><table><tr><td>Home</td><td>Orders</td></tr></table>"
             + "<table class=\"orders\"><tr><th>Order ID</th><th>Customer</th><th>Total</th></tr>"
             + "<tr><td>1001</td><td>Ada Byron</td><td>120.5</td></tr><tr><td>1002</td><td>Alan Kay &amp; Co</td><td>99.25</td></tr></table></body></html>";
-        readonly LocalHttpServer _server = new LocalHttpServer(request => Tuple.Create(200, Page));
+        // The same orders table with its columns in another order.
+        const string Moved = "<html><body><table><tr><td>Home</td></tr></table>"
+            + "<table><tr><th>Customer</th><th>Order ID</th><th>Total</th></tr><tr><td>Grace Hopper</td><td>1003</td><td>10</td></tr></table></body></html>";
+        readonly LocalHttpServer _server = new LocalHttpServer(request => Tuple.Create(200, request.Url.AbsolutePath == "/moved.html" ? Moved : Page));
         readonly string _url;
 
         public HtmlTableSourceTests()
@@ -71,6 +74,19 @@ namespace TelriTor.Tests.PowerPack.DataFlow
             Assert.Equal(columns, string.Join(",", cols.Select(c => c.Name + ":" + c.DataType)));
             Assert.Equal(rowCount, read.Count);
             Assert.Equal(new object[] { 1, "007", new DateTime(2024, 3, 1) }, read[0].Values.Skip(2).ToArray());
+        }
+
+        // Each address's cells go to the output columns of their names.
+        [Fact]
+        public void SeveralAddresses_EachTablesCellsGoToTheirColumns()
+        {
+            var flow = new FlowHarness();
+            var source = flow.Add<HtmlTableSource>("Source", "DirectValue", _url + "orders.html;" + _url + "moved.html", "TableNumber", 2);
+
+            var rows = Read(source, flow);
+
+            Assert.Equal(new object[] { 1002, "Alan Kay & Co", 99.25 }, rows[1].Values.Skip(2).ToArray());
+            Assert.Equal(new object[] { 1003, "Grace Hopper", 10.0 }, rows[2].Values.Skip(2).ToArray());
         }
 
         [Fact]
