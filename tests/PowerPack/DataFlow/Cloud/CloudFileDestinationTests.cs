@@ -29,6 +29,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
         ICloudStorageConnection _conn;
         ICloudStorageHelper _helper;
         string _folder;
+        string _orders = Orders;
 
         void NewFolder(string service)
         {
@@ -40,7 +41,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
         void Write(Type destinationType, string file, params object[] props)
         {
             var flow = new FlowHarness();
-            var source = flow.Add<JsonSource>("Source", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", Orders, "Filter", "$.Orders[*]", "OutputFileName", false);
+            var source = flow.Add<JsonSource>("Source", "AccessMode", FileValueAccessMode.DirectValue, "DirectValue", _orders, "Filter", "$.Orders[*]", "OutputFileName", false);
             var dest = (CloudStorageCsvFileDestinationBase)typeof(FlowHarness).GetMethod("Add").MakeGenericMethod(destinationType).Invoke(flow, new object[] { "Destination", props });
             dest.ComponentMetaData.CustomPropertyCollection["FilePath"].Value = _folder + file;
             // FileHelper.ParseSize knows the unit names ("10 MB") only as hidden strings.
@@ -106,6 +107,16 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Cloud
             Write(destinationType, "orders.csv", "Append", true);
 
             Assert.Equal(Header + Rows + Rows, Stored("orders.csv"));
+        }
+
+        [Fact]
+        public void AQuoteInsideAQuotedText_IsDoubled()
+        {
+            NewFolder("Azure");
+            _orders = "{ \"Orders\": [ { \"OrderID\": 1001, \"Customer\": \"Ada \\\"Ace\\\" Byron\" } ] }";
+            Write(typeof(AzureCsvDestination), "orders.csv");
+
+            Assert.Equal(Header + "1001,\"Ada \"\"Ace\"\" Byron\"\r\n", Stored("orders.csv"));
         }
 
         [Fact]
