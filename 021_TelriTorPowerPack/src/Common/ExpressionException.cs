@@ -38,9 +38,9 @@ namespace TelriTor.PowerPack.Common
 
         public int ErrorCount
         {
-            // Throws NullReferenceException when built by a constructor that does not take an
-            // errors collection, because the field then stays null.
-            get { return this.errors.Count; }
+            // Reports zero when built by a constructor that does not take an errors collection,
+            // because the field then stays null.
+            get { return this.errors == null ? 0 : this.errors.Count; }
         }
 
         public Collection<string> Errors
