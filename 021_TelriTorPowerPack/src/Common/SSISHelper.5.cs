@@ -119,6 +119,11 @@ namespace TelriTor.PowerPack.Common
                         SetBufferValue(buffer, bufferColIndex, value, targetDataType);
                     break;
                 case DataType.DT_CY:
+                    if (fixNumberWhenEmpty && value is String && value.ToString().Length == 0)
+                    {
+                        buffer.SetNull(bufferColIndex);
+                        break;
+                    }
                     // Currency is parsed with the supplied culture, so decimal and group
                     // separators follow that culture rather than the thread culture.
                     buffer.SetDecimal(bufferColIndex, value.ParseDecimal(culture));
@@ -222,9 +227,19 @@ namespace TelriTor.PowerPack.Common
                     buffer.SetGuid(bufferColIndex, new Guid(value.ToString()));
                     break;
                 case DataType.DT_I1:
+                    if (fixNumberWhenEmpty && value is String && value.ToString().Length == 0)
+                    {
+                        buffer.SetNull(bufferColIndex);
+                        break;
+                    }
                     buffer.SetSByte(bufferColIndex, Convert.ToSByte(value));
                     break;
                 case DataType.DT_I2:
+                    if (fixNumberWhenEmpty && value is String && value.ToString().Length == 0)
+                    {
+                        buffer.SetNull(bufferColIndex);
+                        break;
+                    }
                     buffer.SetInt16(bufferColIndex, Convert.ToInt16(value));
                     break;
                 // Image columns take byte arrays as blob data; other inputs go through the private
@@ -276,15 +291,35 @@ namespace TelriTor.PowerPack.Common
                         break;
                     }
                 case DataType.DT_UI1:
+                    if (fixNumberWhenEmpty && value is String && value.ToString().Length == 0)
+                    {
+                        buffer.SetNull(bufferColIndex);
+                        break;
+                    }
                     buffer.SetByte(bufferColIndex, Convert.ToByte(value));
                     break;
                 case DataType.DT_UI2:
+                    if (fixNumberWhenEmpty && value is String && value.ToString().Length == 0)
+                    {
+                        buffer.SetNull(bufferColIndex);
+                        break;
+                    }
                     buffer.SetUInt16(bufferColIndex, Convert.ToUInt16(value));
                     break;
                 case DataType.DT_UI4:
+                    if (fixNumberWhenEmpty && value is String && value.ToString().Length == 0)
+                    {
+                        buffer.SetNull(bufferColIndex);
+                        break;
+                    }
                     buffer.SetUInt32(bufferColIndex, Convert.ToUInt32(value));
                     break;
                 case DataType.DT_UI8:
+                    if (fixNumberWhenEmpty && value is String && value.ToString().Length == 0)
+                    {
+                        buffer.SetNull(bufferColIndex);
+                        break;
+                    }
                     buffer.SetUInt64(bufferColIndex, Convert.ToUInt64(value));
                     break;
                 default:
