@@ -1226,10 +1226,6 @@ namespace TelriTor.MongoDB
                     break;
                 case DataLoadOption.Cursor_Distinct:
                     {
-                        // Distinct returns its whole result in one call, so no continuation token
-                        // is kept.
-                        continuationTokenObj = null;
-
                         // Distinct needs exactly one column, because each value is returned as {
                         // column : value }.
                         if (specs.Columns == null || specs.Columns.Count != 1) throw new Exception("For Distinct (Cursor function) query you need to have exactly one query column");
@@ -1525,8 +1521,11 @@ namespace TelriTor.MongoDB
 
                 // With an option line the query holds two objects, so the search for "{" starts at
                 // index 1 to skip the option object's opening brace and land on the filter object.
-                // For example, "{ table=c }{ x : 1 }" leaves "{ x : 1 }" to parse.
-                query = query.Substring(query.IndexOf("{", hasOptionLine ? 1 : 0, StringComparison.Ordinal));
+                // For example, "{ table=c }{ x : 1 }" leaves "{ x : 1 }" to parse, and "{ table=c }"
+                // alone gives no filter.
+                int filterStart = query.IndexOf("{", hasOptionLine ? 1 : 0, StringComparison.Ordinal);
+                if (filterStart < 0) return true;
+                query = query.Substring(filterStart);
                 filterDef = new global::MongoDB.Driver.BsonDocumentFilterDefinition<global::MongoDB.Bson.BsonDocument>(global::MongoDB.Bson.BsonDocument.Parse(query));
                 return true;
             }
