@@ -872,6 +872,10 @@ namespace TelriTor.MongoDB
                     {
                         result = new BsonDocument(((MongoCommandException)ex).Result);
                     }
+                    else
+                    {
+                        result = new BsonDocument { { "ok", 0 }, { "errmsg", ex.Message } };
+                    }
                 }
                 else
                     throw;
