@@ -125,6 +125,31 @@ namespace TelriTor.Tests.MongoDB
         }
 
         [Fact]
+        public void OptionLineWithoutFilterReadsTheWholeCollection()
+        {
+            Save(DataLoadMode.InsertOnly, new object[] { "ann", 35, "Oslo" }, new object[] { "bob", 25, "Rome" });
+
+            Assert.Equal(2, _ctx.GetRows("{ table='people' }").Count());
+        }
+
+        [Fact]
+        public void DistinctValuesAreReadPastTheFirstBatch()
+        {
+            Save(DataLoadMode.InsertOnly, new object[] { "ann", 35, "Oslo" }, new object[] { "bob", 25, "Rome" }, new object[] { "cid", 41, "Lima" });
+
+            var specs = new QuerySpecs("{ table='people' : cursor=distinct : columns='name' }{ }") { BatchSize = 2 };
+            Assert.Equal(3, _helper.QueryTable(specs, _ctx).Count);
+        }
+
+        [Fact]
+        public void SafeCommandThatFailsGivesANotOkResult()
+        {
+            MongoCommandOutput res = _conn.RunCommand(new MongoCommandInput { CommandType = MongoCommandType.Table, Sql = "{ command: 'count', safe: 1 }" });
+
+            Assert.False(res.Ok);
+        }
+
+        [Fact]
         public void UrlCarriesCredentialsDatabaseAndOptions()
         {
             var conn = new MongoDBConnection { Host = "127.0.0.1:27017", Database = "shop", UserName = "a@b", Password = "p:w", Options = "authSource=admin" };
