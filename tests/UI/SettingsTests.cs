@@ -108,6 +108,23 @@ namespace TelriTor.Tests.UI
         }
 
         [Fact]
+        public void HttpErrors_ConsumeResponseLoadsWithoutAPrompt_AndMessageMatchTurnsItOn()
+        {
+            var ctl = new HttpErrorHandlingOptionsControl();
+            using (DialogDriver.Host(ctl))
+            {
+                int prompts = 0;
+                var opt = new HttpErrorHandlingOptions { ConsumeResponseOnError = true };
+                DialogDriver.Run(() => { ctl.LoadUI(opt); return 0; }, f => { prompts++; f.Close(); });
+                Assert.Equal(0, prompts);
+                DialogDriver.Find<CheckBox>(ctl, "chkConsumeResponseOnError").Checked = false;
+                DialogDriver.Run(() => DialogDriver.Find<CheckBox>(ctl, "chkContinueOnErrorMsg").Checked = true, f => f.Close());
+                ctl.SaveUI();
+                Assert.True(opt.ConsumeResponseOnError);
+            }
+        }
+
+        [Fact]
         public void ConnectionStore_SavesBase64OfXml_AndLoadsItBack()
         {
             string file = Path.Combine(Path.GetTempPath(), "h11conn" + System.Guid.NewGuid().ToString("N"), "Connections.zproxy");
