@@ -23,6 +23,7 @@ namespace TelriTor.Tests.Common
         [InlineData("POST", "x={{User::Missing}}&<root><a>1</a></root>", "x={{User::Missing}}&<root><a>1</a></root>")]
         [InlineData("POST", "auth=<<{{User::Id}}:pw,FUN_BASE64ENC>>", "auth=NDI6cHc=")]
         [InlineData("GET", "id={{User::Id}}", "id={{User::Id}}")]
+        [InlineData(null, "id={{User::Id}}", "id={{User::Id}}")]
         public void RequestBody_VariablePlaceholdersFilledExceptForGet(string method, string body, string expected)
         {
             var info = new HttpRequestInfo { RequestMethod = method, RequestData = body };
@@ -49,6 +50,12 @@ namespace TelriTor.Tests.Common
         public void DateFormat_EpochAndShortFormats(string format, string expected)
         {
             Assert.Equal(expected, new DateTime(2024, 3, 5, 14, 7, 9, DateTimeKind.Utc).ToStringInvariant(format));
+        }
+
+        [Fact]
+        public void DateFormat_EpochOfOffsetValueIsUtc()
+        {
+            Assert.Equal("1709647629", new DateTimeOffset(2024, 3, 5, 15, 7, 9, TimeSpan.FromHours(1)).ToStringInvariant("{epoch}"));
         }
 
         [Theory]

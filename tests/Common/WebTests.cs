@@ -66,6 +66,16 @@ namespace TelriTor.Tests.Common
             Assert.Equal("application/json", info.RequestContentType);
         }
 
+        [Fact]
+        public void ResponseCookies_SplitBetweenCookiesNotInsideTheirDates()
+        {
+            var info = new HttpRequestInfo { ResponseHeaders = new WebHeaderCollection() };
+            info.ResponseHeaders.Add("Set-Cookie", "a=1; expires=Wed, 21 Oct 2099 07:28:00 GMT; path=/, b=2; path=/");
+            object cookie = null;
+            WebUtil.ProcessResponseCookies(info, WebUtil.SerializeKeyValue("b", "v", true), null, (t, v) => cookie = v);
+            Assert.Equal("2", ((Cookie)cookie).Value);
+        }
+
         [Theory]
         [InlineData(RestApiPagingMode.ByUrlParameter, 1, 10, 0, new[] { 11, 21, 31 })]
         [InlineData(RestApiPagingMode.ByUrlParameterMulti, 1, 100, 0, new[] { 100, 200, 300 })]
@@ -86,8 +96,9 @@ namespace TelriTor.Tests.Common
         {
             var paging = new PagingInfo { PagingByUrlMaxPages = 3, PagingByUrlCurrentPage = 1 };
             Assert.True(paging.IncrementPageCounter());
+            Assert.True(paging.IncrementPageCounter());
             Assert.False(paging.IncrementPageCounter());
-            Assert.Equal(2, paging.CurrentPageCounter);
+            Assert.Equal(3, paging.CurrentPageCounter);
         }
 
         [Theory]
