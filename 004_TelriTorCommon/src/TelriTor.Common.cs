@@ -498,7 +498,7 @@ namespace TelriTor.Common
 				{
 					// Every file write happens inside this scope with a 5000 timeout argument. A
 					// TimeoutException is rethrown to the logging caller and is not swallowed.
-					using (new A.cd(5000, null))
+					using (new TimedLock(5000, null))
 					{
 						// The name is recomputed on every write so that a rolling log moves to the
 						// next date, hour or other period without restarting.

@@ -1,19 +1,19 @@
 using System;
 using System.Threading;
 
-namespace A
+namespace TelriTor.Common
 {
     /// <summary>
     /// Scope that holds a lock for its lifetime, as LoggerBase uses it around each log file
     /// write. A null lock object means one lock shared by the process. Waiting longer than the
     /// timeout (milliseconds) throws TimeoutException.
     /// </summary>
-    internal class cd : IDisposable
+    internal class TimedLock : IDisposable
     {
         static readonly object SharedLock = new object();
         readonly object _lock;
 
-        internal cd(int timeoutMs, object lockObj)
+        internal TimedLock(int timeoutMs, object lockObj)
         {
             _lock = lockObj ?? SharedLock;
             if (!Monitor.TryEnter(_lock, timeoutMs))
