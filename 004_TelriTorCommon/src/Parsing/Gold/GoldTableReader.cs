@@ -50,8 +50,7 @@ namespace Parsing.Gold
 		/// </summary>
 		public GoldTableReader(BinaryReader reader)
 		{
-			bool flag = reader == null;
-			if (flag)
+			if (reader == null)
 			{
 				throw new ArgumentNullException(StringLookup.aew(355704));
 			}

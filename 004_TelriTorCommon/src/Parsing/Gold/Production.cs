@@ -84,8 +84,7 @@ namespace Parsing.Gold
 				for (int i = 0; i < this.symbols.Length; i++)
 				{
 					stringBuilder.Append(this.symbols[i].ToString());
-					bool flag = i < this.symbols.Length - 1;
-					if (flag)
+					if (i < this.symbols.Length - 1)
 					{
 						stringBuilder.Append(' ');
 					}

@@ -68,13 +68,11 @@ namespace Parsing.Gold
 		/// </summary>
 		public Scanner(TextReader tr, GoldTableReader language)
 		{
-			bool flag = tr == null;
-			if (flag)
+			if (tr == null)
 			{
 				throw new ArgumentNullException(StringLookup.aew(355769));
 			}
-			bool flag2 = language == null;
-			if (flag2)
+			if (language == null)
 			{
 				throw new ArgumentNullException(StringLookup.aew(355790));
 			}
@@ -161,9 +159,8 @@ namespace Parsing.Gold
 				int num = Math.Max(this.lineStart, 0);
 				int num2 = this.lineLength;
 				int num3 = (num2 != -1) ? (num2 - (num - this.lineStart)) : (this.bufferPosition - num);
-				bool flag = num3 > 0;
 				string result;
-				if (flag)
+				if (num3 > 0)
 				{
 					result = new string(this.buffer, num, num3);
 				}
@@ -205,12 +202,10 @@ namespace Parsing.Gold
 			{
 				// Built from the buffer on first read and cached. token.start is absolute, so
 				// bufferStart is subtracted. A value set here is returned from then on.
-				bool flag = this.token.lexeme == null;
-				if (flag)
+				if (this.token.lexeme == null)
 				{
-					bool flag2 = this.token.length <= 0;
 					string lexeme;
-					if (flag2)
+					if (this.token.length <= 0)
 					{
 						lexeme = string.Empty;
 					}
@@ -282,9 +277,8 @@ namespace Parsing.Gold
 			{
 				// With depth -1 this is the scanned token's value. Otherwise it is the value of
 				// the token on top of the parser stack.
-				bool flag = this.depth == -1;
 				object result;
-				if (flag)
+				if (this.depth == -1)
 				{
 					result = this.token.value;
 				}
@@ -296,8 +290,7 @@ namespace Parsing.Gold
 			}
 			set
 			{
-				bool flag = this.depth == -1;
-				if (flag)
+				if (this.depth == -1)
 				{
 					this.token.value = value;
 				}
@@ -315,9 +308,8 @@ namespace Parsing.Gold
 				// Non-terminals print their symbol form. Terminal text comes from the buffer, with
 				// tab, newline and return replaced by lookup strings; other control characters
 				// below space are dropped.
-				bool flag = this.token.Symbol.symbolType != SymbolType.Terminal;
 				string result;
-				if (flag)
+				if (this.token.Symbol.symbolType != SymbolType.Terminal)
 				{
 					result = this.token.Symbol.ToString();
 				}
@@ -327,8 +319,7 @@ namespace Parsing.Gold
 					for (int i = 0; i < this.token.length; i++)
 					{
 						char c = this.buffer[this.token.start - this.bufferStart + i];
-						bool flag2 = c < ' ';
-						if (flag2)
+						if (c < ' ')
 						{
 							char c2 = c;
 							if (c2 != '\t')
@@ -392,8 +383,7 @@ namespace Parsing.Gold
 				// Reading this consumes input, because the block or line comment is scanned past.
 				// Read it once per comment token. A null symbol or another type gives an empty
 				// string.
-				bool flag = this.token.Symbol != null;
-				if (flag)
+				if (this.token.Symbol != null)
 				{
 					switch (this.token.Symbol.symbolType)
 					{

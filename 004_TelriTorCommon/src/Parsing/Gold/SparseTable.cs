@@ -42,8 +42,7 @@ namespace Parsing.Gold
 			{
 				// Setting the current value does nothing. OnFrozenChanged runs before the flag
 				// changes, so it still sees the old IsFrozen.
-				bool flag = this.isFrozen == value;
-				if (!flag)
+				if (this.isFrozen != value)
 				{
 					this.OnFrozenChanged(value);
 					this.isFrozen = value;
@@ -118,14 +117,12 @@ namespace Parsing.Gold
 					// and key 7 leave low at 1, which matches.
 					int low = 0;
 					int high = this.Count - 1;
-					bool flag = high >= 0 && key <= this.maxKey;
-					if (flag)
+					if (high >= 0 && key <= this.maxKey)
 					{
 						do
 						{
 							int mid = (high + low) / 2;
-							bool flag2 = key <= this.entries[mid].Key;
-							if (flag2)
+							if (key <= this.entries[mid].Key)
 							{
 								high = mid;
 							}
@@ -135,8 +132,7 @@ namespace Parsing.Gold
 							}
 						}
 						while (low < high);
-						bool flag3 = key == this.entries[low].Key;
-						if (flag3)
+						if (key == this.entries[low].Key)
 						{
 							return this.entries[low].Value;
 						}
@@ -167,8 +163,7 @@ namespace Parsing.Gold
 				get
 				{
 					// Keys outside 0..255 return null instead of throwing.
-					bool flag = key >= this.values.Length || key < 0;
-					if (flag)
+					if (key >= this.values.Length || key < 0)
 					{
 						return null;
 					}
@@ -197,11 +192,9 @@ namespace Parsing.Gold
 					{
 						Entry entry = this.entries[i];
 						int entryKey = entry.Key;
-						bool flag = entryKey <= key;
-						if (flag)
+						if (entryKey <= key)
 						{
-							bool flag2 = entryKey == key;
-							if (flag2)
+							if (entryKey == key)
 							{
 								return entry.Value;
 							}

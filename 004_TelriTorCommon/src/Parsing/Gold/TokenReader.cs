@@ -27,8 +27,7 @@ namespace Parsing.Gold
 		{
 			// At position 0 this stays at 0, so an extra Undo does nothing.
 			this.position--;
-			bool flag = this.position >= 0;
-			if (!flag)
+			if (this.position < 0)
 			{
 				this.position = 0;
 			}
@@ -37,9 +36,8 @@ namespace Parsing.Gold
 		public QueryToken PickNextExact(string exactSymbol)
 		{
 			QueryToken queryToken = this.PickNext();
-			bool flag = queryToken != null && queryToken.Symbol.Name == exactSymbol;
 			QueryToken result;
-			if (flag)
+			if (queryToken != null && queryToken.Symbol.Name == exactSymbol)
 			{
 				result = queryToken;
 			}
@@ -56,8 +54,7 @@ namespace Parsing.Gold
 		public QueryToken PickNext()
 		{
 			QueryToken queryToken = this.Read();
-			bool flag = queryToken != null;
-			if (flag)
+			if (queryToken != null)
 			{
 				this.Undo();
 			}
@@ -67,8 +64,7 @@ namespace Parsing.Gold
 		public QueryToken Read(bool throwIfNotFound)
 		{
 			QueryToken queryToken = this.Read();
-			bool flag = throwIfNotFound && queryToken == null;
-			if (flag)
+			if (throwIfNotFound && queryToken == null)
 			{
 				throw new ParseException(StringLookup.aew(355655));
 			}
@@ -79,9 +75,8 @@ namespace Parsing.Gold
 		{
 			// The end of the list gives null rather than an exception. Read(true) turns that null
 			// into a ParseException.
-			bool flag = this.position == this.tokens.Count;
 			QueryToken result;
-			if (flag)
+			if (this.position == this.tokens.Count)
 			{
 				result = null;
 			}

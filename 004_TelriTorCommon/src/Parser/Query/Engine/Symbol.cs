@@ -52,8 +52,7 @@ namespace TelriTor.Common.Parser.Query.Engine
 		{
 			// The text is cached on first call, so a later change to symbolType does not show.
 			// Non-terminals print as <name>, terminals escaped, other types as (name).
-			bool flag = this.text == null;
-			if (flag)
+			if (this.text == null)
 			{
 				switch (this.SymbolType)
 				{
@@ -80,15 +79,13 @@ namespace TelriTor.Common.Parser.Query.Engine
 			for (int i = 0; i < text.Length; i++)
 			{
 				char c = text[i];
-				bool flag = c == '\'';
-				if (flag)
+				if (c == '\'')
 				{
 					stringBuilder.Append(StringLookup.aew(122039));
 				}
 				else
 				{
-					bool flag2 = Symbol.IsSpecialCharacter(c) || c == '"';
-					if (flag2)
+					if (Symbol.IsSpecialCharacter(c) || c == '"')
 					{
 						stringBuilder.Append(new char[]
 						{
