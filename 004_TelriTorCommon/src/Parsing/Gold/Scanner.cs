@@ -77,22 +77,22 @@ namespace Parsing.Gold
 				throw new ArgumentNullException(StringLookup.aew(355790));
 			}
 			this.source = tr;
-			this.bufferSize = 4096;
+			this.bufferSize = Scanner.BufferSize;
 			// The array is one char longer than bufferSize.
 			this.buffer = new char[this.bufferSize + 1];
 			// -1 means no line length is known yet. CurrentText then runs up to the current buffer
 			// position.
-			this.lineLength = -1;
+			this.lineLength = Scanner.Unset;
 			this.ResetBuffer();
-			this.lookahead = new TokenState[2];
-			this.stack = new StackItem[256];
+			this.lookahead = new TokenState[Scanner.LookaheadSize];
+			this.stack = new StackItem[Scanner.StackSize];
 			this.language = language;
 			this.state = this.language.CurrentState;
 			StackItem item = default(StackItem);
 			item.Token.Symbol = this.language.CurrentSymbol;
 			item.State = this.state;
 			this.stack[this.stackTop] = item;
-			this.depth = -1;
+			this.depth = Scanner.Unset;
 		}
 
 		public GoldTableReader Reader
@@ -158,7 +158,7 @@ namespace Parsing.Gold
 				// Example: lineStart 10, lineLength -1, bufferPosition 25 gives 15 chars.
 				int num = Math.Max(this.lineStart, 0);
 				int num2 = this.lineLength;
-				int num3 = (num2 != -1) ? (num2 - (num - this.lineStart)) : (this.bufferPosition - num);
+				int num3 = (num2 != Scanner.Unset) ? (num2 - (num - this.lineStart)) : (this.bufferPosition - num);
 				string result;
 				if (num3 > 0)
 				{
@@ -278,7 +278,7 @@ namespace Parsing.Gold
 				// With depth -1 this is the scanned token's value. Otherwise it is the value of
 				// the token on top of the parser stack.
 				object result;
-				if (this.depth == -1)
+				if (this.depth == Scanner.Unset)
 				{
 					result = this.token.value;
 				}
@@ -290,7 +290,7 @@ namespace Parsing.Gold
 			}
 			set
 			{
-				if (this.depth == -1)
+				if (this.depth == Scanner.Unset)
 				{
 					this.token.value = value;
 				}
