@@ -156,13 +156,12 @@ namespace Parsing.Gold
 				// A negative lineStart is clamped to 0, and the known line length shrinks by the
 				// part cut off. Example: lineStart -3, lineLength 8 gives 5 chars from index 0.
 				// Example: lineStart 10, lineLength -1, bufferPosition 25 gives 15 chars.
-				int num = Math.Max(this.lineStart, 0);
-				int num2 = this.lineLength;
-				int num3 = (num2 != Scanner.Unset) ? (num2 - (num - this.lineStart)) : (this.bufferPosition - num);
+				int start = Math.Max(this.lineStart, 0);
+				int length = (this.lineLength != Scanner.Unset) ? (this.lineLength - (start - this.lineStart)) : (this.bufferPosition - start);
 				string result;
-				if (num3 > 0)
+				if (length > 0)
 				{
-					result = new string(this.buffer, num, num3);
+					result = new string(this.buffer, start, length);
 				}
 				else
 				{
