@@ -150,14 +150,14 @@ namespace TelriTor.Common.Web
         }
         public override Stream GetRequestStream()
         {
-            bool flag = WebUtil.SetAllowUnsafeHeaderParsing(true);
+            WebUtil.SetAllowUnsafeHeaderParsing(true);
             System.IO.Stream outStream = _Request.GetRequestStream();
             // Repeated calls return the first wrapper instead of opening a new compressed stream.
             return WrapStreamZip(outStream);
         }
         public override System.Net.WebResponse GetResponse()
         {
-            bool flag = WebUtil.SetAllowUnsafeHeaderParsing(true);
+            WebUtil.SetAllowUnsafeHeaderParsing(true);
             return _Request.GetResponse();
         }
 
