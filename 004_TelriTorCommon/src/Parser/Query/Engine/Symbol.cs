@@ -57,13 +57,13 @@ namespace TelriTor.Common.Parser.Query.Engine
 				switch (this.SymbolType)
 				{
 				case SymbolType.NonTerminal:
-					this.text = '<' + this.Name?.ToString() + '>';
+					this.text = '<' + this.Name + '>';
 					break;
 				case SymbolType.Terminal:
 					this.text = Symbol.FormatTerminal(this.Name);
 					break;
 				default:
-					this.text = '(' + this.Name?.ToString() + ')';
+					this.text = '(' + this.Name + ')';
 					break;
 				}
 			}
