@@ -99,12 +99,12 @@ namespace TelriTor.Common.Connectivity
             // A missing key falls back to the current value, and a value that does not parse falls
             // back to the second argument. For the enums that second argument is the current
             // value, so a bad enum leaves it unchanged.
-            certInfo.EnableCertificate = CommonUtil.GetSafeBool((string)CommonUtil.GetConnParameter(lookup, "UseClientCertificate", (object)certInfo.EnableCertificate), false);
-            certInfo.StorageType = CommonUtil.GetSafeEnum((string)CommonUtil.GetConnParameter(lookup, "CertificateStorageType", (object)certInfo.StorageType), certInfo.StorageType);
-            certInfo.StoreName = CommonUtil.GetSafeEnum((string)CommonUtil.GetConnParameter(lookup, "CertificateStoreName", (object)certInfo.StoreName), certInfo.StoreName);
-            certInfo.CertificatePath = CommonUtil.GetSafeString((string)CommonUtil.GetConnParameter(lookup, "CertificatePath", (object)certInfo.CertificatePath), "");
-            certInfo.Thumbprint = CommonUtil.GetSafeString((string)CommonUtil.GetConnParameter(lookup, "CertificateThumbprint", (object)certInfo.Thumbprint), "");
-            certInfo.CertificatePassword = CommonUtil.GetSafeString((string)CommonUtil.GetConnParameter(lookup, "CertificatePassword", (object)certInfo.CertificatePassword), "");
+            certInfo.EnableCertificate = CommonUtil.GetSafeBool(CommonUtil.GetConnParameter(lookup, "UseClientCertificate", certInfo.EnableCertificate), false);
+            certInfo.StorageType = CommonUtil.GetSafeEnum(CommonUtil.GetConnParameter(lookup, "CertificateStorageType", certInfo.StorageType), certInfo.StorageType);
+            certInfo.StoreName = CommonUtil.GetSafeEnum(CommonUtil.GetConnParameter(lookup, "CertificateStoreName", certInfo.StoreName), certInfo.StoreName);
+            certInfo.CertificatePath = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(lookup, "CertificatePath", certInfo.CertificatePath), "");
+            certInfo.Thumbprint = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(lookup, "CertificateThumbprint", certInfo.Thumbprint), "");
+            certInfo.CertificatePassword = CommonUtil.GetSafeString(CommonUtil.GetConnParameter(lookup, "CertificatePassword", certInfo.CertificatePassword), "");
         }
         #endregion
         protected ILogger _logger = new ConsoleLogger();
@@ -316,7 +316,7 @@ namespace TelriTor.Common.Connectivity
         protected void LoadConnectionFileInfo(Dictionary<string, string> lookup)
         {
             if (this != null)
-                ConnectionStringFile = (string)CommonUtil.GetConnParameter(lookup, "ConnectionStringFile", (object)ConnectionStringFile);
+                ConnectionStringFile = CommonUtil.GetConnParameter(lookup, "ConnectionStringFile", ConnectionStringFile);
         }
 
         /// <summary>
@@ -330,7 +330,7 @@ namespace TelriTor.Common.Connectivity
             LoadConnectionFileInfo(lookup);
 
             if (this is ISupportRetainConnection)
-                RetainSameConnection = CommonUtil.GetSafeBool((string)CommonUtil.GetConnParameter(lookup, "RetainSameConnection", (object)RetainSameConnection), false);
+                RetainSameConnection = CommonUtil.GetSafeBool(CommonUtil.GetConnParameter(lookup, "RetainSameConnection", RetainSameConnection), false);
 
             if (this is IClientCertificateSupport)
             {
