@@ -473,8 +473,7 @@ namespace Nemiro.OAuth.Clients
         public static byte[] SignDataUsePemPkcs8(string pemFilePath, string unsignedJwt, string algo=null)
         { 
             var pemFile = File.ReadAllText(pemFilePath);
-            var decodedPrivateKey = GoogleClientHelper.SignWithPrivateKey(unsignedJwt, pemFile, algo);
-            return decodedPrivateKey;
+            return GoogleClientHelper.SignWithPrivateKey(unsignedJwt, pemFile, algo);
         }
 
         /// <summary>
