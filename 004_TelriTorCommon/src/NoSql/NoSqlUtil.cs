@@ -264,9 +264,9 @@ namespace TelriTor.Common.NoSql
         /// </summary>
         public static void ApplyMetaScanOptionForList(List<IColumnInfo> colInfoList, MetaDataScanOptions metaScanOptions)
         {
-            var isChecked = ApplyMetaScanOptionForList_Start(colInfoList, metaScanOptions);
+            var skipMain = ApplyMetaScanOptionForList_Start(colInfoList, metaScanOptions);
 
-            if (isChecked)
+            if (skipMain)
                 return;
 
             foreach (var columnInfo in colInfoList)
@@ -277,9 +277,9 @@ namespace TelriTor.Common.NoSql
         private static void ApplyMetaScanOptionInternal(IColumnInfo noSqlColumn, MetaDataScanOptions metaScanOptions)
         {
 
-            var isChecked = ApplyMetaScanOptionForList_Start(noSqlColumn, metaScanOptions);
+            var skipMain = ApplyMetaScanOptionForList_Start(noSqlColumn, metaScanOptions);
 
-            if (isChecked)
+            if (skipMain)
                 return;
 
             ApplyMetaScanOptionForList_Main(metaScanOptions, noSqlColumn);
@@ -292,8 +292,8 @@ namespace TelriTor.Common.NoSql
         /// </summary>
         private static bool ApplyMetaScanOptionForList_Start(List<IColumnInfo> metaColumns, MetaDataScanOptions metaScanOptions)
         {
-            var flag = (metaScanOptions == null);
-            if(!flag)
+            var skipMain = (metaScanOptions == null);
+            if(!skipMain)
             {
                 if(metaScanOptions.ScanMode == MetaDataScanMode.Strict || metaScanOptions.ScanMode == MetaDataScanMode.Default)
                 {
@@ -302,17 +302,17 @@ namespace TelriTor.Common.NoSql
                         foreach (var columnInfo in metaColumns)
                             columnInfo.IsManuallyAdded = true;
                     }
-                    flag = true;
+                    skipMain = true;
                 }
             }
-            return flag;
+            return skipMain;
             
         }
 
         private static bool ApplyMetaScanOptionForList_Start(IColumnInfo metaColumns, MetaDataScanOptions metaScanOptions)
         {
-            var flag = (metaScanOptions == null);
-            if (!flag)
+            var skipMain = (metaScanOptions == null);
+            if (!skipMain)
             {
                 if (metaScanOptions.ScanMode == MetaDataScanMode.Strict || metaScanOptions.ScanMode == MetaDataScanMode.Default)
                 {
@@ -320,10 +320,10 @@ namespace TelriTor.Common.NoSql
                     {
                         metaColumns.IsManuallyAdded = true;
                     }
-                    flag = true;
+                    skipMain = true;
                 }
             }
-            return flag;
+            return skipMain;
 
         }
 
