@@ -20,16 +20,16 @@ namespace TelriTor.Common.NoSql
           Func<string, object> parseJson = null)
         {
             List<PartitionDocument> partitionDocumentList = new List<PartitionDocument>();
-            int num = 1;
+            int firstIndex = 1;
             if (createErrorData)
             {
                 // Error mode makes one document, numbered just after the normal range, so its id
                 // does not clash with ids from a normal batch.
-                num = maxRows + 1;
+                firstIndex = maxRows + 1;
                 Console.WriteLine("This batch will create error records for BadFileScenario: " + maxRows.ToString());
                 maxRows = 1;
             }
-            for (int index = num; index < num + maxRows; ++index)
+            for (int index = firstIndex; index < firstIndex + maxRows; ++index)
             {
                 // Passes largeDoc false here, so the byte count has no effect.
                 string json = this.GetJson(index, createErrorData, false, 4194304);
