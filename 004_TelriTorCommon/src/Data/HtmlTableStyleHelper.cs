@@ -543,12 +543,12 @@ namespace TelriTor.Common.Data
                     if (tdStyles != null)
                     {
                         string col = dt.Columns[colNum].ColumnName;
-                        string test = GetDataColumnText(out hiddenCol, tdStyles, col);
+                        string colAttrs = GetDataColumnText(out hiddenCol, tdStyles, col);
 
                         if (!hiddenCol)
                         {
-                            if (!string.IsNullOrEmpty(test))
-                                cellAttrs = " " + test; // style='background: #999;color: red;'
+                            if (!string.IsNullOrEmpty(colAttrs))
+                                cellAttrs = " " + colAttrs; // style='background: #999;color: red;'
                         }
                     }
 
