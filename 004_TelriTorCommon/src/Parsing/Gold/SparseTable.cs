@@ -21,7 +21,7 @@ namespace Parsing.Gold
 		public SparseTable()
 		{
 			// Every table starts in DenseStorage with room for 32 entries.
-			this.storage = new DenseStorage(32);
+			this.storage = new DenseStorage(InitialCapacity);
 		}
 
 		public int Count
