@@ -68,33 +68,31 @@ namespace Parsing.Gold
 		/// </summary>
 		public Scanner(TextReader tr, GoldTableReader language)
 		{
-			bool flag = tr == null;
-			if (flag)
+			if (tr == null)
 			{
 				throw new ArgumentNullException(StringLookup.aew(355769));
 			}
-			bool flag2 = language == null;
-			if (flag2)
+			if (language == null)
 			{
 				throw new ArgumentNullException(StringLookup.aew(355790));
 			}
 			this.source = tr;
-			this.bufferSize = 4096;
+			this.bufferSize = Scanner.BufferSize;
 			// The array is one char longer than bufferSize.
 			this.buffer = new char[this.bufferSize + 1];
 			// -1 means no line length is known yet. CurrentText then runs up to the current buffer
 			// position.
-			this.lineLength = -1;
+			this.lineLength = Scanner.Unset;
 			this.ResetBuffer();
-			this.lookahead = new TokenState[2];
-			this.stack = new StackItem[256];
+			this.lookahead = new TokenState[Scanner.LookaheadSize];
+			this.stack = new StackItem[Scanner.StackSize];
 			this.language = language;
 			this.state = this.language.CurrentState;
 			StackItem item = default(StackItem);
 			item.Token.Symbol = this.language.CurrentSymbol;
 			item.State = this.state;
 			this.stack[this.stackTop] = item;
-			this.depth = -1;
+			this.depth = Scanner.Unset;
 		}
 
 		public GoldTableReader Reader
@@ -158,14 +156,12 @@ namespace Parsing.Gold
 				// A negative lineStart is clamped to 0, and the known line length shrinks by the
 				// part cut off. Example: lineStart -3, lineLength 8 gives 5 chars from index 0.
 				// Example: lineStart 10, lineLength -1, bufferPosition 25 gives 15 chars.
-				int num = Math.Max(this.lineStart, 0);
-				int num2 = this.lineLength;
-				int num3 = (num2 != -1) ? (num2 - (num - this.lineStart)) : (this.bufferPosition - num);
-				bool flag = num3 > 0;
+				int start = Math.Max(this.lineStart, 0);
+				int length = (this.lineLength != Scanner.Unset) ? (this.lineLength - (start - this.lineStart)) : (this.bufferPosition - start);
 				string result;
-				if (flag)
+				if (length > 0)
 				{
-					result = new string(this.buffer, num, num3);
+					result = new string(this.buffer, start, length);
 				}
 				else
 				{
@@ -205,12 +201,10 @@ namespace Parsing.Gold
 			{
 				// Built from the buffer on first read and cached. token.start is absolute, so
 				// bufferStart is subtracted. A value set here is returned from then on.
-				bool flag = this.token.lexeme == null;
-				if (flag)
+				if (this.token.lexeme == null)
 				{
-					bool flag2 = this.token.length <= 0;
 					string lexeme;
-					if (flag2)
+					if (this.token.length <= 0)
 					{
 						lexeme = string.Empty;
 					}
@@ -282,9 +276,8 @@ namespace Parsing.Gold
 			{
 				// With depth -1 this is the scanned token's value. Otherwise it is the value of
 				// the token on top of the parser stack.
-				bool flag = this.depth == -1;
 				object result;
-				if (flag)
+				if (this.depth == Scanner.Unset)
 				{
 					result = this.token.value;
 				}
@@ -296,8 +289,7 @@ namespace Parsing.Gold
 			}
 			set
 			{
-				bool flag = this.depth == -1;
-				if (flag)
+				if (this.depth == Scanner.Unset)
 				{
 					this.token.value = value;
 				}
@@ -315,9 +307,8 @@ namespace Parsing.Gold
 				// Non-terminals print their symbol form. Terminal text comes from the buffer, with
 				// tab, newline and return replaced by lookup strings; other control characters
 				// below space are dropped.
-				bool flag = this.token.Symbol.symbolType != SymbolType.Terminal;
 				string result;
-				if (flag)
+				if (this.token.Symbol.symbolType != SymbolType.Terminal)
 				{
 					result = this.token.Symbol.ToString();
 				}
@@ -327,8 +318,7 @@ namespace Parsing.Gold
 					for (int i = 0; i < this.token.length; i++)
 					{
 						char c = this.buffer[this.token.start - this.bufferStart + i];
-						bool flag2 = c < ' ';
-						if (flag2)
+						if (c < ' ')
 						{
 							char c2 = c;
 							if (c2 != '\t')
@@ -392,8 +382,7 @@ namespace Parsing.Gold
 				// Reading this consumes input, because the block or line comment is scanned past.
 				// Read it once per comment token. A null symbol or another type gives an empty
 				// string.
-				bool flag = this.token.Symbol != null;
-				if (flag)
+				if (this.token.Symbol != null)
 				{
 					switch (this.token.Symbol.symbolType)
 					{
