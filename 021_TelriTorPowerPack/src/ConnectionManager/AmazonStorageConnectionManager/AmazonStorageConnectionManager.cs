@@ -24,7 +24,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
         {
             SetPropBag(InnerConnection);
         }
-        AmazonStorageConnection wr;
+        AmazonStorageConnection _conn;
         public AmazonStorageConnection InnerConnection
         {
             get
@@ -321,11 +321,11 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
         /// </summary>
         public override object AcquireConnection(object txn)
         {
-            wr = (AmazonStorageConnection)InnerConnection.Clone();
+            _conn = (AmazonStorageConnection)InnerConnection.Clone();
             
-            object r = wr.Connect();
+            object r = _conn.Connect();
             // The clone is returned even though Connect's result is not used.
-            return wr;
+            return _conn;
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
         /// </summary>
         public override void ReleaseConnection(object txn)
         {
-            wr = null;
+            _conn = null;
         }
 
         /// <summary>

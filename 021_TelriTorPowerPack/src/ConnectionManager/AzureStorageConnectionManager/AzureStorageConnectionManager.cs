@@ -24,7 +24,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager
         {
             SetPropBag(InnerConnection);
         }
-        AzureStorageConnection ws;
+        AzureStorageConnection _conn;
         public AzureStorageConnection InnerConnection
         {
             get
@@ -168,17 +168,17 @@ namespace TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager
         }
        
         /// <summary>
-        /// Delegates to the base helper, which receives ws by reference and may set it.
-        /// ReleaseConnection only clears ws again.
+        /// Delegates to the base helper, which receives _conn by reference and may set it.
+        /// ReleaseConnection only clears _conn again.
         /// </summary>
         public override object AcquireConnection(object txn)
         {
-            return this.AcquireConnection(txn, InnerConnection, ref ws);
+            return this.AcquireConnection(txn, InnerConnection, ref _conn);
         }
 
         public override void ReleaseConnection(object connection)
         {
-           ws = null;
+           _conn = null;
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
     )]
     public class MongoDBConnectionManager : CloudConnectionManagerBase, IDTSComponentPersist, TelriTor.Common.Connectivity.ISupportRetainConnection
     {
-        MongoDBConnection _ojdbcConn = null;
+        MongoDBConnection _conn = null;
 
         public MongoDBConnectionManager()
             : base()
@@ -188,22 +188,22 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
             {
                 // With retention on, the existing instance is reused and Connect is called again
                 // on it; the logger is refreshed first so output goes to the current Logger.
-                if (_ojdbcConn != null)
+                if (_conn != null)
                 {
-                    if (_ojdbcConn != null) _ojdbcConn.SetLogger(Logger);
-                    object o1 = _ojdbcConn.Connect();
-                    return _ojdbcConn;
+                    if (_conn != null) _conn.SetLogger(Logger);
+                    object o1 = _conn.Connect();
+                    return _conn;
                 }
             }
 
 
             // A fresh clone is connected on every call unless a retained connection already
             // exists, so callers without retention never share an instance.
-            _ojdbcConn = (MongoDBConnection)InnerConnection.Clone();
-            if (_ojdbcConn != null) _ojdbcConn.SetLogger(Logger);
-            object o = _ojdbcConn.Connect();
+            _conn = (MongoDBConnection)InnerConnection.Clone();
+            if (_conn != null) _conn.SetLogger(Logger);
+            object o = _conn.Connect();
 
-            return _ojdbcConn;
+            return _conn;
 
         }
 
@@ -213,7 +213,7 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
             // reuses it instead of cloning again.
             if (RetainSameConnection) return;
             // Dropping the reference forces the next AcquireConnection to clone and connect anew.
-            _ojdbcConn = null;
+            _conn = null;
         }
 
         #region SaveLoad

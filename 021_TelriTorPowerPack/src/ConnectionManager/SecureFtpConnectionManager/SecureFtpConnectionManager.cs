@@ -43,7 +43,7 @@ namespace TelriTor.PowerPack.ConnectionManager.SecureFtpConnectionManager
         /// Holds the connection handed out by AcquireConnection, so it can be reused or released.
         /// It is touched only through the ref parameters of the acquire and release helpers.
         /// </summary>
-        FtpStorageConnection wf;
+        FtpStorageConnection _conn;
 
         #endregion
 
@@ -70,7 +70,7 @@ namespace TelriTor.PowerPack.ConnectionManager.SecureFtpConnectionManager
 
         /// <summary>
         /// Stores the flag only. The reuse itself happens in the acquire and release helpers, which
-        /// receive wf by ref.
+        /// receive _conn by ref.
         /// </summary>
         [Description("When you set this to True it keeps connection open until package is running. By default connection is released when task using connection is done executing. This setting sometimes can increase performance specially when you looping many files.")]
         public bool RetainSameConnection
@@ -678,23 +678,23 @@ DisableMachineProcessingList	…………	Some FTP server cannot handle MLST (By
         }
 
         /// <summary>
-        /// Hands the task a live connection through the shared helper. wf is passed by ref so the
+        /// Hands the task a live connection through the shared helper. _conn is passed by ref so the
         /// helper can keep the open connection between calls when RetainSameConnection is on.
         /// </summary>
         public override object AcquireConnection(object txn)
         {
           // InnerConnection is passed as the settings source, so every property set through this
           // class reaches the connection that gets opened.
-          return this.AcquireConnection<FtpStorageConnection, FtpStorageConnection>(txn, InnerConnection, ref wf);
+          return this.AcquireConnection<FtpStorageConnection, FtpStorageConnection>(txn, InnerConnection, ref _conn);
         }
 
         /// <summary>
-        /// Passes wf by ref so the helper can decide whether to close the connection or keep it for
+        /// Passes _conn by ref so the helper can decide whether to close the connection or keep it for
         /// reuse, matching what AcquireConnection stored.
         /// </summary>
         public override void ReleaseConnection(object connection)
         {
-            this.ReleaseConnection<FtpStorageConnection>(connection, ref wf);
+            this.ReleaseConnection<FtpStorageConnection>(connection, ref _conn);
         }
 
         /// <summary>
