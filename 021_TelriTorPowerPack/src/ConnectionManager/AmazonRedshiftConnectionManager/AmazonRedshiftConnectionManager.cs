@@ -188,7 +188,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonRedshiftConnectionManager
             var cnAttr = CreateConnectionStringAttribute(doc, connNode, ConnectionString);
             if (!String.IsNullOrEmpty(InnerConnection.Password))
             {
-                var n = CreateSensetiveElement(doc, connNode, "Password", InnerConnection.Password);
+                CreateSensetiveElement(doc, connNode, "Password", InnerConnection.Password);
             }
         }
     }

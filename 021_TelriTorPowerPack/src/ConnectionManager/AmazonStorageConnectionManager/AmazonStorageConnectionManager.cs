@@ -285,7 +285,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
         {
             if (InnerConnection.ServiceType == AmazonServiceType.None)
             {
-                bool fail = infoEvents.FireError(0, "ValidateConnection", "Service Type is not selected.", string.Empty, 0);
+                infoEvents.FireError(0, "ValidateConnection", "Service Type is not selected.", string.Empty, 0);
                 return DTSExecResult.Failure;
             }
             if (!InnerConnection.IsLocal)
@@ -307,7 +307,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
             {
                 if (string.IsNullOrEmpty(InnerConnection.RegionName))
                 {
-                    bool fail = infoEvents.FireError(0, "ValidateConnection", "Region is not selected.", string.Empty, 0);
+                    infoEvents.FireError(0, "ValidateConnection", "Region is not selected.", string.Empty, 0);
                     return DTSExecResult.Failure;
                 }
             }
@@ -323,7 +323,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
         {
             _conn = (AmazonStorageConnection)InnerConnection.Clone();
             
-            object r = _conn.Connect();
+            _conn.Connect();
             // The clone is returned even though Connect's result is not used.
             return _conn;
         }

@@ -144,7 +144,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager
                 {
                     if (string.IsNullOrEmpty(InnerConnection.AccountName) || string.IsNullOrEmpty(InnerConnection.AccountKey))
                     {
-                        bool fail = infoEvents.FireError(0, "ValidateConnection",
+                        infoEvents.FireError(0, "ValidateConnection",
                             "AccountName or AccountKey is empty or SAS URL is Empty", string.Empty, 0);
                         return DTSExecResult.Failure;
                     }

@@ -361,7 +361,7 @@ namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
             // A null or empty Url fails validation before any credential checks.
             if (string.IsNullOrEmpty(InnerConnection.Url))
             {
-                bool b1 = infoEvents.FireError(0, _g.dc(BaseResource.str_s_1075), _g.dc(BaseResource.str_s_1085), string.Empty, 0);
+                infoEvents.FireError(0, _g.dc(BaseResource.str_s_1075), _g.dc(BaseResource.str_s_1085), string.Empty, 0);
                 return DTSExecResult.Failure;
             }
             // For Credential type, validation fails only when both UserName and Password are
@@ -372,7 +372,7 @@ namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
                 {
                     if (string.IsNullOrEmpty(InnerConnection.Password))
                     {
-                        bool b1 = infoEvents.FireError(0, _g.dc(BaseResource.str_s_1075), _g.dc(BaseResource.str_s_1128), string.Empty, 0);
+                        infoEvents.FireError(0, _g.dc(BaseResource.str_s_1075), _g.dc(BaseResource.str_s_1128), string.Empty, 0);
                         return DTSExecResult.Failure;
                     }
                 }
@@ -450,7 +450,7 @@ namespace TelriTor.PowerPack.ConnectionManager.HttpConnectionManager
 
             if (!string.IsNullOrEmpty(InnerConnection.Password))
             {
-                XmlNode xp = CreateSensetiveElement(doc, root, _g.dc(BaseResource.prop_n_p_s), InnerConnection.Password);
+                CreateSensetiveElement(doc, root, _g.dc(BaseResource.prop_n_p_s), InnerConnection.Password);
             }
             SaveSecureProps(doc, root);
         }

@@ -191,7 +191,7 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
                 if (_conn != null)
                 {
                     if (_conn != null) _conn.SetLogger(Logger);
-                    object o1 = _conn.Connect();
+                    _conn.Connect();
                     return _conn;
                 }
             }
@@ -201,7 +201,7 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
             // exists, so callers without retention never share an instance.
             _conn = (MongoDBConnection)InnerConnection.Clone();
             if (_conn != null) _conn.SetLogger(Logger);
-            object o = _conn.Connect();
+            _conn.Connect();
 
             return _conn;
 

@@ -723,13 +723,13 @@ DisableMachineProcessingList	…………	Some FTP server cannot handle MLST (By
             // empty password and an absent one read back the same.
             if (!String.IsNullOrEmpty(InnerConnection.Password))
             {
-                XmlNode el = CreateSensetiveElement(doc, elRoot, "Password", InnerConnection.Password);
+                CreateSensetiveElement(doc, elRoot, "Password", InnerConnection.Password);
             }
             // Proxy.ProxyPassword is read directly because ProxyPassword on this class has no
             // getter.
             if (!String.IsNullOrEmpty(InnerConnection.Proxy.ProxyPassword))
             {
-                XmlNode el = CreateSensetiveElement(doc, elRoot, "ProxyPassword", InnerConnection.Proxy.ProxyPassword);
+                CreateSensetiveElement(doc, elRoot, "ProxyPassword", InnerConnection.Proxy.ProxyPassword);
             }
             // Same rule as the passwords: PassPhrase is saved only when it is non-empty.
             if (!String.IsNullOrEmpty(InnerConnection.PassPhrase))
