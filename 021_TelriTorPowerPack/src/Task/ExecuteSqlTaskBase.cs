@@ -228,7 +228,7 @@ namespace TelriTor.PowerPack.Task
                 if (resultsetType == ExecuteSqlResultsetTypeGeneric.None)
                 {
 
-                    object ret = _typedThis.ExecuteQuery(sqlCon, sqlStatement, timeout, extraProps);
+                    _typedThis.ExecuteQuery(sqlCon, sqlStatement, timeout, extraProps);
 
                     FireInformation("No result to save from sql statement.");
                 }

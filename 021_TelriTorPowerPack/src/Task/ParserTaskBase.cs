@@ -78,7 +78,7 @@ namespace TelriTor.PowerPack.Task
 
         public override Microsoft.SqlServer.Dts.Runtime.DTSExecResult Execute(Microsoft.SqlServer.Dts.Runtime.Connections connections, Microsoft.SqlServer.Dts.Runtime.VariableDispenser varDispenser, Microsoft.SqlServer.Dts.Runtime.IDTSComponentEvents events, Microsoft.SqlServer.Dts.Runtime.IDTSLogging log, object transaction)
         {
-            var r2 = base.Execute(connections, varDispenser, events, log, transaction);
+            base.Execute(connections, varDispenser, events, log, transaction);
             // The license check runs after base.Execute but before the try block, so a failure
             // here is not reported through FireError and Release is not called.
             CheckLicenseDts(true);

@@ -836,7 +836,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftClusterTask
         public override DTSExecResult Execute(Connections connections, VariableDispenser varDispenser,
             IDTSComponentEvents events, IDTSLogging log, object transaction)
         {
-            DTSExecResult result = base.Execute(connections, varDispenser, events, log, transaction);
+            base.Execute(connections, varDispenser, events, log, transaction);
 
             CheckLicenseDts(false,
                 GetLicenseTypes(LicenseType.Professional, LicenseType.SourceOrTransformation,

@@ -66,7 +66,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask
 
 		public override DTSExecResult Execute(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log, object transaction)
 		{
-			DTSExecResult ret = base.Execute(connections, varDispenser, events, log, transaction);
+			base.Execute(connections, varDispenser, events, log, transaction);
 
 			CheckLicenseDts(false, GetLicenseTypes( LicenseType.AWSRedshift,  LicenseType.Amazon,  LicenseType.LitePlus, LicenseType.StandardPlus));
 
@@ -75,7 +75,7 @@ namespace TelriTor.PowerPack.Task.AmazonRedshiftExecuteSqlTask
 			{
 				PreExecute(connections, varDispenser, events, log);
 
-				var retData = PerformAction();
+				PerformAction();
 
 				return DTSExecResult.Success;
 			}

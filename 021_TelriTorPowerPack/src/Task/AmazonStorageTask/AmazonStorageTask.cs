@@ -191,7 +191,7 @@ using B=TelriTor.PowerPack.UIStrings;
                 // PreExecute must come before OnExec because OnExec reads Connections and
                 // VariableDispenser.
                 PreExecute(connections, varDispenser, events, log);
-                bool success = OnExec();
+                OnExec();
                 return DTSExecResult.Success;
             }
             catch (Exception ex)

@@ -152,7 +152,7 @@ namespace TelriTor.PowerPack.Task.AzureStorageTask
 
         public override DTSExecResult Execute(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log, object transaction)
         {
-            DTSExecResult ret = base.Execute(connections, varDispenser, events, log, transaction);
+            base.Execute(connections, varDispenser, events, log, transaction);
             // The license is checked before any storage work starts, so an unlicensed run does no
             // remote changes.
             CheckLicenseDts(false, GetLicenseTypes(LicenseType.Azure, LicenseType.AzureV2, LicenseType.Trial, LicenseType.ProAzure));

@@ -488,15 +488,15 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
 
             if (Action == FileOperationAction.DeleteFile)
             {
-                bool ret = PerformStorageAction_DeleteFile(srcpath, fm, Recursive, ContinueOnError);
+                PerformStorageAction_DeleteFile(srcpath, fm, Recursive, ContinueOnError);
             }
             else if (Action == FileOperationAction.ReplaceString)
             {
-                bool ret = SearchReplaceInFile(srcpath, fm, ContinueOnError);
+                SearchReplaceInFile(srcpath, fm, ContinueOnError);
             }
             else if (Action == FileOperationAction.ChangeEncoding)
             {
-                bool ret = DoChangeEncoding(srcpath, fm, ContinueOnError);
+                DoChangeEncoding(srcpath, fm, ContinueOnError);
             }
             else if (Action == FileOperationAction.CopyFile)
             {
@@ -516,11 +516,11 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             }
             else if (Action == FileOperationAction.DeleteFolder)
             {
-                bool ret = PerformStorageAction_DeleteFolder(srcpath, fm, ContinueOnError, false);
+                PerformStorageAction_DeleteFolder(srcpath, fm, ContinueOnError, false);
             }
             else if (Action == FileOperationAction.DeleteFolderRecursive)
             {
-                bool ret = PerformStorageAction_DeleteFolder(srcpath, fm, ContinueOnError, true);
+                PerformStorageAction_DeleteFolder(srcpath, fm, ContinueOnError, true);
             }
             else if (Action == FileOperationAction.RenameFile)
             {
@@ -537,11 +537,11 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
                     // folder. For example "C:\Out\\" and "C:\Out" both become "C:\Out\".
                     tgtpath = tgtpath.TrimEnd(@"\".ToCharArray()) + @"\";
                 }
-                bool ret = CreateNewFile(tgtpath, content, fm, ContinueOnError);
+                CreateNewFile(tgtpath, content, fm, ContinueOnError);
             }
             else if (Action == FileOperationAction.GetFileIsReadOnly)
             {
-                bool ret = PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.IsReadOnly, false, true);
+                PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.IsReadOnly, false, true);
             } 
             else if (Action == FileOperationAction.GetFileSize)
             {
@@ -549,33 +549,33 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             } 
             else if (Action == FileOperationAction.GetFileCount)
             {
-                bool ret = PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.FileCount, 0, true);
+                PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.FileCount, 0, true);
             }
             else if (Action == FileOperationAction.GetFileLastWriteTime)
             {
                 // When the time cannot be read, the variable receives the current time at this
                 // call.
-                bool ret = PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.LastWriteTime, DateTime.Now, ContinueOnError);
+                PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.LastWriteTime, DateTime.Now, ContinueOnError);
             }
             else if (Action == FileOperationAction.GetFileExists)
             {
-                bool ret = PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.Exists, false, ContinueOnError);
+                PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.Exists, false, ContinueOnError);
             }
             else if (Action == FileOperationAction.GetFileOwner)
             {
-                bool ret = PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.Owner, "", ContinueOnError);
+                PerformStorageAction_GetFileProperty(srcpath, fm, FileProperty.Owner, "", ContinueOnError);
             }
             else if (Action == FileOperationAction.GetFolderExists)
             {
-                bool ret = PerformStorageAction_GetFolderProperty(srcpath, fm, FolderProperty.Exists, ContinueOnError);
+                PerformStorageAction_GetFolderProperty(srcpath, fm, FolderProperty.Exists, ContinueOnError);
             }
             else if (Action == FileOperationAction.GetFileAsADOTable)
             {
-                bool ret = PerformStorageAction_GetFileAsADOTable(srcpath, fm);
+                PerformStorageAction_GetFileAsADOTable(srcpath, fm);
             }
             else if (Action == FileOperationAction.GetFolderAsADOTable)
             {
-                bool ret = PerformStorageAction_GetFolderAsTable(srcpath, fm);
+                PerformStorageAction_GetFolderAsTable(srcpath, fm);
             }
             else if (Action == FileOperationAction.GetFileAsADOTableLatest)
             {
@@ -583,7 +583,7 @@ namespace TelriTor.PowerPack.Task.FileOperationTask
             }
             else if (Action == FileOperationAction.GetFileAsADOTableOldest)
             {
-                bool ret = PerformStorageAction_GetFilePathLatestOrOldest(srcpath, fm, false); //False means get Oldest file or folder
+                PerformStorageAction_GetFilePathLatestOrOldest(srcpath, fm, false); //False means get Oldest file or folder
             }
             else
                 throw new Exception("Task file operation " + Action.ToString() + " Header file action not available!");

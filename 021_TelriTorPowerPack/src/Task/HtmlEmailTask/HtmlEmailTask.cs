@@ -537,7 +537,7 @@ Find package execution statistics.</p>
 
         public override DTSExecResult Execute(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log, object transaction)
         {
-            var x = base.Execute(connections, varDispenser, events, log, transaction);
+            base.Execute(connections, varDispenser, events, log, transaction);
 
             // Paid features in use, currently only ReplyTo, are checked against a Standard licence
             // first. If that check fails, the general licence check runs. Its outcome does not

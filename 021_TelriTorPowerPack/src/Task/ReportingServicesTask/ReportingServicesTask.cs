@@ -432,7 +432,7 @@ namespace TelriTor.PowerPack.Task.ReportingServicesTask
 
              if (baseResult != DTSExecResult.Success)
              {
-                 bool fireAgain = componentEvents.FireError(0, ErrMsgConsts.DEFAULT_TASK_NAME, ErrMsgConsts.VALIDATION_FAILED, "", 0);
+                 componentEvents.FireError(0, ErrMsgConsts.DEFAULT_TASK_NAME, ErrMsgConsts.VALIDATION_FAILED, "", 0);
                  validationPassed = false;
              }
 

@@ -857,7 +857,7 @@ namespace TelriTor.PowerPack.Task.RestApiTask
     /// PreExecute so per-run initialisation repeats on every execution.
     /// </summary>
     protected DTSExecResult Execute(Connections connections, VariableDispenser varDispenser, IDTSComponentEvents events, IDTSLogging log, object transaction, List<LicenseType> licTypes) {
-      DTSExecResult result = base.Execute(connections, varDispenser, events, log, transaction);
+      base.Execute(connections, varDispenser, events, log, transaction);
       CheckLicenseDts(false, licTypes, LicenseType.Standard);
       return ExecuteRequest(connections, varDispenser, events, log);
     }

@@ -124,7 +124,7 @@ namespace TelriTor.PowerPack.Task.XmlExportTask
             Microsoft.SqlServer.Dts.Runtime.VariableDispenser varDispenser,
             Microsoft.SqlServer.Dts.Runtime.IDTSComponentEvents events, Microsoft.SqlServer.Dts.Runtime.IDTSLogging log, object transaction)
         {
-            var r2 = base.Execute(connections, varDispenser, events, log, transaction);
+            base.Execute(connections, varDispenser, events, log, transaction);
 
             // Any of the XML, JSON, CSV or Email license types allows the export to run.
             CheckLicenseDts(false, GetLicenseTypes(LicenseType.TelriTorXML, LicenseType.TelriTorJSON, LicenseType.TelriTorCSV, LicenseType.Email));
