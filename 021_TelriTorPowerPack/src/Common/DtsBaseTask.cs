@@ -442,7 +442,7 @@ namespace TelriTor.PowerPack.Common
 
             // The result is discarded; the call serves only to let an invalid expression throw
             // from the evaluator.
-            object outVal = SsisHelper.EvaluateExpression(expression, VariableDispenser);
+            SsisHelper.EvaluateExpression(expression, VariableDispenser);
 
             return true;
         }
@@ -808,7 +808,7 @@ namespace TelriTor.PowerPack.Common
                 message = LoggerBase.GetMsgWithTimestamp(message, LogLevel);
             // The return value from the engine is ignored, and the message is also echoed through
             // A.d.aba after the event fires.
-            bool retry = this.Events.FireError(0, this._taskName, message, string.Empty, 0);
+            this.Events.FireError(0, this._taskName, message, string.Empty, 0);
             A.d.aba(string.Format("Task={0},  Error={1}", _taskName, (message)), ConsoleColor.Red);
         }
 
@@ -881,9 +881,8 @@ namespace TelriTor.PowerPack.Common
         /// <param name="infoEvents"></param>
         public void SaveToXML(XmlDocument doc, IDTSInfoEvents infoEvents)
         {
-            // Returns the node PersistHelper builds from this task; the local is not used after
-            // that.
-            var node = PersistHelper.SaveToXML(this, doc);
+            // PersistHelper builds the node from this task and appends it to doc.
+            PersistHelper.SaveToXML(this, doc);
 
         }
 

@@ -122,8 +122,6 @@ namespace TelriTor.PowerPack.Common
 
             foreach (PropertyInfo prop in propArr)
             {
-                Type pType = prop.GetType();
-
                 propList = prop.GetCustomAttributes(true);
                 bool isSensitiveProp = false;
                 for (int i = 0; i <= propList.Length - 1; i++)
@@ -159,11 +157,11 @@ namespace TelriTor.PowerPack.Common
                             XmlAttribute attr = null;
                             attr = doc.CreateAttribute(String.Empty, persistName, String.Empty);
                             attr.Value = valStr;
-                            XmlAttribute retAttr = element.Attributes.Append(attr);
+                            element.Attributes.Append(attr);
                         }
                         else
                         {
-                            XmlElement xmlPropSensitive = element.AppendChild(SsisHelper.CreateSensitiveElement(doc, persistName, valStr)) as XmlElement;
+                            element.AppendChild(SsisHelper.CreateSensitiveElement(doc, persistName, valStr));
                         }
 
                         break;
@@ -172,7 +170,7 @@ namespace TelriTor.PowerPack.Common
             }
             // XmlDocument allows only one root element, so calling this a second time on the same
             // document throws.
-            XmlNode ret = doc.AppendChild(element);
+            doc.AppendChild(element);
 
             return element;
         }
@@ -187,7 +185,6 @@ namespace TelriTor.PowerPack.Common
             try
             {
                 Type objType = obj.GetType();
-                string objName = objType.Name;
                 string connString = string.Empty;
                 PropertyInfo[] propArr = objType.GetProperties();
 

@@ -2201,7 +2201,7 @@ namespace TelriTor.PowerPack.Common
 
             // Read from the base component when this instance acts for another one. The error
             // output index is then used to pick the output below.
-            bool val = MyPipelineComponent.GetErrorOutputInfo(ref ErrorOutputID, ref errorOutputIndex);
+            MyPipelineComponent.GetErrorOutputInfo(ref ErrorOutputID, ref errorOutputIndex);
 
             OutputErr = MyComponentMetaData.OutputCollection[errorOutputIndex];
             if (OutputErr == null)
