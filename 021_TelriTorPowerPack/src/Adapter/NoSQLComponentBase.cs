@@ -234,7 +234,7 @@ namespace TelriTor.PowerPack.Adapter
 
         private void CreateDateParseProperties(TelriTor.Common.DateParseHandling e = TelriTor.Common.DateParseHandling.DateTime)
         {
-            IDTSCustomProperty100 prop1 = CreatePropertySafe(JsonSource.Consts.PROP_DATEFORMATSTRING, ResComponentMetaData.DateFormatStringPropName, "", "", true);
+            CreatePropertySafe(JsonSource.Consts.PROP_DATEFORMATSTRING, ResComponentMetaData.DateFormatStringPropName, "", "", true);
             CreatePropertySafe(JsonSource.Consts.PROP_DATEPARSEHANDLING, ResComponentMetaData.DateParseHandlingPropName, e, "", true).TypeConverter = typeof(TelriTor.Common.DateParseHandling).AssemblyQualifiedName;
         }
 
@@ -811,7 +811,7 @@ namespace TelriTor.PowerPack.Adapter
                             if (!virtName.Contains(supportDocLoad.ColumnPatternToAdd))
                                 continue;
 
-                            var colInfo2 = AddExternalColumnIfMissing(extColsWithErrors, virtName,
+                            AddExternalColumnIfMissing(extColsWithErrors, virtName,
                                 virtDesc, column.DataType, column.Length, column.Precision,
                                 column.Scale, column.CodePage, loadedColInfos);
 
@@ -1435,7 +1435,7 @@ namespace TelriTor.PowerPack.Adapter
                     foreach (var badRow in _errorHandlingOptions.BadRows)
                     {
                         int indexDummy = 0;
-                        int cols = HandleErrorForOutput(
+                        HandleErrorForOutput(
                             (ColumnInfoBase)_outColInfos[indexDummy]
                             , indexDummy, badRow.Exception, "", ref isDynamicError, new SsisErrorInfo() { DelayRedirect = false });
                     }

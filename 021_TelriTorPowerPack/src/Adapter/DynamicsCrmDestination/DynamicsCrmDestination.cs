@@ -77,17 +77,17 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
 
         private void createUseDefaultLookupValProp()
         {
-            IDTSCustomProperty100 p = CreatePropertySafe(Consts.PROP_USE_DEFAULT_IF_LOOKUP_FAILS, Consts.PROP_USE_DEFAULT_IF_LOOKUP_FAILS_DESC, false, "", true);
+            CreatePropertySafe(Consts.PROP_USE_DEFAULT_IF_LOOKUP_FAILS, Consts.PROP_USE_DEFAULT_IF_LOOKUP_FAILS_DESC, false, "", true);
         }
 
         private void createAvoidDuplicatesForActType()
         {
-            IDTSCustomProperty100 p = CreatePropertySafe(Consts.PROP_EnableDuplicateDetection, Consts.PROP_EnableDuplicateDetection_DESC, false, "", true);
+            CreatePropertySafe(Consts.PROP_EnableDuplicateDetection, Consts.PROP_EnableDuplicateDetection_DESC, false, "", true);
         }
 
         private void createApplyToSolutionProp()
         {
-            IDTSCustomProperty100 p = CreatePropertySafe(Consts.PROP_ApplyToSolution, Consts.PROP_ApplyToSolution_DESC, "", "", true);
+            CreatePropertySafe(Consts.PROP_ApplyToSolution, Consts.PROP_ApplyToSolution_DESC, "", "", true);
         }
 
         private void createWriteModeProp()

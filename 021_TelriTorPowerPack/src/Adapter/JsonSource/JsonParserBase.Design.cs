@@ -107,21 +107,21 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
 
         private void CreateFileFormatProps_CsvMode()
         {
-            IDTSCustomProperty csvCheckPropSep = CreatePropertySafe(CN.CsvColumnDelimiter, "Column Separator", ",", "", true);
-            IDTSCustomProperty csvCheckProp9 = CreatePropertySafe(CN.FirstRowHasColumnNames, "First Row Has Column Names", true, "", true);
-            IDTSCustomProperty csvCheckProp9b = CreatePropertySafe(CN.CsvThrowErrorOnColumnMismatch, "Throw Error On Column Mismatch", false, "", true);
-            IDTSCustomProperty csvCheckProp9c = CreatePropertySafe(CN.CsvThrowErrorOnNoRecord, "Throw Error On No Record", false, "", true);
-            IDTSCustomProperty p7 = CreatePropertySafe(CN.CsvAllowComments, "Skip Comment Rows", false, "", true);
-            IDTSCustomProperty p8 = CreatePropertySafe(CN.CsvCommentChar, "Comment Char", "#", "", true);
-            IDTSCustomProperty p9 = CreatePropertySafe(CN.CsvSkipRows, "Skip Rows", 0, "", true);
+            CreatePropertySafe(CN.CsvColumnDelimiter, "Column Separator", ",", "", true);
+            CreatePropertySafe(CN.FirstRowHasColumnNames, "First Row Has Column Names", true, "", true);
+            CreatePropertySafe(CN.CsvThrowErrorOnColumnMismatch, "Throw Error On Column Mismatch", false, "", true);
+            CreatePropertySafe(CN.CsvThrowErrorOnNoRecord, "Throw Error On No Record", false, "", true);
+            CreatePropertySafe(CN.CsvAllowComments, "Skip Comment Rows", false, "", true);
+            CreatePropertySafe(CN.CsvCommentChar, "Comment Char", "#", "", true);
+            CreatePropertySafe(CN.CsvSkipRows, "Skip Rows", 0, "", true);
             CreatePropertySafe(CN.CsvSkipHeaderCommentRows, "Skip Header Comment Rows", 0, "", true);
             CreatePropertySafe(CN.CsvTreatBlankAsNull, "Treat Blank As NULL", false, "", true);
-            IDTSCustomProperty p12 = CreatePropertySafe(CN.CsvEmptyLineAsNull, "Ignore Blank Lines", false, "", true);
-            IDTSCustomProperty p13 = CreatePropertySafe(CN.CsvSkipEmptyRecords, "Skip Empty Records", false, "", true);
-            IDTSCustomProperty p16 = CreatePropertySafe(CN.CsvTrimHeaders, "Trim Headers", false, "", true);
+            CreatePropertySafe(CN.CsvEmptyLineAsNull, "Ignore Blank Lines", false, "", true);
+            CreatePropertySafe(CN.CsvSkipEmptyRecords, "Skip Empty Records", false, "", true);
+            CreatePropertySafe(CN.CsvTrimHeaders, "Trim Headers", false, "", true);
             CreatePropertySafe(CN.CsvTrimFields, "Trim Fields", false, "", true);
-            IDTSCustomProperty p18 = CreatePropertySafe(CN.CsvDoNotUseQuote, "Ignore Quotes", false, "", true);
-            IDTSCustomProperty p20 = CreatePropertySafe(CN.CsvQuoteChar, "Quote Char", "\"", "", true);
+            CreatePropertySafe(CN.CsvDoNotUseQuote, "Ignore Quotes", false, "", true);
+            CreatePropertySafe(CN.CsvQuoteChar, "Quote Char", "\"", "", true);
         }
 
         private void CreateEncodingProps()
@@ -130,7 +130,7 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
             CreatePropertySafe(CN.ResponseCharset, "Manual Response Charset", "", "", true);
             if (IsCsvMode || IsXmlMode)
             {
-                IDTSCustomProperty p22 = CreatePropertySafe(CN.CultureInfo, "CultureInfo [en-US, fr-BE..]", "", "", true);
+                CreatePropertySafe(CN.CultureInfo, "CultureInfo [en-US, fr-BE..]", "", "", true);
             }
         }
 
@@ -157,8 +157,8 @@ namespace TelriTor.PowerPack.Adapter.JsonSource
             IDTSCustomProperty httpPaginationIncrementBy = CreatePropertySafe(CN.PagingIncrementBy, "Paging Increment By", 1, "", true);
 
             CreatePropertySafe(CN.HttpPagingEndStrategy, "Stop Calling Url When", UrlPagingEndDetectionStrategy.FileNotFound, "", true).TypeConverter = typeof(UrlPagingEndDetectionStrategy).AssemblyQualifiedName;
-            IDTSCustomProperty httpPagingErrStart_prop = CreatePropertySafe(CN.ErrCheckLessThanEqualToResponseCheck, "Use (Less Than Equal To) condition", true, "", true);
-            IDTSCustomProperty httpPagingErrStart_prop2 = CreatePropertySafe(CN.HttpPagingErrCheckMinBytes, "Response Status Check Min Bytes", 0, "", true);
+            CreatePropertySafe(CN.ErrCheckLessThanEqualToResponseCheck, "Use (Less Than Equal To) condition", true, "", true);
+            CreatePropertySafe(CN.HttpPagingErrCheckMinBytes, "Response Status Check Min Bytes", 0, "", true);
             CreatePropertySafe(CN.HttpPagingErrCheckMaxBytes, "Response Status Check Max Bytes", 3, "", true);
             CreatePropertySafe(CN.HttpPagingErrCheckText, "Response Status Check Text Contains", StringHelper.DEFAULT_ERROR_PHRASES, "", true);
             IDTSCustomProperty httpPagingErrCode = CreatePropertySafe(CN.HttpPagingErrCheckHttpStatusCode, "Ignore Http code", 404, "", true);

@@ -156,7 +156,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceDestination
         /// </summary>
         void CreateProp_BulkApiVersion()
         {
-            var p = CreatePropertySafe(Consts.PROP_BULKAPI_VER, Consts.PROP_BULKAPI_VER_DESC, BulkAPiVersion.V1, "", true);
+            CreatePropertySafe(Consts.PROP_BULKAPI_VER, Consts.PROP_BULKAPI_VER_DESC, BulkAPiVersion.V1, "", true);
         }
 
 

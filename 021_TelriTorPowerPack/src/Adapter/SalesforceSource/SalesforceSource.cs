@@ -99,7 +99,7 @@ namespace TelriTor.PowerPack.Adapter.SalesforceSource
         {
             // Bulk mode is off by default; SetSourcePropertiesToRequest reads it back with the
             // same false default.
-            var p= CreatePropertySafe(CrmConsts.PROP_ENABLE_BULKMODE, CrmConsts.PROP_ENABLE_BULKMODE_DESC, false, "", true);
+            CreatePropertySafe(CrmConsts.PROP_ENABLE_BULKMODE, CrmConsts.PROP_ENABLE_BULKMODE_DESC, false, "", true);
         }
 
         /// <summary>

@@ -152,9 +152,9 @@ namespace TelriTor.PowerPack.Transform.XmlGeneratorTransform
             CreatePropertySafe(Consts.PROP_XML_STAND_ALONE, Consts.PROP_XML_STAND_ALONE_DESC, Consts.PROP_XML_STAND_ALONE_DEFAULT);
 
 
-            var propRootElement = CreatePropertySafe(Consts.PROP_NAMESPACES, Consts.PROP_NAMESPACES_DESC, Consts.PROP_NAMESPACES_DEFAULT);
-            var propRootElement2 = CreatePropertySafe(Consts.PROP_ROOT_ELEMENT, Consts.PROP_ROOT_ELEMENT_DESC, Consts.PROP_ROOT_ELEMENT_DEFAULT);
-            var propRootElement3 = CreatePropertySafe(Consts.PROP_ROOT_ELEMENT_PREFIX, Consts.PROP_ROOT_ELEMENT_PREFIX_DESC, Consts.PROP_ROOT_ELEMENT_PREFIX_DEFAULT);
+            CreatePropertySafe(Consts.PROP_NAMESPACES, Consts.PROP_NAMESPACES_DESC, Consts.PROP_NAMESPACES_DEFAULT);
+            CreatePropertySafe(Consts.PROP_ROOT_ELEMENT, Consts.PROP_ROOT_ELEMENT_DESC, Consts.PROP_ROOT_ELEMENT_DEFAULT);
+            CreatePropertySafe(Consts.PROP_ROOT_ELEMENT_PREFIX, Consts.PROP_ROOT_ELEMENT_PREFIX_DESC, Consts.PROP_ROOT_ELEMENT_PREFIX_DEFAULT);
 
             //IgnoreStaticAttributeForEmptyNestedPropertyCheck
             var propIgnoreStaticAttributeForEmptyNestedPropertyCheck = CreatePropertySafe(Consts.PROP_IgnoreStaticAttributeForEmptyNestedPropertyCheck, Consts.PROP_IgnoreStaticAttributeForEmptyNestedPropertyCheck_DESC, Consts.PROP_IgnoreStaticAttributeForEmptyNestedPropertyCheck_DEFAULT);
