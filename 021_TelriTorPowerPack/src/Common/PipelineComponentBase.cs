@@ -2773,8 +2773,7 @@ namespace TelriTor.PowerPack.Common
             if (errBuffIdx1 < 0)
                 return null;
 
-            PipelineBuffer output = buffers[errBuffIdx1];
-            return output;
+            return buffers[errBuffIdx1];
         }
 
 
@@ -2921,9 +2920,7 @@ namespace TelriTor.PowerPack.Common
         {
             if (base.ComponentMetaData.RuntimeConnectionCollection[connectionIndex] != null)
             {
-                ConnectionManager conMgr = SsisHelper.GetConnectionManagerFromRuntimeConnection(connectionIndex, base.ComponentMetaData);
-
-                return conMgr;
+                return SsisHelper.GetConnectionManagerFromRuntimeConnection(connectionIndex, base.ComponentMetaData);
             }
             throw new Exception("No Connection Found");
         }

@@ -144,9 +144,7 @@ namespace TelriTor.PowerPack.Adapter.TrashDestination
 
         public override DTSValidationStatus Validate()
         {
-            DTSValidationStatus _baseStatus = ValidateCommonThings(false);
-
-            return _baseStatus;
+            return ValidateCommonThings(false);
         }
 
         public override void ProvideComponentProperties()
