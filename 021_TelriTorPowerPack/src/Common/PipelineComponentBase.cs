@@ -2768,12 +2768,12 @@ namespace TelriTor.PowerPack.Common
         {
             // Returns null when the output id was not handed over, for example when the output is
             // not attached.
-            int errBuffIdx1 = Array.FindIndex(outputIDs, 0, (id) => id == outputid);
+            int bufferIndex = Array.FindIndex(outputIDs, 0, (id) => id == outputid);
 
-            if (errBuffIdx1 < 0)
+            if (bufferIndex < 0)
                 return null;
 
-            return buffers[errBuffIdx1];
+            return buffers[bufferIndex];
         }
 
 
