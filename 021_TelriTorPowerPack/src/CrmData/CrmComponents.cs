@@ -49,33 +49,33 @@ namespace TelriTor.PowerPack.CrmData
         /// </summary>
         protected void CreateCrmOutputs(bool syncWithInputColumns, bool createErr=false, bool reCreate = false)
         {
-            IDTSInput100 input1 = GetInput();
-            IDTSOutput100 output1Err = null;
+            IDTSInput100 input = GetInput();
+            IDTSOutput100 errorOutput = null;
 
-            IDTSOutput100 output2 = null;
-            IDTSOutput100 output3 = null;
-            IDTSOutput100 output4 = null;
+            IDTSOutput100 newRowsOutput = null;
+            IDTSOutput100 updatedRowsOutput = null;
+            IDTSOutput100 deletedRowsOutput = null;
 
             if (createErr)
             {
                 if (this.SupportErrorOutput)
                 {
                     // Add error output
-                    output1Err = CreateErrorOutput(ClassName + "Output", syncWithInputColumns ? input1.ID : 0,
+                    errorOutput = CreateErrorOutput(ClassName + "Output", syncWithInputColumns ? input.ID : 0,
                         syncWithInputColumns ? 1 : 0,
                         reCreate: reCreate);
                 }
             }
             if (IsCreateOutputForNew)
             {
-                output2 = CreateOutputForNew(input1, syncWithInputColumns, reCreate);
+                newRowsOutput = CreateOutputForNew(input, syncWithInputColumns, reCreate);
             }
             else
                 DeleteOutputIfFound("OutputNewRows");
 
             if (IsCreateOutputForUpdated)
             {
-                output3 = CreateOutputForUpdated(input1, syncWithInputColumns, reCreate);
+                updatedRowsOutput = CreateOutputForUpdated(input, syncWithInputColumns, reCreate);
             }
             else
                 DeleteOutputIfFound("OutputUpdatedRows");
@@ -83,7 +83,7 @@ namespace TelriTor.PowerPack.CrmData
 
             if (IsCreateOutputForDeleted)
             {
-                output4 = CreateOutputForDeleted(input1, syncWithInputColumns, reCreate);
+                deletedRowsOutput = CreateOutputForDeleted(input, syncWithInputColumns, reCreate);
             }
             else
                 DeleteOutputIfFound("OutputDeletedRows");
@@ -94,7 +94,7 @@ namespace TelriTor.PowerPack.CrmData
             {
                 // Outputs that were created without syncing get their columns copied here; this
                 // only runs when reCreate is also set.
-                FinalSyncOutputs(input1, output1Err, output2, output3, output4);
+                FinalSyncOutputs(input, errorOutput, newRowsOutput, updatedRowsOutput, deletedRowsOutput);
             }
 
         }
@@ -106,31 +106,31 @@ namespace TelriTor.PowerPack.CrmData
         /// </summary>
         protected void SyncExistingOutputColumns()
         {
-            IDTSInput100 input1 = GetInput();
+            IDTSInput100 input = GetInput();
             // An output that is not present comes back as null and is skipped in FinalSyncOutputs.
-            var output1Err = GetErrorOutput();
-            var output2 = SsisHelper.GetOutputByName(ComponentMetaData, "OutputNewRows");
-            var output3 = SsisHelper.GetOutputByName(ComponentMetaData, "OutputUpdatedRows");
-            var output4 = SsisHelper.GetOutputByName(ComponentMetaData, "OutputDeletedRows");
-            FinalSyncOutputs(input1, output1Err, output2, output3, output4);
+            var errorOutput = GetErrorOutput();
+            var newRowsOutput = SsisHelper.GetOutputByName(ComponentMetaData, "OutputNewRows");
+            var updatedRowsOutput = SsisHelper.GetOutputByName(ComponentMetaData, "OutputUpdatedRows");
+            var deletedRowsOutput = SsisHelper.GetOutputByName(ComponentMetaData, "OutputDeletedRows");
+            FinalSyncOutputs(input, errorOutput, newRowsOutput, updatedRowsOutput, deletedRowsOutput);
 
         }
 
-        private static void FinalSyncOutputs(IDTSInput100 input1, IDTSOutput100 output1Err, IDTSOutput100 output2, IDTSOutput100 output3,
-            IDTSOutput100 output4)
+        private static void FinalSyncOutputs(IDTSInput100 input, IDTSOutput100 errorOutput, IDTSOutput100 newRowsOutput, IDTSOutput100 updatedRowsOutput,
+            IDTSOutput100 deletedRowsOutput)
         {
-            if (output1Err != null)
-                SsisHelper.SyncInputMetaWithOutput(output1Err, input1); //Sync all fields with Error Output
+            if (errorOutput != null)
+                SsisHelper.SyncInputMetaWithOutput(errorOutput, input); //Sync all fields with Error Output
 
             // The system primary key reference column is kept out of the result outputs.
             var excludedColumns = new HashSet<string>() { CrmDataConsts.COL_SYSPK_REF_ID };
 
-            if (output2 != null)
-                SsisHelper.SyncInputMetaWithOutput(output2, input1, excludedColumns);
-            if (output3 != null)
-                SsisHelper.SyncInputMetaWithOutput(output3, input1, excludedColumns);
-            if (output4 != null)
-                SsisHelper.SyncInputMetaWithOutput(output4, input1, excludedColumns);
+            if (newRowsOutput != null)
+                SsisHelper.SyncInputMetaWithOutput(newRowsOutput, input, excludedColumns);
+            if (updatedRowsOutput != null)
+                SsisHelper.SyncInputMetaWithOutput(updatedRowsOutput, input, excludedColumns);
+            if (deletedRowsOutput != null)
+                SsisHelper.SyncInputMetaWithOutput(deletedRowsOutput, input, excludedColumns);
 
         }
 
