@@ -806,11 +806,10 @@ namespace TelriTor.PowerPack.Adapter.HtmlTableSource
 
                 foreach (var inCol  in outputColList)
                 {
-                    var inCol1 = inCol;
-                    var outCol = colInfoList.Find(c => c.Name==inCol1.Name);
+                    var outCol = colInfoList.Find(c => c.Name==inCol.Name);
                     if (outCol != null)
                     {
-                        var updated = SsisCommonUtil.UpdateDataTypeIfCanConvert(null, inCol1, outCol.DataTypeBase, null, outCol.Length, outCol.Precision,outCol.Scale, outCol.CodePage, false);
+                        var updated = SsisCommonUtil.UpdateDataTypeIfCanConvert(null, inCol, outCol.DataTypeBase, null, outCol.Length, outCol.Precision,outCol.Scale, outCol.CodePage, false);
                     }
 
                 }
