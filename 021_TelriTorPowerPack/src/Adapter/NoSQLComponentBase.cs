@@ -1476,7 +1476,7 @@ namespace TelriTor.PowerPack.Adapter
             // is redirected and then removed, so the main output never gets a partly filled row.
             Buffer.AddRow();
             int colErrorCount = 0;
-            ColumnInfoBase colInfo1 = null;
+            ColumnInfoBase colInfo = null;
             SsisErrorInfo ssisErrInfo = new SsisErrorInfo();
             for (int i = 0; i < _outColInfos.Count; i++)
             {
@@ -1484,8 +1484,8 @@ namespace TelriTor.PowerPack.Adapter
 
                 try
                 {
-                    colInfo1 = (ColumnInfoBase)_outColInfos[i];
-                    string propName = colInfo1.ExternalColumnName;
+                    colInfo = (ColumnInfoBase)_outColInfos[i];
+                    string propName = colInfo.ExternalColumnName;
                     // A property missing from the record writes NULL into the column instead of
                     // raising an error.
                     var n = row[propName];
@@ -1493,17 +1493,17 @@ namespace TelriTor.PowerPack.Adapter
                     {
                         val = n.ValueForSsis;
 
-                        SsisHelper.SetBufferValue(Buffer, colInfo1.BufferColumnIndex, val, colInfo1.DataType, null, null, null, false, false, false);
+                        SsisHelper.SetBufferValue(Buffer, colInfo.BufferColumnIndex, val, colInfo.DataType, null, null, null, false, false, false);
                     }
                     else
                     {
-                        SsisHelper.SetBufferValue(Buffer, colInfo1.BufferColumnIndex, null, colInfo1.DataType, null, null, null, false, false, false);
+                        SsisHelper.SetBufferValue(Buffer, colInfo.BufferColumnIndex, null, colInfo.DataType, null, null, null, false, false, false);
                     }
                 }
                 catch (Exception error7)
                 {
                     colErrorCount = HandleErrorForOutput(
-                        colInfo1
+                        colInfo
                         , colErrorCount, error7, val, ref isDynamicError, ssisErrInfo);
                 }
             }
