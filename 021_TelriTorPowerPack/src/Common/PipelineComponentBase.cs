@@ -2201,7 +2201,7 @@ namespace TelriTor.PowerPack.Common
 
             // Read from the base component when this instance acts for another one. The error
             // output index is then used to pick the output below.
-            bool val = MyPipelineComponent.GetErrorOutputInfo(ref ErrorOutputID, ref errorOutputIndex);
+            MyPipelineComponent.GetErrorOutputInfo(ref ErrorOutputID, ref errorOutputIndex);
 
             OutputErr = MyComponentMetaData.OutputCollection[errorOutputIndex];
             if (OutputErr == null)
@@ -2768,13 +2768,12 @@ namespace TelriTor.PowerPack.Common
         {
             // Returns null when the output id was not handed over, for example when the output is
             // not attached.
-            int errBuffIdx1 = Array.FindIndex(outputIDs, 0, (id) => id == outputid);
+            int bufferIndex = Array.FindIndex(outputIDs, 0, (id) => id == outputid);
 
-            if (errBuffIdx1 < 0)
+            if (bufferIndex < 0)
                 return null;
 
-            PipelineBuffer output = buffers[errBuffIdx1];
-            return output;
+            return buffers[bufferIndex];
         }
 
 
@@ -2921,9 +2920,7 @@ namespace TelriTor.PowerPack.Common
         {
             if (base.ComponentMetaData.RuntimeConnectionCollection[connectionIndex] != null)
             {
-                ConnectionManager conMgr = SsisHelper.GetConnectionManagerFromRuntimeConnection(connectionIndex, base.ComponentMetaData);
-
-                return conMgr;
+                return SsisHelper.GetConnectionManagerFromRuntimeConnection(connectionIndex, base.ComponentMetaData);
             }
             throw new Exception("No Connection Found");
         }

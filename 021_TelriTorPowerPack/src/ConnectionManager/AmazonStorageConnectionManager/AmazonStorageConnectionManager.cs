@@ -24,7 +24,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
         {
             SetPropBag(InnerConnection);
         }
-        AmazonStorageConnection wr;
+        AmazonStorageConnection _conn;
         public AmazonStorageConnection InnerConnection
         {
             get
@@ -285,7 +285,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
         {
             if (InnerConnection.ServiceType == AmazonServiceType.None)
             {
-                bool fail = infoEvents.FireError(0, "ValidateConnection", "Service Type is not selected.", string.Empty, 0);
+                infoEvents.FireError(0, "ValidateConnection", "Service Type is not selected.", string.Empty, 0);
                 return DTSExecResult.Failure;
             }
             if (!InnerConnection.IsLocal)
@@ -307,7 +307,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
             {
                 if (string.IsNullOrEmpty(InnerConnection.RegionName))
                 {
-                    bool fail = infoEvents.FireError(0, "ValidateConnection", "Region is not selected.", string.Empty, 0);
+                    infoEvents.FireError(0, "ValidateConnection", "Region is not selected.", string.Empty, 0);
                     return DTSExecResult.Failure;
                 }
             }
@@ -321,11 +321,11 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
         /// </summary>
         public override object AcquireConnection(object txn)
         {
-            wr = (AmazonStorageConnection)InnerConnection.Clone();
+            _conn = (AmazonStorageConnection)InnerConnection.Clone();
             
-            object r = wr.Connect();
+            _conn.Connect();
             // The clone is returned even though Connect's result is not used.
-            return wr;
+            return _conn;
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
         /// </summary>
         public override void ReleaseConnection(object txn)
         {
-            wr = null;
+            _conn = null;
         }
 
         /// <summary>
