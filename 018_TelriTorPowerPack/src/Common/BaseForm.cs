@@ -748,7 +748,7 @@ namespace TelriTor.PowerPack.Common
                 else
                     BaseForm.ShowLoading("");
 
-                bool success = this.LoadUI();
+                this.LoadUI();
             }
             catch (Exception ex)
             {

@@ -151,7 +151,7 @@ namespace TelriTor.PowerPack.Controls
             }
             foreach (IColumnInfo col in toDelete)
             {
-                bool b = outCols.Remove(col);
+                outCols.Remove(col);
             }
 
             return;

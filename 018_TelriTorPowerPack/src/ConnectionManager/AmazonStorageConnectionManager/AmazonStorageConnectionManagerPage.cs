@@ -33,7 +33,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
 		{
 			try
 			{
-				bool b = ValidateUI();
+				ValidateUI();
             }
 			catch (Exception ex)
 			{
@@ -85,7 +85,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
 			try
 			{
 				AmazonStorageConnection con = InnerConnection;
-				bool success = m_storageConnectionControl.LoadUI(con);
+				m_storageConnectionControl.LoadUI(con);
 				UpdateControlsState();
 				return true;
 			}
@@ -108,14 +108,14 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
 		/// </summary>
 		public bool SaveUI()
 		{
-			bool success = m_storageConnectionControl.SaveUI();
+			m_storageConnectionControl.SaveUI();
 
 		    return true;
 		}
 
 		void UpdateControlsState()
 		{
-			bool b = ValidateUI();
+			ValidateUI();
 		}
 
 		#endregion

@@ -33,7 +33,7 @@
 			{
 				try
 				{
-					bool b = ValidateUI();
+					ValidateUI();
                 }
 				catch (Exception ex)
 				{
@@ -86,7 +86,7 @@
 				try
 				{
 					AzureStorageConnection con = InnerConnection;
-					bool success = m_storageConnectionControl.LoadUI(con);
+					m_storageConnectionControl.LoadUI(con);
 					UpdateControlsState();
 
 					return true;
@@ -109,14 +109,14 @@
 			/// </summary>
 			public bool SaveUI()
 			{
-				bool success = m_storageConnectionControl.SaveUI();
+				m_storageConnectionControl.SaveUI();
 
 		        return true;
 			}
 
 			void UpdateControlsState()
 			{
-				bool b = ValidateUI();
+				ValidateUI();
 			}
 
 			#endregion

@@ -33,7 +33,7 @@ namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
 		{
 			try
 			{
-				bool b = ValidateUI();
+				ValidateUI();
             }
 			catch (Exception ex)
 			{
@@ -86,7 +86,7 @@ namespace TelriTor.PowerPack.ConnectionManager.DynamicsCrmConnectionManager
 			try
 			{
 				DynamicsCrmConnection con = InnerConnection;
-				bool success = m_ssrsControl1.LoadUI(con);
+				m_ssrsControl1.LoadUI(con);
 				UpdateControlsState();
 				return true;
 			}

@@ -87,7 +87,7 @@ namespace TelriTor.PowerPack.ConnectionManager.ExcelConnectionManager
 			try
 			{
 				ExcelConnection con = InnerConnection;
-				bool success = m_ExcelConnectionControl1.LoadUI(con);
+				m_ExcelConnectionControl1.LoadUI(con);
 				UpdateControlsState();
 				return true;
 			}
@@ -115,7 +115,7 @@ namespace TelriTor.PowerPack.ConnectionManager.ExcelConnectionManager
 
 		void UpdateControlsState()
 		{
-			bool b = ValidateUI();
+			ValidateUI();
 		}
 
 		#endregion
