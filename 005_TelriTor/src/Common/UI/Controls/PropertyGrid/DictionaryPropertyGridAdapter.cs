@@ -85,22 +85,22 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
 		{
 			// Hidden entries are left out, so a field hidden by a VisibleIf condition drops off
 			// the grid until the next GetProperties call.
-			KeyValuePair<string, ICustomPropertyInfo>[] array = (from x in Dictionary
+			KeyValuePair<string, ICustomPropertyInfo>[] visibleEntries = (from x in Dictionary
 				where !x.Value.Hidden
 				orderby x.Value.Order
 				select x).ToArray();
-			PropertyDescriptor[] array2 = new PropertyDescriptor[array.Length];
-			for (int i = 0; i < array.Length; i++)
+			PropertyDescriptor[] descriptors = new PropertyDescriptor[visibleEntries.Length];
+			for (int i = 0; i < visibleEntries.Length; i++)
 			{
-				KeyValuePair<string, ICustomPropertyInfo> keyValuePair = array[i];
+				KeyValuePair<string, ICustomPropertyInfo> keyValuePair = visibleEntries[i];
 				// Pad shrinks as the index grows: with three rows the first gets three tabs and
 				// the last one, a value that falls with each row's place in the ordered list.
-				array2[i] = new DictionaryPropertyDescriptor(Dictionary, keyValuePair.Key, keyValuePair.Value.Attributes)
+				descriptors[i] = new DictionaryPropertyDescriptor(Dictionary, keyValuePair.Key, keyValuePair.Value.Attributes)
 				{
-					Pad = "".PadRight(array.Length - i, '\t')
+					Pad = "".PadRight(visibleEntries.Length - i, '\t')
 				};
 			}
-			return new PropertyDescriptorCollection(array2);
+			return new PropertyDescriptorCollection(descriptors);
 		}
 
 		public bool UpdateUIFlags()
@@ -124,17 +124,17 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
 
 		public bool UpdateVisibility(List<ApiParameterCustomPropertyInfo> bindings)
 		{
-			return UpdateUIPara(Dictionary, bindings, (IApiParameter x) => x.VisibleIf, (ApiParameterCustomPropertyInfo x) => x.Hidden, delegate(ApiParameterCustomPropertyInfo cp, bool flag)
+			return UpdateUIPara(Dictionary, bindings, (IApiParameter x) => x.VisibleIf, (ApiParameterCustomPropertyInfo x) => x.Hidden, delegate(ApiParameterCustomPropertyInfo cp, bool visible)
 			{
-				cp.Hidden = !flag;
+				cp.Hidden = !visible;
 			});
 		}
 
 		public bool UpdateRequired(List<ApiParameterCustomPropertyInfo> bindings)
 		{
-			return UpdateUIPara(Dictionary, bindings, (IApiParameter x) => x.RequiredIf, (ApiParameterCustomPropertyInfo x) => x.Required, delegate(ApiParameterCustomPropertyInfo cp, bool flag)
+			return UpdateUIPara(Dictionary, bindings, (IApiParameter x) => x.RequiredIf, (ApiParameterCustomPropertyInfo x) => x.Required, delegate(ApiParameterCustomPropertyInfo cp, bool required)
 			{
-				cp.Required = flag;
+				cp.Required = required;
 			});
 		}
 
@@ -160,12 +160,12 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
 				{
 					// Each condition is evaluated against the current name/value of every binding,
 					// including values set earlier in this same pass.
-					bool flag = SimpleConditionEval(check(item.Parameter), bindings);
-					bool arg = checkFlag(item);
-					setFlag(item, flag);
+					bool conditionMet = SimpleConditionEval(check(item.Parameter), bindings);
+					bool flagBefore = checkFlag(item);
+					setFlag(item, conditionMet);
 					// Compares the flag read before and after setting, so a set that leaves the
 					// value as it was does not count as a change.
-					if (arg != checkFlag(item))
+					if (flagBefore != checkFlag(item))
 					{
 						result = true;
 					}
@@ -179,8 +179,7 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
 
 		private static bool SimpleConditionEval(string condition, List<ApiParameterCustomPropertyInfo> bindings, bool defValIf404 = true, bool debugMode = false)
 		{
-			List<ListItem> dictionary = new List<ListItem>();
-			dictionary = (from x in bindings
+			List<ListItem> dictionary = (from x in bindings
 				select new ListItem(x.Name, x.Value)).ToList();
 			return StringHelper.SimpleConditionEval(condition, dictionary, defValIf404, debugMode);
 		}
