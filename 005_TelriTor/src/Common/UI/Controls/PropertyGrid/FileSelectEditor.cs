@@ -32,32 +32,32 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
 
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
-			object obj = value;
+			object path = value;
 			// A null value is edited as an empty path so the dialogs get a string start point.
-			if (obj == null)
+			if (path == null)
 			{
-				obj = string.Empty;
+				path = string.Empty;
 			}
 			if (_directoryMode)
 			{
-				string text = UIHelper.ShowBrowseDialogForFolderSelect(obj.ToString());
+				string folder = UIHelper.ShowBrowseDialogForFolderSelect(path.ToString());
 				// A cancelled or empty dialog result keeps the previous value.
-				if (!string.IsNullOrEmpty(text))
+				if (!string.IsNullOrEmpty(folder))
 				{
-					obj = text;
+					path = folder;
 				}
 			}
 			else
 			{
 				// The save flag picks the save dialog over the open dialog; it is ignored in
 				// directory mode.
-				string text2 = ((!_save) ? UIHelper.ShowBrowseDialogForFileSelect(obj.ToString(), "") : UIHelper.ShowBrowseDialogForFileSave(obj.ToString(), ""));
-				if (!string.IsNullOrEmpty(text2))
+				string file = ((!_save) ? UIHelper.ShowBrowseDialogForFileSelect(path.ToString(), "") : UIHelper.ShowBrowseDialogForFileSave(path.ToString(), ""));
+				if (!string.IsNullOrEmpty(file))
 				{
-					obj = text2;
+					path = file;
 				}
 			}
-			return obj;
+			return path;
 		}
 	}
 }
