@@ -140,24 +140,24 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid
 
 		private static string NameFromBinding(Binding b)
 		{
-			string text = "";
+			string name = "";
 			if (b.DataSource is ITypedList)
 			{
-				text = ((ITypedList)b.DataSource).GetListName(new PropertyDescriptor[0]);
+				name = ((ITypedList)b.DataSource).GetListName(new PropertyDescriptor[0]);
 			}
 			else if (b.DataSource is Control)
 			{
-				text = ((Control)b.DataSource).Name;
+				name = ((Control)b.DataSource).Name;
 			}
 			else if (b.DataSource is System.ComponentModel.Component)
 			{
-				text = ((System.ComponentModel.Component)b.DataSource).Site?.Name;
+				name = ((System.ComponentModel.Component)b.DataSource).Site?.Name;
 			}
-			if (string.IsNullOrEmpty(text))
+			if (string.IsNullOrEmpty(name))
 			{
-				text = "<<Unknown DataSource>>";
+				name = "<<Unknown DataSource>>";
 			}
-			return text + "." + b.BindingMemberInfo.BindingMember;
+			return name + "." + b.BindingMemberInfo.BindingMember;
 		}
 
 		private void InitializeComponent()
