@@ -11,7 +11,7 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid {
     /// </summary>
     public class PropertyValueUIService : IPropertyValueUIService {
         private PropertyValueUIHandler handler;
-        private ArrayList uIItems;
+        private ArrayList itemList;
         private EventHandler notifyHandler;
     
         public PropertyValueUIService() {
@@ -22,26 +22,26 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid {
             // still holds the value read. Otherwise retry with the newer value, so concurrent adds
             // are never lost.
             add {
-                EventHandler handler3;
-                EventHandler uIItemsChanged = this.notifyHandler;
+                EventHandler previous;
+                EventHandler current = this.notifyHandler;
                 do {
-                    handler3 = uIItemsChanged;
-                    EventHandler handler4 = (EventHandler) Delegate.Combine(handler3, value);
-                    uIItemsChanged = Interlocked.CompareExchange<EventHandler>(ref this.notifyHandler, handler4, handler3);
+                    previous = current;
+                    EventHandler updated = (EventHandler) Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.notifyHandler, updated, previous);
                 }
-                while (uIItemsChanged != handler3);
+                while (current != previous);
             }
             // Uses the same compare-and-swap retry as add, so a concurrent remove cannot undo
             // another thread's change.
             remove {
-                EventHandler handler3;
-                EventHandler uIItemsChanged = this.notifyHandler;
+                EventHandler previous;
+                EventHandler current = this.notifyHandler;
                 do {
-                    handler3 = uIItemsChanged;
-                    EventHandler handler4 = (EventHandler) Delegate.Remove(handler3, value);
-                    uIItemsChanged = Interlocked.CompareExchange<EventHandler>(ref this.notifyHandler, handler4, handler3);
+                    previous = current;
+                    EventHandler updated = (EventHandler) Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.notifyHandler, updated, previous);
                 }
-                while (uIItemsChanged != handler3);
+                while (current != previous);
             }
         }
         
@@ -72,16 +72,16 @@ namespace TelriTor.Common.UI.Controls.PropertyGrid {
             // The item list is shared between calls, so the lock keeps callers from mixing items.
             // It is cleared after copying so the next call starts empty.
             lock(this) {
-                if (this.uIItems == null) {
-                    this.uIItems = new ArrayList();
+                if (this.itemList == null) {
+                    this.itemList = new ArrayList();
                 }
-                this.handler(context, propDesc, this.uIItems);
-                int num = this.uIItems.Count;
-                if (num > 0) {
-                    PropertyValueUIItem[] array = new PropertyValueUIItem[num];
-                    this.uIItems.CopyTo(array, 0);
-                    this.uIItems.Clear();
-                    return array;
+                this.handler(context, propDesc, this.itemList);
+                int count = this.itemList.Count;
+                if (count > 0) {
+                    PropertyValueUIItem[] items = new PropertyValueUIItem[count];
+                    this.itemList.CopyTo(items, 0);
+                    this.itemList.Clear();
+                    return items;
                 }
             }
             // When handlers add nothing, this returns null rather than an empty array, so callers
