@@ -789,7 +789,7 @@ namespace TelriTor.Common.UI.Controls
                 do
                 {
                     handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine((System.Delegate)handler2, (System.Delegate)value);
+                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(handler2, value);
                     handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, handler3, handler2);
                 }
                 while (handler1 != handler2);
@@ -801,7 +801,7 @@ namespace TelriTor.Common.UI.Controls
                 do
                 {
                     handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove((System.Delegate)handler2, (System.Delegate)value);
+                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(handler2, value);
                     handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, handler3, handler2);
                 }
                 while (handler1 != handler2);
@@ -819,7 +819,7 @@ namespace TelriTor.Common.UI.Controls
             try
             {
                 if (this._onSelectionChanged != null)
-                    this._onSelectionChanged((object)this, e);
+                    this._onSelectionChanged(this, e);
 
                 if (_info.ShowSelectionInfo)
                 {
@@ -912,7 +912,7 @@ namespace TelriTor.Common.UI.Controls
                 do
                 {
                     handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine((System.Delegate)handler2, (System.Delegate)value);
+                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(handler2, value);
                     handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, handler3, handler2);
                 }
                 while (handler1 != handler2);
@@ -924,7 +924,7 @@ namespace TelriTor.Common.UI.Controls
                 do
                 {
                     handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove((System.Delegate)handler2, (System.Delegate)value);
+                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(handler2, value);
                     handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, handler3, handler2);
                 }
                 while (handler1 != handler2);
@@ -940,7 +940,7 @@ namespace TelriTor.Common.UI.Controls
                 do
                 {
                     handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine((System.Delegate)handler2, (System.Delegate)value);
+                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(handler2, value);
                     handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, handler3, handler2);
                 }
                 while (handler1 != handler2);
@@ -952,7 +952,7 @@ namespace TelriTor.Common.UI.Controls
                 do
                 {
                     handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove((System.Delegate)handler2, (System.Delegate)value);
+                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(handler2, value);
                     handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, handler3, handler2);
                 }
                 while (handler1 != handler2);
@@ -968,7 +968,7 @@ namespace TelriTor.Common.UI.Controls
                 do
                 {
                     handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine((System.Delegate)handler2, (System.Delegate)value);
+                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(handler2, value);
                     handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, handler3, handler2);
                 }
                 while (handler1 != handler2);
@@ -980,7 +980,7 @@ namespace TelriTor.Common.UI.Controls
                 do
                 {
                     handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove((System.Delegate)handler2, (System.Delegate)value);
+                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(handler2, value);
                     handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, handler3, handler2);
                 }
                 while (handler1 != handler2);
@@ -993,7 +993,7 @@ namespace TelriTor.Common.UI.Controls
             {
                 if (this._onNodeDoubleClick == null)
                     return;
-                this._onNodeDoubleClick((object)this, e);
+                this._onNodeDoubleClick(this, e);
             }
             catch (System.Exception exc)
             {
@@ -1008,7 +1008,7 @@ namespace TelriTor.Common.UI.Controls
             {
                 if (this._onInsertClicked == null)
                     return;
-                this._onInsertClicked((object)this, e);
+                this._onInsertClicked(this, e);
             }
             catch (System.Exception exc)
             {
@@ -1023,7 +1023,7 @@ namespace TelriTor.Common.UI.Controls
             {
                 if (this._onItemChecked == null)
                     return;
-                this._onItemChecked((object)this, e);
+                this._onItemChecked(this, e);
             }
             catch (System.Exception exc)
             {
