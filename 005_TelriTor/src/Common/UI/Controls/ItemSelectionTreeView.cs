@@ -784,27 +784,27 @@ namespace TelriTor.Common.UI.Controls
         {
             add
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onSelectionChanged;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onSelectionChanged;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onSelectionChanged;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onSelectionChanged;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
         }
 
@@ -907,27 +907,27 @@ namespace TelriTor.Common.UI.Controls
         {
             add
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onInsertClicked;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onInsertClicked;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onInsertClicked;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onInsertClicked;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
         }
 
@@ -935,27 +935,27 @@ namespace TelriTor.Common.UI.Controls
         {
             add
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onNodeDoubleClick;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onNodeDoubleClick;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onNodeDoubleClick;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onNodeDoubleClick;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
         }
 
@@ -963,27 +963,27 @@ namespace TelriTor.Common.UI.Controls
         {
             add
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onItemChecked;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onItemChecked;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onItemChecked;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onItemChecked;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(handler2, value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
         }
 
