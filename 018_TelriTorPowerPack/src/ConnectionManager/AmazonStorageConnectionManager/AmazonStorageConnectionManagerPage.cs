@@ -22,14 +22,14 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
 
 		private void WireEvents()
 		{
-			m_storageConnectionControl.ValueChanged += m_storageConnectionControl1_ValueChanged;
+			m_storageConnectionControl.ValueChanged += m_storageConnectionControl_ValueChanged;
 		}
 
 		/// <summary>
 		/// Runs on every value change, and exceptions are shown to the user instead of leaving the
 		/// event.
 		/// </summary>
-		private void m_storageConnectionControl1_ValueChanged(object sender, EventArgs eventArgs)
+		private void m_storageConnectionControl_ValueChanged(object sender, EventArgs eventArgs)
 		{
 			try
 			{

@@ -22,14 +22,14 @@
 
 			private void WireEvents()
 			{
-				m_storageConnectionControl.ValueChanged += m_storageConnectionControl1_ValueChanged;
+				m_storageConnectionControl.ValueChanged += m_storageConnectionControl_ValueChanged;
 			}
 
 			/// <summary>
 			/// Each value change triggers a check, and exceptions are shown rather than escaping
 			/// the event.
 			/// </summary>
-			private void m_storageConnectionControl1_ValueChanged(object sender, EventArgs eventArgs)
+			private void m_storageConnectionControl_ValueChanged(object sender, EventArgs eventArgs)
 			{
 				try
 				{
