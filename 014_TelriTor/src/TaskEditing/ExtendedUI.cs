@@ -120,14 +120,13 @@ namespace TaskEditing
                     base.SelectedObject = null;
                     return;
                 }
-                // ReSharper disable once InconsistentNaming
                 if (value is Array)
                 {
-                    Array arry = (Array)value;
+                    Array selection = (Array)value;
                     // Each array element is wrapped in its own descriptor so the grid shows the
                     // filtered common properties of a multi-selection.
-                    ArrayList list = new ArrayList(arry.GetLength(0));
-                    foreach (object obj in arry)
+                    ArrayList list = new ArrayList(selection.GetLength(0));
+                    foreach (object obj in selection)
                     {
                         FilteredTypeDescriptor td = new FilteredTypeDescriptor(obj, null);
                         // The descriptor needs the grid to read ShowAllProperties when properties
