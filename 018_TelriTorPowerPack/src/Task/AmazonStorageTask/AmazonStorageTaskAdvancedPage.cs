@@ -94,8 +94,7 @@ namespace TelriTor.PowerPack.Task.AmazonStorageTask
                false,
                delegate
                {
-                   var form = new TelriTor.Common.UI.Controls.BrowseFormInputArg(PathSelection1.SelectedPathDirectValue);
-                   return form;
+                   return new TelriTor.Common.UI.Controls.BrowseFormInputArg(PathSelection1.SelectedPathDirectValue);
                },
                PowerPackBrowseDialogFactory.CreateBrowseDialog(BrowseDialogType.LocalFile),
                false,

@@ -67,8 +67,7 @@ namespace TelriTor.PowerPack.Common
             {
                 // True only when the concrete editor also implements ISupportMetaScanOptions;
                 // ScanOptions is created either way.
-                bool isOK = this is ISupportMetaScanOptions;
-                return isOK;
+                return this is ISupportMetaScanOptions;
             }
         }
 
@@ -264,8 +263,7 @@ namespace TelriTor.PowerPack.Common
 
         public virtual SqlDataRequest CreateDataRequest(object initObject)
         {
-            var req = new SqlDataRequest();
-            return req;
+            return new SqlDataRequest();
         }
 
         protected static void ShowExpressionEdit(TaskHost taskHost, string txtExpressionText, ref string lblExpressionEvaluatedText)
