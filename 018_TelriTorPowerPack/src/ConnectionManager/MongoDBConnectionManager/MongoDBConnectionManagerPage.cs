@@ -138,30 +138,29 @@ namespace TelriTor.PowerPack.ConnectionManager.MongoDBConnectionManager
         {
             var conn = InnerConnection;
 
-            Dictionary<string, string> opts=new Dictionary<string, string>();
-            string str = "";
+            string cursorOptions = "";
             if (chkSkipOnEmpty.Checked)
-                str += "OriginalObject=true;";
+                cursorOptions += "OriginalObject=true;";
 
             if (chkRootArrayAsRows.Checked)
-                str += "RootArrayAsRows=true;";
+                cursorOptions += "RootArrayAsRows=true;";
 
             if (chkArrExpEnable.Checked)
-                str += "ArrayExpEnable=true;";
+                cursorOptions += "ArrayExpEnable=true;";
             
             if (chkBsonAsArr.Checked)
-                str += "BsonAsArray=true;";
+                cursorOptions += "BsonAsArray=true;";
 
             if (chkSkipArrayExp.Checked)
-                str += "SkipArrayExp=true;";
+                cursorOptions += "SkipArrayExp=true;";
 
             // Accepts -1..99999999 from the control; the label on this tab reads -1 as all
             // documents.
             if (chkLimitDocs.Checked)
-                str += "TopRecords=" + numCursorAmt.Value.ToString() + ";";
+                cursorOptions += "TopRecords=" + numCursorAmt.Value.ToString() + ";";
             
 
-            conn.CursorOptions = str.TrimEnd(";".ToCharArray());
+            conn.CursorOptions = cursorOptions.TrimEnd(";".ToCharArray());
 
         }
 
