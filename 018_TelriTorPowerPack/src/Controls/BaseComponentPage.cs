@@ -350,13 +350,13 @@ namespace TelriTor.PowerPack.Controls
                 if (prop == null) return false;
 
                 // Direct cast; a property value that is not a bool throws here.
-                bool flag = (bool)prop.Value;
+                bool reInitMetaFlag = (bool)prop.Value;
                 List<IDTSOutput100> outputs = GetOutputs(false);
 
-                if (flag && outputs.Count > 0)
+                if (reInitMetaFlag && outputs.Count > 0)
                     return true;
 
-                if (!flag && outputs.Count == 0)
+                if (!reInitMetaFlag && outputs.Count == 0)
                     return true;
 
                 return false;
