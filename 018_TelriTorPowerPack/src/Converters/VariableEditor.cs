@@ -50,15 +50,15 @@ namespace TelriTor.PowerPack.Converters
 
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
-            object obj = null;
+            object result = null;
 
             // The caller three frames up tells package load apart from a pick in the UI; the depth
             // is fixed, so wrapping these calls in another method changes the result.
             var st = new System.Diagnostics.StackTrace();
             if (st.GetFrame(3).GetMethod().Name == "ConvertFromInvariantString") //This is happening on Package load !!! Not for UI
             {
-                obj = base.ConvertFrom(context, culture, value);
-                return obj;
+                result = base.ConvertFrom(context, culture, value);
+                return result;
             }
 
             // Picking the "INS" entry prompts for a new variable rather than storing the entry text.
@@ -75,23 +75,23 @@ namespace TelriTor.PowerPack.Converters
                 Variable ssisObj = dtsVariableService.PromptAndCreateVariable(null, (DtsContainer)compHelper.Component);
                 if (ssisObj != null)
                 {
-                    obj = ssisObj.QualifiedName;
+                    result = ssisObj.QualifiedName;
                     // The new name is written to the property straight away, as well as being
                     // returned.
-                    context.PropertyDescriptor.SetValue(instance, obj);
+                    context.PropertyDescriptor.SetValue(instance, result);
                 }
                 else
                 {
-                    obj = context.PropertyDescriptor.GetValue(instance);
+                    result = context.PropertyDescriptor.GetValue(instance);
                 }
                 // Not in a finally block, so the wait cursor stays on if the dialog throws.
                 bm.Dispose();  //Restore previous cursor
             }
             else
             {
-                obj = base.ConvertFrom(context, culture, value);
+                result = base.ConvertFrom(context, culture, value);
             }
-            return obj;
+            return result;
         }
 
         private ArrayList GetVariables(ITypeDescriptorContext context)
