@@ -22,18 +22,18 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
 
 		private void WireEvents()
 		{
-			m_storageConnectionControl.ValueChanged += m_storageConnectionControl1_ValueChanged;
+			m_storageConnectionControl.ValueChanged += m_storageConnectionControl_ValueChanged;
 		}
 
 		/// <summary>
 		/// Runs on every value change, and exceptions are shown to the user instead of leaving the
 		/// event.
 		/// </summary>
-		private void m_storageConnectionControl1_ValueChanged(object sender, EventArgs eventArgs)
+		private void m_storageConnectionControl_ValueChanged(object sender, EventArgs eventArgs)
 		{
 			try
 			{
-				bool b = ValidateUI();
+				ValidateUI();
             }
 			catch (Exception ex)
 			{
@@ -85,7 +85,7 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
 			try
 			{
 				AmazonStorageConnection con = InnerConnection;
-				bool success = m_storageConnectionControl.LoadUI(con);
+				m_storageConnectionControl.LoadUI(con);
 				UpdateControlsState();
 				return true;
 			}
@@ -108,14 +108,14 @@ namespace TelriTor.PowerPack.ConnectionManager.AmazonStorageConnectionManager
 		/// </summary>
 		public bool SaveUI()
 		{
-			bool success = m_storageConnectionControl.SaveUI();
+			m_storageConnectionControl.SaveUI();
 
 		    return true;
 		}
 
 		void UpdateControlsState()
 		{
-			bool b = ValidateUI();
+			ValidateUI();
 		}
 
 		#endregion

@@ -22,18 +22,18 @@
 
 			private void WireEvents()
 			{
-				m_storageConnectionControl.ValueChanged += m_storageConnectionControl1_ValueChanged;
+				m_storageConnectionControl.ValueChanged += m_storageConnectionControl_ValueChanged;
 			}
 
 			/// <summary>
 			/// Each value change triggers a check, and exceptions are shown rather than escaping
 			/// the event.
 			/// </summary>
-			private void m_storageConnectionControl1_ValueChanged(object sender, EventArgs eventArgs)
+			private void m_storageConnectionControl_ValueChanged(object sender, EventArgs eventArgs)
 			{
 				try
 				{
-					bool b = ValidateUI();
+					ValidateUI();
                 }
 				catch (Exception ex)
 				{
@@ -86,7 +86,7 @@
 				try
 				{
 					AzureStorageConnection con = InnerConnection;
-					bool success = m_storageConnectionControl.LoadUI(con);
+					m_storageConnectionControl.LoadUI(con);
 					UpdateControlsState();
 
 					return true;
@@ -109,14 +109,14 @@
 			/// </summary>
 			public bool SaveUI()
 			{
-				bool success = m_storageConnectionControl.SaveUI();
+				m_storageConnectionControl.SaveUI();
 
 		        return true;
 			}
 
 			void UpdateControlsState()
 			{
-				bool b = ValidateUI();
+				ValidateUI();
 			}
 
 			#endregion

@@ -784,27 +784,27 @@ namespace TelriTor.Common.UI.Controls
         {
             add
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onSelectionChanged;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onSelectionChanged;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine((System.Delegate)handler2, (System.Delegate)value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onSelectionChanged;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onSelectionChanged;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove((System.Delegate)handler2, (System.Delegate)value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onSelectionChanged, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
         }
 
@@ -819,7 +819,7 @@ namespace TelriTor.Common.UI.Controls
             try
             {
                 if (this._onSelectionChanged != null)
-                    this._onSelectionChanged((object)this, e);
+                    this._onSelectionChanged(this, e);
 
                 if (_info.ShowSelectionInfo)
                 {
@@ -907,27 +907,27 @@ namespace TelriTor.Common.UI.Controls
         {
             add
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onInsertClicked;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onInsertClicked;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine((System.Delegate)handler2, (System.Delegate)value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onInsertClicked;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onInsertClicked;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove((System.Delegate)handler2, (System.Delegate)value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onInsertClicked, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
         }
 
@@ -935,27 +935,27 @@ namespace TelriTor.Common.UI.Controls
         {
             add
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onNodeDoubleClick;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onNodeDoubleClick;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine((System.Delegate)handler2, (System.Delegate)value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onNodeDoubleClick;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onNodeDoubleClick;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove((System.Delegate)handler2, (System.Delegate)value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onNodeDoubleClick, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
         }
 
@@ -963,27 +963,27 @@ namespace TelriTor.Common.UI.Controls
         {
             add
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onItemChecked;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onItemChecked;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine((System.Delegate)handler2, (System.Delegate)value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<TreeViewEventArgs> handler1 = this._onItemChecked;
-                EventHandler<TreeViewEventArgs> handler2;
+                EventHandler<TreeViewEventArgs> current = this._onItemChecked;
+                EventHandler<TreeViewEventArgs> previous;
                 do
                 {
-                    handler2 = handler1;
-                    EventHandler<TreeViewEventArgs> handler3 = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove((System.Delegate)handler2, (System.Delegate)value);
-                    handler1 = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, handler3, handler2);
+                    previous = current;
+                    EventHandler<TreeViewEventArgs> updated = (EventHandler<TreeViewEventArgs>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<TreeViewEventArgs>>(ref this._onItemChecked, updated, previous);
                 }
-                while (handler1 != handler2);
+                while (current != previous);
             }
         }
 
@@ -993,7 +993,7 @@ namespace TelriTor.Common.UI.Controls
             {
                 if (this._onNodeDoubleClick == null)
                     return;
-                this._onNodeDoubleClick((object)this, e);
+                this._onNodeDoubleClick(this, e);
             }
             catch (System.Exception exc)
             {
@@ -1008,7 +1008,7 @@ namespace TelriTor.Common.UI.Controls
             {
                 if (this._onInsertClicked == null)
                     return;
-                this._onInsertClicked((object)this, e);
+                this._onInsertClicked(this, e);
             }
             catch (System.Exception exc)
             {
@@ -1023,7 +1023,7 @@ namespace TelriTor.Common.UI.Controls
             {
                 if (this._onItemChecked == null)
                     return;
-                this._onItemChecked((object)this, e);
+                this._onItemChecked(this, e);
             }
             catch (System.Exception exc)
             {
