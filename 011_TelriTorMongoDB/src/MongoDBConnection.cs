@@ -190,7 +190,7 @@ namespace TelriTor.MongoDB
                 bool isSrv = false;
 
                 if (!string.IsNullOrEmpty(base.UserName))
-                    sAuth = string.Format("{0}:{1}@", bv(base.UserName), bv(base.Password));
+                    sAuth = string.Format("{0}:{1}@", EscapeCredential(base.UserName), EscapeCredential(base.Password));
 
                 if (!string.IsNullOrEmpty(Host))
                     sHost = Host;
@@ -362,7 +362,7 @@ namespace TelriTor.MongoDB
         }
 
 
-        private string bv(string input)
+        private string EscapeCredential(string input)
         {
             if (!string.IsNullOrEmpty(input))
                 return Uri.EscapeDataString(input);
@@ -1218,9 +1218,9 @@ namespace TelriTor.MongoDB
 
                 object cursorCache = null;
 
-                IEnumerable<INoSQLEntity> result1 = ctx.GetRows(qs, false, ref cursorCache);
+                IEnumerable<INoSQLEntity> rows = ctx.GetRows(qs, false, ref cursorCache);
 
-                return ToObjResult(result1, 0, false);
+                return ToObjResult(rows, 0, false);
             }
         }
 
@@ -1256,16 +1256,16 @@ namespace TelriTor.MongoDB
         private BsonDocument OkResult(string ms, object ret, bool isJson, string pathForJSON = null, object val = null,
             bool retNotOutput = false)
         {
-            string json = string.Concat("{ok:1, '", ms, "':", isJson ? emb(ret) : ret,
+            string json = string.Concat("{ok:1, '", ms, "':", isJson ? InQuotes(ret) : ret,
                 string.IsNullOrEmpty(pathForJSON)
                     ? string.Empty
-                    : string.Concat(", ", "'", pathForJSON, "':", retNotOutput ? emb(val) : val),
+                    : string.Concat(", ", "'", pathForJSON, "':", retNotOutput ? InQuotes(val) : val),
                 "}");
 
             return new BsonDocument(BsonDocument.Parse(json));
         }
 
-        private string emb(object obj)
+        private string InQuotes(object obj)
         {
             return "'" + obj.ToString() + "'";
         }
