@@ -65,8 +65,7 @@ namespace TelriTor.Office.Excel
             if (sheetNumber <= 0)
                 sheetNumber = sheetNameMatchIdx;
             int style = 0;
-            object value = xls.GetCellValue(sheetNumber, rowNumber, colNumber, ref style);
-            return value;
+            return xls.GetCellValue(sheetNumber, rowNumber, colNumber, ref style);
         }
 
         public int GetSheetNumber(string sheetName)

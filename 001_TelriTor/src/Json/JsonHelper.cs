@@ -1788,8 +1788,7 @@ namespace TelriTor.Json
                 }
             }
 
-            var reader = new JsonTextReader(stream);
-            return reader;
+            return new JsonTextReader(stream);
         }
 
         /// <summary>

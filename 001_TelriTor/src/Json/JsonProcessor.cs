@@ -200,8 +200,7 @@ namespace TelriTor.Json
 
         private CsvParserLite GetCsvReader(TextReader stream)
         {
-            var reader = new CsvParserLite(stream, _filterInfo, MaxRows);
-            return reader;
+            return new CsvParserLite(stream, _filterInfo, MaxRows);
         }
 
         private void ProcessStreamJson(TextReader stream)

@@ -333,8 +333,7 @@ namespace TelriTor.Azure.Storage
                                               },
                                               (request_, m) =>
                                               {
-                                                  var qmi = (m as CloudQueueMessage).ToQueueMessageInfo();
-                                                  return qmi;
+                                                  return (m as CloudQueueMessage).ToQueueMessageInfo();
                                               });
         }
 
