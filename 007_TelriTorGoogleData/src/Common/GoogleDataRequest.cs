@@ -91,12 +91,12 @@ namespace TelriTor.GoogleData.Common
             {
                 if (DateRangeType != DateRangeType.None)
                 {
-                    string temp;
-                    string temp2;
+                    string rangeEnd;
+                    string rangeStart;
                     // The third argument sets the output format, so both ends come back as text
                     // such as 2024-01-31.
-                    CommonUtil.GetDateRangeInString(DateRangeType, out temp2, out temp, "yyyy-MM-dd");
-                    return temp2;
+                    CommonUtil.GetDateRangeInString(DateRangeType, out rangeStart, out rangeEnd, "yyyy-MM-dd");
+                    return rangeStart;
                 }
 
                 return _startDate;
@@ -114,10 +114,10 @@ namespace TelriTor.GoogleData.Common
             {
                 if (DateRangeType != DateRangeType.None)
                 {
-                    string temp;
-                    string temp2;
-                    CommonUtil.GetDateRangeInString(DateRangeType, out temp2, out temp, "yyyy-MM-dd");
-                    return temp;
+                    string rangeEnd;
+                    string rangeStart;
+                    CommonUtil.GetDateRangeInString(DateRangeType, out rangeStart, out rangeEnd, "yyyy-MM-dd");
+                    return rangeEnd;
                 }
 
                 return _endDate;
