@@ -122,8 +122,8 @@ namespace TelriTor.Crm.DynamicsCrm.Organization2011
 				PropertyChangedEventHandler comparand;
 				do{
                     comparand = previous;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
-                    previous = System.Threading.Interlocked.CompareExchange(ref propertyChangedHandler,value2,comparand);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
+                    previous = System.Threading.Interlocked.CompareExchange(ref propertyChangedHandler,updated,comparand);
 				}
 				while ((object)previous != (object)comparand);
 			}
@@ -133,8 +133,8 @@ namespace TelriTor.Crm.DynamicsCrm.Organization2011
 				PropertyChangedEventHandler comparand;
 				do{
                     comparand = previous;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
-                    previous = System.Threading.Interlocked.CompareExchange(ref propertyChangedHandler,value2,comparand);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
+                    previous = System.Threading.Interlocked.CompareExchange(ref propertyChangedHandler,updated,comparand);
 				}
 				while ((object)previous != (object)comparand);
 			}

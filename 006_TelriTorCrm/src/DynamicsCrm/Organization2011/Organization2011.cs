@@ -512,27 +512,27 @@ namespace TelriTor.Crm.DynamicsCrm.Organization2011
         {
             add
             {
-                PropertyChangedEventHandler propertyChangedEventHandler = PropertyChangedField;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler previous = PropertyChangedField;
+                PropertyChangedEventHandler comparand;
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    var value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedEventHandler2, value);
-                    propertyChangedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref PropertyChangedField, value2, propertyChangedEventHandler2);
+                    comparand = previous;
+                    var updated = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
+                    previous = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref PropertyChangedField, updated, comparand);
                 }
-                while ((object)propertyChangedEventHandler != propertyChangedEventHandler2);
+                while ((object)previous != comparand);
             }
             remove
             {
-                PropertyChangedEventHandler propertyChangedEventHandler = PropertyChangedField;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler previous = PropertyChangedField;
+                PropertyChangedEventHandler comparand;
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    var value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedEventHandler2, value);
-                    propertyChangedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref PropertyChangedField, value2, propertyChangedEventHandler2);
+                    comparand = previous;
+                    var updated = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
+                    previous = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref PropertyChangedField, updated, comparand);
                 }
-                while ((object)propertyChangedEventHandler != propertyChangedEventHandler2);
+                while ((object)previous != comparand);
             }
         }
         protected void RaisePropertyChanged(string propertyName)
@@ -585,27 +585,27 @@ namespace TelriTor.Crm.DynamicsCrm.Organization2011
         {
             add
             {
-                PropertyChangedEventHandler propertyChangedEventHandler = PropertyChangedField;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler previous = PropertyChangedField;
+                PropertyChangedEventHandler comparand;
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    var value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedEventHandler2, value);
-                    propertyChangedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref PropertyChangedField, value2, propertyChangedEventHandler2);
+                    comparand = previous;
+                    var updated = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
+                    previous = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref PropertyChangedField, updated, comparand);
                 }
-                while ((object)propertyChangedEventHandler != propertyChangedEventHandler2);
+                while ((object)previous != comparand);
             }
             remove
             {
-                PropertyChangedEventHandler propertyChangedEventHandler = PropertyChangedField;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler previous = PropertyChangedField;
+                PropertyChangedEventHandler comparand;
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    var value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedEventHandler2, value);
-                    propertyChangedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref PropertyChangedField, value2, propertyChangedEventHandler2);
+                    comparand = previous;
+                    var updated = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
+                    previous = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref PropertyChangedField, updated, comparand);
                 }
-                while ((object)propertyChangedEventHandler != propertyChangedEventHandler2);
+                while ((object)previous != comparand);
             }
         }
         protected void RaisePropertyChanged(string propertyName)
