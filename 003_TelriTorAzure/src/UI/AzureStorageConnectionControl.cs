@@ -68,20 +68,20 @@ namespace TelriTor.Azure.UI
         }
 
         /// <summary>
-        /// The flag only ever goes from true to false. Each failing check overwrites msg, so when
+        /// isValid only ever goes from true to false. Each failing check overwrites msg, so when
         /// several fail, only the last message is returned.
         /// </summary>
         public bool ValidateUI(out string msg)
         {
-            bool flag = true;
+            bool isValid = true;
             msg = String.Empty;
             if (rbUseAzure.Checked && String.IsNullOrEmpty(txtStorageAccount.Text))
-                msg = SetErrorAndFlag("Please enter storage account name.", out flag);
+                msg = SetErrorAndFlag("Please enter storage account name.", out isValid);
             if (rbUseAzure.Checked && String.IsNullOrEmpty(txtAccountKey.Text))
-                msg = SetErrorAndFlag("Please enter storage account key.", out flag);
+                msg = SetErrorAndFlag("Please enter storage account key.", out isValid);
 
             if (rbUseSas.Checked && String.IsNullOrEmpty(txtSasUrl.Text))
-                msg = SetErrorAndFlag("Please enter Sas URL or Token.", out flag);
+                msg = SetErrorAndFlag("Please enter Sas URL or Token.", out isValid);
 
             // A SAS text that IsUri rejects is treated as a bare token. A token carries no host,
             // so all three custom endpoints must be set.
@@ -91,11 +91,11 @@ namespace TelriTor.Azure.UI
                     || String.IsNullOrEmpty(txtCustQueueEndPoint.Text)
                     || String.IsNullOrEmpty(txtCustTableEndPoint.Text))
                 {
-                    msg = SetErrorAndFlag("Please enter Custom Endpoints on Advanced Tab or Click [Set Endpoints] (next to SAS)",out flag);
+                    msg = SetErrorAndFlag("Please enter Custom Endpoints on Advanced Tab or Click [Set Endpoints] (next to SAS)",out isValid);
                 }
             }
 
-            return flag;
+            return isValid;
         }
 
         public AzureStorageConnection InnerConnection { get { return _connection; } }
