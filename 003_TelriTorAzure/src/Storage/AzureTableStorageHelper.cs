@@ -403,8 +403,7 @@ namespace TelriTor.Azure.Storage
                             batchOp.Add(TableOperation.InsertOrMerge(tableEntObj));
                             break;
                         case TableOperationType.Retrieve:
-                            ITableEntity tableEntObj4 = (ITableEntity)obj;
-                            batchOp.Add(TableOperation.Retrieve(tableEntObj4.PartitionKey, tableEntObj4.RowKey));
+                            batchOp.Add(TableOperation.Retrieve(tableEntObj.PartitionKey, tableEntObj.RowKey));
                             break;
                         default:
                             throw new ArgumentOutOfRangeException("BatchOperation >> opType");
