@@ -920,10 +920,8 @@ namespace TelriTor.Office.Excel
         {
             var rng = new TXlsCellRange(range);
 
-            FlexCel.XlsAdapter.XlsFile xls1 = _xls;
-
             // Get the visible format of the first cell in the range
-            TFlxFormat fmt = xls1.GetCellVisibleFormatDef(rng.Top, rng.Left);
+            TFlxFormat fmt = _xls.GetCellVisibleFormatDef(rng.Top, rng.Left);
 
             // Change the properties of the format
             fmt.FillPattern.Pattern = TFlxPatternStyle.Solid;
@@ -932,7 +930,7 @@ namespace TelriTor.Office.Excel
             fmt.FillPattern.BgColor = TExcelColor.Automatic;
 
             // Apply the format to the range
-            xls1.SetCellFormat(rng.Top, rng.Left, xls1.AddFormat( fmt));
+            _xls.SetCellFormat(rng.Top, rng.Left, _xls.AddFormat( fmt));
 
             // The first cell is already formatted above, so the loop skips it and formats the rest
             // of the range.
@@ -943,7 +941,7 @@ namespace TelriTor.Office.Excel
                 {
                     i++;
                     if (i != 1)
-                        xls1.SetCellFormat(row, col, xls1.AddFormat(fmt));
+                        _xls.SetCellFormat(row, col, _xls.AddFormat(fmt));
                 }
             }
         }
