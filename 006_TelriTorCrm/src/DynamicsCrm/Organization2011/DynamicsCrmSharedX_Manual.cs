@@ -731,24 +731,24 @@ namespace TelriTor.Crm.DynamicsCrm.Organization2011 {
         
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
             add {
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler = this.PropertyChangedEvent;
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler2;
+                System.ComponentModel.PropertyChangedEventHandler previous = this.PropertyChangedEvent;
+                System.ComponentModel.PropertyChangedEventHandler comparand;
                 do {
-                    propertyChangedHandler2 = propertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(propertyChangedHandler2, value)));
-                    propertyChangedHandler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, propertyChangedHandler3, propertyChangedHandler2);
+                    comparand = previous;
+                    System.ComponentModel.PropertyChangedEventHandler updated = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(comparand, value)));
+                    previous = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, updated, comparand);
                 }
-                    while ((object.ReferenceEquals(propertyChangedHandler, propertyChangedHandler2) != true));
+                    while ((object.ReferenceEquals(previous, comparand) != true));
             }
             remove {
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler = this.PropertyChangedEvent;
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler2;
+                System.ComponentModel.PropertyChangedEventHandler previous = this.PropertyChangedEvent;
+                System.ComponentModel.PropertyChangedEventHandler comparand;
                 do {
-                    propertyChangedHandler2 = propertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(propertyChangedHandler2, value)));
-                    propertyChangedHandler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, propertyChangedHandler3, propertyChangedHandler2);
+                    comparand = previous;
+                    System.ComponentModel.PropertyChangedEventHandler updated = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(comparand, value)));
+                    previous = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, updated, comparand);
                 }
-                    while ((object.ReferenceEquals(propertyChangedHandler, propertyChangedHandler2) != true));
+                    while ((object.ReferenceEquals(previous, comparand) != true));
             }
         }
 
@@ -832,24 +832,24 @@ namespace TelriTor.Crm.DynamicsCrm.Organization2011 {
         
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
             add {
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler = this.PropertyChangedEvent;
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler2;
+                System.ComponentModel.PropertyChangedEventHandler previous = this.PropertyChangedEvent;
+                System.ComponentModel.PropertyChangedEventHandler comparand;
                 do {
-                    propertyChangedHandler2 = propertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(propertyChangedHandler2, value)));
-                    propertyChangedHandler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, propertyChangedHandler3, propertyChangedHandler2);
+                    comparand = previous;
+                    System.ComponentModel.PropertyChangedEventHandler updated = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(comparand, value)));
+                    previous = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, updated, comparand);
                 }
-                    while ((object.ReferenceEquals(propertyChangedHandler, propertyChangedHandler2) != true));
+                    while ((object.ReferenceEquals(previous, comparand) != true));
             }
             remove {
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler = this.PropertyChangedEvent;
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler2;
+                System.ComponentModel.PropertyChangedEventHandler previous = this.PropertyChangedEvent;
+                System.ComponentModel.PropertyChangedEventHandler comparand;
                 do {
-                    propertyChangedHandler2 = propertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(propertyChangedHandler2, value)));
-                    propertyChangedHandler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, propertyChangedHandler3, propertyChangedHandler2);
+                    comparand = previous;
+                    System.ComponentModel.PropertyChangedEventHandler updated = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(comparand, value)));
+                    previous = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, updated, comparand);
                 }
-                    while ((object.ReferenceEquals(propertyChangedHandler, propertyChangedHandler2) != true));
+                    while ((object.ReferenceEquals(previous, comparand) != true));
             }
         }
 
@@ -901,24 +901,24 @@ namespace TelriTor.Crm.DynamicsCrm.Organization2011 {
         
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
             add {
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler = this.PropertyChangedEvent;
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler2;
+                System.ComponentModel.PropertyChangedEventHandler previous = this.PropertyChangedEvent;
+                System.ComponentModel.PropertyChangedEventHandler comparand;
                 do {
-                    propertyChangedHandler2 = propertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(propertyChangedHandler2, value)));
-                    propertyChangedHandler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, propertyChangedHandler3, propertyChangedHandler2);
+                    comparand = previous;
+                    System.ComponentModel.PropertyChangedEventHandler updated = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(comparand, value)));
+                    previous = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, updated, comparand);
                 }
-                    while ((object.ReferenceEquals(propertyChangedHandler, propertyChangedHandler2) != true));
+                    while ((object.ReferenceEquals(previous, comparand) != true));
             }
             remove {
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler = this.PropertyChangedEvent;
-                System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler2;
+                System.ComponentModel.PropertyChangedEventHandler previous = this.PropertyChangedEvent;
+                System.ComponentModel.PropertyChangedEventHandler comparand;
                 do {
-                    propertyChangedHandler2 = propertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler propertyChangedHandler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(propertyChangedHandler2, value)));
-                    propertyChangedHandler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, propertyChangedHandler3, propertyChangedHandler2);
+                    comparand = previous;
+                    System.ComponentModel.PropertyChangedEventHandler updated = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(comparand, value)));
+                    previous = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedEvent, updated, comparand);
                 }
-                    while ((object.ReferenceEquals(propertyChangedHandler, propertyChangedHandler2) != true));
+                    while ((object.ReferenceEquals(previous, comparand) != true));
             }
         }
 
