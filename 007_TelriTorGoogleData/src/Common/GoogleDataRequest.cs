@@ -538,8 +538,8 @@ namespace TelriTor.GoogleData.Common
                 return QueryBody;
             }
 
-            string psf1 = "                ";
-            string psf2 = "            ";
+            string memberIndent = "                ";
+            string itemIndent = "            ";
 
 
             StringBuilder body = new StringBuilder();
@@ -553,11 +553,11 @@ namespace TelriTor.GoogleData.Common
             if (!string.IsNullOrEmpty(StartDate))
             {
                 if (prevSection)
-                    body.AppendLine(psf1 + ",");
+                    body.AppendLine(memberIndent + ",");
 
-                body.AppendLine(psf1 + "\"dateRanges\": [");
-                body.AppendLine(psf2 + "{\"startDate\": \"" + StartDate + "\",\"endDate\": \"" + EndDate + "\"}");
-                body.AppendLine(psf1 + "]");
+                body.AppendLine(memberIndent + "\"dateRanges\": [");
+                body.AppendLine(itemIndent + "{\"startDate\": \"" + StartDate + "\",\"endDate\": \"" + EndDate + "\"}");
+                body.AppendLine(memberIndent + "]");
 
                 prevSection = true;
             }
@@ -565,11 +565,11 @@ namespace TelriTor.GoogleData.Common
             if (!string.IsNullOrEmpty(Dimensions))
             {
                 if (prevSection)
-                    body.AppendLine(psf1 + ",");
+                    body.AppendLine(memberIndent + ",");
 
-                body.AppendLine(psf1 + "\"dimensions\": [");
-                body.AppendLine(psf2 + CleanDimensions());
-                body.AppendLine(psf1 + "]");
+                body.AppendLine(memberIndent + "\"dimensions\": [");
+                body.AppendLine(itemIndent + CleanDimensions());
+                body.AppendLine(memberIndent + "]");
 
                 prevSection = true;
             }
@@ -578,12 +578,12 @@ namespace TelriTor.GoogleData.Common
             if (!string.IsNullOrEmpty(Metrics))
             {
                 if (prevSection)
-                    body.AppendLine(psf1 + ",");
+                    body.AppendLine(memberIndent + ",");
 
 
-                body.AppendLine(psf1 + "\"metrics\": [");
-                body.AppendLine(psf2 + CleanMetrics());
-                body.AppendLine(psf1 + "]");
+                body.AppendLine(memberIndent + "\"metrics\": [");
+                body.AppendLine(itemIndent + CleanMetrics());
+                body.AppendLine(memberIndent + "]");
 
                 prevSection = true;
             }
@@ -597,7 +597,7 @@ namespace TelriTor.GoogleData.Common
                 if (!string.IsNullOrEmpty(dmf))
                 {
                     if (prevSection)
-                        body.AppendLine(psf1 + ",");
+                        body.AppendLine(memberIndent + ",");
 
                     body.AppendLine(dmf);
                     prevSection = true;
@@ -608,7 +608,7 @@ namespace TelriTor.GoogleData.Common
                 if (!string.IsNullOrEmpty(mf))
                 {
                     if (prevSection)
-                        body.AppendLine(psf1 + ",");
+                        body.AppendLine(memberIndent + ",");
 
                     body.AppendLine(mf);
                     prevSection = true;
@@ -619,11 +619,11 @@ namespace TelriTor.GoogleData.Common
             if (!string.IsNullOrEmpty(Sort))
             {
                 if (prevSection)
-                    body.AppendLine(psf1 + ",");
+                    body.AppendLine(memberIndent + ",");
 
-                body.AppendLine(psf1 + "\"orderBys\": [");
-                body.AppendLine(psf2 + CleanSorting());
-                body.AppendLine(psf1 + "]");
+                body.AppendLine(memberIndent + "\"orderBys\": [");
+                body.AppendLine(itemIndent + CleanSorting());
+                body.AppendLine(memberIndent + "]");
 
                 prevSection = true;
             }
@@ -632,11 +632,11 @@ namespace TelriTor.GoogleData.Common
             // pageSize and pageToken are always written, so this comma always follows whichever
             // block came last.
             if (prevSection)
-                body.AppendLine(psf1 + ",");
+                body.AppendLine(memberIndent + ",");
 
-            body.AppendLine(psf1 + "\"pageSize\": " + GetMaxResults() + ",");
+            body.AppendLine(memberIndent + "\"pageSize\": " + GetMaxResults() + ",");
             // StartIndex is written as a bare number under pageToken.
-            body.AppendLine(psf1 + "\"pageToken\": " + StartIndex);
+            body.AppendLine(memberIndent + "\"pageToken\": " + StartIndex);
             body.AppendLine("}");
 
             return body.ToString();
