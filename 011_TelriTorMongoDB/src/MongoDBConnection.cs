@@ -916,14 +916,14 @@ namespace TelriTor.MongoDB
             {
                     
                 case MongoTableCommandType.Find:
-                    filterExpresionForLog = "$.items[*]";
+                    filterExpresionForLog = TABLE_ROW_SELECTOR;
                     return TableFind(collection, cmd);
                 case MongoTableCommandType.Remove:
                     return TableRemove(collection, cmd, false);
                 case MongoTableCommandType.RemoveAll:
                     return TableRemove(collection, cmd, true);
                 case MongoTableCommandType.Count:
-                    filterExpresionForLog = "$.count";
+                    filterExpresionForLog = COMMAND_RESULT_COUNT_SELECTOR;
                     return TableCount(collection, cmd);
                 case MongoTableCommandType.DropSafe:
                     return TableDrop(collection, cmd, true);
