@@ -1048,7 +1048,7 @@ namespace TelriTor.MongoDB
         private BsonDocument TableSave(IMongoCollection<BsonDocument> col, MongoTableCommand cmd)
         {
             var args = BsonDocument.Parse(cmd.GetArgs());
-            var doc = args.GetElement("doc").Value;
+            var doc = args.GetElement(CMD_PROP_DOC).Value;
             doc = TableInsertPreProcess(col, doc);
 
             //If the document has an _id it replaces the matching document (upsert), otherwise it is inserted
@@ -1077,7 +1077,7 @@ namespace TelriTor.MongoDB
         private BsonDocument TableInsert(IMongoCollection<BsonDocument> col, MongoTableCommand cmd)
         {
             var args = BsonDocument.Parse(cmd.GetArgs());
-            var doc = args.GetElement("doc").Value;
+            var doc = args.GetElement(CMD_PROP_DOC).Value;
             doc = TableInsertPreProcess(col, doc);
 
             col.InsertOne(doc.ToBsonDocument());
@@ -1088,9 +1088,9 @@ namespace TelriTor.MongoDB
         {
             var args = BsonDocument.Parse(cmd.GetArgs());
 
-            var doc = GetElementValue(args, "doc", DefaultDocument).ToBsonDocument();
-            var filter = GetElementValue(args, "filter", DefaultDocument).ToBsonDocument();
-            bool single = GetElementValue(args, "single", false).ToBoolean();
+            var doc = GetElementValue(args, CMD_PROP_DOC, DefaultDocument).ToBsonDocument();
+            var filter = GetElementValue(args, CMD_PROP_FILTER, DefaultDocument).ToBsonDocument();
+            bool single = GetElementValue(args, CMD_PROP_SINGLE, false).ToBoolean();
 
             BsonDocumentFilterDefinition<BsonDocument> fd = new BsonDocumentFilterDefinition<BsonDocument>(filter);
 
@@ -1138,8 +1138,8 @@ namespace TelriTor.MongoDB
             else
             {
                 var args = BsonDocument.Parse(cmd.GetArgs());
-                var filter = GetElementValue(args, "filter", DefaultDocument).ToBsonDocument();
-                if (GetElementValue(args, "single", false).ToBoolean())
+                var filter = GetElementValue(args, CMD_PROP_FILTER, DefaultDocument).ToBsonDocument();
+                if (GetElementValue(args, CMD_PROP_SINGLE, false).ToBoolean())
                 {
                     result = col.DeleteOne(filter);
                 }
@@ -1190,9 +1190,9 @@ namespace TelriTor.MongoDB
                 else
                 {
                     var vArgs = BsonDocument.Parse(args);
-                    BsonDocument filter = GetElementValue(vArgs, "filter", new BsonDocument())
+                    BsonDocument filter = GetElementValue(vArgs, CMD_PROP_FILTER, new BsonDocument())
                         .ToBsonDocument();
-                    limit = GetElementValue(vArgs, "limit", 0).ToInt32();
+                    limit = GetElementValue(vArgs, CMD_PROP_LIMIT, 0).ToInt32();
 
                     var cur = col.Find(filter);
 
@@ -1279,7 +1279,7 @@ namespace TelriTor.MongoDB
             if (!string.IsNullOrEmpty(args))
             {
                 var vArgs = BsonDocument.Parse(args);
-                var where = GetElementValue(vArgs, "filter", null);
+                var where = GetElementValue(vArgs, CMD_PROP_FILTER, null);
 
                 var exp = where != null ? where.ToBsonDocument() : new BsonDocument();
                 ret = col.CountDocuments(exp);
@@ -1373,7 +1373,7 @@ namespace TelriTor.MongoDB
         {
             var dargs = BsonDocument.Parse(cmd.GetArgs());
 
-            var code = GetElementValue(dargs, "code", null).ToString().Trim();
+            var code = GetElementValue(dargs, CMD_PROP_CODE, null).ToString().Trim();
 
             var ret = new BsonDocument();
             ret.Add("$eval", new BsonJavaScript(code));
