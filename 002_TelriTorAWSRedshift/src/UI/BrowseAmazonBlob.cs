@@ -28,10 +28,10 @@ namespace TelriTor.AWS.UI
 			try
 			{
 				UIHelper.ShowLoading();
-				BrowseFormInputArgAmazon arg2 = (BrowseFormInputArgAmazon)arg;
+				BrowseFormInputArgAmazon amazonArg = (BrowseFormInputArgAmazon)arg;
 
 				// S3File lists the files of each bucket; the folder types pick a bucket.
-				var fm = new BrowseCloudStorageForm(arg2.Connection, new AmazonStorageHelper(), arg2.SelectedPath, DialogType == BrowseDialogType.S3File, false);
+				var fm = new BrowseCloudStorageForm(amazonArg.Connection, new AmazonStorageHelper(), amazonArg.SelectedPath, DialogType == BrowseDialogType.S3File, false);
 				result = fm.ShowDialog(arg?.Owner);
 				returnValue = new BrowseFormReturnArg(fm.SelectedPath);
 			}

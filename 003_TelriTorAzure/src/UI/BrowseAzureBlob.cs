@@ -27,9 +27,9 @@ namespace TelriTor.Azure.UI
 			{
 				UIHelper.ShowLoading();
 				// A null or non-Azure arg throws here and ends in the catch.
-				BrowseFormInputArgAzure arg2 = (BrowseFormInputArgAzure)arg;
+				BrowseFormInputArgAzure azureArg = (BrowseFormInputArgAzure)arg;
 
-				var fm = new BrowseCloudStorageForm(arg2.Connection, new AzureStorageHelper(-1, -1, -1, -1), arg2.SelectedPath, true, false);
+				var fm = new BrowseCloudStorageForm(azureArg.Connection, new AzureStorageHelper(-1, -1, -1, -1), azureArg.SelectedPath, true, false);
 				result = fm.ShowDialog(arg?.Owner);
 				returnValue = new BrowseFormReturnArg(fm.SelectedPath);
 			}
