@@ -632,24 +632,24 @@ namespace TelriTor.Office.Excel
                 foreach (var relKeyValue in relationsMap)
                 {
                     var dictDS = CommonUtil.GetKeyValueLookup(relKeyValue.Key, ";", "=", true, false, false, null, true, false);
-                    string name1 = dictDS.First().Key;
-                    string name2 = dictDS.First().Value;
+                    string masterTable = dictDS.First().Key;
+                    string detailTable = dictDS.First().Value;
 
                     var relist = relKeyValue.Value;
 
-                    string[] arr1 = new string[relist.Count];
-                    string[] arr2 = new string[relist.Count];
+                    string[] masterKeyFields = new string[relist.Count];
+                    string[] detailKeyFields = new string[relist.Count];
 
                     int i = 0;
                     foreach (var strs in relist)
                     {
-                        arr1[i] = strs.Key;
-                        arr2[i] = strs.Value;
+                        masterKeyFields[i] = strs.Key;
+                        detailKeyFields[i] = strs.Value;
 
                         i++;
                     }
 
-                    fr.AddRelationship(name1, name2, arr1, arr2);
+                    fr.AddRelationship(masterTable, detailTable, masterKeyFields, detailKeyFields);
                 }
             }
         }
