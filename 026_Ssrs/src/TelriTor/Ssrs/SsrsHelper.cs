@@ -84,16 +84,16 @@ namespace TelriTor.Ssrs
         {
             // Matching is done on a lower-cased copy so the markers below are found whatever their
             // case; the original url is still used for the Uri and the returned values.
-            var test = url.ToLowerInvariant();
+            var lowerUrl = url.ToLowerInvariant();
             // A link counts as native if it names the execution service, carries a forcerunning=
             // query or contains ondemand; only the forcerunning= form also counts as a
             // report-server link.
-            var isNative = test.Contains("reportexecution") || test.Contains("forcerunning=") || test.Contains("ondemand");
-            var isReportServer = test.Contains("forcerunning=");
+            var isNative = lowerUrl.Contains("reportexecution") || lowerUrl.Contains("forcerunning=") || lowerUrl.Contains("ondemand");
+            var isReportServer = lowerUrl.Contains("forcerunning=");
 
             // An rsws=true marker overrides every native marker above and sends the link down the
             // custom .aspx branch.
-            if (test.Contains("rsws=true"))
+            if (lowerUrl.Contains("rsws=true"))
                 isNative = false;
 
             serviceUrl = "";
@@ -124,7 +124,7 @@ namespace TelriTor.Ssrs
                 if (urlObj.Segments.Length > 3)
                 {
                     //Report Path Parameter
-                    if (test.Contains("forcerunning="))
+                    if (lowerUrl.Contains("forcerunning="))
                     {
                         var rsParaPos = chkRsPath.IndexOf("forcerunning=", StringComparison.Ordinal);
                         // The cut is made wherever forcerunning= is found in the query, including
@@ -166,7 +166,7 @@ namespace TelriTor.Ssrs
             {
                 // A non-native link is accepted only if it has an .aspx page with a query; the
                 // path is the first query argument after ".aspx?".
-                if (test.Contains(".aspx?"))
+                if (lowerUrl.Contains(".aspx?"))
                 {
                     var rsParaPos = chkRsPath.IndexOf(".aspx?", StringComparison.Ordinal);
                     if (rsParaPos > 0) reportPath = reportPath.Substring(rsParaPos + ".aspx?".Length);
