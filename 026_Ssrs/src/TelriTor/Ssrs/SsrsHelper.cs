@@ -439,9 +439,9 @@ values
         public static DataTable CreateParameterDataTable()
         {
             DataTable paraDt = new DataTable();
-            DataColumn colProp1 = paraDt.Columns.Add(COL_ParaName);
-            DataColumn colProp2 = paraDt.Columns.Add(COL_ParaValue);
-            DataColumn colProp3 = paraDt.Columns.Add(COL_ParaMultiValue);
+            paraDt.Columns.Add(COL_ParaName);
+            paraDt.Columns.Add(COL_ParaValue);
+            paraDt.Columns.Add(COL_ParaMultiValue);
             return paraDt;
         }
     }
