@@ -2862,7 +2862,7 @@ namespace TelriTor.Json
         /// </summary>
         public static DataTable ConvertNoSQLEntityListToDataTable(IEnumerable<INoSQLEntity> list, bool addRowNum = false, bool rawMode = false, bool treatDataAsObj = false, JsonFilterInfo jsonFilter=null)
         {
-            DataTable dtv2 = new DataTable("nosqldata");
+            DataTable dt = new DataTable("nosqldata");
 
             string rownumCol = "__rownum";
             Dictionary<string, INoSQLColumn> cols = new Dictionary<string, INoSQLColumn>();
@@ -2870,18 +2870,18 @@ namespace TelriTor.Json
             {
                 // The row number column is 1-based and holds the position in the input list.
                 cols.Add(rownumCol, new JsonColumn(rownumCol, JTokenType.Integer, 0));
-                dtv2.Columns.Add(new DataColumn(rownumCol, 0.GetType()));
+                dt.Columns.Add(new DataColumn(rownumCol, 0.GetType()));
             }
             if (rawMode)
             {
-                dtv2.Columns.Add(new DataColumn("document", "".GetType()));
+                dt.Columns.Add(new DataColumn("document", "".GetType()));
             }
 
             int rowNo = 0;
             foreach (var noSQLDoc in list)
             {
                 rowNo++;
-                DataRow row = dtv2.NewRow();
+                DataRow row = dt.NewRow();
                 if (addRowNum && !rawMode)
                 {
                     row[rownumCol] = rowNo;
@@ -2902,9 +2902,9 @@ namespace TelriTor.Json
                         {
                             cols.Add(colName, item);
                             if (treatDataAsObj)
-                                dtv2.Columns.Add(new DataColumn(colName, typeof(object)));
+                                dt.Columns.Add(new DataColumn(colName, typeof(object)));
                             else
-                                dtv2.Columns.Add(new DataColumn(colName, item.ClrType));
+                                dt.Columns.Add(new DataColumn(colName, item.ClrType));
                         }
 
                         if (item.ValueForSsis == null)
@@ -2913,7 +2913,7 @@ namespace TelriTor.Json
                         }
                         else if (String.IsNullOrEmpty(item.ValueForSsis.ToString()))
                         {
-                            if (dtv2.Columns[colName].DataType == typeof (string))
+                            if (dt.Columns[colName].DataType == typeof (string))
                             {
                                 row[colName] = item.ValueForSsis;
                             }
@@ -2928,7 +2928,7 @@ namespace TelriTor.Json
                         }
                     }
                 }
-                dtv2.Rows.Add(row);
+                dt.Rows.Add(row);
             }
 
             // With no rows, column-less array mode still creates the known columns so the schema
@@ -2937,11 +2937,11 @@ namespace TelriTor.Json
             {
                 foreach (var col in jsonFilter.TransformationColumns)
                 {
-                    dtv2.Columns.Add(new DataColumn(col, typeof (object)));
+                    dt.Columns.Add(new DataColumn(col, typeof (object)));
                 }
             }
 
-            return dtv2;
+            return dt;
         }
 
         /// <summary>
@@ -2950,25 +2950,25 @@ namespace TelriTor.Json
         /// </summary>
         public static DataTable ConvertSqlRowsToDataTable(IEnumerable<SqlDataRow> list, bool addRowNum = false, bool rawMode = false, bool treatDataAsObj = false,int maxRows=0)
         {
-            DataTable dtv2 = new DataTable("nosqldata");
+            DataTable dt = new DataTable("nosqldata");
 
             string rownumCol = "__rownum";
             Dictionary<string, string> cols = new Dictionary<string, string>();
             if (addRowNum && !rawMode)
             {
                 cols.Add(rownumCol, rownumCol);
-                dtv2.Columns.Add(new DataColumn(rownumCol, 0.GetType()));
+                dt.Columns.Add(new DataColumn(rownumCol, 0.GetType()));
             }
             if (rawMode)
             {
-                dtv2.Columns.Add(new DataColumn("document", "".GetType()));
+                dt.Columns.Add(new DataColumn("document", "".GetType()));
             }
 
             int rowNo = 0;
             foreach (var noSQLDoc in list)
             {
                 rowNo++;
-                DataRow row = dtv2.NewRow();
+                DataRow row = dt.NewRow();
                 if (addRowNum && !rawMode)
                 {
                     row[rownumCol] = rowNo;
@@ -2989,12 +2989,12 @@ namespace TelriTor.Json
                         {
                             cols.Add(colName, colName);
                             if (treatDataAsObj)
-                                dtv2.Columns.Add(new DataColumn(colName, typeof(object)));
+                                dt.Columns.Add(new DataColumn(colName, typeof(object)));
                             else
                                 if(item.Value==null)
-                                    dtv2.Columns.Add(new DataColumn(colName, typeof(object)));
+                                    dt.Columns.Add(new DataColumn(colName, typeof(object)));
                                 else
-                                    dtv2.Columns.Add(new DataColumn(colName, item.Value.GetType()));
+                                    dt.Columns.Add(new DataColumn(colName, item.Value.GetType()));
                         }
 
                         if (item.Value == null)
@@ -3007,13 +3007,13 @@ namespace TelriTor.Json
                         }
                     }
                 }
-                dtv2.Rows.Add(row);
+                dt.Rows.Add(row);
                 if(maxRows>0 && rowNo>=maxRows)
                 {
                     break;
                 }
             }
-            return dtv2;
+            return dt;
         }
 
         public static string EscapeForJson(string s)
@@ -4502,9 +4502,9 @@ namespace TelriTor.Json
             string maxPagesExpr = filterInfo.PagingMaxPagesExpr;
             if (!string.IsNullOrEmpty(maxPagesExpr))
             {
-                JToken tkn2 = docInput.SelectToken(maxPagesExpr, false);
-                if (tkn2 != null)
-                    filterInfo.PagingByUrlMaxPages = Convert.ToInt32(tkn2.ToString());
+                JToken tknMaxPages = docInput.SelectToken(maxPagesExpr, false);
+                if (tknMaxPages != null)
+                    filterInfo.PagingByUrlMaxPages = Convert.ToInt32(tknMaxPages.ToString());
             }
             else if (!string.IsNullOrEmpty(filterInfo.PagingMaxRowsExpr))
             {
