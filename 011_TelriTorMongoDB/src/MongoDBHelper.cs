@@ -417,7 +417,7 @@ namespace TelriTor.MongoDB
                     }
 
 
-                    global::MongoDB.Bson.BsonDocument doc2 = ((object)currentElem.Value) as global::MongoDB.Bson.BsonDocument;
+                    global::MongoDB.Bson.BsonDocument doc2 = currentElem.Value as global::MongoDB.Bson.BsonDocument;
 
                     if (doc2 != null)
                     {
