@@ -190,7 +190,7 @@ namespace TelriTor.MongoDB
                 bool isSrv = false;
 
                 if (!string.IsNullOrEmpty(base.UserName))
-                    sAuth = string.Format("{0}:{1}@", bv(base.UserName), bv(base.Password));
+                    sAuth = string.Format("{0}:{1}@", EscapeCredential(base.UserName), EscapeCredential(base.Password));
 
                 if (!string.IsNullOrEmpty(Host))
                     sHost = Host;
@@ -362,7 +362,7 @@ namespace TelriTor.MongoDB
         }
 
 
-        private string bv(string input)
+        private string EscapeCredential(string input)
         {
             if (!string.IsNullOrEmpty(input))
                 return Uri.EscapeDataString(input);
@@ -916,14 +916,14 @@ namespace TelriTor.MongoDB
             {
                     
                 case MongoTableCommandType.Find:
-                    filterExpresionForLog = "$.items[*]";
+                    filterExpresionForLog = TABLE_ROW_SELECTOR;
                     return TableFind(collection, cmd);
                 case MongoTableCommandType.Remove:
                     return TableRemove(collection, cmd, false);
                 case MongoTableCommandType.RemoveAll:
                     return TableRemove(collection, cmd, true);
                 case MongoTableCommandType.Count:
-                    filterExpresionForLog = "$.count";
+                    filterExpresionForLog = COMMAND_RESULT_COUNT_SELECTOR;
                     return TableCount(collection, cmd);
                 case MongoTableCommandType.DropSafe:
                     return TableDrop(collection, cmd, true);
@@ -1048,7 +1048,7 @@ namespace TelriTor.MongoDB
         private BsonDocument TableSave(IMongoCollection<BsonDocument> col, MongoTableCommand cmd)
         {
             var args = BsonDocument.Parse(cmd.GetArgs());
-            var doc = args.GetElement("doc").Value;
+            var doc = args.GetElement(CMD_PROP_DOC).Value;
             doc = TableInsertPreProcess(col, doc);
 
             //If the document has an _id it replaces the matching document (upsert), otherwise it is inserted
@@ -1077,7 +1077,7 @@ namespace TelriTor.MongoDB
         private BsonDocument TableInsert(IMongoCollection<BsonDocument> col, MongoTableCommand cmd)
         {
             var args = BsonDocument.Parse(cmd.GetArgs());
-            var doc = args.GetElement("doc").Value;
+            var doc = args.GetElement(CMD_PROP_DOC).Value;
             doc = TableInsertPreProcess(col, doc);
 
             col.InsertOne(doc.ToBsonDocument());
@@ -1088,9 +1088,9 @@ namespace TelriTor.MongoDB
         {
             var args = BsonDocument.Parse(cmd.GetArgs());
 
-            var doc = GetElementValue(args, "doc", DefaultDocument).ToBsonDocument();
-            var filter = GetElementValue(args, "filter", DefaultDocument).ToBsonDocument();
-            bool single = GetElementValue(args, "single", false).ToBoolean();
+            var doc = GetElementValue(args, CMD_PROP_DOC, DefaultDocument).ToBsonDocument();
+            var filter = GetElementValue(args, CMD_PROP_FILTER, DefaultDocument).ToBsonDocument();
+            bool single = GetElementValue(args, CMD_PROP_SINGLE, false).ToBoolean();
 
             BsonDocumentFilterDefinition<BsonDocument> fd = new BsonDocumentFilterDefinition<BsonDocument>(filter);
 
@@ -1138,8 +1138,8 @@ namespace TelriTor.MongoDB
             else
             {
                 var args = BsonDocument.Parse(cmd.GetArgs());
-                var filter = GetElementValue(args, "filter", DefaultDocument).ToBsonDocument();
-                if (GetElementValue(args, "single", false).ToBoolean())
+                var filter = GetElementValue(args, CMD_PROP_FILTER, DefaultDocument).ToBsonDocument();
+                if (GetElementValue(args, CMD_PROP_SINGLE, false).ToBoolean())
                 {
                     result = col.DeleteOne(filter);
                 }
@@ -1190,9 +1190,9 @@ namespace TelriTor.MongoDB
                 else
                 {
                     var vArgs = BsonDocument.Parse(args);
-                    BsonDocument filter = GetElementValue(vArgs, "filter", new BsonDocument())
+                    BsonDocument filter = GetElementValue(vArgs, CMD_PROP_FILTER, new BsonDocument())
                         .ToBsonDocument();
-                    limit = GetElementValue(vArgs, "limit", 0).ToInt32();
+                    limit = GetElementValue(vArgs, CMD_PROP_LIMIT, 0).ToInt32();
 
                     var cur = col.Find(filter);
 
@@ -1218,9 +1218,9 @@ namespace TelriTor.MongoDB
 
                 object cursorCache = null;
 
-                IEnumerable<INoSQLEntity> result1 = ctx.GetRows(qs, false, ref cursorCache);
+                IEnumerable<INoSQLEntity> rows = ctx.GetRows(qs, false, ref cursorCache);
 
-                return ToObjResult(result1, 0, false);
+                return ToObjResult(rows, 0, false);
             }
         }
 
@@ -1256,16 +1256,16 @@ namespace TelriTor.MongoDB
         private BsonDocument OkResult(string ms, object ret, bool isJson, string pathForJSON = null, object val = null,
             bool retNotOutput = false)
         {
-            string json = string.Concat("{ok:1, '", ms, "':", isJson ? emb(ret) : ret,
+            string json = string.Concat("{ok:1, '", ms, "':", isJson ? InQuotes(ret) : ret,
                 string.IsNullOrEmpty(pathForJSON)
                     ? string.Empty
-                    : string.Concat(", ", "'", pathForJSON, "':", retNotOutput ? emb(val) : val),
+                    : string.Concat(", ", "'", pathForJSON, "':", retNotOutput ? InQuotes(val) : val),
                 "}");
 
             return new BsonDocument(BsonDocument.Parse(json));
         }
 
-        private string emb(object obj)
+        private string InQuotes(object obj)
         {
             return "'" + obj.ToString() + "'";
         }
@@ -1279,7 +1279,7 @@ namespace TelriTor.MongoDB
             if (!string.IsNullOrEmpty(args))
             {
                 var vArgs = BsonDocument.Parse(args);
-                var where = GetElementValue(vArgs, "filter", null);
+                var where = GetElementValue(vArgs, CMD_PROP_FILTER, null);
 
                 var exp = where != null ? where.ToBsonDocument() : new BsonDocument();
                 ret = col.CountDocuments(exp);
@@ -1373,7 +1373,7 @@ namespace TelriTor.MongoDB
         {
             var dargs = BsonDocument.Parse(cmd.GetArgs());
 
-            var code = GetElementValue(dargs, "code", null).ToString().Trim();
+            var code = GetElementValue(dargs, CMD_PROP_CODE, null).ToString().Trim();
 
             var ret = new BsonDocument();
             ret.Add("$eval", new BsonJavaScript(code));

@@ -632,24 +632,24 @@ namespace TelriTor.Office.Excel
                 foreach (var relKeyValue in relationsMap)
                 {
                     var dictDS = CommonUtil.GetKeyValueLookup(relKeyValue.Key, ";", "=", true, false, false, null, true, false);
-                    string name1 = dictDS.First().Key;
-                    string name2 = dictDS.First().Value;
+                    string masterTable = dictDS.First().Key;
+                    string detailTable = dictDS.First().Value;
 
                     var relist = relKeyValue.Value;
 
-                    string[] arr1 = new string[relist.Count];
-                    string[] arr2 = new string[relist.Count];
+                    string[] masterKeyFields = new string[relist.Count];
+                    string[] detailKeyFields = new string[relist.Count];
 
                     int i = 0;
                     foreach (var strs in relist)
                     {
-                        arr1[i] = strs.Key;
-                        arr2[i] = strs.Value;
+                        masterKeyFields[i] = strs.Key;
+                        detailKeyFields[i] = strs.Value;
 
                         i++;
                     }
 
-                    fr.AddRelationship(name1, name2, arr1, arr2);
+                    fr.AddRelationship(masterTable, detailTable, masterKeyFields, detailKeyFields);
                 }
             }
         }
@@ -920,10 +920,8 @@ namespace TelriTor.Office.Excel
         {
             var rng = new TXlsCellRange(range);
 
-            FlexCel.XlsAdapter.XlsFile xls1 = _xls;
-
             // Get the visible format of the first cell in the range
-            TFlxFormat fmt = xls1.GetCellVisibleFormatDef(rng.Top, rng.Left);
+            TFlxFormat fmt = _xls.GetCellVisibleFormatDef(rng.Top, rng.Left);
 
             // Change the properties of the format
             fmt.FillPattern.Pattern = TFlxPatternStyle.Solid;
@@ -932,7 +930,7 @@ namespace TelriTor.Office.Excel
             fmt.FillPattern.BgColor = TExcelColor.Automatic;
 
             // Apply the format to the range
-            xls1.SetCellFormat(rng.Top, rng.Left, xls1.AddFormat( fmt));
+            _xls.SetCellFormat(rng.Top, rng.Left, _xls.AddFormat( fmt));
 
             // The first cell is already formatted above, so the loop skips it and formats the rest
             // of the range.
@@ -943,7 +941,7 @@ namespace TelriTor.Office.Excel
                 {
                     i++;
                     if (i != 1)
-                        xls1.SetCellFormat(row, col, xls1.AddFormat(fmt));
+                        _xls.SetCellFormat(row, col, _xls.AddFormat(fmt));
                 }
             }
         }
