@@ -89,6 +89,14 @@ namespace TelriTor.Tests.Common
         }
 
         [Fact]
+        public void Select_WhereIdKeywordOnValueSideIsTheValue()
+        {
+            QueryToken Tok(string name, string text) => new QueryToken(new Symbol(0, name, SymbolType.Terminal)) { Text = text };
+            var c = new FilterCondition(Tok(ParserConsts.IdToken, "a"), Tok("ID", "ID"), Tok("=", "="));
+            Assert.Equal("ID", c.GetValue().Text);
+        }
+
+        [Fact]
         public void Select_WhereEmptyStringLiteralLosesItsQuotes()
         {
             var q = Parse("SELECT * FROM t WHERE a = ''", ParserType.MongoDBSQL);

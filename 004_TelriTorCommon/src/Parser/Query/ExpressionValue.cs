@@ -341,13 +341,13 @@ namespace TelriTor.Common.Parser.Query
         public ExpressionValue GetValue()
         {
             ExpressionValue value;
-            // A literal on either side wins; the keyword test compares lower-cased text with "Id",
-            // which cannot match mixed case.
+            // A literal on either side wins; the keyword test compares its text with "Id" without
+            // case.
             if (_part1.TokenType == TokenType.Literal)
                 value = _part1;
             else if (_part2.TokenType == TokenType.Literal)
                 value = _part2;
-            else if (_part2.TokenType == TokenType.Keyword && _part2.Text.ToLowerInvariant() == ParserConsts.IdToken)
+            else if (_part2.TokenType == TokenType.Keyword && _part2.Text.ToLowerInvariant() == ParserConsts.IdToken.ToLowerInvariant())
                 //Attribute Exist Condition (Special Case where variable is in left sided)
                 value = _part2;
             else
