@@ -40,11 +40,11 @@ namespace TelriTor.Common.Parser
                     continue;
                 string regx = map.Path;
                 bool firstMatch = true;
-                // A ".first" suffix is a flag, not part of the pattern; it flips firstMatch to
-                // false before the regex runs.
+                // A ".first" suffix is a flag, not part of the pattern; it sets firstMatch to
+                // true before the regex runs.
                 if (regx != null && regx.EndsWith(".first"))
                 {
-                    firstMatch = false;
+                    firstMatch = true;
                     // Replace strips every ".first" occurrence, not only the suffix, so a pattern
                     // containing that text elsewhere is altered too.
                     regx = regx.Replace(".first", "");

@@ -42,6 +42,16 @@ namespace TelriTor.Tests.PowerPack.Tasks
         }
 
         [Fact]
+        public void FirstSuffix_TakesOnlyTheFirstMatch()
+        {
+            var setting = new RegXParserSetting();
+            setting.AddMapping(new RegXParserMapping { Path = @"total=[\d.]+.first", Target = "MESSAGE" });
+            setting.AssignSource(TelriTor.Common.ValueAccessMode.Direct, Log);
+            setting.Parse();
+            Assert.Equal("total=99.25", setting.Mappings[0].GetValue());
+        }
+
+        [Fact]
         public void RequiredPattern_MatchingNothing_FailsAndLeavesTheVariable()
         {
             var task = Task("DirectValue", "SourceDirectValue", Log, new RegXParserMapping { Path = @"refund=\d+", Target = "User::Order", Required = true });
