@@ -273,6 +273,8 @@ namespace TelriTor.Tests.Common
         [InlineData("Name startswith 'jo'", 1, "ajo", false)]
         [InlineData("Name endswith 'hn'", 1, "john", true)]
         [InlineData("Name not like 'oh'", 1, "john", false)]
+        [InlineData("Name like 'oh'", 1, "john", true)]
+        [InlineData("Name contains 'oh'", 1, "ann", false)]
         [InlineData("Name regx2 '^j.*n$'", 1, "john", true)]
         [InlineData("Name not regx2 '^j'", 1, "john", false)]
         [InlineData("Name = null", 1, null, true)]
@@ -285,7 +287,7 @@ namespace TelriTor.Tests.Common
         }
 
         [Theory]
-        [InlineData("Name like 'x'")]
+        [InlineData("Name not startswith 'x'")]
         [InlineData("just text")]
         [InlineData("Name in Other")]
         public void RowFilter_RejectsUnsupported(string filter)

@@ -77,7 +77,7 @@ namespace TelriTor.Common.Parser
         /// so the longer one wins.
         /// </summary>
         private static readonly Regex _rx = new Regex(
-            @"^\s*(?:\[([^\]]+)\]|([^<>!=]+?))\s*(=|!=|<>|>=|<=|>|<|\bnot\s+like\b|\blike\b|\bnot\s+startswith\b|\bstartswith\b|\bnot\s+endswith\b|\bendswith\b|\bnot\s+in\b|\bin\b|\bbetween\b|\bregx2\b|\bnot\s+regx2\b|\brinq-\b|\bnot\s+rinq-\b)\s*(.*)\s*$",
+            @"^\s*(?:\[([^\]]+)\]|([^<>!=]+?))\s*(=|!=|<>|>=|<=|>|<|\bnot\s+like\b|\blike\b|\bcontains\b|\bnot\s+startswith\b|\bstartswith\b|\bnot\s+endswith\b|\bendswith\b|\bnot\s+in\b|\bin\b|\bbetween\b|\bregx2\b|\bnot\s+regx2\b|\brinq-\b|\bnot\s+rinq-\b)\s*(.*)\s*$",
             RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         /// <summary>
@@ -184,8 +184,8 @@ namespace TelriTor.Common.Parser
                 string rightRaw = m.Groups[4].Value.Trim();
 
                 // Only operators known to ToMatchOperator pass here. The pattern also accepts
-                // "like", "not startswith", "not endswith" and "rinq-", but these reach the
-                // exception in ToMatchOperator.
+                // "not startswith", "not endswith" and "rinq-", but these reach the exception in
+                // ToMatchOperator.
                 var op = ToMatchOperator(opText);
 
                 // Build sides
@@ -695,7 +695,7 @@ namespace TelriTor.Common.Parser
             if (s == "<=") return MatchOperator.LtEq;
             if (s == "startswith") return MatchOperator.StartsWith;
             if (s == "endswith") return MatchOperator.EndsWith;
-            if (s == "contains") return MatchOperator.Contains;
+            if (s == "contains" || s == "like") return MatchOperator.Contains;
             if (s == "not like") return MatchOperator.NotContains;
             if (s == "regx2") return MatchOperator.RegX;
             if (s == "not regx2") return MatchOperator.NotRegX;
