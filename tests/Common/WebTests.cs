@@ -66,6 +66,27 @@ namespace TelriTor.Tests.Common
             Assert.Equal("application/json", info.RequestContentType);
         }
 
+        class CapturedRequest : WebRequest
+        {
+            public readonly MemoryStream Sent = new MemoryStream();
+            WebHeaderCollection _headers = new WebHeaderCollection();
+            public override WebHeaderCollection Headers { get { return _headers; } set { _headers = value; } }
+            public override Stream GetRequestStream() { return Sent; }
+        }
+
+        [Fact]
+        public void GzipRequest_SendsCompressedAndKeepsTheBody()
+        {
+            var inner = new CapturedRequest();
+            var request = new GzipWebRequest(inner);
+            byte[] bytes = Encoding.UTF8.GetBytes("{\"a\":1}");
+            using (Stream stm = request.GetRequestStream()) stm.Write(bytes, 0, bytes.Length);
+
+            Assert.Equal("{\"a\":1}", request.GetBody());
+            using (var unzip = new StreamReader(new System.IO.Compression.GZipStream(new MemoryStream(inner.Sent.ToArray()), System.IO.Compression.CompressionMode.Decompress)))
+                Assert.Equal("{\"a\":1}", unzip.ReadToEnd());
+        }
+
         [Fact]
         public void ResponseCookies_SplitBetweenCookiesNotInsideTheirDates()
         {

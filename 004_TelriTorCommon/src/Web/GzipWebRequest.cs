@@ -186,10 +186,37 @@ namespace TelriTor.Common.Web
             if (_RequestStream == null)
             {
                 // Without leaveOpen, disposing the GZipStream also closes the inner request
-                // stream.
-                _RequestStream = new GZipStream(response, CompressionMode.Compress);
+                // stream. What the caller writes is kept, uncompressed, for GetBody.
+                requestBody = new MemoryStream();
+                _RequestStream = new BodyGZipStream(response, requestBody);
             }
             return _RequestStream;
+        }
+
+        /// <summary>
+        /// Compresses into the request stream and copies each write into the body; disposing it
+        /// rewinds the body so GetBody reads it from the start.
+        /// </summary>
+        private class BodyGZipStream : GZipStream
+        {
+            private readonly MemoryStream _body;
+
+            public BodyGZipStream(Stream stream, MemoryStream body) : base(stream, CompressionMode.Compress)
+            {
+                _body = body;
+            }
+
+            public override void Write(byte[] array, int offset, int count)
+            {
+                base.Write(array, offset, count);
+                _body.Write(array, offset, count);
+            }
+
+            protected override void Dispose(bool disposing)
+            {
+                base.Dispose(disposing);
+                _body.Position = 0L;
+            }
         }
 
 
