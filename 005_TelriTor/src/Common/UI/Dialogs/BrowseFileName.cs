@@ -20,8 +20,7 @@ namespace TelriTor.Common.UI.Dialogs
             private set;
         }
         /// <summary>
-        /// Filter is applied only when a usable current path is supplied, so with an empty or
-        /// wildcard value the dialog shows no filter.
+        /// Filter applied to the dialog, whatever the current value.
         /// </summary>
         public string Filter;
         public bool AllowMultiSelect;
@@ -80,9 +79,9 @@ namespace TelriTor.Common.UI.Dialogs
                                 dlg.FileName = Path.GetFileName(currFilePath);
 
                         }
-
-                        dlg.Filter = Filter;
                     }
+
+                    dlg.Filter = Filter;
 
                 }
                 catch
