@@ -800,13 +800,13 @@ namespace TelriTor.IO.UI
                 if (UIHelper.ShowYesNoCancel("Are you sure want to retreive fingerprint from this server?",
                     "Retrieve Fingerprint"))
                 {
-                    UIHelper.ShowLoading();
                     // The edits are written into the connection first, so the probe uses what is
                     // on screen. They stay in the connection object even after the probe.
                     SaveUI();
                     // The user's setting is kept here because it is forced off for the probe and
                     // put back in finally.
                     var tempRetainSameConnection = _conn.RetainSameConnection;
+                    UIHelper.ShowLoading();
                     try
                     {
                         // SkipLogin is turned on only for this probe. Both overrides are undone in
