@@ -154,5 +154,24 @@ namespace TelriTor.Tests.PowerPack.Editors
             Assert.Equal(DialogResult.OK, result);
             Assert.Equal("{ command: 'find' }", taskType.GetProperty("SqlStatementSource").GetValue(task));
         }
+
+        /// <summary>
+        /// The editors' expression builder: the expression edited there and confirmed with OK
+        /// comes back to the caller with its value.
+        /// </summary>
+        [Fact]
+        public void ExpressionEdit_OkGivesBackTheEditedExpressionAndItsValue()
+        {
+            var host = new TaskHost();
+            object[] args = { host, "\"old\"", null };
+            EditorHost.Run(() => typeof(TelriTor.PowerPack.Common.UIBase).GetMethod("ShowExpressionEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args), dlg =>
+            {
+                DialogDriver.Find<TextBox>(dlg, "txtExpression").Text = "\"new\"";
+                dlg.DialogResult = DialogResult.OK;
+            });
+
+            Assert.Equal("\"new\"", args[1]);
+            Assert.Equal("new", args[2]);
+        }
     }
 }

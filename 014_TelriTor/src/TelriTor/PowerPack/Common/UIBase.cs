@@ -266,7 +266,7 @@ namespace TelriTor.PowerPack.Common
             return new SqlDataRequest();
         }
 
-        protected static void ShowExpressionEdit(TaskHost taskHost, string txtExpressionText, ref string lblExpressionEvaluatedText)
+        protected static void ShowExpressionEdit(TaskHost taskHost, ref string txtExpressionText, ref string lblExpressionEvaluatedText)
         {
             try
             {
@@ -278,8 +278,8 @@ namespace TelriTor.PowerPack.Common
                 {
                     if (exb.ShowDialog() == DialogResult.OK)
                     {
-                        // This only changes the local copy; the edited expression is not returned
-                        // to the caller, only the evaluated text through the ref parameter.
+                        // The edited expression and its evaluated text go back through the ref
+                        // parameters.
                         txtExpressionText = exb.Expression;
 
                         // Cleared first so a failed evaluation leaves either the error message or
