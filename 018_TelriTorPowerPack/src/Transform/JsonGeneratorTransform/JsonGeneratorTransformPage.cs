@@ -308,7 +308,7 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
                     e.JsonSupportMultiContent = false;
                 }
 
-                CsvGenArgs.SetHeaderFooterArg(e, ReplacePlaceHolders(RowHeader, false), ReplacePlaceHolders(RowFooter, false), csvOutputMode == CsvOutputMode.CommaSeparated, DetailRowHeaderFooter
+                CsvGenArgs.SetHeaderFooterArg(e, ReplacePlaceHolders(RowHeader, false), ReplacePlaceHolders(RowFooter, false), xmlOutputMode == XmlOutputMode.SingleDocumentMultiLines, DetailRowHeaderFooter
                     , !string.IsNullOrEmpty(HeaderText), !string.IsNullOrEmpty(FooterText)
                     , HeaderText, FooterText
                 );
@@ -328,7 +328,7 @@ namespace TelriTor.PowerPack.Transform.JsonGeneratorTransform
                     e.JsonSupportMultiContent = false;
                 }
 
-                CsvGenArgs.SetHeaderFooterArg(e, ReplacePlaceHolders(RowHeader, false), ReplacePlaceHolders(RowFooter, false), xmlOutputMode == XmlOutputMode.SingleDocumentMultiLines, DetailRowHeaderFooter
+                CsvGenArgs.SetHeaderFooterArg(e, ReplacePlaceHolders(RowHeader, false), ReplacePlaceHolders(RowFooter, false), csvOutputMode == CsvOutputMode.CommaSeparated, DetailRowHeaderFooter
                     , !string.IsNullOrEmpty(HeaderText), !string.IsNullOrEmpty(FooterText)
                     , HeaderText, FooterText
                 );
