@@ -31,5 +31,17 @@ namespace TelriTor.Tests.PowerPack
             Assert.Contains("User::Nope Not Found", Assert.Throws<Exception>(() => SsisHelper.ReadVariable(disp, "User::Nope")).Message);
             Assert.Contains("User::Nope Not Found", Assert.Throws<Exception>(() => SsisHelper.SetVariable(disp, "User::Nope", 1)).Message);
         }
+
+        [Fact]
+        public void InputColumnInfoFromPlaceholders_GivesEachColumnsNameAndLineageId()
+        {
+            var cols = SsisHelper.GetInputColumnInfoFromPlaceholders(new System.Collections.Generic.Dictionary<string, string>
+            {
+                { "{COLUMN:Order_Id_12}", "" },
+                { "{COLUMN:Amount_-42}", "" }
+            });
+
+            Assert.Equal(new[] { "Order_Id=12", "Amount=-42" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(cols, c => c.Name + "=" + c.LineageId)));
+        }
     }
 }

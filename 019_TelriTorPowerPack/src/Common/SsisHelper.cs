@@ -302,7 +302,7 @@ namespace TelriTor.PowerPack.Common
 
             foreach (var varCol in placeholdersCols)
             {
-                MatchCollection matches = Regex.Matches(varCol.Key, "^#{InputColumn\\[(.*?)\\]}$", RegexOptions.CultureInvariant);
+                MatchCollection matches = Regex.Matches(varCol.Key, "^#{InputColumn\\[(?<colName>.*?)_(?<lineageID>-?\\d+)\\]}$", RegexOptions.CultureInvariant);
                 var colName = matches[0].Groups["colName"].Value;
 
                 var lineageID = matches[0].Groups["lineageID"].Value;

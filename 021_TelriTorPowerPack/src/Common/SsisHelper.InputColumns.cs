@@ -278,8 +278,8 @@ namespace TelriTor.PowerPack.Common
         }
 
         /// <summary>
-        /// Each placeholder key must match the whole "{COLUMN:...}" pattern with no spaces inside.
-        /// Every column is typed as a wide string with no length.
+        /// Each placeholder key must match the whole "{COLUMN:Name_LineageId}" pattern with no spaces
+        /// inside, e.g. "{COLUMN:Amount_-42}". Every column is typed as a wide string with no length.
         /// </summary>
         public static List<IColumnInfo> GetInputColumnInfoFromPlaceholders(Dictionary<string, string> placeholdersCols)
         {
@@ -288,7 +288,7 @@ namespace TelriTor.PowerPack.Common
             // Collecting Input column data type & size
             foreach (var item in placeholdersCols)
             {
-                MatchCollection matches = Regex.Matches(item.Key, @"^{COLUMN:([^ ]+?)}$", RegexOptions.CultureInvariant);
+                MatchCollection matches = Regex.Matches(item.Key, @"^{COLUMN:(?<COLUMN_NAME>[^ ]+?)_(?<LINEAGE_ID>-?\d+)}$", RegexOptions.CultureInvariant);
                 string colName = matches[0].Groups["COLUMN_NAME"].Value;
                 string lineageId = matches[0].Groups["LINEAGE_ID"].Value;
                 inputCols.Add(new ColumnInfoBaseGeneric(colName, SsisDataType.WString, null) { LineageId = Convert.ToInt32(lineageId) });
