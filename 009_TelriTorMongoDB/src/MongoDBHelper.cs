@@ -496,7 +496,7 @@ namespace TelriTor.MongoDB
                 }
                 else
                 {
-                    query = prepareFilterPredicate(specs, bsonDoc, true, rowNum, origRows);
+                    query = prepareFilterPredicate(specs, bsonDoc, true, origRows.IndexOf(entry.Record), origRows);
                 }
 
                 if (noUpdateOperator)

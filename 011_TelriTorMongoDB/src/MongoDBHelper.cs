@@ -530,7 +530,7 @@ namespace TelriTor.MongoDB
                 }
                 else
                 {
-                    filter = DocumentToFilterSingleElem(specs, doc, true, docRow, records);
+                    filter = DocumentToFilterSingleElem(specs, doc, true, records.IndexOf(partDoc.Record), records);
                 }
 
 

@@ -81,6 +81,19 @@ namespace TelriTor.Tests.MongoDB
         }
 
         [Fact]
+        public void RawDeleteTakesTheKeyOfEachDocumentsOwnRowPastABadRow()
+        {
+            Save(DataLoadMode.InsertOnly, new object[] { "ann", 35, "Oslo" }, new object[] { "bob", 25, "Rome" });
+            var cols = new List<IColumnInfo> { new DbColumnInfo("MongoDBDestination", SsisDataType.DT_NTEXT, 0, true), new DbColumnInfo("name", SsisDataType.DT_WSTR, 50, true) };
+            var rows = new List<Record> { new Record(cols, new List<object> { "{ bad", "ann" }), new Record(cols, new List<object> { "{ }", "bob" }) };
+            var specs = new QuerySpecs("people") { DataLoadMode = DataLoadMode.Delete, JoinColumns = new List<JoinColumn> { new JoinColumn("name") } };
+
+            _ctx.SaveRecords(specs, rows, new ErrorHandlingOptions { EnableErrorHandling = true });
+
+            Assert.Equal(new[] { "ann" }, _ctx.GetRows("{ table='people' }{ }").Select(r => (string)r["name"].Value));
+        }
+
+        [Fact]
         public void QueryOfMissingCollectionNamesIt()
         {
             Save(DataLoadMode.InsertOnly, new object[] { "ann", 35, "Oslo" });
