@@ -450,7 +450,7 @@ namespace TelriTor.MongoDB
                 else
                 {
 
-                    query = GetQuery(specs, inputDoc, true, dataRow, rows);
+                    query = GetQuery(specs, inputDoc, true, rows.IndexOf(batchPart.Record), rows);
 
                 }
 
