@@ -35,7 +35,7 @@ namespace TelriTor.MongoDB
 
         public INoSQLEntity CreateNoSQLEntity(NoSQLType typeName)
         {
-            return new MongoDBTableEntity(null, null);
+            return new MongoDBTableEntity(new global::MongoDB.Bson.BsonDocument(), new QuerySpecs(null));
         }
 
         public INoSQLContext CreateNoSQLContext(string typeName, INoSQLHelper helper)

@@ -163,6 +163,17 @@ namespace TelriTor.Tests.MongoDB
         }
 
         [Fact]
+        public void FactoryGivesAnEmptyEntityThatTakesColumns()
+        {
+            var factory = new MongoDBNoSQLFactory();
+
+            INoSQLEntity entity = factory.CreateNoSQLEntity(NoSQLType.MongoDB);
+            entity.SetProperties(new[] { factory.CreateNoSQLColumn(NoSQLType.MongoDB, "name", global::MongoDB.Bson.BsonType.String, "ann", null) });
+
+            Assert.Equal("ann", entity.GetValueSafe("name"));
+        }
+
+        [Fact]
         public void UrlCarriesCredentialsDatabaseAndOptions()
         {
             var conn = new MongoDBConnection { Host = "127.0.0.1:27017", Database = "shop", UserName = "a@b", Password = "p:w", Options = "authSource=admin" };
