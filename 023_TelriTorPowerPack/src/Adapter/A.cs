@@ -191,10 +191,10 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
         public AmazonDynamoDBDestination()
             : base("", Consts.COMP_TYPE, Consts.SupportErrorOut, Consts.SupportConnection, Consts.SupportExternalMetadata, Consts.IsAsyncTransform, Common.NoSql.NoSQLType.AmazonDynamoDB)
         {
-            // Resolves the columns a DynamoDB table needs before rows are written. Returns null
-            // when no context is passed in, because the local ctx is not reassigned by
-            // LoadPropsAndInitContext. Callers must treat null as "required columns unknown"
-            // rather than "none required".
+            // Resolves the columns a DynamoDB table needs before rows are written. Without a
+            // context argument it uses the one LoadPropsAndInitContext builds; it returns null
+            // when there is none. Callers must treat null as "required columns unknown" rather
+            // than "none required".
             GetRequiredNoSQLColumns = (ctx, query) =>
             {
                 var querySpecs = new QuerySpecs(query);
@@ -204,10 +204,12 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
                 if (querySpecs.IsQuery)
                     querySpecs.ParseQuery(); //We want to extract table name from query so we need to parse it
 
-                // Loading properties here gives later calls a context to work with. This call's
-                // own result still depends on the ctx argument it received.
+                // Loading properties here gives this call and later calls a context to work with.
                 if (ctx == null)
+                {
                     LoadPropsAndInitContext();
+                    ctx = Context;
+                }
 
                 if (ctx == null)
                     return null;

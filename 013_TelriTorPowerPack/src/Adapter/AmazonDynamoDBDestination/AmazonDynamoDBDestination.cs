@@ -46,14 +46,14 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
                 // rather than the raw text.
                 if (specs.IsQuery) specs.ParseQuery(ParserType.SqlServer);
 
-                // A null context makes the delegate load the properties and build the context once
-                // before giving up.
+                // A null context makes the delegate load the properties and build the context,
+                // which it then uses.
                 if (e == null)
                 {
                     LoadPropsAndInitContext();
+                    e = Context;
                 }
-                // e is a lambda parameter, so LoadPropsAndInitContext cannot reassign it and this
-                // test is still true on that call; the result is null, never an empty list.
+                // If no context could be built, the result is null, never an empty list.
                 if (e == null) return null;
 
                 return e.GetRequiredColumns(specs.TableName);

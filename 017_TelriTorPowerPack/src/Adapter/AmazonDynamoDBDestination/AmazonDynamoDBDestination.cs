@@ -27,9 +27,8 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
 											// kept as given.
 											if (qs.IsQuery) qs.ParseQuery(ParserType.DotNetTokenizer);
 											// When no connection is supplied, properties and
-											// context are loaded first, but the call still returns
-											// null because e stays null.
-											if (e == null) LoadPropsAndInitContext();
+											// context are loaded first and that context is used.
+											if (e == null) { LoadPropsAndInitContext(); e = Context; }
 											if (e == null) return null;
 											return e.GetRequiredColumns(qs.TableName);
 										};

@@ -63,10 +63,12 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
             if (qsp.IsQuery)
                 qsp.ParseQuery(ParserType.Antlr);
 
-            // The context argument is checked again below, so loading properties here does not
-            // replace the local value.
+            // Without a context argument, the context built by loading the properties is used.
             if (noSqlContext == null)
+            {
                 LoadPropsAndInitContext();
+                noSqlContext = Context;
+            }
 
             if (noSqlContext == null)
                 return null;

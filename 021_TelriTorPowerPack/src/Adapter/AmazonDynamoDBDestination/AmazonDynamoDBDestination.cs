@@ -49,9 +49,9 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
                 QuerySpecs spec = new QuerySpecs(s);
                 if (spec.IsQuery) spec.ParseQuery(ParserType.DefaultSqlParser);
 
-                // A null context leads to LoadPropsAndInitContext, but the lambda still checks its
-                // own ctx parameter afterwards.
-                if (ctx == null) LoadPropsAndInitContext();
+                // A null context leads to LoadPropsAndInitContext, and the context it builds is
+                // used in its place.
+                if (ctx == null) { LoadPropsAndInitContext(); ctx = Context; }
                 // When no context is available the lambda returns null instead of a column list,
                 // so callers must handle null.
                 if (ctx == null) return null;

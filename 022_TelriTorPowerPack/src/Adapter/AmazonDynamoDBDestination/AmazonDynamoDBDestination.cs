@@ -72,9 +72,9 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
                 //If we dont have a valid provider try to reinitialize it to get more information or an error message
                 if (provider == null)
                 {
-                    // Reloading may still leave the provider null; the passed-in argument is what
-                    // gets checked again below.
+                    // The reloaded context takes the place of the missing provider.
                     LoadPropsAndInitContext(); //Try to reinitialize provider and if there is  error it will show error message
+                    provider = Context;
                 }
 
                 if (provider == null)

@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.Model;
 using Microsoft.SqlServer.Dts.Runtime;
+using TelriTor.Common.Data;
+using TelriTor.Common.NoSql;
+using TelriTor.PowerPack.Adapter;
 using TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination;
 using TelriTor.PowerPack.Adapter.AmazonDynamoDBSource;
 using TelriTor.PowerPack.Common;
@@ -77,6 +81,16 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
             flow.Write(dest, "[ { \"Id\": \"1\", \"Age\": 37 } ]");
 
             Assert.Equal(expected, Items());
+        }
+
+        [Fact]
+        public void Destination_RequiredColumnsAreFoundWhenNoContextIsGiven()
+        {
+            var flow = new NoSqlFlow();
+            var dest = flow.Add<AmazonDynamoDBDestination>(_cm, "TableName", _table);
+            var required = (Func<INoSQLContext, string, List<IColumnInfo>>)typeof(NoSQLComponentBase).GetField("GetRequiredNoSQLColumns", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dest);
+
+            Assert.Equal(new[] { "Id" }, required(null, _table).Select(c => c.Name));
         }
     }
 }
