@@ -79,6 +79,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
                 // built on demand here.
                 if (INoSQLContext == null) {
                     LoadPropsAndInitContext();
+                    INoSQLContext = Context;
                 }
 
                 // If the context still cannot be built, for example because the connection is not
