@@ -56,9 +56,9 @@ namespace TelriTor.PowerPack.Adapter.AzureTableStorageDestination
             var q = new QuerySpecs(query);
             if (q.IsQuery)
                 q.ParseQuery(ParserType.StageQuery);
-            // The passed context is only a parameter, so the null check is made again after
-            // loading properties; a null context still returns null.
-            if (context == null) LoadPropsAndInitContext();
+            // Without a passed context, the one built by loading the properties is used; null is
+            // returned only when there is none.
+            if (context == null) { LoadPropsAndInitContext(); context = Context; }
             if (context == null) return null;
             return context.GetRequiredColumns( q.TableName);
         }

@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Microsoft.SqlServer.Dts.Pipeline.Wrapper;
 using Microsoft.SqlServer.Dts.Runtime;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Table;
+using TelriTor.Common.Data;
+using TelriTor.Common.NoSql;
+using TelriTor.PowerPack.Adapter;
 using TelriTor.PowerPack.Adapter.AzureTableStorageDestination;
 using TelriTor.PowerPack.Adapter.AzureTableStorageSource;
 using TelriTor.PowerPack.ConnectionManager.AzureStorageConnectionManager;
@@ -77,6 +82,16 @@ namespace TelriTor.Tests.PowerPack.DataFlow.NoSql
 
             Assert.Equal(error == null ? DTSValidationStatus.VS_ISVALID : DTSValidationStatus.VS_ISBROKEN, dest.Validate());
             Assert.Equal(error, flow.Events.Errors.FirstOrDefault());
+        }
+
+        [Fact]
+        public void Destination_RequiredColumnsAreFoundWhenNoContextIsGiven()
+        {
+            var flow = new NoSqlFlow();
+            var dest = flow.Add<AzureTableStorageDestination>(_cm, "TableName", NewTable().Name);
+            var required = (Func<INoSQLContext, string, List<IColumnInfo>>)typeof(NoSQLComponentBase).GetField("GetRequiredNoSQLColumns", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dest);
+
+            Assert.Equal(new[] { "PartitionKey", "RowKey" }, required(null, "t").Select(c => c.Name));
         }
     }
 }
