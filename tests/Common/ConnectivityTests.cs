@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using TelriTor.Common.Connectivity;
+using TelriTor.Common.Connectivity.Api;
 using TelriTor.Common.Data;
 using TelriTor.Common.IO;
 using TelriTor.Common.Web;
@@ -134,6 +135,13 @@ namespace TelriTor.Tests.Common
             new HttpConnection().SaveRecordsWithPartition(request, r => { batches.Add(r.RecordsStreamFunc().Count()); return new ISaveResult[0]; }, 2).ToList();
 
             Assert.Equal(new[] { 2, 2, 1 }, batches);
+        }
+
+        [Fact]
+        public void ApiParameterValidationRules_AreSeparateFlags()
+        {
+            Assert.False((ApiParameterValidationRule.DateTime | ApiParameterValidationRule.Number).HasFlag(ApiParameterValidationRule.Regex));
+            Assert.False(ApiParameterValidationRule.Regex.HasFlag(ApiParameterValidationRule.Number));
         }
     }
 }
