@@ -125,6 +125,21 @@ namespace TelriTor.Tests.Common
             Assert.Throws<ArgumentOutOfRangeException>(() => DataGeneratorHelper.GetRandomData(gen, new ColumnInfoBaseGeneric("v", SsisDataType.DT_VARIANT), false));
         }
 
+        [Fact]
+        public void SampleDataCache_TakesSampleDataNotProviderType()
+        {
+            var col = new ColumnInfoBaseGeneric("j", SsisDataType.DT_WSTR, 50);
+            col.Properties.Add("UnderlyingProviderType", new TelriTor.Common.Connectivity.ColumnPropInfoBase("UnderlyingProviderType", "json"));
+            col.Properties.Add(DataGenConsts.COL_PROP_SAMPLEDATA, new TelriTor.Common.Connectivity.ColumnPropInfoBase(DataGenConsts.COL_PROP_SAMPLEDATA, "a,___NULL___"));
+            bool hasJson = false, hasXml = false;
+            var cache = new List<object[]>();
+
+            DataGeneratorHelper.InsertSampleDataToCache(col, ref hasJson, ref hasXml, cache);
+
+            Assert.Equal(new object[] { "a", null }, cache.Single());
+            Assert.True(hasJson);
+        }
+
         // ---- bulk load modes ----
 
         [Fact]

@@ -294,7 +294,7 @@ namespace TelriTor.Common.Data
 
             if (ci.Properties != null && ci.Properties.ContainsKey("UnderlyingProviderType"))
             {
-                string val = ci.Properties["UnderlyingProviderType"].Value as string;
+                string val = ci.Properties.ContainsKey(DataGenConsts.COL_PROP_SAMPLEDATA) ? ci.Properties[DataGenConsts.COL_PROP_SAMPLEDATA].Value as string : null;
 
                 ReadPropertyTypes(ci, ref _hasJsonCol,ref _hasXmlCol);
 
