@@ -368,7 +368,7 @@ namespace TelriTor.Common.Data.Loader
 
             // The result is cached only on this SQL Server path; Redshift, Generic and Postgres
             // answer without caching.
-            object ver = DataHelper.ExecuteScalar(a.Connection, "SELECT current_setting('server_version_num')");
+            object ver = DataHelper.ExecuteScalar(a.Connection, "SELECT SERVERPROPERTY('ProductVersion')");
 
             // A server version string containing "12." makes the merge count as restricted and
             // unsupported, and the simple UPDATE/INSERT path is used instead.
