@@ -103,9 +103,9 @@ namespace TelriTor.Common.Data {
         /// </summary>
         public void Dispose() {
             try {
-                CloseWriter();
                 if (writer != null)
                     writer.Close();
+                CloseWriter();
             } catch (Exception) {
             }
         }
