@@ -119,6 +119,25 @@ namespace TelriTor.Tests.Common
         }
 
         [Fact]
+        public void LocalCopyWithSkipCopiesToAbsentTarget()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                string source = Path.Combine(dir, "s.txt"), target = Path.Combine(dir, "t.txt");
+                File.WriteAllText(source, "x");
+                new TelriTor.Common.IO.FileStorageHelper(TelriTor.Common.Cloud.CloudType.File).DownloadCloudStorageToLocal(null,
+                    new FileSpecs(source), new FileSpecs(target) { OverwriteAction = OverwriteAction.Skip }, false);
+                Assert.Equal("x", File.ReadAllText(target));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void FileInfoTableSkipsItemsWithoutSort()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

@@ -126,11 +126,6 @@ namespace TelriTor.Common.IO
 
         public void DownloadCloudStorageToLocal(ICloudStorageConnection srcConn, FileSpecs srcSpecs, FileSpecs tgtSpecs, bool deleteWhenDone)
         {
-            // SkipIfExists returns before any check, so the copy is skipped even when the target
-            // does not exist.
-            if (tgtSpecs.OverwriteAction == OverwriteAction.SkipIfExists)
-                return;
-
             // A target that is flagged as a folder or already exists as a directory gets the
             // source file name appended; for example, copying C:\in\a.csv to C:\out gives
             // C:\out\a.csv.
@@ -141,6 +136,10 @@ namespace TelriTor.Common.IO
 
             if (isTgtSpecsDir)
                 targetFile = Path.Combine(targetFile, Path.GetFileName(sourceFile));
+
+            // SkipIfExists skips the copy only when the target file already exists.
+            if (tgtSpecs.OverwriteAction == OverwriteAction.SkipIfExists && File.Exists(targetFile))
+                return;
 
             // File.Copy throws IOException if the target exists and the action is not
             // AlwaysOverwrite.
