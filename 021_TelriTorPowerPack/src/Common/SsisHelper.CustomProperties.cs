@@ -787,14 +787,14 @@ namespace TelriTor.PowerPack.Common
         public static XmlElement CreateSensitiveElement(XmlDocument doc, string elementName,
             string data)
         {
-            XmlAttribute encrypted;
+            XmlAttribute sensitive;
             XmlElement output = doc.CreateElement(null, elementName, null);
             output.InnerText = data;
-            encrypted = doc.CreateAttribute("Encrypted");
-            // The "Encrypted" attribute is always written as "false". The data itself is stored as
-            // plain inner text.
-            encrypted.Value = "false";
-            XmlAttribute attrib = output.Attributes.Append(encrypted);
+            sensitive = doc.CreateAttribute("Sensitive");
+            // Sensitive="1" marks the element for the host's package protection, which encrypts
+            // the inner text when the package is saved and decrypts it before loading.
+            sensitive.Value = "1";
+            XmlAttribute attrib = output.Attributes.Append(sensitive);
             return output;
         }
     }

@@ -116,6 +116,15 @@ namespace TelriTor.Tests.PowerPack.DataFlow
         }
 
         [Fact]
+        public void ConnectionManager_MarksThePasswordsSensitiveForPackageProtection()
+        {
+            var doc = new System.Xml.XmlDocument();
+            new ExcelConnectionManager { ConnectionString = "Path=a.xlsx;OpenPassword=op;EditPassword=ed" }.SaveToXML(doc, null);
+
+            Assert.Equal("1", ((System.Xml.XmlElement)doc.DocumentElement.SelectSingleNode("EditPassword")).GetAttribute("Sensitive"));
+        }
+
+        [Fact]
         public void Destination_WritesTheRowsToANewSheetWithTheirHeader()
         {
             string path = Workbook("orders.xlsx", new object[] { "OrderID", "Customer" }, new object[] { 1001, "Ada Byron" }, new object[] { 1002, "Alan Kay" });
