@@ -1465,7 +1465,10 @@ namespace TelriTor.AWS.Redshift
                 sql = @"select distinct query_id as query,lines_scanned,file_name as filename,0 as errors,'' as status,pg_last_copy_count() LastCopyCnt from SYS_LOAD_DETAIL " +
                        string.Format($"where file_name like '%{args.Id}%' and query_id=pg_last_copy_id() and lines_scanned > 0");
             }
-            lastDt = QueryAsDataTable(sql, 0, this);
+            // pg_last_copy_id and pg_last_copy_count belong to the session that ran the COPY, so
+            // the stats are read on the target connection, not on the constructor's.
+            lastDt = new DataTable();
+            new NpgsqlDataAdapter(sql, (NpgsqlConnection)args.TargetDbConnection).Fill(lastDt);
 
             long totalLinesScanned = 0;
             int counter = 0;

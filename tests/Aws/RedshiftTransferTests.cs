@@ -73,6 +73,34 @@ namespace TelriTor.Tests.Aws
             Assert.Contains(" MANIFEST", args.LogMaskedCopyCommand);
         }
 
+        // The load stats come from the COPY's own session: here a temp table and two functions
+        // made in an open transaction on the target connection stand in for Redshift's.
+        [Fact]
+        public void ImportStats_AreReadOnTheTargetConnection()
+        {
+            var args = new RedshiftTransferArgs { TargetDbConnection = new NpgsqlConnection(PgConnStr) };
+            args.TargetDbConnection.Open();
+            var cmd = args.TargetDbConnection.CreateCommand();
+            cmd.CommandText = "begin; create temp table stl_load_commits (query int, lines_scanned bigint, filename text, errors int, status text);"
+                + " insert into stl_load_commits values (7, 2, 'stage/" + args.Id + "data.part.gz', 0, '');"
+                + " create function public.pg_last_copy_id() returns int as 'select 7' language sql;"
+                + " create function public.pg_last_copy_count() returns bigint as 'select 2::bigint' language sql;";
+            cmd.ExecuteNonQuery();
+            try
+            {
+                typeof(RedshiftTransferManager).GetMethod("GetImportStats", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(new RedshiftTransferManager(new NpgsqlConnection(PgConnStr), null), new object[] { args });
+
+                Assert.Equal(new object[] { 2L, 7, 2L }, new object[] { args.LastCopyCount, args.LastQueryId, args.FileLoadStats.Single().LinesScanned });
+            }
+            finally
+            {
+                cmd.CommandText = "rollback";
+                cmd.ExecuteNonQuery();
+                args.TargetDbConnection.Close();
+            }
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
