@@ -23,7 +23,7 @@ namespace TelriTor.PowerPack.Adapter.CosmosDBSource
         /// </summary>
         public CosmosDBSource() : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
-            // Preselects the CosmosDbSql provider.
+            // Preselects the CosmosDB provider.
             this.DefaultProvider = ApiProvider.CosmosDB;
         }
     }
