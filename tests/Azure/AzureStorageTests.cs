@@ -136,6 +136,23 @@ namespace TelriTor.Tests.Azure
         }
 
         [Fact]
+        public void Upload_CancelledOnceStartedStopsWithTheCancelError()
+        {
+            var c = Conn(); var h = new AzureStorageHelper();
+            string cont = NewContainer(h, c);
+            string dir = LocalFolder("a.csv");
+            var token = new TelriTor.Common.Threading.CancellationToken();
+            h.CancelToken = token;
+            h.NotifyStorageAction += (s, e) => token.Set(); // the "Uploading" message, once the transfer is set up
+
+            var ex = Assert.ThrowsAny<Exception>(() =>
+                h.UploadLocalToCloudStorage(new FileSpecs(Path.Combine(dir, "a.csv")), c, new FileSpecs(cont + "/in/"), (ArchiveSetting)null));
+
+            Assert.Contains("The operation has been cancelled.", ex.ToString());
+            Assert.Empty(new AzureStorageHelper().GetBlobInfoList(c, new FileSpecs(cont + "/in/*")));
+        }
+
+        [Fact]
         public void BadAccountKey_FailsToConnect()
         {
             Assert.ThrowsAny<FormatException>(() => Conn("not a base64 key!").Connect());

@@ -318,8 +318,9 @@ namespace TelriTor.Azure.Storage
                 catch (Exception ex)
                 {
                     // A handler that throws, including a cancel request, removes all progress
-                    // handlers and lets the transfer continue.
+                    // handlers and stops the transfer with its exception.
                     ProgressChanged = null; //Stop progress report from now...
+                    throw;
                 }
                 return x;
             }
@@ -359,6 +360,7 @@ namespace TelriTor.Azure.Storage
                 catch (Exception ex)
                 {
                     ProgressChanged = null; //Stop progress report from now...
+                    throw;
                 }
             }
 
