@@ -793,7 +793,7 @@ namespace TelriTor.Common
                 else
                     ts1 = DateTime.Now - dt;
 
-                durationMilSecs = Math.Abs((int)ts1.TotalMilliseconds);
+                durationMilSecs = Math.Abs((long)ts1.TotalMilliseconds);
             }
             
             if (durationMilSecs == 0)

@@ -132,6 +132,14 @@ namespace TelriTor.Tests.Common
         }
 
         [Fact]
+        public void ParsePeriod_DateYearsAgoGivesTheWholeSpan()
+        {
+            var before = (long)(DateTime.Now - new DateTime(2000, 1, 1)).TotalMilliseconds;
+            var ms = CommonUtil.ParsePeriod("2000-01-01");
+            Assert.InRange(ms, before, (long)(DateTime.Now - new DateTime(2000, 1, 1)).TotalMilliseconds);
+        }
+
+        [Fact]
         public void DateRange_LastMonthEndsBeforeThisMonth()
         {
             DateTime start, end;
