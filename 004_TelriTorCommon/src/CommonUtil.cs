@@ -270,7 +270,7 @@ namespace TelriTor.Common
 
                 case DateRangeType.Yesterday:
                     dtStart = DateTime.ParseExact(currenttime.AddDays(-1).ToStringInvariant("yyyy-MM-dd"), "yyyy-MM-dd", CultureInfo.InvariantCulture);
-                    dtEnd = dtStart;
+                    dtEnd = truncated.AddSeconds(-1);
                     break;
 
                 case DateRangeType.WeekToDate:

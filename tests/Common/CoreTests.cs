@@ -149,5 +149,15 @@ namespace TelriTor.Tests.Common
             Assert.Equal(first.AddMonths(-1), start);
             Assert.Equal(first.AddSeconds(-1), end);
         }
+
+        [Fact]
+        public void DateRange_YesterdayEndsBeforeToday()
+        {
+            DateTime start, end;
+            CommonUtil.GetDateRange(DateRangeType.Yesterday, out start, out end);
+
+            Assert.Equal(DateTime.Today.AddDays(-1), start);
+            Assert.Equal(DateTime.Today.AddSeconds(-1), end);
+        }
     }
 }
