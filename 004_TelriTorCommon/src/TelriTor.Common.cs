@@ -403,6 +403,8 @@ namespace TelriTor.Common
 		
 		string currentFileName;
 		
+		string overwrittenFileName;
+		
 		static int cleanupCount;
 		
 		public LoggerBase()
@@ -505,15 +507,12 @@ namespace TelriTor.Common
 						string file = GetFileName(true);
 						this.DeleteOldLogFiles();
 						
-						// With OverWriteLog the file is truncated on each write, so only the
-						// latest message is kept and no newline is added. Otherwise lines are
-						// appended.
-						using (System.IO.StreamWriter writer = new System.IO.StreamWriter(file, !this.OverWriteLog))
+						// With OverWriteLog the file is truncated on this logger's first write to
+						// it; later lines are appended.
+						using (System.IO.StreamWriter writer = new System.IO.StreamWriter(file, !this.OverWriteLog || file == this.overwrittenFileName))
 						{
-							if (this.OverWriteLog)
-								writer.Write(pref);
-							else
-								writer.WriteLine(pref);
+							this.overwrittenFileName = file;
+							writer.WriteLine(pref);
 						}
 					}
 				}

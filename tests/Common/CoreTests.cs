@@ -140,6 +140,22 @@ namespace TelriTor.Tests.Common
         }
 
         [Fact]
+        public void FileLogger_OverWriteLogReplacesTheOldFileAndKeepsEachMessage()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "old" + Environment.NewLine);
+            using (var logger = new FileLogger { LogFile = path })
+            {
+                logger.FireInfo("first");
+                logger.FireError("second");
+            }
+            string[] lines = File.ReadAllLines(path);
+            File.Delete(path);
+            Assert.Equal(2, lines.Length);
+            Assert.DoesNotContain("old", lines);
+        }
+
+        [Fact]
         public void DateRange_LastMonthEndsBeforeThisMonth()
         {
             DateTime start, end;
