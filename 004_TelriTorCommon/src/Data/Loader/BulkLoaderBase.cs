@@ -135,9 +135,9 @@ namespace TelriTor.Common.Data.Loader
                         }
                     }
 
-                    // DropTempTableProcFuncIfNeeded runs right after the existence check or
-                    // creation, which drops the table TempTableName names.
-                    DropTempTableProcFuncIfNeeded();
+                    // DropTempTableIfNeeded keeps a custom table, so the table just checked or
+                    // created stays for the write.
+                    DropTempTableIfNeeded();
                 }
                 else
                 {

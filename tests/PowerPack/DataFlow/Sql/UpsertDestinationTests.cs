@@ -15,7 +15,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Sql
     /// </summary>
     public class UpsertDestinationTests
     {
-        const int TableName = 114042, BatchSize = 114061, Action = 202100, Insert = 202259, Update = 202480, Delete = 202689, DuplicateRemoval = 205138, IsKey = 135951;
+        const int TableName = 114042, BatchSize = 114061, Action = 202100, Insert = 202259, Update = 202480, Delete = 202689, DuplicateRemoval = 205138, IsKey = 135951, TempTable = 202860;
         const int NewOutput = 112904, UpdatedOutput = 112986, DeletedOutput = 112941;
 
         static UpsertDestination Upsert(SqlFlow flow, string table, bool markKey, out PostgreSqlSource source, params object[] settings)
@@ -53,6 +53,22 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Sql
 
                 Assert.Equal(expected, Rows(table));
             });
+        }
+
+        [Fact]
+        public void CustomStagingTable_IsKeptForTheWriteAndTheMerge()
+        {
+            WithTable("id int primary key, name varchar(20), amount int", table => WithTable("id int, name varchar(20), amount int", stage =>
+            {
+                SqlFlow.Sql("INSERT INTO " + table + " (id, name, amount) VALUES (1, 'a', 10), (2, 'b', 20)");
+                var flow = new SqlFlow();
+                var upsert = Upsert(flow, table, true, out var source, TempTable, stage);
+                Assert.Equal(DTSValidationStatus.VS_ISVALID, upsert.Validate());
+
+                flow.Run(source, upsert);
+
+                Assert.Equal(new[] { "1 a 10", "2 B 21", "3 c 30" }, Rows(table));
+            }));
         }
 
         [Fact]
