@@ -594,8 +594,9 @@ namespace TelriTor.Common.Data.Loader
                 {
                     if (arg.OutputSaveToTable)
                     {
-                        // In this branch only the output table is read, and finalMergeCommand is
-                        // not executed.
+                        // The MERGE writes its OUTPUT rows into the output table, which is then
+                        // read.
+                        ExecuteCommand(arg, finalMergeCommand);
                         result = ExecuteReader(arg, string.Format("SELECT * FROM {0}", arg.TempTableNameForOut));
                     }
                     else
