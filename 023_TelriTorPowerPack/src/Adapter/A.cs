@@ -184,6 +184,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
          , ComponentType = Consts.COMP_TYPE
          , CurrentVersion = Consts.CUR_VERSION
          , IconResource = "TelriTor.PowerPack.Resources.Adapter.AmazonDynamoDBDestination.ico"
+         , UITypeName = Consts.UI_TYPE_NAME
      )]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class AmazonDynamoDBDestination : NoSQLSourceDestBase, ISupportDocLoad, ISupportMultiThreads, ISupportDelete, ISupportUpdate, ISupportDestinationOperation, ISupportRowByRowOnBatchFail, ISupportRequestDelay

@@ -69,5 +69,23 @@ namespace TelriTor.Tests.PowerPack.Editors
             Assert.Equal("OrderID", map.ColumnMaps[0].SourceColumn);
             Assert.Equal("Total", map.ColumnMaps[1].ColumnMaps.Single().SourceColumn);
         }
+
+        // The designer opens a component's own editor by the UITypeName its attribute names; each
+        // destination names the editor its Consts declare.
+        [Theory]
+        [InlineData("AmazonQueueDestination")]
+        [InlineData("AmazonDynamoDBDestination")]
+        [InlineData("AmazonRedshiftDestination")]
+        [InlineData("AzureQueueDestination")]
+        [InlineData("DynamicsCrmDestination")]
+        [InlineData("MongoDBDestination")]
+        [InlineData("SalesforceDestination")]
+        public void Destination_NamesTheEditorItsConstsDeclare(string name)
+        {
+            var type = typeof(JsonSource).Assembly.GetType("TelriTor.PowerPack.Adapter." + name + "." + name, true);
+            var attr = (DtsPipelineComponentAttribute)Attribute.GetCustomAttribute(type, typeof(DtsPipelineComponentAttribute), false);
+            var ui = type.Assembly.GetType(type.Namespace + ".Consts", true).GetField("UI_TYPE_NAME", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.FlattenHierarchy);
+            Assert.Equal(ui.GetValue(null), attr.UITypeName);
+        }
     }
 }

@@ -19,7 +19,8 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
         DisplayName = "ZS Amazon DynamoDB Destination",
         Description = "The Amazon DynamoDB Destination is used to write data to Amazon DynamoDB Service. NoSQL table storage has no strict schema and each row may contain different number of attributes unlike traditional RDBMS table.",
         ComponentType = Consts.COMP_TYPE,
-        IconResource = "TelriTor.PowerPack.Resources.Adapter.AmazonDynamoDBDestination.ico"
+        IconResource = "TelriTor.PowerPack.Resources.Adapter.AmazonDynamoDBDestination.ico",
+        UITypeName = Consts.UI_TYPE_NAME
         )]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class AmazonDynamoDBDestination : NoSQLSourceDestBase, ISupportDocLoad, ISupportMultiThreads, ISupportDelete, ISupportUpdate, ISupportDestinationOperation, ISupportRowByRowOnBatchFail, ISupportRequestDelay

@@ -26,7 +26,8 @@ namespace TelriTor.PowerPack.Adapter.AmazonQueueDestination
         DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
         Description = Consts.DESCRIPTION,
         ComponentType = Consts.COMP_TYPE,
-        IconResource = Consts.ICO_FILE)]
+        IconResource = Consts.ICO_FILE,
+        UITypeName = Consts.UI_TYPE_NAME)]
     public class AmazonQueueDestination : QueueComponentBase, ISupportQueueAttributes,ISupportServerSideBatch
     {
         public AmazonQueueDestination()

@@ -13,7 +13,8 @@ namespace TelriTor.PowerPack.Adapter.AmazonRedshiftDestination
         Description = Consts.DESCRIPTION,
         ComponentType = Consts.COMP_TYPE,
         CurrentVersion = Consts.CUR_VERSION,
-        IconResource = Consts.ICO_FILE)]
+        IconResource = Consts.ICO_FILE,
+        UITypeName = Consts.UI_TYPE_NAME)]
     public class AmazonRedshiftDestination : PostgreSqlDestinationBase
     {
         public AmazonRedshiftDestination()

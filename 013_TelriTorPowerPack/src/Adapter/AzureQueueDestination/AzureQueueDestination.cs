@@ -18,7 +18,8 @@ namespace TelriTor.PowerPack.Adapter.AzureQueueDestination
         DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
         Description = Consts.DESCRIPTION,
         ComponentType = ComponentType.DestinationAdapter,
-        IconResource = GlobalResConsts.ADAPTER_BASE + "AzureQueueDestination.ico")
+        IconResource = GlobalResConsts.ADAPTER_BASE + "AzureQueueDestination.ico",
+        UITypeName = Consts.UI_TYPE_NAME)
     ]
     public class AzureQueueDestination : QueueComponentBase
     {

@@ -45,6 +45,7 @@ namespace TelriTor.PowerPack.Adapter.MongoDBDestination
         ComponentType = ComponentType.DestinationAdapter
         , IconResource = Consts.ICO_FILE
         , CurrentVersion = Consts.CUR_VERSION
+        , UITypeName = Consts.UI_TYPE_NAME
     )]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class MongoDBDestination : NoSQLSourceDestBase, ISupportReload, ISupportDestinationOperation, ISupportDocLoad, ISupportDelete, ISupportUpdate, ISupportUpsert, ISupportLoadOptions, ISupportJoinColumns, ISupportKeyProvider, ISupportReplace, ISupportRowByRowOnBatchFail, ISupportCustomLookupQuery

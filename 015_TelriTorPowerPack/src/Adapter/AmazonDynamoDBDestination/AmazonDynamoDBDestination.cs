@@ -47,16 +47,13 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
         public const string COL_RAW_DOCUMENT_DESC = "This column is used to map input JSON Document. When this column is mapped input must contain JSON Document you want to load in target DynamoDB Table. All other mappings are ignored when this column is mapped.";
     }
 
-    /// <summary>
-    /// This attribute has no UITypeName, unlike the source, so the component uses whatever default
-    /// editor the pipeline gives.
-    /// </summary>
     [DtsPipelineComponent(
          DisplayName = Consts.DISPLAY_NAME_TOOLBOX
         , Description = Consts.DESCRIPTION
         , IconResource = Consts.ICO_FILE
         , CurrentVersion = Consts.CUR_VERSION
-        , ComponentType = Consts.COMP_TYPE)]
+        , ComponentType = Consts.COMP_TYPE
+        , UITypeName = Consts.UI_TYPE_NAME)]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class AmazonDynamoDBDestination : NoSQLSourceDestBase, ISupportDocLoad, ISupportMultiThreads, ISupportDelete, ISupportUpdate, ISupportDestinationOperation, ISupportRowByRowOnBatchFail, ISupportRequestDelay
     {

@@ -8,10 +8,7 @@ using TelriTor.Common.Parser.Query;
 
 namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
 {
-	/// <summary>
-	/// No UITypeName is given, so this destination uses the default SSIS editor.
-	/// </summary>
-	[DtsPipelineComponent(DisplayName = Consts.DISPLAY_NAME_TOOLBOX, Description = Consts.DESCRIPTION, CurrentVersion = Consts.CUR_VERSION, ComponentType = Consts.COMP_TYPE, IconResource = Consts.ICO_FILE)]
+	[DtsPipelineComponent(DisplayName = Consts.DISPLAY_NAME_TOOLBOX, Description = Consts.DESCRIPTION, CurrentVersion = Consts.CUR_VERSION, ComponentType = Consts.COMP_TYPE, IconResource = Consts.ICO_FILE, UITypeName = Consts.UI_TYPE_NAME)]
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public class AmazonDynamoDBDestination : NoSQLSourceDestBase, ISupportDocLoad, ISupportMultiThreads, ISupportDelete, ISupportUpdate, ISupportDestinationOperation, ISupportRowByRowOnBatchFail
 		, ISupportRequestDelay

@@ -36,7 +36,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
     [DtsPipelineComponent(
         DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
         Description = Consts.DESCRIPTION,
-        ComponentType = Consts.COMP_TYPE, CurrentVersion = Consts.CUR_VERSION, IconResource = Consts.ICO_FILE)
+        ComponentType = Consts.COMP_TYPE, CurrentVersion = Consts.CUR_VERSION, IconResource = Consts.ICO_FILE, UITypeName = Consts.UI_TYPE_NAME)
     ][EditorBrowsable(EditorBrowsableState.Never)]
     public class AmazonDynamoDBDestination : NoSQLSourceDestBase, ISupportDocLoad, ISupportMultiThreads,ISupportDelete , ISupportUpdate, ISupportDestinationOperation , ISupportRowByRowOnBatchFail , ISupportRequestDelay
     {

@@ -29,7 +29,8 @@ namespace TelriTor.PowerPack.Adapter.AmazonQueueDestination
            DisplayName = "ZS Amazon SQS Destination", //Optional (inherits name from class name and adds space between Capital letters (like here we would have shown "Jira Destination"  - also remove ita if matches exactly classname
            Description = "Amazon queue destination can be used to insert, update or delete messages in Amazon Storage Queue.", //Optional - Show description in SSIS designer
            ComponentType = ComponentType.DestinationAdapter, //Type of component
-           IconResource = "TelriTor.PowerPack.Resources.Adapter.AmazonQueueDestination.ico"
+           IconResource = "TelriTor.PowerPack.Resources.Adapter.AmazonQueueDestination.ico",
+           UITypeName = Consts.UI_TYPE_NAME
 
            )]
     public class AmazonQueueDestination : QueueComponentBase, ISupportQueueAttributes, ISupportServerSideBatch

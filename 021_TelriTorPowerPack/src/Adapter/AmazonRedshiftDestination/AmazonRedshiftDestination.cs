@@ -14,17 +14,14 @@ using TelriTor.PowerPack.Common;
 
 namespace TelriTor.PowerPack.Adapter.AmazonRedshiftDestination
 {
-    /// <summary>
-    /// The attribute has no UITypeName, so no custom editor is named here, even though Consts
-    /// defines one.
-    /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
            CurrentVersion = Consts.CUR_VERSION, //This is component version shown in SSIS Designer (You can have multiple versions in Designer)
            DisplayName = "ZS Amazon Redshift Destination", //Optional (inherits name from class name and adds space between Capital letters (like here we would have shown "Jira Destination"  - also remove ita if matches exactly classname
            Description = Consts.DESCRIPTION, //Optional - Show description in SSIS designer
            ComponentType = ComponentType.DestinationAdapter, //Type of component
-           IconResource = "TelriTor.PowerPack.Resources.Adapter.AmazonRedshiftDestination.ico"
+           IconResource = "TelriTor.PowerPack.Resources.Adapter.AmazonRedshiftDestination.ico",
+           UITypeName = Consts.UI_TYPE_NAME
 
            )]
     public class AmazonRedshiftDestination : PostgreSqlDestinationBase

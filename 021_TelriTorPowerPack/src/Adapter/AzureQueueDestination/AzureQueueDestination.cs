@@ -14,7 +14,7 @@ using TelriTor.PowerPack.Common;
 
 namespace TelriTor.PowerPack.Adapter.AzureQueueDestination
 {
-    [DtsPipelineComponent(CurrentVersion = Consts.CUR_VERSION, DisplayName = "ZS Azure Queue Destination", Description = "Azure queue destination can be used to insert, update or delete messages in Azure Storage Queue.", ComponentType = ComponentType.DestinationAdapter, IconResource = "TelriTor.PowerPack.Resources.Adapter.AzureQueueDestination.ico")]
+    [DtsPipelineComponent(CurrentVersion = Consts.CUR_VERSION, DisplayName = "ZS Azure Queue Destination", Description = "Azure queue destination can be used to insert, update or delete messages in Azure Storage Queue.", ComponentType = ComponentType.DestinationAdapter, IconResource = "TelriTor.PowerPack.Resources.Adapter.AzureQueueDestination.ico", UITypeName = Consts.UI_TYPE_NAME)]
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     public class AzureQueueDestination : QueueComponentBase
     {

@@ -19,7 +19,7 @@ namespace TelriTor.PowerPack.Adapter.DynamicsCrmDestination
     /// PerformUpgrade, so raising it runs the upgrade path for packages saved with an older
     /// version.
     /// </summary>
-    [DtsPipelineComponent(CurrentVersion=6, DisplayName = "ZS Dynamics CRM Destination (CRM, D365, Dataverse, PowerApps)", Description = "Dynamics CRM destination can be used to Bulk Insert, Bulk Update, Bulk Delete and Bulk Upsert data to Microsoft Dynamics CRM Service (Online / On-Premises) --OR-- Modern Dataverse / PowerApps Tables (formally known as CDS).", ComponentType = ComponentType.DestinationAdapter, IconResource = "TelriTor.PowerPack.Resources.Adapter.DynamicsCrmDestination.ico")]
+    [DtsPipelineComponent(CurrentVersion=6, DisplayName = "ZS Dynamics CRM Destination (CRM, D365, Dataverse, PowerApps)", Description = "Dynamics CRM destination can be used to Bulk Insert, Bulk Update, Bulk Delete and Bulk Upsert data to Microsoft Dynamics CRM Service (Online / On-Premises) --OR-- Modern Dataverse / PowerApps Tables (formally known as CDS).", ComponentType = ComponentType.DestinationAdapter, IconResource = "TelriTor.PowerPack.Resources.Adapter.DynamicsCrmDestination.ico", UITypeName = Consts.UI_TYPE_NAME)]
     [EditorBrowsable(EditorBrowsableState.Never)] // Hide this class from the other property browsers (This is used for internal purpose only)
     public class DynamicsCrmDestination  : CrmDestinationBase, ISupportOptionalOutputs
     {

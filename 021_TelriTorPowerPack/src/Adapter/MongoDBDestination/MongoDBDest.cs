@@ -45,7 +45,8 @@ namespace TelriTor.PowerPack.Adapter.MongoDBDestination
     Description = Consts.DESCRIPTION,
     ComponentType = Consts.COMP_TYPE,
     CurrentVersion = Consts.CUR_VERSION,
-    IconResource = Consts.ICO_FILE
+    IconResource = Consts.ICO_FILE,
+    UITypeName = Consts.UI_TYPE_NAME
     )]
 
     [EditorBrowsable(EditorBrowsableState.Never)]

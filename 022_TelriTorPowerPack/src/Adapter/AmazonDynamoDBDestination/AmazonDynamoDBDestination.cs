@@ -36,15 +36,13 @@ namespace TelriTor.PowerPack.Adapter.AmazonDynamoDBDestination
         DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
         Description = Consts.DESCRIPTION,
         ComponentType = Consts.COMP_TYPE,
-        IconResource = "TelriTor.PowerPack.Resources.Adapter.AmazonDynamoDBDestination.ico")]
+        IconResource = "TelriTor.PowerPack.Resources.Adapter.AmazonDynamoDBDestination.ico",
+        UITypeName = Consts.UI_TYPE_NAME)]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class AmazonDynamoDBDestination : NoSQLSourceDestBase, ISupportDocLoad, ISupportMultiThreads, ISupportDelete, ISupportUpdate, ISupportDestinationOperation, ISupportRowByRowOnBatchFail, ISupportRequestDelay
     {
         string _columnPatternToAdd;
 
-        /// <summary>
-        /// Unlike the source, this attribute has no UITypeName, so no custom editor is tied to it.
-        /// </summary>
         public AmazonDynamoDBDestination()
             : base
             (
