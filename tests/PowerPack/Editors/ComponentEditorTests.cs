@@ -80,6 +80,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData("DynamicsCrmDestination")]
         [InlineData("MongoDBDestination")]
         [InlineData("SalesforceDestination")]
+        [InlineData("ExcelDestination")]
         public void Destination_NamesTheEditorItsConstsDeclare(string name)
         {
             var type = typeof(JsonSource).Assembly.GetType("TelriTor.PowerPack.Adapter." + name + "." + name, true);
