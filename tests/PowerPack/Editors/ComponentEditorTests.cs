@@ -81,6 +81,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData("MongoDBDestination")]
         [InlineData("SalesforceDestination")]
         [InlineData("ExcelDestination")]
+        [InlineData("PostgreSqlDestination")]
         public void Destination_NamesTheEditorItsConstsDeclare(string name)
         {
             var type = typeof(JsonSource).Assembly.GetType("TelriTor.PowerPack.Adapter." + name + "." + name, true);

@@ -12,7 +12,8 @@ namespace TelriTor.PowerPack.Adapter.PostgreSqlDestination
         DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
         Description = Consts.DESCRIPTION,
         ComponentType = Consts.COMP_TYPE,
-        IconResource = Consts.ICO_FILE
+        IconResource = Consts.ICO_FILE,
+        UITypeName = Consts.UI_TYPE_NAME
         )]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class PostgreSqlDestination : PostgreSqlDestinationBase
