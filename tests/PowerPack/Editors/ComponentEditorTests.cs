@@ -82,6 +82,7 @@ namespace TelriTor.Tests.PowerPack.Editors
         [InlineData("SalesforceDestination")]
         [InlineData("ExcelDestination")]
         [InlineData("PostgreSqlDestination")]
+        [InlineData("AzureTableStorageDestination")]
         public void Destination_NamesTheEditorItsConstsDeclare(string name)
         {
             var type = typeof(JsonSource).Assembly.GetType("TelriTor.PowerPack.Adapter." + name + "." + name, true);

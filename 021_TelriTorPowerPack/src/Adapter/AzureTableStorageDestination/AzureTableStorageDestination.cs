@@ -14,9 +14,9 @@ using TelriTor.PowerPack.Common;
 namespace TelriTor.PowerPack.Adapter.AzureTableStorageDestination
 {
     /// <summary>
-    /// Unlike the source, this attribute sets no UITypeName; CurrentVersion 2 comes from Consts.
+    /// CurrentVersion 2 comes from Consts.
     /// </summary>
-    [DtsPipelineComponent(CurrentVersion = Consts.CUR_VERSION,DisplayName = "ZS Azure Table Storage Destination", Description = "The Azure Table Storage Destination is used to write data to Microsoft Azure Table Storage. NoSQL table storage has no strict schema and each row may contain different number of attributes unlike traditional RDBMS table.", ComponentType = ComponentType.DestinationAdapter, IconResource = "TelriTor.PowerPack.Resources.Adapter.AzureTableStorageDestination.ico")]
+    [DtsPipelineComponent(CurrentVersion = Consts.CUR_VERSION,DisplayName = "ZS Azure Table Storage Destination", Description = "The Azure Table Storage Destination is used to write data to Microsoft Azure Table Storage. NoSQL table storage has no strict schema and each row may contain different number of attributes unlike traditional RDBMS table.", ComponentType = ComponentType.DestinationAdapter, IconResource = "TelriTor.PowerPack.Resources.Adapter.AzureTableStorageDestination.ico", UITypeName = Consts.UI_TYPE_NAME)]
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     public class AzureTableStorageDestination : NoSQLSourceDestBase
                                                 , ISupportReload
