@@ -1,5 +1,7 @@
 using System;
+using Microsoft.SqlServer.Dts.Pipeline;
 using Microsoft.SqlServer.Dts.Runtime;
+using Microsoft.SqlServer.Dts.Runtime.Wrapper;
 using TelriTor.PowerPack.Common;
 using Xunit;
 
@@ -42,6 +44,18 @@ namespace TelriTor.Tests.PowerPack
             });
 
             Assert.Equal(new[] { "Order_Id=12", "Amount=-42" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(cols, c => c.Name + "=" + c.LineageId)));
+        }
+
+        // A DT_TEXT column's text is held in the ANSI code page its columns are given; accented
+        // characters read back as they were.
+        [Fact]
+        public void BufferValue_ReadsDtTextInItsCodePage()
+        {
+            var buffer = new PipelineBuffer(new[] { DataType.DT_TEXT });
+            buffer.AddRow();
+            buffer.AddBlobData(0, System.Text.Encoding.GetEncoding(TelriTor.Common.StringHelper.GetDefaultCodePage()).GetBytes("Café Zürich"));
+
+            Assert.Equal("Café Zürich", SsisHelper.GetBufferValue(DataType.DT_TEXT, 0, buffer, false));
         }
     }
 }

@@ -689,14 +689,14 @@ namespace TelriTor.PowerPack.Common
                 if (data_type == DataType.DT_NTEXT)
                 {
                     var blob = (BlobColumn)(object)buffer[column_index];
-                    // DT_NTEXT is decoded as UTF-16 (Encoding.Unicode), and DT_TEXT below is
-                    // decoded as ASCII.
+                    // DT_NTEXT is decoded as UTF-16 (Encoding.Unicode), and DT_TEXT below in the
+                    // ANSI code page its columns are given (StringHelper.GetDefaultCodePage).
                     return blob.IsNull ? (object)null : System.Text.Encoding.Unicode.GetString(blob.GetBlobData(0, (int)blob.Length));
                 }
                 else if (data_type == DataType.DT_TEXT)
                 {
                     var blob = (BlobColumn)(object)buffer[column_index];
-                    return blob.IsNull ? (object)null : System.Text.Encoding.ASCII.GetString(blob.GetBlobData(0, (int)blob.Length));
+                    return blob.IsNull ? (object)null : System.Text.Encoding.GetEncoding(TelriTor.Common.StringHelper.GetDefaultCodePage()).GetString(blob.GetBlobData(0, (int)blob.Length));
                 }
                 else if (data_type == DataType.DT_IMAGE)
                 {
