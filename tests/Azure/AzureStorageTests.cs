@@ -138,7 +138,7 @@ namespace TelriTor.Tests.Azure
         [Fact]
         public void Upload_CancelledOnceStartedStopsWithTheCancelError()
         {
-            var c = Conn(); var h = new AzureStorageHelper();
+            var c = Conn(); var h = new AzureStorageHelper { LogLevel = LogDetailLevel.Normal };
             string cont = NewContainer(h, c);
             string dir = LocalFolder("a.csv");
             var token = new TelriTor.Common.Threading.CancellationToken();
