@@ -315,7 +315,7 @@ namespace Microsoft.SqlServer.Dts.Pipeline
                 case DataType.DT_DBTIME:
                 case DataType.DT_DBTIME2: return value is TimeSpan ? value : TimeSpan.Parse(System.Convert.ToString(value, inv), inv);
                 case DataType.DT_NTEXT: return value is string s ? System.Text.Encoding.Unicode.GetBytes(s) : value;
-                case DataType.DT_TEXT: return value is string t ? System.Text.Encoding.ASCII.GetBytes(t) : value;
+                case DataType.DT_TEXT: return value is string t ? System.Text.Encoding.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage).GetBytes(t) : value;
             }
             return value;
         }
