@@ -1256,7 +1256,7 @@ namespace TelriTor.MongoDB
         private BsonDocument OkResult(string ms, object ret, bool isJson, string pathForJSON = null, object val = null,
             bool retNotOutput = false)
         {
-            string json = string.Concat("{ok:1, '", ms, "':", isJson ? InQuotes(ret) : ret,
+            string json = string.Concat("{ok:", ms == "Error" ? "0" : "1", ", '", ms, "':", isJson ? InQuotes(ret) : ret,
                 string.IsNullOrEmpty(pathForJSON)
                     ? string.Empty
                     : string.Concat(", ", "'", pathForJSON, "':", retNotOutput ? InQuotes(val) : val),

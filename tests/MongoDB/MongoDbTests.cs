@@ -163,6 +163,15 @@ namespace TelriTor.Tests.MongoDB
         }
 
         [Fact]
+        public void UpdateRefusedByTheServerIsReportedAsAnError()
+        {
+            Save(DataLoadMode.InsertOnly, new object[] { "ann", 35, "Oslo" });
+            var ex = Assert.Throws<Exception>(() => _conn.RunCommand(new MongoCommandInput { CommandType = MongoCommandType.Table, Sql = "{ command: 'update', table: 'people', $query: { filter: { }, doc: { $bogus: { age: 1 } } } }" }));
+
+            Assert.Contains("Update Error", ex.Message);
+        }
+
+        [Fact]
         public void FactoryGivesAnEmptyEntityThatTakesColumns()
         {
             var factory = new MongoDBNoSQLFactory();
