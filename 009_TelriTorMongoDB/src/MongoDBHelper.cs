@@ -1262,10 +1262,11 @@ namespace TelriTor.MongoDB
                 }
             }
 
-            // The raw command mode returns null. The caller then calls GetEnumerator on that null.
+            // The raw command mode runs the query document as a database command and reads its
+            // reply as one document.
             if (cmdMode == Constants.MONGO_OPTION_VALUE_RAWCOMMAND)
             {
-                return null;
+                return new[] { _database.RunCommand(new CommandDocument(query.ToBsonDocument())).Response };
             }
 
             throw new Exception("Invalid Command " + cmdMode + " specified. Suppported values are aggregate, distinct");
