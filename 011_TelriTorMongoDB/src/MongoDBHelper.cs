@@ -1045,8 +1045,7 @@ namespace TelriTor.MongoDB
 
             bool hasMoreInBatch;
 
-            // Any explicit cursor type switches to the cursor path. "find" returns no cursor from
-            // DataCursor.
+            // Any explicit cursor type switches to the cursor path.
             if (specs.DataLoadOptions?.ContainsKey(DataLoadOption.Cursor_Type) ?? false)
             {
                 pgInfo.CurrentPageIndex++;
@@ -1245,6 +1244,7 @@ namespace TelriTor.MongoDB
                     }
                     break;
                 case "find":
+                    results = cloudTable.FindSync(compiledQuery ?? global::MongoDB.Driver.Builders<MongoDBDocument>.Filter.Empty);
                     break;
                 default:
                     throw new Exception("Invalid Cursor option provided. Value=" + cursorMode + ". Check cursor type option.");

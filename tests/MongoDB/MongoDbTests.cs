@@ -145,12 +145,14 @@ namespace TelriTor.Tests.MongoDB
             Assert.Equal(2, _ctx.GetRows("{ table='people' }").Count());
         }
 
-        [Fact]
-        public void DistinctValuesAreReadPastTheFirstBatch()
+        [Theory]
+        [InlineData("cursor=distinct : columns='name'")]
+        [InlineData("cursor=find")]
+        public void CursorValuesAreReadPastTheFirstBatch(string cursorOption)
         {
             Save(DataLoadMode.InsertOnly, new object[] { "ann", 35, "Oslo" }, new object[] { "bob", 25, "Rome" }, new object[] { "cid", 41, "Lima" });
 
-            var specs = new QuerySpecs("{ table='people' : cursor=distinct : columns='name' }{ }") { BatchSize = 2 };
+            var specs = new QuerySpecs("{ table='people' : " + cursorOption + " }{ }") { BatchSize = 2 };
             Assert.Equal(3, _helper.QueryTable(specs, _ctx).Count);
         }
 
