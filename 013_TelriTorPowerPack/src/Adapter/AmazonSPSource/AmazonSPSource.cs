@@ -11,7 +11,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
     /// </summary>
     [DtsPipelineComponent(
         UITypeName = "TelriTor.PowerPack.Adapter.AmazonSPSource.AmazonSPSourceUI,TelriTor.PowerPack110.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502",
-       CurrentVersion = Consts.CUR_VERSION,
+       CurrentVersion = ApiSource.Consts.CUR_VERSION,
        DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
        Description = Consts.DESCRIPTION,
        ComponentType = ComponentType.SourceAdapter,

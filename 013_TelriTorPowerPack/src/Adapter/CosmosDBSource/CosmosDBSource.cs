@@ -12,7 +12,7 @@ namespace TelriTor.PowerPack.Adapter.CosmosDBSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
         UITypeName = "TelriTor.PowerPack.Adapter.CosmosDBSource.CosmosDBSourceUI,TelriTor.PowerPack110.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502",
-       CurrentVersion = Consts.CUR_VERSION,
+       CurrentVersion = ApiSource.Consts.CUR_VERSION,
        DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
        Description = Consts.DESCRIPTION,
        ComponentType = ComponentType.Transform,
