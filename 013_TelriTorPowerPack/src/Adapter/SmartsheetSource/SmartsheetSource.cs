@@ -15,13 +15,13 @@ namespace TelriTor.PowerPack.Adapter.SmartsheetSource
        CurrentVersion = ApiSource.Consts.CUR_VERSION,
        DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
        Description = Consts.DESCRIPTION,
-       ComponentType = ComponentType.Transform,
+       ComponentType = ComponentType.SourceAdapter,
        IconResource = GlobalResConsts.API_ADAPTER_BASE + "SmartsheetSource.ico")
    ]
     public class SmartsheetSource : ApiSource.ApiSource
     {
         public SmartsheetSource()
-            : base(Consts.CLASSNAME, Consts.DESCRIPTION, Consts.CONTACT_INFO)
+            : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // The default provider decides which preconfigured API definition the generic source
             // loads.

@@ -14,14 +14,14 @@ namespace TelriTor.PowerPack.Adapter.StripeSource
        CurrentVersion = ApiSource.Consts.CUR_VERSION,
        DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
        Description = Consts.DESCRIPTION,
-       ComponentType = ComponentType.Transform,
+       ComponentType = ComponentType.SourceAdapter,
        IconResource = GlobalResConsts.API_ADAPTER_BASE + "StripeSource.ico")
    ]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class StripeSource : ApiSource.ApiSource
     {
         public StripeSource()
-            : base(Consts.CLASSNAME, Consts.DESCRIPTION, Consts.CONTACT_INFO)
+            : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // The default provider decides which preconfigured API definition the generic source
             // loads.
