@@ -33,16 +33,10 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
     /// Constants for the Selling Partner source. It shares HELP_URL and the provider with the
     /// destination, and only names and text differ.
     /// </summary>
-    public static class Consts
+    public static partial class Consts
     {
         public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AmazonSellingPartner;
 
-        public const string CLASSNAME = "AmazonSPSource";
-        public const string DISPLAY_NAME_BASE = "Amazon Selling Partner Source";
-        public const string DESCRIPTION = "Read data from Amazon Selling Partner (SP-API).";
-        public const string DISPLAY_NAME_TOOLBOX = "ZS Amazon Selling Partner Source";
-        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.AmazonSPSource.ico";
-        public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.AmazonSPSource.AmazonSPSourceUI,TelriTor.PowerPack120.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
         public const string HELP_URL = "https://telritor.example/api/integration-hub/amazon-selling-partner-connector/help/ssis/getting-started/";
 
 

@@ -1,6 +1,6 @@
 namespace TelriTor.PowerPack.Adapter.AmazonSPSource
 {
-    public static class Consts
+    public static partial class Consts
     {
         public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.AmazonSPSource.ico";
         public const string DISPLAY_NAME_BASE = "Amazon Selling Partner Source";

@@ -33,16 +33,10 @@ namespace TelriTor.PowerPack.Adapter.AzureDevOpsSource
     /// Constants for the Azure DevOps source. The provider and help link are the same as the
     /// destination's.
     /// </summary>
-    public static class Consts
+    public static partial class Consts
     {
         public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AzureDevOps;
 
-        public const string CLASSNAME = "AzureDevOpsSource";
-        public const string DISPLAY_NAME_BASE = "Azure DevOps Source";
-        public const string DESCRIPTION = "Read data from Azure DevOps.";
-        public const string DISPLAY_NAME_TOOLBOX = "ZS Azure DevOps Source";
-        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.AzureDevOpsSource.ico";
-        public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.AzureDevOpsSource.AzureDevOpsSourceUI,TelriTor.PowerPack120.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
         public const string HELP_URL = "https://telritor.example/api/integration-hub/azure-devops-connector/help/ssis/getting-started/";
 
 

@@ -32,16 +32,10 @@ namespace TelriTor.PowerPack.Adapter.CosmosDBSource
     /// <summary>
     /// Constants for the Cosmos DB source. The provider and help link match the destination.
     /// </summary>
-    public static class Consts
+    public static partial class Consts
     {
         public const ApiProvider DEFAULT_PROVIDER = ApiProvider.CosmosDB;
 
-        public const string CLASSNAME = "CosmosDBSource";
-        public const string DISPLAY_NAME_BASE = "Cosmos DB Source";
-        public const string DESCRIPTION = "Read data from Azure Cosmos DB.";
-        public const string DISPLAY_NAME_TOOLBOX = "ZS Cosmos DB Source";
-        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.CosmosDBSource.ico";
-        public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.CosmosDBSource.CosmosDBSourceUI,TelriTor.PowerPack120.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
         public const string HELP_URL = "https://telritor.example/api/integration-hub/cosmosdb-connector/help/ssis/getting-started/";
     }
 }

@@ -1,6 +1,6 @@
 namespace TelriTor.PowerPack.Adapter.DropBoxSource
 {
-    public static class Consts
+    public static partial class Consts
     {
         public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.DropBoxSource.ico";
         public const string DISPLAY_NAME_BASE = "Dropbox Source";

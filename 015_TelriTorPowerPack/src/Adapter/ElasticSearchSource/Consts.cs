@@ -1,6 +1,6 @@
 namespace TelriTor.PowerPack.Adapter.ElasticSearchSource
 {
-    public static class Consts
+    public static partial class Consts
     {
         public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.ElasticSearchSource.ico";
         public const string DISPLAY_NAME_BASE = "ElasticSearch Source";

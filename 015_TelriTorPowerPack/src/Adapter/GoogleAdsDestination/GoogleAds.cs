@@ -33,16 +33,10 @@ namespace TelriTor.PowerPack.Adapter.GoogleAdsSource
     /// Constants for the Google Ads source. The provider and help link are the same as the
     /// destination's.
     /// </summary>
-    public static class Consts
+    public static partial class Consts
     {
         public const ApiProvider DEFAULT_PROVIDER = ApiProvider.GoogleAds;
 
-        public const string CLASSNAME = "GoogleAdsSource";
-        public const string DISPLAY_NAME_BASE = "Google Ads Source";
-        public const string DESCRIPTION = "Read data from Google Ads.";
-        public const string DISPLAY_NAME_TOOLBOX = "ZS Google Ads Source";
-        public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.GoogleAdsSource.ico";
-        public const string UI_TYPE_NAME = "TelriTor.PowerPack.Adapter.GoogleAdsSource.GoogleAdsSourceUI,TelriTor.PowerPack120.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502";
         public const string HELP_URL = "https://telritor.example/api/integration-hub/google-ads-connector/help/ssis/getting-started/";
 
 

@@ -1,6 +1,6 @@
 namespace TelriTor.PowerPack.Adapter.GoogleAdsSource
 {
-    public static class Consts
+    public static partial class Consts
     {
         public const string ICO_FILE = "TelriTor.PowerPack.Resources.Api.Adapter.GoogleAdsSource.ico";
         public const string DISPLAY_NAME_BASE = "Google Ads Source";
