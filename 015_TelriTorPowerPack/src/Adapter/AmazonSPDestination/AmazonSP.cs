@@ -12,7 +12,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPDestination
     /// </summary>
     public static class Consts
     {
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AmazonSellingPartner;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AmazonSP;
 
         public const string CLASSNAME = "AmazonSPDestination";
         public const string DISPLAY_NAME_BASE = "Amazon Selling Partner Destination";
@@ -35,7 +35,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
     /// </summary>
     public static partial class Consts
     {
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AmazonSellingPartner;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AmazonSP;
 
         public const string HELP_URL = "https://telritor.example/api/integration-hub/amazon-selling-partner-connector/help/ssis/getting-started/";
 

@@ -9,7 +9,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPDestination
     /// </summary>
     public static class Consts
     {
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AmazonSellingPartner;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AmazonSP;
 
         public const string CLASSNAME = "AmazonSPDestination";
         public const string DISPLAY_NAME_BASE = "Amazon Selling Partner Destination";

@@ -9,7 +9,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
     /// </summary>
     public static class Consts
     {
-        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AmazonSellingPartner;
+        public const ApiProvider DEFAULT_PROVIDER = ApiProvider.AmazonSP;
 
         public const string CLASSNAME = "AmazonSPSource";
         public const string DISPLAY_NAME_BASE = "Amazon Selling Partner Source";

@@ -25,7 +25,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
         /// in the base would be overwritten here.
         /// </summary>
         public AmazonSPSource() : base(Consts.CLASSNAME, Consts.HELP_URL, Consts.CONTACT_INFO) {
-            DefaultProvider=ApiProvider.AmazonSPApi;
+            DefaultProvider=ApiProvider.AmazonSP;
         }
     }
 }

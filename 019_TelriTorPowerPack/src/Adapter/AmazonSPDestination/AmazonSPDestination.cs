@@ -23,7 +23,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPDestination
                 AmazonSPConst.COMP_CONTACT_INFO,
                 AmazonSPConst.COMP_DESCRIPTION)
         {
-            DefaultProvider = ApiProvider.AWS_SP_API;
+            DefaultProvider = ApiProvider.AmazonSP;
         }
     }
 }

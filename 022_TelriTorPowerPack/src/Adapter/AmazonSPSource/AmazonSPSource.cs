@@ -28,6 +28,6 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
         /// DefaultProvider is set in the constructor body, which runs after the base constructor.
         /// The base therefore cannot see this provider while it is still constructing.
         /// </summary>
-        public AmazonSPSource() : base("Amazon Selling Partner Source", "Read data from Amazon Selling Partner (SP-API).", "AmazonSPSource") { DefaultProvider = ApiProvider.AmazonSellingPartner; }
+        public AmazonSPSource() : base("Amazon Selling Partner Source", "Read data from Amazon Selling Partner (SP-API).", "AmazonSPSource") { DefaultProvider = ApiProvider.AmazonSP; }
     }
 }

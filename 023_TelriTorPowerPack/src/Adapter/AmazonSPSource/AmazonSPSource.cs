@@ -27,7 +27,7 @@ namespace TelriTor.PowerPack.Adapter.AmazonSPSource
         {
             // Set after the base constructor has run, so this overrides any default the API source
             // chose.
-            DefaultProvider = ApiProvider.AmazonSellingPartner;
+            DefaultProvider = ApiProvider.AmazonSP;
         }
     }
 }
