@@ -12,16 +12,16 @@ namespace TelriTor.PowerPack.Adapter.CosmosDBSource
     [EditorBrowsable(EditorBrowsableState.Never)]
     [DtsPipelineComponent(
         UITypeName = "TelriTor.PowerPack.Adapter.CosmosDBSource.CosmosDBSourceUI,TelriTor.PowerPack110.UI,Version=1.0.0.0,Culture=neutral,PublicKeyToken=1903265a93eae502",
-       CurrentVersion = Consts.CUR_VERSION,
+       CurrentVersion = ApiSource.Consts.CUR_VERSION,
        DisplayName = Consts.DISPLAY_NAME_TOOLBOX,
        Description = Consts.DESCRIPTION,
-       ComponentType = ComponentType.Transform,
+       ComponentType = ComponentType.SourceAdapter,
        IconResource = GlobalResConsts.API_ADAPTER_BASE + "CosmosDBSource.ico")
    ]
     public class CosmosDBSource : ApiSource.ApiSource
     {
         public CosmosDBSource()
-            : base(Consts.CLASSNAME, Consts.DESCRIPTION, Consts.CONTACT_INFO)
+            : base(Consts.DISPLAY_NAME_BASE, Consts.DESCRIPTION, Consts.CLASSNAME)
         {
             // The default provider decides which preconfigured API definition the generic source
             // loads.
