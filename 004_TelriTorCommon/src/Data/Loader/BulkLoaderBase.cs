@@ -207,12 +207,12 @@ namespace TelriTor.Common.Data.Loader
 
 
         /// <summary>
-        /// Dropping the staging table and clearing the completed flag lets JobEnd merge the next
-        /// batch; the next Write creates the staging table again.
+        /// Dropping the staging table (a custom one is kept) and clearing the completed flag lets
+        /// JobEnd merge the next batch; the next Write creates or checks the staging table again.
         /// </summary>
         public void StartNewBatch()
         {
-            DropTempTableProcFuncIfNeeded();
+            DropTempTableIfNeeded();
             _tempTableCreated = false;
             isJobCompleted = false;
         }

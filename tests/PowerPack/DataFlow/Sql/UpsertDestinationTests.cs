@@ -55,14 +55,16 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Sql
             });
         }
 
-        [Fact]
-        public void CustomStagingTable_IsKeptForTheWriteAndTheMerge()
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        public void CustomStagingTable_IsKeptForTheWriteAndTheMerge(int batchSize)
         {
             WithTable("id int primary key, name varchar(20), amount int", table => WithTable("id int, name varchar(20), amount int", stage =>
             {
                 SqlFlow.Sql("INSERT INTO " + table + " (id, name, amount) VALUES (1, 'a', 10), (2, 'b', 20)");
                 var flow = new SqlFlow();
-                var upsert = Upsert(flow, table, true, out var source, TempTable, stage);
+                var upsert = Upsert(flow, table, true, out var source, TempTable, stage, BatchSize, batchSize);
                 Assert.Equal(DTSValidationStatus.VS_ISVALID, upsert.Validate());
 
                 flow.Run(source, upsert);
