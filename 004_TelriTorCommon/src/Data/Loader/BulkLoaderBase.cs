@@ -703,6 +703,7 @@ namespace TelriTor.Common.Data.Loader
 
             string qResultStart = a.DbEngineType == DbEngineType.MsSqlServer ? "[" : "\"";
             string qResultEnd = a.DbEngineType == DbEngineType.MsSqlServer ? "]" : "\"";
+            string qNow = a.DbEngineType == DbEngineType.PostgreSql ? "now()" : "getdate()";
 
             string keyCompareSql = string.Join(" AND ", a.KeyColumns.Select(p => destTableName + "." + Quote(p, qResultStart, qResultEnd, false) + "=src." + Quote(p, qResultStart, qResultEnd, false)).ToArray());
             string keyCompareSqlReversed = string.Join(" AND ", a.KeyColumns.Select(p => "src." + Quote(p, qResultStart, qResultEnd, false) + "=A." + Quote(p, qResultStart, qResultEnd, false)).ToArray());
@@ -731,7 +732,7 @@ namespace TelriTor.Common.Data.Loader
 
                 if (!string.IsNullOrEmpty(a.ColumnLastUpdatedOn) && !a.Columns.Any(p => string.Equals(p.Name, a.ColumnLastUpdatedOn, StringComparison.OrdinalIgnoreCase)))
                 {
-                    sqlUpdateExpr = sqlUpdateExpr + "," + qResultStart + a.ColumnLastUpdatedOn + qResultEnd + "=getdate()";
+                    sqlUpdateExpr = sqlUpdateExpr + "," + qResultStart + a.ColumnLastUpdatedOn + qResultEnd + "=" + qNow;
                 }
                 string rowCompareExpr = "";
 
@@ -833,7 +834,7 @@ UPDATE {0} SET IsDeleted = 1 WHERE NOT EXISTS (SELECT 1 FROM {1} src WHERE {2});
                     {
                         insertColumns = insertColumns + "," + qResultStart + a.ColumnCreatedOn + qResultEnd;
 
-                        insertValues += ",getdate() ";
+                        insertValues += "," + qNow + " ";
                     }
                 }
 

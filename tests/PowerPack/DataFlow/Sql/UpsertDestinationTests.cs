@@ -16,6 +16,7 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Sql
     public class UpsertDestinationTests
     {
         const int TableName = 114042, BatchSize = 114061, Action = 202100, Insert = 202259, Update = 202480, Delete = 202689, DuplicateRemoval = 205138, IsKey = 135951, TempTable = 202860;
+        const int StampUpdated = 206970, UpdatedColumn = 207790, StampCreated = 206765, CreatedColumn = 207181;
         const int NewOutput = 112904, UpdatedOutput = 112986, DeletedOutput = 112941;
 
         static UpsertDestination Upsert(SqlFlow flow, string table, bool markKey, out PostgreSqlSource source, params object[] settings)
@@ -71,6 +72,22 @@ namespace TelriTor.Tests.PowerPack.DataFlow.Sql
 
                 Assert.Equal(new[] { "1 a 10", "2 B 21", "3 c 30" }, Rows(table));
             }));
+        }
+
+        [Fact]
+        public void StampColumns_AreSetOnPostgreSql()
+        {
+            WithTable("id int primary key, name varchar(20), amount int, changed timestamp, created timestamp", table =>
+            {
+                SqlFlow.Sql("INSERT INTO " + table + " (id, name, amount) VALUES (1, 'a', 10), (2, 'b', 20)");
+                var flow = new SqlFlow();
+                var upsert = Upsert(flow, table, true, out var source, StampUpdated, true, UpdatedColumn, "changed", StampCreated, true, CreatedColumn, "created");
+                Assert.Equal(DTSValidationStatus.VS_ISVALID, upsert.Validate());
+
+                flow.Run(source, upsert);
+
+                Assert.Equal(new[] { "1 a 10 False False", "2 B 21 True False", "3 c 30 False True" }, Rows("(SELECT id, name, amount, changed IS NOT NULL, created IS NOT NULL FROM " + table + ") r"));
+            });
         }
 
         [Fact]
