@@ -1349,6 +1349,9 @@ UPDATE {0} SET IsDeleted = 1 WHERE NOT EXISTS (SELECT 1 FROM {1} src WHERE {2});
         public void Write(DataTable dt)
         {
             EnsureBulkCopyManagerInit();
+            // As for records, the pre-command runs and the staging table is created first.
+            JobStart();
+            CreateIndexAndTempTableIfNeeded(true);
             sqlBulk.WriteToServer(dt);
             _rowCounter += dt.Rows.Count;
         }
