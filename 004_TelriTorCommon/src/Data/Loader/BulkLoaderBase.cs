@@ -207,12 +207,12 @@ namespace TelriTor.Common.Data.Loader
 
 
         /// <summary>
-        /// Dropping the staging table and clearing the completed flag lets JobEnd merge the next
-        /// batch; the next Write creates the staging table again.
+        /// Dropping the staging table (a custom one is kept) and clearing the completed flag lets
+        /// JobEnd merge the next batch; the next Write creates or checks the staging table again.
         /// </summary>
         public void StartNewBatch()
         {
-            DropTempTableProcFuncIfNeeded();
+            DropTempTableIfNeeded();
             _tempTableCreated = false;
             isJobCompleted = false;
         }
@@ -703,6 +703,7 @@ namespace TelriTor.Common.Data.Loader
 
             string qResultStart = a.DbEngineType == DbEngineType.MsSqlServer ? "[" : "\"";
             string qResultEnd = a.DbEngineType == DbEngineType.MsSqlServer ? "]" : "\"";
+            string qNow = a.DbEngineType == DbEngineType.PostgreSql ? "now()" : "getdate()";
 
             string keyCompareSql = string.Join(" AND ", a.KeyColumns.Select(p => destTableName + "." + Quote(p, qResultStart, qResultEnd, false) + "=src." + Quote(p, qResultStart, qResultEnd, false)).ToArray());
             string keyCompareSqlReversed = string.Join(" AND ", a.KeyColumns.Select(p => "src." + Quote(p, qResultStart, qResultEnd, false) + "=A." + Quote(p, qResultStart, qResultEnd, false)).ToArray());
@@ -731,7 +732,7 @@ namespace TelriTor.Common.Data.Loader
 
                 if (!string.IsNullOrEmpty(a.ColumnLastUpdatedOn) && !a.Columns.Any(p => string.Equals(p.Name, a.ColumnLastUpdatedOn, StringComparison.OrdinalIgnoreCase)))
                 {
-                    sqlUpdateExpr = sqlUpdateExpr + "," + qResultStart + a.ColumnLastUpdatedOn + qResultEnd + "=getdate()";
+                    sqlUpdateExpr = sqlUpdateExpr + "," + qResultStart + a.ColumnLastUpdatedOn + qResultEnd + "=" + qNow;
                 }
                 string rowCompareExpr = "";
 
@@ -833,7 +834,7 @@ UPDATE {0} SET IsDeleted = 1 WHERE NOT EXISTS (SELECT 1 FROM {1} src WHERE {2});
                     {
                         insertColumns = insertColumns + "," + qResultStart + a.ColumnCreatedOn + qResultEnd;
 
-                        insertValues += ",getdate() ";
+                        insertValues += "," + qNow + " ";
                     }
                 }
 
@@ -1348,6 +1349,9 @@ UPDATE {0} SET IsDeleted = 1 WHERE NOT EXISTS (SELECT 1 FROM {1} src WHERE {2});
         public void Write(DataTable dt)
         {
             EnsureBulkCopyManagerInit();
+            // As for records, the pre-command runs and the staging table is created first.
+            JobStart();
+            CreateIndexAndTempTableIfNeeded(true);
             sqlBulk.WriteToServer(dt);
             _rowCounter += dt.Rows.Count;
         }
