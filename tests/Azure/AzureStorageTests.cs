@@ -153,6 +153,22 @@ namespace TelriTor.Tests.Azure
         }
 
         [Fact]
+        public void Download_CancelledOnceStartedStopsWithTheCancelError()
+        {
+            var c = Conn(); var h = new AzureStorageHelper { LogLevel = LogDetailLevel.Normal, DefaultRetryInterval = 1 };
+            string cont = NewContainer(h, c);
+            h.CreateNewFile(c, new FileSpecs(cont + "/d/a.csv"), "content");
+            var token = new TelriTor.Common.Threading.CancellationToken();
+            h.CancelToken = token;
+            h.NotifyStorageAction += (s, e) => token.Set(); // the "Downloading" message; the failed write is retried
+
+            var ex = Assert.ThrowsAny<Exception>(() =>
+                h.DownloadCloudStorageToLocal(c, new FileSpecs(cont + "/d/a.csv"), new FileSpecs(LocalFolder() + "/"), (ArchiveSetting)null));
+
+            Assert.Contains("The operation has been cancelled.", ex.ToString());
+        }
+
+        [Fact]
         public void BadAccountKey_FailsToConnect()
         {
             Assert.ThrowsAny<FormatException>(() => Conn("not a base64 key!").Connect());

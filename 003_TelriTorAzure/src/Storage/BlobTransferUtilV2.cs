@@ -359,7 +359,8 @@ namespace TelriTor.Azure.Storage
                 }
                 catch (Exception ex)
                 {
-                    ProgressChanged = null; //Stop progress report from now...
+                    // The handlers stay: the storage client retries a failed download write, and
+                    // the retry has to meet the cancel request again.
                     throw;
                 }
             }
