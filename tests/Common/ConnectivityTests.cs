@@ -126,6 +126,18 @@ namespace TelriTor.Tests.Common
         }
 
         [Fact]
+        public void DigestAuthFixer_EachInstanceKeepsItsOwnHost()
+        {
+            using (var one = new LocalHttpServer(r => Tuple.Create(200, "one")))
+            using (var two = new LocalHttpServer(r => Tuple.Create(200, "two")))
+            {
+                var first = new DigestAuthFixer(one.Url, "ann", "pw");
+                new DigestAuthFixer(two.Url, "bob", "pw2");
+                Assert.Equal("one", first.GrabResponse("x"));
+            }
+        }
+
+        [Fact]
         public void SaveRecordsWithPartition_SendsBatchesOfBatchSize()
         {
             var records = Enumerable.Range(1, 5).Select(i => new Record(null, new List<object> { i })).ToList();

@@ -10,22 +10,21 @@ using System.Security.Cryptography;
 namespace TelriTor.Common.Connectivity
 {
     /// <summary>
-    /// All fields are static, so every instance shares one host, one login and one nonce state.
-    /// Constructing another instance replaces them for all instances.
+    /// Each instance keeps its own host, login and nonce state.
     /// </summary>
     public class DigestAuthFixer
     {
        
-        static string _host;
-        static string _user;
-        static string _password;
+        string _host;
+        string _user;
+        string _password;
 
-        static string _realm;
-        static string _nonce;
-        static string _qop;
-        static string _cnonce;
-        static DateTime _cnonceDate;
-        static int _nc;
+        string _realm;
+        string _nonce;
+        string _qop;
+        string _cnonce;
+        DateTime _cnonceDate;
+        int _nc;
 
         public DigestAuthFixer(string host, string user, string password)
         {
