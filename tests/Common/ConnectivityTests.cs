@@ -138,6 +138,14 @@ namespace TelriTor.Tests.Common
         }
 
         [Fact]
+        public void DigestAuthFixer_EchoesTheChallengesOpaque()
+        {
+            using (var server = new LocalHttpServer(r => (r.Headers["Authorization"] ?? "").Contains("opaque=\"op1\"") ? Tuple.Create(200, "ok") : Tuple.Create(401, ""),
+                "Digest realm=\"r\", nonce=\"n1\", qop=\"auth\", opaque=\"op1\""))
+                Assert.Equal("ok", new DigestAuthFixer(server.Url, "ann", "pw").GrabResponse("x"));
+        }
+
+        [Fact]
         public void SaveRecordsWithPartition_SendsBatchesOfBatchSize()
         {
             var records = Enumerable.Range(1, 5).Select(i => new Record(null, new List<object> { i })).ToList();

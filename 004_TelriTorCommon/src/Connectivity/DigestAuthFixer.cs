@@ -22,6 +22,7 @@ namespace TelriTor.Common.Connectivity
         string _realm;
         string _nonce;
         string _qop;
+        string _opaque;
         string _cnonce;
         DateTime _cnonceDate;
         int _nc;
@@ -72,7 +73,8 @@ namespace TelriTor.Common.Connectivity
             string ha2 = CalculateMD5Hash(string.Format("{0}:{1}", "GET", dir));
             string digestResponse = CalculateMD5Hash(string.Format("{0}:{1}:{2:x8}:{3}:{4}:{5}", ha1, _nonce, _nc, _cnonce, _qop, ha2));
 
-            return string.Format("Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", response=\"{4}\", qop={5}, nc={6:x8}, cnonce=\"{7}\"", _user, _realm, _nonce, dir, digestResponse,  _qop, _nc, _cnonce);
+            return string.Format("Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", response=\"{4}\", qop={5}, nc={6:x8}, cnonce=\"{7}\"", _user, _realm, _nonce, dir, digestResponse,  _qop, _nc, _cnonce)
+                + (_opaque != null ? string.Format(", opaque=\"{0}\"", _opaque) : "");
         }
 
         public string GrabResponse(string dir)
@@ -107,7 +109,8 @@ namespace TelriTor.Common.Connectivity
 
                 _realm = GetHeaderVariable("realm", authenticateHeader);
                 _nonce = GetHeaderVariable("nonce", authenticateHeader);
-                // Opaque is not read from this challenge and is not sent back.
+                // Opaque, when the challenge carries it, is sent back unchanged.
+                _opaque = authenticateHeader.Contains("opaque=\"") ? GetHeaderVariable("opaque", authenticateHeader) : null;
                 _qop = GetHeaderVariable("qop", authenticateHeader);
 
                 _nc = 0;
