@@ -10,22 +10,22 @@ using System.Security.Cryptography;
 namespace TelriTor.Common.Connectivity
 {
     /// <summary>
-    /// All fields are static, so every instance shares one host, one login and one nonce state.
-    /// Constructing another instance replaces them for all instances.
+    /// Each instance keeps its own host, login and nonce state.
     /// </summary>
     public class DigestAuthFixer
     {
        
-        static string _host;
-        static string _user;
-        static string _password;
+        string _host;
+        string _user;
+        string _password;
 
-        static string _realm;
-        static string _nonce;
-        static string _qop;
-        static string _cnonce;
-        static DateTime _cnonceDate;
-        static int _nc;
+        string _realm;
+        string _nonce;
+        string _qop;
+        string _opaque;
+        string _cnonce;
+        DateTime _cnonceDate;
+        int _nc;
 
         public DigestAuthFixer(string host, string user, string password)
         {
@@ -73,7 +73,8 @@ namespace TelriTor.Common.Connectivity
             string ha2 = CalculateMD5Hash(string.Format("{0}:{1}", "GET", dir));
             string digestResponse = CalculateMD5Hash(string.Format("{0}:{1}:{2:x8}:{3}:{4}:{5}", ha1, _nonce, _nc, _cnonce, _qop, ha2));
 
-            return string.Format("Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", response=\"{4}\", qop={5}, nc={6:x8}, cnonce=\"{7}\"", _user, _realm, _nonce, dir, digestResponse,  _qop, _nc, _cnonce);
+            return string.Format("Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", response=\"{4}\", qop={5}, nc={6:x8}, cnonce=\"{7}\"", _user, _realm, _nonce, dir, digestResponse,  _qop, _nc, _cnonce)
+                + (_opaque != null ? string.Format(", opaque=\"{0}\"", _opaque) : "");
         }
 
         public string GrabResponse(string dir)
@@ -108,7 +109,8 @@ namespace TelriTor.Common.Connectivity
 
                 _realm = GetHeaderVariable("realm", authenticateHeader);
                 _nonce = GetHeaderVariable("nonce", authenticateHeader);
-                // Opaque is not read from this challenge and is not sent back.
+                // Opaque, when the challenge carries it, is sent back unchanged.
+                _opaque = authenticateHeader.Contains("opaque=\"") ? GetHeaderVariable("opaque", authenticateHeader) : null;
                 _qop = GetHeaderVariable("qop", authenticateHeader);
 
                 _nc = 0;
